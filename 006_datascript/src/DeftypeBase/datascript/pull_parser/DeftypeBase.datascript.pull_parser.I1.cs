@@ -1,0 +1,27 @@
+using ILookupThunk=clojure.lang.ILookupThunk;
+using IObj=clojure.lang.IObj;
+using IPersistentMap=clojure.lang.IPersistentMap;
+
+namespace DeftypeBase.datascript.pull_parser
+{
+	/// <summary>
+	/// Second copy of the lookup thunk base; its constructor also ignores the metadata argument.
+	/// </summary>
+	public abstract class LookupThunkBaseTwo : IObj, ILookupThunk
+	{
+		
+		public LookupThunkBaseTwo()
+		{
+		}
+
+		public LookupThunkBaseTwo(IPersistentMap __meta)
+		{
+		}
+		
+		public abstract object get(object target);
+		
+		public abstract IPersistentMap meta();
+		
+		public abstract IObj withMeta(IPersistentMap meta);
+	}
+}

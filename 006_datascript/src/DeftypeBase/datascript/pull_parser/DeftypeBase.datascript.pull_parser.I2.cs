@@ -1,0 +1,27 @@
+using ILookupThunk=clojure.lang.ILookupThunk;
+using IObj=clojure.lang.IObj;
+using IPersistentMap=clojure.lang.IPersistentMap;
+
+namespace DeftypeBase.datascript.pull_parser
+{
+	/// <summary>
+	/// Third copy of the lookup thunk base; its constructor ignores metadata.
+	/// </summary>
+	public abstract class LookupThunkBaseThree : IObj, ILookupThunk
+	{
+		
+		public LookupThunkBaseThree()
+		{
+		}
+
+		public LookupThunkBaseThree(IPersistentMap __meta)
+		{
+		}
+		
+		public abstract object get(object target);
+		
+		public abstract IPersistentMap meta();
+		
+		public abstract IObj withMeta(IPersistentMap meta);
+	}
+}

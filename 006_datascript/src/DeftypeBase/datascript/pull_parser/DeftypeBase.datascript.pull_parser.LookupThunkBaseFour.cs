@@ -1,0 +1,30 @@
+using ILookupThunk=clojure.lang.ILookupThunk;
+using IObj=clojure.lang.IObj;
+using IPersistentMap=clojure.lang.IPersistentMap;
+
+namespace DeftypeBase.datascript.pull_parser
+{
+	/// <summary>
+	/// Fourth copy of the lookup thunk base; subclasses must keep their own metadata.
+	/// </summary>
+	public abstract class LookupThunkBaseFour : IObj, ILookupThunk
+	{
+		
+		public LookupThunkBaseFour()
+		{
+		}
+
+		/// <summary>
+		/// The metadata argument is ignored here.
+		/// </summary>
+		public LookupThunkBaseFour(IPersistentMap __meta)
+		{
+		}
+		
+		public abstract object get(object target);
+		
+		public abstract IPersistentMap meta();
+		
+		public abstract IObj withMeta(IPersistentMap meta);
+	}
+}

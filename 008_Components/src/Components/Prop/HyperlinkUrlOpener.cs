@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Components.Prop
+{
+    /// <summary>
+    /// Empty component.
+    /// </summary>
+    public class HyperlinkOpenTester : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using GameBase.Http;
+using UniRx;
+using UnityEngine;
+
+namespace Components.QA
+{
+    public class QAWebComm
+    {
+        /// <summary>
+        /// {0} is inserted without URL-encoding, so enterUrl must already be escaped.
+        /// </summary>
+        private const string queryUrl = "http://chat.support.example/customer/live800/chat-url?enter-url={0}";
+        public static IObservable<string> GetChatUrl(string enterUrl)
+        {
+            // Gets a token first, then queries with it as the auth header.
+            return RootTokenComm.GetToken().ContinueWith(token =>
+                    ObservableHttp.Get(string.Format(queryUrl, enterUrl), true, new KeyValuePair<string, string>[]
+                    {
+                        ObservableHttp.GetAuthHeader(token)
+                    }))
+                .Select(resp => resp.Substring(1, resp.Length - 2));
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+namespace Components.Store
+{
+    public class CoinToMoneyModel
+    {
+        public Action onClick;
+    }
+}

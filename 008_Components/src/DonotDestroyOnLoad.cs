@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DonotDestroyOnLoad : MonoBehaviour
+{
+    void Awake()
+    {
+        Object.DontDestroyOnLoad(this.gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Home3D
+{
+    public class EntranceVisibilityDelegateModel
+    {
+        public Action<bool> SetEntranceVisibilityDelegate;
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Components.UI;
+using UnityEngine;
+using Components;
+
+namespace Home3D
+{
+    public class QuitAppButtonView : ModelingViewInTime<QuitAppButtonView.Model>
+    {
+        [SerializeField]
+        private FlagView btn;
+        protected override void UpdateModel(Model model, ref float timeTaken)
+        {
+            btn.SetSingleListener(()=> model.onClick());
+        }
+
+        public class Model
+        {
+            public Action onClick;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Exposes the transform so card code can work through the interface.
+/// </summary>
+public interface ICardObject
+{
+    Transform transform { get; }
+}

@@ -1,0 +1,8 @@
+public interface ISceneConfig
+{
+    int BuildIndex { get; }
+
+    SceneType SceneType { get; }
+
+    SceneType[] SubScenes { get; }
+}

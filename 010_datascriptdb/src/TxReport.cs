@@ -1,0 +1,622 @@
+using System;
+using System.Runtime.CompilerServices;
+using clojure.lang;
+using clojure.lang.Runtime;
+
+namespace datascript.db
+{
+
+    [Serializable]
+    public class TxReport : DeftypeBase.datascript.db.TxReport15860, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, System.Collections.IDictionary, IHashEq, Counted, IRecord, IKeywordLookup
+    {
+        static TxReport()
+        {
+            // These keyword constants are compared by reference in valAt and getLookupThunk. That
+            // comparison relies on RT.keyword returning the interned instance.
+            const__0 = RT.keyword((String)null, "db-before");
+            const__1 = RT.keyword((String)null, "db-after");
+            const__2 = RT.keyword((String)null, "tx-data");
+            const__3 = RT.keyword((String)null, "tempids");
+            const__4 = RT.keyword((String)null, "tx-meta");
+            const__5 = (AFn)(object)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__6 = RT.var("clojure.core", "set");
+            const__7 = RT.var("clojure.core", "vals");
+            const__8 = RT.var("clojure.core", "keys");
+            const__9 = RT.var("clojure.core", "+");
+            const__10 = 5;
+            const__11 = RT.var("clojure.core", "count");
+            const__12 = RT.var("clojure.core", "imap-cons");
+            const__13 = 5;
+            const__14 = RT.var("clojure.core", "identical?");
+            const__15 = RT.var("clojure.core", "assoc");
+            const__16 = RT.var("clojure.core", "contains?");
+            // This is the set of field keys that without() checks. Removing any of these turns the
+            // result into a plain map.
+            const__17 = (AFn)PersistentHashSet.create(new Object[] { RT.keyword((String)null, "tempids"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "db-before"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tx-meta") });
+            const__18 = RT.var("clojure.core", "dissoc");
+            const__19 = RT.var("clojure.core", "with-meta");
+            const__20 = RT.var("clojure.core", "into");
+            const__21 = RT.var("clojure.core", "not-empty");
+            const__22 = (AFn)(object)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__23 = RT.var("clojure.core", "seq");
+            const__24 = RT.var("clojure.core", "concat");
+            const__25 = RT.var("clojure.core", "not");
+            const__26 = RT.var("clojure.core", "boolean");
+            const__27 = RT.var("clojure.core", "class");
+            const__28 = RT.var("clojure.core", "=");
+            const__29 = RT.var("clojure.core", "str");
+            const__30 = 5;
+            const__31 = RT.var("clojure.core", "get");
+            const__32 = RT.var("clojure.core", "zero?");
+            const__33 = RT.var("clojure.core", "int");
+            const__34 = RT.var("clojure.core", "bit-xor");
+            const__35 = (Int32)104750140;
+        }
+
+        /// <summary>
+        /// The last two integers are the cached hash values, where 0 means not yet computed. The
+        /// shorter overloads pass null metadata, a null extension map and zero caches.
+        /// </summary>
+        public TxReport(Object a, Object e, Object v, Object w, Object @as, Object by, Object db, int @do, int gt)
+            : base(a, e, v, w, @as, by, db, @do, gt)
+        {
+        }
+
+        public TxReport(Object a, Object e, Object v, Object w, Object @as)
+            : this(a, e, v, w, @as, (Object)null, (Object)null, 0, 0)
+        {
+        }
+
+        public TxReport(Object a, Object e, Object v, Object w, Object @as, Object by, Object db)
+            : this(a, e, v, w, @as, by, db, 0, 0)
+        {
+        }
+
+        /// <summary>
+        /// These basis symbols give the field names in declaration order. Tooling depends on this
+        /// order, so it must match the constructor's first five parameters.
+        /// </summary>
+        public static IPersistentVector getBasis()
+        {
+            return Tuple.create((object)Symbol.intern((string)null, "db-before"), (object)Symbol.intern((string)null, "db-after"), (object)Symbol.intern((string)null, "tx-data"), (object)Symbol.intern((string)null, "tempids"), (object)Symbol.intern((string)null, "tx-meta"));
+        }
+
+        /// <summary>
+        /// This builds a record from an arbitrary map. Each field keyword is read and then removed,
+        /// so whatever remains becomes the extension map. A field absent from the input becomes
+        /// null. If nothing is left, seqOrElse yields null, so the extension map stays null rather
+        /// than empty.
+        /// </summary>
+        public static TxReport create(IPersistentMap a)
+        {
+            Keyword e;
+            Object v = ((ILookup)a).valAt((object)(e = Keyword.intern("db-before")), (object)null);
+            a = a.without((object)e);
+            Object w = ((ILookup)a).valAt((object)(e = Keyword.intern("db-after")), (object)null);
+            a = a.without((object)e);
+            Object @as = ((ILookup)a).valAt((object)(e = Keyword.intern("tx-data")), (object)null);
+            a = a.without((object)e);
+            Object by = ((ILookup)a).valAt((object)(e = Keyword.intern("tempids")), (object)null);
+            a = a.without((object)e);
+            Object db = ((ILookup)a).valAt((object)(e = Keyword.intern("tx-meta")), (object)null);
+            a = a.without((object)e);
+            // The metadata slot is null, and both hash caches start at 0, meaning not yet
+            // computed.
+            return new TxReport(v, w, @as, by, db, (Object)null, (Object)RT.seqOrElse((object)a), 0, 0);
+        }
+
+        /// <summary>
+        /// Equality is map equality, so this record equals any map with the same entries. Type and
+        /// metadata are ignored.
+        /// </summary>
+        public override Boolean Equals(object a)
+        {
+            return APersistentMap.mapEquals((IPersistentMap)this, (object)a);
+        }
+
+        public override IPersistentMap meta()
+        {
+            return (IPersistentMap)__meta;
+        }
+
+        /// <summary>
+        /// This returns a copy carrying the new metadata. The cached hashes are passed through
+        /// unchanged, because metadata does not take part in equality or hashing.
+        /// </summary>
+        public override IObj withMeta(IPersistentMap a)
+        {
+            return (IObj)__interop_ctor_15899(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, a, __extmap, __hash, __hasheq);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15899(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7, int __temp_8, int __temp_9)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> v = __InternalDynamicExpressionInits_15898.sf0;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7, __temp_8, __temp_9);
+        }
+
+        public override object valAt(object a)
+        {
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a, (object)null);
+        }
+
+        /// <summary>
+        /// Hash-dispatched lookup for the five fixed fields. The low three bits of the key's hash
+        /// pick a bucket, and a reference comparison against the interned keyword confirms the
+        /// match. Keywords are interned, so identity comparison is enough. Any key that misses,
+        /// including one that shares a bucket, falls through to the extension map.
+        /// </summary>
+        public override object valAt(object a, object e)
+        {
+            Object v = a;
+            // Buckets 3, 5 and 7 have no case, so keys hashing there always go to the extension
+            // map. If a field keyword is added, its bucket must be added to both this switch and
+            // the one in getLookupThunk.
+            switch ((Util.hash(v) >> 0 & 7) - 0)
+            {
+                case 0:
+                    if (v == (object)const__0)
+                    {
+                        return db_before;
+                    }
+
+                    break;
+                case 1:
+                    if (v == (object)const__4)
+                    {
+                        return tx_meta;
+                    }
+
+                    break;
+                case 2:
+                    if (v == (object)const__3)
+                    {
+                        return tempids;
+                    }
+
+                    break;
+                case 4:
+                    if (v == (object)const__1)
+                    {
+                        return db_after;
+                    }
+
+                    break;
+                case 6:
+                    if (v == (object)const__2)
+                    {
+                        return tx_data;
+                    }
+
+                    break;
+            }
+
+            // Any key other than the five fields is read from the extension map. When that map is
+            // null, RT.get returns the default, so a missing key yields the caller's default
+            // rather than throwing.
+            return RT.get((object)__extmap, (object)a, (object)e);
+        }
+
+        /// <summary>
+        /// This returns a cached accessor only for the five fixed keywords. Any other keyword gets
+        /// null, which makes keyword lookup fall back to the general valAt path. The class captured
+        /// here lets each thunk check that its target is still this record type.
+        /// </summary>
+        public override ILookupThunk getLookupThunk(Keyword a)
+        {
+            Object e = ((IFn)const__27.getRawRoot()).invoke((object)this);
+            object v = a;
+            switch ((Util.hash(v) >> 0 & 7) - 0)
+            {
+                case 0:
+                    if (v == (object)const__0)
+                    {
+                        return (ILookupThunk)new ez((IPersistentMap)null, e);
+                    }
+
+                    break;
+                case 1:
+                    if (v == (object)const__4)
+                    {
+                        return (ILookupThunk)new fb((IPersistentMap)null, e);
+                    }
+
+                    break;
+                case 2:
+                    if (v == (object)const__3)
+                    {
+                        return (ILookupThunk)new fd((IPersistentMap)null, e);
+                    }
+
+                    break;
+                case 4:
+                    if (v == (object)const__1)
+                    {
+                        return (ILookupThunk)new ff((IPersistentMap)null, e);
+                    }
+
+                    break;
+                case 6:
+                    if (v == (object)const__2)
+                    {
+                        return (ILookupThunk)new fh((IPersistentMap)null, e);
+                    }
+
+                    break;
+            }
+
+            return null;
+        }
+
+        public override int count()
+        {
+            // The count is always 5 plus the extension entries, because the five fields count as
+            // present even when their values are null. For example, with two extra keys the count
+            // is 7. RT.count of a null extension map is 0.
+            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+        }
+
+        /// <summary>
+        /// A record cannot be empty, because its five fields are always present, so this always
+        /// throws.
+        /// </summary>
+        public override IPersistentCollection empty()
+        {
+            throw new InvalidOperationException((String)((IFn)const__29.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.db.TxReport"));
+        }
+
+        /// <summary>
+        /// Conj of an entry or map goes through imap-cons, which ends up in assoc. The result may
+        /// put keys into the extension map.
+        /// </summary>
+        public override IPersistentMap cons(object a)
+        {
+            return (IPersistentMap)((IFn)const__12).invoke((object)this, a);
+        }
+
+        /// <summary>
+        /// This passes the record itself as the not-found sentinel. That way a field or extension
+        /// entry whose value is null still produces a map entry, and only a truly absent key
+        /// returns null.
+        /// </summary>
+        public override IMapEntry entryAt(object a)
+        {
+            object e = ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a, (object)this);
+            return (IMapEntry)(!Util.identical((object)this, (object)e) ? MapEntry.create((object)a, (object)e) : null);
+        }
+
+        /// <summary>
+        /// The seq lists the five fields in basis order first, then the extension entries. Entries
+        /// whose value is null are still included.
+        /// </summary>
+        public override ISeq seq()
+        {
+            return (ISeq)((IFn)const__23.getRawRoot()).invoke((object)((IFn)const__24.getRawRoot()).invoke((object)Tuple.create((object)MapEntry.create((object)const__0, (object)db_before), (object)MapEntry.create((object)const__1, (object)db_after), (object)MapEntry.create((object)const__2, (object)tx_data), (object)MapEntry.create((object)const__3, (object)tempids), (object)MapEntry.create((object)const__4, (object)tx_meta)), __extmap));
+        }
+
+        /// <summary>
+        /// The typed enumerator walks the field keys in basis order, then iterates the extension
+        /// map.
+        /// </summary>
+        public override System.Collections.Generic.IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07()
+        {
+            return (System.Collections.Generic.IEnumerator<IMapEntry>)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__22, (System.Collections.IEnumerator)RT.iter((object)__extmap)).GetEnumerator());
+        }
+
+        /// <summary>
+        /// Assoc replaces the matching field in a new record and keeps the current metadata and
+        /// extension map. Keys are tested in a fixed order, and any other key is assoc'd into the
+        /// extension map instead. The record itself is never mutated. No new record passes the hash
+        /// caches, so the copy recomputes them.
+        /// </summary>
+        public override IPersistentMap assoc(object a, object e)
+        {
+            Object v = const__14.getRawRoot();
+            object w = a;
+            object @as;
+            if ((@as = (object)((IFn)v).invoke((object)const__0, (object)w)) != null && (!(@as is Boolean) || (Boolean)@as))
+            {
+                return (IPersistentMap)__interop_ctor_15900(typeof(TxReport), e, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object by;
+            if ((by = (object)((IFn)v).invoke((object)const__1, (object)w)) != null && (!(by is Boolean) || (Boolean)by))
+            {
+                return (IPersistentMap)__interop_ctor_15901(typeof(TxReport), db_before, e, tx_data, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object db;
+            if ((db = (object)((IFn)v).invoke((object)const__2, (object)w)) != null && (!(db is Boolean) || (Boolean)db))
+            {
+                return (IPersistentMap)__interop_ctor_15902(typeof(TxReport), db_before, db_after, e, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object @do;
+            if ((@do = (object)((IFn)v).invoke((object)const__3, (object)w)) != null && (!(@do is Boolean) || (Boolean)@do))
+            {
+                return (IPersistentMap)__interop_ctor_15903(typeof(TxReport), db_before, db_after, tx_data, e, tx_meta, __meta, __extmap);
+            }
+
+            object hj = ((IFn)v).invoke((object)const__4, (object)w);
+            object gt = hj;
+            // This is the fall-through for non-field keys. assoc on a null extension map creates a
+            // new map, so the first extra key works without a prior empty map.
+            return (IPersistentMap)(hj != null && (!(gt is Boolean) || (Boolean)gt) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15900(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf1;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15901(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf2;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15902(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf3;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15903(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf4;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15904(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf5;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15905(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf6;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        /// <summary>
+        /// This throws when the key is already present, including when it is one of the five
+        /// fields, since containsKey sees those as always present.
+        /// </summary>
+        public override IPersistentMap assocEx(object a, object e)
+        {
+            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)a))
+            {
+                throw new Exception("Key already present");
+            }
+            else
+            {
+                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc((object)a, (object)e);
+            }
+        }
+
+        /// <summary>
+        /// Removing a non-field key keeps the record type and drops the key from the extension map.
+        /// not-empty turns a now-empty map back into null. Removing one of the five field keys
+        /// cannot keep the record shape. In that case the record is copied into a plain array map
+        /// with the metadata preserved, and the key is dissoc'd there, so the result is no longer a
+        /// TxReport.
+        /// </summary>
+        public override IPersistentMap without(object a)
+        {
+            object v = ((IFn)const__16.getRawRoot()).invoke((object)const__17, (object)a);
+            object e = v;
+            return (IPersistentMap)(v == null || (e is Boolean && !(Boolean)e) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)a))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)a));
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15906(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf7;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        /// <summary>
+        /// This is the same field dispatch as assoc, returned as Associative. Both must stay in
+        /// step, or the two interfaces would produce different results.
+        /// </summary>
+        public override Associative __n91bdb72e71ba818ea9b6e136(object a, object e)
+        {
+            Object v = const__14.getRawRoot();
+            object w = a;
+            object @as;
+            if ((@as = (object)((IFn)v).invoke((object)const__0, (object)w)) != null && (!(@as is Boolean) || (Boolean)@as))
+            {
+                return (Associative)__interop_ctor_15907(typeof(TxReport), e, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object by;
+            if ((by = (object)((IFn)v).invoke((object)const__1, (object)w)) != null && (!(by is Boolean) || (Boolean)by))
+            {
+                return (Associative)__interop_ctor_15908(typeof(TxReport), db_before, e, tx_data, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object db;
+            if ((db = (object)((IFn)v).invoke((object)const__2, (object)w)) != null && (!(db is Boolean) || (Boolean)db))
+            {
+                return (Associative)__interop_ctor_15909(typeof(TxReport), db_before, db_after, e, tempids, tx_meta, __meta, __extmap);
+            }
+
+            object @do;
+            if ((@do = (object)((IFn)v).invoke((object)const__3, (object)w)) != null && (!(@do is Boolean) || (Boolean)@do))
+            {
+                return (Associative)__interop_ctor_15910(typeof(TxReport), db_before, db_after, tx_data, e, tx_meta, __meta, __extmap);
+            }
+
+            object hj = ((IFn)v).invoke((object)const__4, (object)w);
+            object gt = hj;
+            return (Associative)(hj != null && (!(gt is Boolean) || (Boolean)gt) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15907(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf8;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15908(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf9;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15909(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf10;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15910(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf11;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15911(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf12;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15912(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        {
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf13;
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+        }
+
+        public override int __n143e375b54a12c364671503c()
+        {
+            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+        }
+
+        public override IPersistentCollection __n63652787d44f2f4dfe36c090(object a)
+        {
+            return (IPersistentCollection)((IFn)const__12).invoke((object)this, a);
+        }
+
+        public override int __n95c1fc031f3a645cd146716e()
+        {
+            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+        }
+
+        public override int get_Count()
+        {
+            return ((DeftypeBase.datascript.db.TxReport15860)this).count();
+        }
+
+        /// <summary>
+        /// The IDictionary view is read-only and fixed-size. All of its mutators throw
+        /// NotSupportedException, and changes must be made through assoc or without.
+        /// </summary>
+        public override Boolean get_IsFixedSize()
+        {
+            return (Boolean)RT.booleanCast((object)(Boolean)true);
+        }
+
+        public override Boolean get_IsReadOnly()
+        {
+            return (Boolean)RT.booleanCast((object)(Boolean)true);
+        }
+
+        public override Boolean get_IsSynchronized()
+        {
+            return (Boolean)RT.booleanCast((object)(Boolean)true);
+        }
+
+        public override object get_Item(object a)
+        {
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a);
+        }
+
+        public override void set_Item(object a, object e)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void Remove(object a)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Keys and Values are returned as sets. Duplicate values, such as two null fields,
+        /// collapse into one, so the Values count can be lower than Count.
+        /// </summary>
+        public override System.Collections.ICollection get_Keys()
+        {
+            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke((object)((IFn)const__8.getRawRoot()).invoke((object)this));
+        }
+
+        public override Object get_SyncRoot()
+        {
+            return this;
+        }
+
+        public override System.Collections.ICollection get_Values()
+        {
+            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke((object)((IFn)const__7.getRawRoot()).invoke((object)this));
+        }
+
+        public override void Add(object a, object e)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void Clear()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override Boolean Contains(object a)
+        {
+            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)a);
+        }
+
+        /// <summary>
+        /// CopyTo always throws, so callers cannot copy the record into an array through
+        /// ICollection.
+        /// </summary>
+        public override void CopyTo(System.Array a, int e)
+        {
+            throw new InvalidOperationException();
+        }
+
+        public override System.Collections.IDictionaryEnumerator __n963379ade8952e488784a616()
+        {
+            return (System.Collections.IDictionaryEnumerator)new ImmutableDictionaryEnumerator((System.Collections.IDictionary)this);
+        }
+
+        public override System.Collections.IEnumerator __n6444e0aa272a36d38da71428()
+        {
+            return (System.Collections.IEnumerator)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__5, (System.Collections.IEnumerator)RT.iter((object)__extmap)).GetEnumerator());
+        }
+
+        /// <summary>
+        /// This always reports no arity, so the record is never treated as callable with any
+        /// argument count.
+        /// </summary>
+        public override Boolean HasArity(int a)
+        {
+            return false;
+        }
+
+    }
+}

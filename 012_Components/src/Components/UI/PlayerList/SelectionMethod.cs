@@ -1,0 +1,10 @@
+namespace Components.UI.PlayerList
+{
+    /// <summary>
+    /// Disable turns selection off; Single allows one pick at a time.
+    /// </summary>
+    public enum SelectionMethod
+    {
+        Disable, Single, Multiple
+    }
+}

@@ -1,0 +1,10 @@
+namespace Components.User
+{
+    public enum UserActivityType
+    {
+        /// <summary>
+        /// Kind of event carried in LatestActivity.
+        /// </summary>
+        EnterServer, LeaveServer, BigWin
+    }
+}

@@ -1,0 +1,10 @@
+namespace Components.UserInput.WorldDetector
+{
+    public interface IClickListener
+    {
+        /// <summary>
+        /// The return value reports whether the click was handled.
+        /// </summary>
+        bool OnClick(WorldInputData data);
+    }
+}

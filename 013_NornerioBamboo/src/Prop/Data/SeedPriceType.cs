@@ -1,0 +1,17 @@
+using System;
+using Nornerio.Bamboo.Parsers;
+
+namespace Nornerio.Bamboo.Prop.Data
+{
+    /// <summary>
+    /// No explicit numbers, so Wuxing is 0 and is also the default. Reordering the members changes
+    /// any stored numeric value.
+    /// </summary>
+    [Serializable]
+    public enum SeedPriceType
+    {
+        [CommField(Kw.NsPriceType.Wuxing)] Wuxing,
+        [CommField(Kw.NsPriceType.Gem)] Gem,
+        [CommField(Kw.NsPriceType.Money)] Money
+    }
+}

@@ -1,0 +1,54 @@
+namespace DeftypeBase {
+namespace datascript.parser {
+#region Deftype
+
+
+
+public abstract partial class Query20113 : clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, global::datascript.parser.ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted
+{
+public object qfind;
+public object qwith;
+public object qin;
+public object qwhere;
+public object __meta;
+public object __extmap;
+/// <summary>
+/// Cached hash values; 0 marks them as not computed yet.
+/// </summary>
+public int __hash;
+public int __hasheq;
+
+
+public Query20113() : base()
+{
+}
+
+/// <summary>
+/// Field order is find, with, in, where, then metadata and extension map; hash caches start at 0 in
+/// the shorter constructors, meaning not yet computed.
+/// </summary>
+public Query20113(object f,object @as,object by,object @do,object fn,object @if,int @in,int @is) : this()
+{
+qfind = f;
+qwith = @as;
+qin = by;
+qwhere = @do;
+__meta = fn;
+__extmap = @if;
+__hash = @in;
+__hasheq = @is;
+}
+
+public Query20113(object f,object @as,object by,object @do) : this((object)f,@as,by,@do,(object)null,(object)null,(int)0,(int)0)
+{
+}
+
+public Query20113(object f,object @as,object by,object @do,object fn,object @if) : this((object)f,@as,by,@do,(object)fn,(object)@if,(int)0,(int)0)
+{
+}
+}
+
+
+#endregion
+}
+}
