@@ -18,7 +18,7 @@ namespace Nornerio.Bamboo.PubSub
             IPubQueue pubQueue;
             if(!_pubQueues.TryGetValue(pubQueueKey,out pubQueue))
             {
-                pubQueue =  PubSub.PubSubExtension.AddPubQueue(pub);
+                pubQueue =  PubSubExtension.AddPubQueue(pub);
                 _pubQueues.Add(pubQueueKey, pubQueue);
             }
 

@@ -36,7 +36,7 @@ namespace Nornerio.Bamboo.Hyperlink.Types
             
             // Unknown gender is left out of the text form but still counts in Equals and
             // GetHashCode.
-            if (gender != StoredAvatarGenderType.Unknown)
+            if (gender != StoredAvatarGenderType.Null)
             {
                 strBuilder.Append("-");
                 strBuilder.Append(gender.ToString());

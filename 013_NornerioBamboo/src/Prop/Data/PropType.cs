@@ -2,11 +2,12 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Nornerio.Bamboo.Hyperlink;
 using Nornerio.Bamboo.Parsers;
-using Nornerio.Bamboo.Utils;
 using Robertluo;
 
 namespace Nornerio.Bamboo.Prop.Data
 {
+    using Nornerio.Bamboo.Utils;
+
     /// <summary>
     /// 通用物品种类元信息类
     /// </summary>

@@ -5,11 +5,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Nornerio.Bamboo.Hyperlink;
 using Nornerio.Bamboo.Pull;
-using Nornerio.Bamboo.Utils;
 using Robertluo;
 
 namespace Nornerio.Bamboo.Prop.Data
 {
+    using Nornerio.Bamboo.Utils;
+
     [Serializable]
     public class Property
     {

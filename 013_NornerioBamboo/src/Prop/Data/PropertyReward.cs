@@ -4,11 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using Nornerio.Bamboo.Extension;
 using Nornerio.Bamboo.Parsers;
 using Nornerio.Bamboo.Prop.Data.Stored;
-using Nornerio.Bamboo.Utils;
 using Robertluo;
 
 namespace Nornerio.Bamboo.Prop.Data
 {
+    using Nornerio.Bamboo.Utils;
+
     [Serializable]
     public class PropertyReward : StoredItemSeedHub
     {

@@ -1,6 +1,7 @@
+using System;
+
 namespace Nornerio.Bamboo.Prop.Data.Extensions
 {
-    using System;
     using System.Collections.Generic;
     using System.Linq;
     using Nornerio.Bamboo.Extensions.ListExtension;
