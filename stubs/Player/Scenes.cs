@@ -1,0 +1,52 @@
+// Stand-in for the Unity player's build settings: the scenes in build order, and for each the components that its
+// start object holds (the scene files themselves are the engine's and are not rebuilt).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        public const string First = "MainScene";
+
+        // scene name -> the full names of the components its root object holds
+        public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
+        {
+            { "MainScene", new[] { "Common.MainScene" } },
+            { "ApplicationEntryScenes", new[] { "Common.ApplicationEntryScenes" } },
+        };
+
+        public static void Install()
+        {
+            SceneManager.BuildScenes.Clear();
+            SceneManager.BuildScenes.AddRange(Table.Keys);
+            SceneManager.SceneBuilder = Build;
+        }
+
+        /// <summary>Loads the first scene, as the player does at launch.</summary>
+        public static void Start()
+        {
+            Debug.Log("[Player] start scene " + First);
+            Build(First);
+        }
+
+        public static void Build(string scene)
+        {
+            if (!Table.TryGetValue(scene, out var components))
+            {
+                Debug.Log($"[Player] scene {scene} has no start object");
+                return;
+            }
+            var root = new GameObject(scene);
+            foreach (var name in components)
+            {
+                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+                if (type == null) { Debug.LogError($"[Player] scene {scene}: no component {name} in the build"); continue; }
+                root.AddComponent(type);
+            }
+        }
+    }
+}

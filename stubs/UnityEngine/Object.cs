@@ -1,0 +1,191 @@
+// Stand-in for the Unity engine (UnityEngine.Object): identity, Unity's `== null` for destroyed objects,
+// Instantiate (a clone of the hierarchy with references inside it remapped), Destroy and the Find calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_NextId = 1;
+        readonly int m_InstanceID = s_NextId++;
+        string m_Name = "";
+        internal bool m_Destroyed;
+        internal bool m_DontDestroyOnLoad;
+
+        public virtual string name { get => m_Name; set => m_Name = value; }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() => m_InstanceID;
+        public override int GetHashCode() => m_InstanceID;
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && IsNull(this));
+        public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().FullName})";
+
+        internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
+        public static implicit operator bool(Object exists) => !IsNull(exists);
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xn = IsNull(x), yn = IsNull(y);
+            if (xn || yn) return xn && yn;
+            return ReferenceEquals(x, y);
+        }
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        // Destroy: at the end of the current frame, as Unity does.
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            EngineLoop.ScheduleDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            obj.DestroyNow();
+        }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (IsNull(target)) return;
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+            else target.m_DontDestroyOnLoad = true;
+        }
+
+        internal virtual void DestroyNow() { m_Destroyed = true; }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static Object Instantiate(Object original) => Instantiate(original, null, false);
+        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            var o = Instantiate(original, null, false);
+            var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return o;
+        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            var o = Instantiate(original, parent, false);
+            var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return o;
+        }
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is GameObject go) return CloneHierarchy(go, parent, instantiateInWorldSpace);
+            if (original is Component c)
+            {
+                var cloneRoot = CloneHierarchy(c.gameObject, parent, instantiateInWorldSpace);
+                int index = c.gameObject.m_Components.IndexOf(c);
+                return cloneRoot.m_Components[index];
+            }
+            var copy = (Object)original.MemberwiseCloneObject();
+            copy.name = original.name + "(Clone)";
+            return copy;
+        }
+
+        internal object MemberwiseCloneObject()
+        {
+            var copy = (Object)MemberwiseClone();
+            typeof(Object).GetField("m_InstanceID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, s_NextId++);
+            return copy;
+        }
+
+        static GameObject CloneHierarchy(GameObject original, Transform parent, bool worldStays)
+        {
+            var map = new Dictionary<Object, Object>();
+            var clone = CloneObjects(original, map);
+            foreach (var pair in map) RemapFields(pair.Value, map);
+            clone.name = original.name + "(Clone)";
+            clone.transform.SetParent(parent, worldStays);
+            clone.m_DontDestroyOnLoad = false;
+            if (clone.activeInHierarchy) clone.ActivateTree();
+            return clone;
+        }
+
+        static GameObject CloneObjects(GameObject original, Dictionary<Object, Object> map)
+        {
+            var go = (GameObject)original.MemberwiseCloneObject();
+            go.m_Components = new List<Component>();
+            map[original] = go;
+            foreach (var c in original.m_Components)
+            {
+                var cc = (Component)c.MemberwiseCloneObject();
+                cc.m_GameObject = go;
+                cc.m_Awoken = false; cc.m_Started = false; cc.m_EnabledCalled = false;
+                if (cc is MonoBehaviour mb) mb.ResetRuntimeState();
+                go.m_Components.Add(cc);
+                map[c] = cc;
+            }
+            var t = (Transform)map[original.transform];
+            t.m_Children = new List<Transform>();
+            t.m_Parent = null;
+            foreach (var child in original.transform.m_Children)
+            {
+                var childClone = CloneObjects(child.gameObject, map);
+                childClone.transform.m_Parent = t;
+                t.m_Children.Add(childClone.transform);
+            }
+            EngineLoop.Register(go);
+            return go;
+        }
+
+        static void RemapFields(Object target, Dictionary<Object, Object> map)
+        {
+            if (target is GameObject) return;
+            for (var type = target.GetType(); type != null && type != typeof(Component) && type != typeof(Object); type = type.BaseType)
+            {
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
+                    var v = f.GetValue(target);
+                    if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(target, n); }
+                    else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+                    {
+                        var copy = (Array)arr.Clone();
+                        for (int i = 0; i < copy.Length; i++)
+                            if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var n)) copy.SetValue(n, i);
+                        f.SetValue(target, copy);
+                    }
+                    else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        var copy = (IList)Activator.CreateInstance(v.GetType());
+                        foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e);
+                        f.SetValue(target, copy);
+                    }
+                }
+            }
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
+        public static Object FindObjectOfType(Type type, bool includeInactive) => FindObjectsOfType(type, includeInactive).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            var result = new List<Object>();
+            foreach (var go in EngineLoop.AllGameObjects())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) result.Add(go);
+                foreach (var c in go.m_Components)
+                    if (type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.enabled)) result.Add(c);
+            }
+            return result.ToArray();
+        }
+    }
+
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+}
