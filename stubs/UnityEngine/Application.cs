@@ -15,7 +15,7 @@ namespace UnityEngine
     public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -83,7 +83,7 @@ namespace UnityEngine
         public static bool CanStreamedLevelBeLoaded(string levelName) => SceneManagement.SceneManager.BuildScenes.Contains(levelName);
     }
 
-    public struct Resolution
+    public partial struct Resolution
     {
         public int width { get; set; }
         public int height { get; set; }
@@ -94,7 +94,7 @@ namespace UnityEngine
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 
-    public static class Screen
+    public static partial class Screen
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
@@ -115,7 +115,7 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
-    public static class SleepTimeout
+    public static partial class SleepTimeout
     {
         public const int NeverSleep = -1;
         public const int SystemSetting = -2;
@@ -123,7 +123,7 @@ namespace UnityEngine
 
     public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 
-    public static class SystemInfo
+    public static partial class SystemInfo
     {
         public const string unsupportedIdentifier = "n/a";
         public static string deviceUniqueIdentifier => Environment.MachineName;

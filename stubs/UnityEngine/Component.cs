@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Component : Object
+    public partial class Component : Object
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken, m_Started, m_EnabledCalled;
@@ -60,7 +60,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         bool m_Enabled = true;
         public bool enabled

@@ -26,7 +26,7 @@ namespace UnityEngine
         bool IsLogTypeAllowed(LogType logType);
     }
 
-    public class Logger : ILogger
+    public partial class Logger : ILogger
     {
         public Logger(ILogHandler handler) { logHandler = handler; }
         public ILogHandler logHandler { get; set; }
@@ -43,7 +43,7 @@ namespace UnityEngine
         public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
     }
 
-    public static class Debug
+    public static partial class Debug
     {
         sealed class ConsoleHandler : ILogHandler
         {

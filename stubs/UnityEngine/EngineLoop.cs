@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public static class EngineLoop
+    public static partial class EngineLoop
     {
         internal sealed class InvokeEntry
         {

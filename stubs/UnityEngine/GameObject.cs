@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
@@ -169,9 +169,11 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             if (activeInHierarchy) DeactivateTree(true);
-            foreach (var child in transform.m_Children.ToArray()) child.gameObject.DestroyNow();
-            foreach (var c in m_Components.ToArray()) c.DestroyComponent();
-            transform.m_Parent?.m_Children.Remove(transform);
+            var t = transform;
+            foreach (var child in t.m_Children.ToArray()) child.gameObject.DestroyNow();
+            foreach (var c in m_Components.ToArray()) if (c != t) c.DestroyComponent();
+            t.m_Parent?.m_Children.Remove(t);
+            t.m_Destroyed = true;
             m_Destroyed = true;
             EngineLoop.Unregister(this);
         }

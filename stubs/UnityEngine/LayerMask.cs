@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct LayerMask
+    public partial struct LayerMask
     {
         int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
@@ -17,7 +17,7 @@ namespace UnityEngine
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { var l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
-    public static class JsonUtility
+    public static partial class JsonUtility
     {
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)

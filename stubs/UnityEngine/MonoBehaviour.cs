@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal List<EngineLoop.InvokeEntry> m_Invokes = new List<EngineLoop.InvokeEntry>();

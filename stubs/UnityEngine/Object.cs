@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         static int s_NextId = 1;
         readonly int m_InstanceID = s_NextId++;

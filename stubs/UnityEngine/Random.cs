@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Random): seeded pseudo-random numbers.
 namespace UnityEngine
 {
-    public static class Random
+    public static partial class Random
     {
         static System.Random s_Random = new System.Random();
         static int s_Seed;

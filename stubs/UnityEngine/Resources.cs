@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Resources
+    public static partial class Resources
     {
         public static List<string> Roots { get; } = new List<string> { Path.Combine(AppContext.BaseDirectory, "Resources") };
 
@@ -44,7 +44,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
     }
 
-    public class TextAsset : Object
+    public partial class TextAsset : Object
     {
         readonly byte[] m_Bytes;
         public TextAsset() : this("") { }
@@ -55,7 +55,7 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public class ScriptableObject : Object
+    public partial class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(Type type)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Time): advanced by the stand-in's player loop, frame by frame.
 namespace UnityEngine
 {
-    public static class Time
+    public static partial class Time
     {
         public static float time { get; private set; }
         public static double timeAsDouble => time;

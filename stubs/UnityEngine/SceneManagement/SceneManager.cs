@@ -8,7 +8,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-    public struct Scene
+    public partial struct Scene
     {
         readonly int m_Handle;
         internal Scene(int handle) { m_Handle = handle; }
@@ -30,7 +30,7 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode() => m_Handle;
     }
 
-    public static class SceneManager
+    public static partial class SceneManager
     {
         sealed class Pending { public string Name; public LoadSceneMode Mode; public AsyncOperation Op; }
 
