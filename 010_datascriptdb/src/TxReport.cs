@@ -7,7 +7,7 @@ namespace datascript.db
 {
 
     [Serializable]
-    public class TxReport : DeftypeBase.datascript.db.TxReport15860, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, System.Collections.IDictionary, IHashEq, Counted, IRecord, IKeywordLookup
+    public class TxReport : DeftypeBase.datascript.db.TxReport15860, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, IHashEq, Counted, IRecord, IKeywordLookup
     {
         static TxReport()
         {

@@ -6,7 +6,7 @@ using clojure.lang;
 namespace datascript.query
 {
     [Serializable]
-    public partial class Context : DeftypeBase.datascript.query.Context20273, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, System.Collections.IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+    public partial class Context : DeftypeBase.datascript.query.Context20273, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
     {
         static Context()
         {

@@ -9,7 +9,7 @@ using Tuple = clojure.lang.Tuple;
 namespace datascript.pull_parser
 {
 	[Serializable]
-	public partial class PullAttrName : PullAttrName16428, IObj, IPersistentMap, Associative, ILookup, IPullSpecComponent, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+	public partial class PullAttrName : PullAttrName16428, IObj, IPersistentMap, Associative, ILookup, IPullSpecComponent, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
 	{
 		static PullAttrName()
 		{

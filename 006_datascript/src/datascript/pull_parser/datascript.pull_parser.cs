@@ -1,7 +1,7 @@
 namespace datascript.pull_parser {
 
     [System.Serializable]
-    public partial class PullPattern : DeftypeBase.datascript.pull_parser.PullPattern16867, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, clojure.lang.ILookup, IPullSpecComponent, clojure.lang.IPersistentCollection, System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
+    public partial class PullPattern : DeftypeBase.datascript.pull_parser.PullPattern16867, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, clojure.lang.ILookup, IPullSpecComponent, clojure.lang.IPersistentCollection, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
         static PullPattern() {
             const__0 = global::clojure.lang.RT.keyword(null, "specs");
             // The basis vector [:specs] drives record enumeration. const__18 holds the same value.

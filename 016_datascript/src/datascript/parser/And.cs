@@ -7,7 +7,7 @@ using clojure.lang;
 namespace datascript.parser
 {
 	[Serializable]
-	public partial class And : DeftypeBase.datascript.parser.And19636, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+	public partial class And : DeftypeBase.datascript.parser.And19636, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
 	{
 		/// <summary>
 		/// Field keys and clojure.core vars are resolved once per type; the methods call getRawRoot

@@ -2,7 +2,7 @@ using clojure.lang;
 
 namespace datascript.parser {
 [System.SerializableAttribute()]
-public partial class Function : DeftypeBase.datascript.parser.Function19356, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
+public partial class Function : DeftypeBase.datascript.parser.Function19356, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
 static Function() {
 const__0 = clojure.lang.RT.keyword(null, "fn");
 const__1 = clojure.lang.RT.keyword(null, "args");

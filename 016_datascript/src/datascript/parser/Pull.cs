@@ -7,7 +7,7 @@ using clojure.lang;
 namespace datascript.parser {
     [Serializable]
     public partial class Pull :DeftypeBase.datascript.parser.Pull18787
-        , clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted
+        , clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted
         , IFindVars{
         /// <summary>
         /// Keywords and vars are resolved once here, so the lookup and map methods below can

@@ -1,7 +1,7 @@
 namespace datascript.parser
 {
     [System.Serializable]
-    public class RulesVar : DeftypeBase.datascript.parser.RulesVar18123, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted
+    public class RulesVar : DeftypeBase.datascript.parser.RulesVar18123, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted
     {
 
         /// <summary>

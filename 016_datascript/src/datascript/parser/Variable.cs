@@ -7,8 +7,7 @@ using clojure.lang;
 namespace datascript.parser
 {
     [Serializable]
-    public partial class Variable : DeftypeBase.datascript.parser.Variable17969, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection,
-                                    IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+    public partial class Variable : DeftypeBase.datascript.parser.Variable17969, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
     {
         
         static Variable()

@@ -8,7 +8,7 @@ using Tuple = clojure.lang.Tuple;
 namespace datascript.parser
 {
 	[Serializable]
-	public partial class Pattern : DeftypeBase.datascript.parser.Pattern19232, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, System.Collections.IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+	public partial class Pattern : DeftypeBase.datascript.parser.Pattern19232, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
 	{
 		static Pattern()
 		{

@@ -11,7 +11,7 @@ namespace datascript.parser
     /// change returns a new instance.
     /// </summary>
     [Serializable]
-    public class Aggregate : Aggregate18725, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted, IFindVars
+    public class Aggregate : Aggregate18725, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted, IFindVars
     {
         static readonly Keyword FnKey;
 

@@ -5,7 +5,7 @@ using clojure.lang;
 namespace datascript.parser {
 
 [global::System.Serializable]
-public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPersistentMap, Associative, global::datascript.parser.ITraversable, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted, global::datascript.parser.IFindElements{
+public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPersistentMap, Associative, global::datascript.parser.ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted, global::datascript.parser.IFindElements{
 
 	/// <summary>
 	/// Resolves keywords and vars once per type; the methods later read each var's current root at

@@ -35,7 +35,7 @@ namespace datascript.parser {
     
     
     [global::System.Serializable()]
-    public partial class BindIgnore : global::DeftypeBase.datascript.parser.BindIgnore18419, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, datascript.parser.ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, global::System.Collections.IDictionary, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
+    public partial class BindIgnore : global::DeftypeBase.datascript.parser.BindIgnore18419, clojure.lang.IObj, clojure.lang.IPersistentMap, clojure.lang.Associative, datascript.parser.ITraversable, clojure.lang.ILookup, clojure.lang.IPersistentCollection, clojure.lang.IRecord, clojure.lang.IHashEq, clojure.lang.IKeywordLookup, clojure.lang.Counted {
         
         /// <summary>
         /// These resolve the clojure.core vars once, when the type is first used. Each call then

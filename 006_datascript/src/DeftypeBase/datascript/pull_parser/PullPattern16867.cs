@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using clojure.lang;
+
+namespace DeftypeBase.datascript.pull_parser
+{
+    /// <summary>
+    /// Record base: the fields, and the interface members mapped onto the methods the record overrides.
+    /// </summary>
+    public abstract partial class PullPattern16867 : IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted, global::datascript.pull_parser.IPullSpecComponent
+    {
+        public object specs;
+        public object __meta;
+        public object __extmap;
+        public int __hash;
+        public int __hasheq;
+
+        public PullPattern16867() { }
+        public PullPattern16867(object specs, object __meta, object __extmap, int __hash, int __hasheq)
+        {
+            this.specs = specs;
+            this.__meta = __meta;
+            this.__extmap = __extmap;
+            this.__hash = __hash;
+            this.__hasheq = __hasheq;
+        }
+        public PullPattern16867(object specs) : this(specs, null, null, 0, 0) { }
+        public PullPattern16867(object specs, object __meta, object __extmap) : this(specs, __meta, __extmap, 0, 0) { }
+
+        public abstract global::clojure.lang.IPersistentMap meta();
+        public abstract global::clojure.lang.IObj withMeta(global::clojure.lang.IPersistentMap newMeta);
+        public abstract object valAt(object key);
+        public abstract object valAt(object key, object notFound);
+        public abstract global::clojure.lang.ILookupThunk getLookupThunk(global::clojure.lang.Keyword key);
+        public abstract int count();
+        public abstract global::clojure.lang.IPersistentCollection empty();
+        public abstract global::clojure.lang.IPersistentMap cons(object entry);
+        public abstract global::clojure.lang.IMapEntry entryAt(object k);
+        public abstract global::clojure.lang.ISeq seq();
+        public abstract global::System.Collections.Generic.IEnumerator<global::clojure.lang.IMapEntry> GetMapEntryEnumerator();
+        public abstract global::clojure.lang.IPersistentMap assoc(object key, object newval);
+        public abstract global::clojure.lang.IPersistentMap assocEx(object key, object val);
+        public abstract global::clojure.lang.IPersistentMap without(object key);
+        public abstract global::clojure.lang.Associative AssocAsAssociative(object key, object val);
+        public abstract int CountEntries();
+        public abstract global::clojure.lang.IPersistentCollection ConsEntry(object o);
+        public abstract int ItemCount();
+        public abstract int get_Count();
+        public abstract bool get_IsFixedSize();
+        public abstract bool get_IsReadOnly();
+        public abstract bool get_IsSynchronized();
+        public abstract object get_Item(object key);
+        public abstract void set_Item(object key, object val);
+        public abstract void Remove(object key);
+        public abstract global::System.Collections.ICollection get_Keys();
+        public abstract object get_SyncRoot();
+        public abstract global::System.Collections.ICollection get_Values();
+        public abstract void Add(object key, object val);
+        public abstract void Clear();
+        public abstract bool Contains(object key);
+        public abstract void CopyTo(global::System.Array array, int index);
+        public abstract global::System.Collections.IDictionaryEnumerator GetDictionaryEnumerator();
+        public abstract global::System.Collections.IEnumerator GetEnumerator3();
+        public abstract bool HasArity(int n);
+        public bool containsKey(object k) { return !Util.identical(this, valAt(k, this)); }
+        public bool equiv(object o) { return ReferenceEquals(this, o) || (o != null && o.GetType() == GetType() && APersistentMap.mapEquals(this, o)); }
+        public int hasheq() { if (__hasheq == 0) __hasheq = Murmur3.HashUnordered(this); return __hasheq; }
+        public override int GetHashCode() { if (__hash == 0) __hash = Murmur3.HashUnordered(this); return __hash; }
+
+        Associative Associative.assoc(object key, object val) { return AssocAsAssociative(key, val); }
+        IPersistentCollection IPersistentCollection.cons(object o) { return ConsEntry(o); }
+        int IPersistentCollection.count() { return CountEntries(); }
+        int Counted.count() { return ItemCount(); }
+        IEnumerator<IMapEntry> IEnumerable<IMapEntry>.GetEnumerator() { return GetMapEntryEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator3(); }
+        IDictionaryEnumerator IDictionary.GetEnumerator() { return GetDictionaryEnumerator(); }
+        object IDictionary.this[object key] { get { return get_Item(key); } set { set_Item(key, value); } }
+        ICollection IDictionary.Keys { get { return get_Keys(); } }
+        ICollection IDictionary.Values { get { return get_Values(); } }
+        bool IDictionary.IsReadOnly { get { return get_IsReadOnly(); } }
+        bool IDictionary.IsFixedSize { get { return get_IsFixedSize(); } }
+        int ICollection.Count { get { return get_Count(); } }
+        bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
+        object ICollection.SyncRoot { get { return get_SyncRoot(); } }
+        protected internal static Keyword const__0;
+        protected internal static Var const__2;
+        protected internal static Var const__3;
+        protected internal static Var const__4;
+        protected internal static Var const__5;
+        protected internal static object const__6;
+        protected internal static Var const__7;
+        protected internal static Var const__8;
+        protected internal static object const__9;
+        protected internal static Var const__10;
+        protected internal static Var const__11;
+        protected internal static Var const__12;
+        protected internal static Var const__14;
+        protected internal static Var const__15;
+        protected internal static Var const__16;
+        protected internal static Var const__17;
+        protected internal static AFn const__18;
+        protected internal static Var const__19;
+        protected internal static Var const__20;
+        protected internal static Var const__21;
+        protected internal static Var const__22;
+        protected internal static Var const__23;
+        protected internal static Var const__24;
+        protected internal static Var const__25;
+        protected internal static object const__26;
+        protected internal static Var const__27;
+        protected internal static Var const__28;
+        protected internal static Var const__29;
+        protected internal static Var const__30;
+        protected internal static object const__31;
+        protected internal static Var const__32;
+        protected internal static Var const__33;
+        protected internal static Var const__34;
+        protected internal static Keyword const__35;
+        protected internal static Var const__36;
+        protected internal static Keyword const__37;
+        protected internal static Var const__38;
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using clojure.lang;
+
+namespace DeftypeBase.datascript.parser
+{
+    /// <summary>
+    /// Record base: the fields, and the interface members mapped onto the methods the record overrides.
+    /// </summary>
+    public abstract partial class Aggregate18725 : IObj, IPersistentMap, Associative, global::datascript.parser.ITraversable, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted, global::datascript.parser.IFindVars
+    {
+        public object fn;
+        public object args;
+        public object __meta;
+        public object __extmap;
+        public int __hash;
+        public int __hasheq;
+
+        public Aggregate18725() { }
+        public Aggregate18725(object fn, object args, object __meta, object __extmap, int __hash, int __hasheq)
+        {
+            this.fn = fn;
+            this.args = args;
+            this.__meta = __meta;
+            this.__extmap = __extmap;
+            this.__hash = __hash;
+            this.__hasheq = __hasheq;
+        }
+        public Aggregate18725(object fn, object args) : this(fn, args, null, null, 0, 0) { }
+        public Aggregate18725(object fn, object args, object __meta, object __extmap) : this(fn, args, __meta, __extmap, 0, 0) { }
+
+        public abstract object _find_vars();
+        public abstract object _collect_vars(object acc);
+        public abstract object _collect(object pred, object acc);
+        public abstract object _postwalk(object f);
+        public abstract IPersistentMap meta();
+        public abstract IObj withMeta(IPersistentMap newMeta);
+        public abstract object valAt(object key);
+        public abstract object valAt(object key, object notFound);
+        public abstract ILookupThunk getLookupThunk(Keyword key);
+        public abstract int count();
+        public abstract IPersistentCollection empty();
+        public abstract IPersistentMap cons(object entry);
+        public abstract IMapEntry entryAt(object key);
+        public abstract ISeq seq();
+        public abstract IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07();
+        public abstract IPersistentMap assoc(object key, object val);
+        public abstract IPersistentMap assocEx(object key, object val);
+        public abstract IPersistentMap without(object key);
+        public abstract Associative __n91bdb72e71ba818ea9b6e136(object key, object val);
+        public abstract int __n143e375b54a12c364671503c();
+        public abstract IPersistentCollection __n63652787d44f2f4dfe36c090(object entry);
+        public abstract int __n95c1fc031f3a645cd146716e();
+        public abstract int get_Count();
+        public abstract bool get_IsFixedSize();
+        public abstract bool get_IsReadOnly();
+        public abstract bool get_IsSynchronized();
+        public abstract object get_Item(object key);
+        public abstract void set_Item(object key, object value);
+        public abstract void Remove(object key);
+        public abstract ICollection get_Keys();
+        public abstract object get_SyncRoot();
+        public abstract ICollection get_Values();
+        public abstract void Add(object key, object value);
+        public abstract void Clear();
+        public abstract bool Contains(object key);
+        public abstract void CopyTo(Array array, int index);
+        public abstract IDictionaryEnumerator __n963379ade8952e488784a616();
+        public abstract IEnumerator __n6444e0aa272a36d38da71428();
+        public abstract bool HasArity(int arity);
+        public bool containsKey(object k) { return !Util.identical(this, valAt(k, this)); }
+        public bool equiv(object o) { return ReferenceEquals(this, o) || (o != null && o.GetType() == GetType() && APersistentMap.mapEquals(this, o)); }
+        public int hasheq() { if (__hasheq == 0) __hasheq = Murmur3.HashUnordered(this); return __hasheq; }
+        public override int GetHashCode() { if (__hash == 0) __hash = Murmur3.HashUnordered(this); return __hash; }
+
+        Associative Associative.assoc(object key, object val) { return __n91bdb72e71ba818ea9b6e136(key, val); }
+        IPersistentCollection IPersistentCollection.cons(object o) { return __n63652787d44f2f4dfe36c090(o); }
+        int IPersistentCollection.count() { return __n143e375b54a12c364671503c(); }
+        int Counted.count() { return __n95c1fc031f3a645cd146716e(); }
+        IEnumerator<IMapEntry> IEnumerable<IMapEntry>.GetEnumerator() { return __n340d4d2c9f7d68221693fc07(); }
+        IEnumerator IEnumerable.GetEnumerator() { return __n6444e0aa272a36d38da71428(); }
+        IDictionaryEnumerator IDictionary.GetEnumerator() { return __n963379ade8952e488784a616(); }
+        object IDictionary.this[object key] { get { return get_Item(key); } set { set_Item(key, value); } }
+        ICollection IDictionary.Keys { get { return get_Keys(); } }
+        ICollection IDictionary.Values { get { return get_Values(); } }
+        bool IDictionary.IsReadOnly { get { return get_IsReadOnly(); } }
+        bool IDictionary.IsFixedSize { get { return get_IsFixedSize(); } }
+        int ICollection.Count { get { return get_Count(); } }
+        bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
+        object ICollection.SyncRoot { get { return get_SyncRoot(); } }
+
+        /// <summary>
+        /// Lookup thunk for :args: reads the field of a target of the captured class, otherwise returns itself.
+        /// </summary>
+        public sealed class dk : ILookupThunk, IObj
+        {
+            readonly IPersistentMap __meta;
+            readonly object gclass;
+            public dk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public object get(object target) { return Util.classOf(target) == gclass ? ((Aggregate18725)target).args : this; }
+            public IPersistentMap meta() { return __meta; }
+            public IObj withMeta(IPersistentMap meta) { return new dk(meta, gclass); }
+        }
+
+        /// <summary>
+        /// Lookup thunk for :fn: reads the field of a target of the captured class, otherwise returns itself.
+        /// </summary>
+        public sealed class dm : ILookupThunk, IObj
+        {
+            readonly IPersistentMap __meta;
+            readonly object gclass;
+            public dm(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public object get(object target) { return Util.classOf(target) == gclass ? ((Aggregate18725)target).fn : this; }
+            public IPersistentMap meta() { return __meta; }
+            public IObj withMeta(IPersistentMap meta) { return new dm(meta, gclass); }
+        }
+    }
+}
