@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 using clojure.lang.Runtime;
 
 namespace datascript.db

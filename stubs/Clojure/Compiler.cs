@@ -94,7 +94,7 @@ namespace clojure.lang
     public sealed class RecordEnumerable : System.Collections.Generic.IEnumerable<IMapEntry>
     {
         readonly ILookup _rec; readonly IPersistentVector _basis; readonly System.Collections.IEnumerator _ext;
-        public RecordEnumerable(ILookup rec, IPersistentVector basis, System.Collections.IEnumerator extmapIter) { _rec = rec; _basis = basis; _ext = extmapIter; }
+        public RecordEnumerable(ILookup rec, object basis, System.Collections.IEnumerator extmapIter) { _rec = rec; _basis = (IPersistentVector)basis; _ext = extmapIter; }
         public System.Collections.Generic.IEnumerator<IMapEntry> GetEnumerator()
         {
             for (int i = 0; i < _basis.count(); i++) { var k = _basis.nth(i); yield return MapEntry.create(k, _rec.valAt(k)); }
@@ -110,7 +110,7 @@ namespace clojure.lang.Runtime
     public sealed class ImmutableDictionaryEnumerator : System.Collections.IDictionaryEnumerator
     {
         readonly System.Collections.Generic.IEnumerator<IMapEntry> _e;
-        public ImmutableDictionaryEnumerator(IPersistentMap map) { _e = map.GetEnumerator(); }
+        public ImmutableDictionaryEnumerator(object map) { _e = ((IPersistentMap)map).GetEnumerator(); }
         public System.Collections.DictionaryEntry Entry { get { return new System.Collections.DictionaryEntry(_e.Current.key(), _e.Current.val()); } }
         public object Key { get { return _e.Current.key(); } }
         public object Value { get { return _e.Current.val(); } }

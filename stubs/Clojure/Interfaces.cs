@@ -12,6 +12,7 @@ namespace clojure.lang
     public interface Counted { int count(); }
     public interface Sequential { }
     public interface IRecord { }
+    public interface MapEquivalence { }
     public interface IType { }
     public interface IHashEq { int hasheq(); }
     public interface Named { string getNamespace(); string getName(); }

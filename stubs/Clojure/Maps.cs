@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace clojure.lang
 {
     [Serializable]
-    public abstract class APersistentMap : AFn, IPersistentMap, IObj, IHashEq, ICollection
+    public abstract class APersistentMap : AFn, IPersistentMap, IObj, IHashEq, ICollection, MapEquivalence
     {
         public abstract IPersistentMap meta();
         public abstract IObj withMeta(IPersistentMap meta);

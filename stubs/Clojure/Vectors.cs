@@ -62,13 +62,13 @@ namespace clojure.lang
 
     public static class Tuple
     {
-        public static IPersistentVector create() { return PersistentVector.EMPTY; }
-        public static IPersistentVector create(object v1) { return PersistentVector.create(v1); }
-        public static IPersistentVector create(object v1, object v2) { return PersistentVector.create(v1, v2); }
-        public static IPersistentVector create(object v1, object v2, object v3) { return PersistentVector.create(v1, v2, v3); }
-        public static IPersistentVector create(object v1, object v2, object v3, object v4) { return PersistentVector.create(v1, v2, v3, v4); }
-        public static IPersistentVector create(object v1, object v2, object v3, object v4, object v5) { return PersistentVector.create(v1, v2, v3, v4, v5); }
-        public static IPersistentVector create(object v1, object v2, object v3, object v4, object v5, object v6) { return PersistentVector.create(v1, v2, v3, v4, v5, v6); }
+        public static PersistentVector create() { return PersistentVector.EMPTY; }
+        public static PersistentVector create(object v1) { return PersistentVector.create(v1); }
+        public static PersistentVector create(object v1, object v2) { return PersistentVector.create(v1, v2); }
+        public static PersistentVector create(object v1, object v2, object v3) { return PersistentVector.create(v1, v2, v3); }
+        public static PersistentVector create(object v1, object v2, object v3, object v4) { return PersistentVector.create(v1, v2, v3, v4); }
+        public static PersistentVector create(object v1, object v2, object v3, object v4, object v5) { return PersistentVector.create(v1, v2, v3, v4, v5); }
+        public static PersistentVector create(object v1, object v2, object v3, object v4, object v5, object v6) { return PersistentVector.create(v1, v2, v3, v4, v5, v6); }
     }
 
     [Serializable]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.query
 {

@@ -151,7 +151,7 @@ namespace datascript.pull_parser
 		{
 			object recordClass = ((IFn)const__23.getRawRoot()).invoke((object)this);
             object k = keyword;
-			AttrLookupThunk thunk = null;
+			ClassEqualityThunk thunk = null;
 			switch (Util.hash(k))
 			{
 				case 1792381672:
@@ -159,7 +159,7 @@ namespace datascript.pull_parser
 					{
 						// The thunk captures the record's runtime class so it can check that it is
 						// applied to the same type.
-						thunk = new AttrLookupThunk((IPersistentMap)null, recordClass);
+						thunk = new ClassEqualityThunk((IPersistentMap)null, recordClass);
 					}
 					break;
 			}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.parser
 {

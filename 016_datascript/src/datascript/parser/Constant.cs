@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.parser{
 /// <summary>

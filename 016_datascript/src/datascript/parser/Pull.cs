@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections;
 
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 namespace datascript.parser {
     [Serializable]
     public partial class Pull :DeftypeBase.datascript.parser.Pull18787

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.parser {
 

@@ -84,6 +84,7 @@ namespace DeftypeBase.datascript.pull_parser
         bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
         object ICollection.SyncRoot { get { return get_SyncRoot(); } }
         protected internal static Keyword const__0;
+        protected internal static AFn const__1;
         protected internal static Var const__2;
         protected internal static Var const__3;
         protected internal static Var const__4;
@@ -95,6 +96,7 @@ namespace DeftypeBase.datascript.pull_parser
         protected internal static Var const__10;
         protected internal static Var const__11;
         protected internal static Var const__12;
+        protected internal static AFn const__13;
         protected internal static Var const__14;
         protected internal static Var const__15;
         protected internal static Var const__16;

@@ -33,11 +33,6 @@ namespace DeftypeBase.datascript.pull_parser
         public abstract bool equiv(object o);
         public abstract ISeq seq();
         public abstract int hasheq();
-        public abstract IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07();
-        public abstract Associative __n91bdb72e71ba818ea9b6e136(object k, object v);
-        public abstract int __n143e375b54a12c364671503c();
-        public abstract IPersistentCollection __n63652787d44f2f4dfe36c090(object e);
-        public abstract int __n95c1fc031f3a645cd146716e();
         public abstract int get_Count();
         public abstract bool get_IsFixedSize();
         public abstract bool get_IsReadOnly();
@@ -52,17 +47,16 @@ namespace DeftypeBase.datascript.pull_parser
         public abstract void Clear();
         public abstract bool Contains(object k);
         public abstract void CopyTo(Array array, int i);
-        public abstract IDictionaryEnumerator __n963379ade8952e488784a616();
-        public abstract IEnumerator __n6444e0aa272a36d38da71428();
         public abstract bool HasArity(int n);
 
-        Associative Associative.assoc(object key, object val) { return __n91bdb72e71ba818ea9b6e136(key, val); }
-        IPersistentCollection IPersistentCollection.cons(object o) { return __n63652787d44f2f4dfe36c090(o); }
-        int IPersistentCollection.count() { return __n143e375b54a12c364671503c(); }
-        int Counted.count() { return __n95c1fc031f3a645cd146716e(); }
-        IEnumerator<IMapEntry> IEnumerable<IMapEntry>.GetEnumerator() { return __n340d4d2c9f7d68221693fc07(); }
-        IEnumerator IEnumerable.GetEnumerator() { return __n6444e0aa272a36d38da71428(); }
-        IDictionaryEnumerator IDictionary.GetEnumerator() { return __n963379ade8952e488784a616(); }
+        Associative Associative.assoc(object key, object val) { return assoc(key, val); }
+        IPersistentCollection IPersistentCollection.cons(object o) { return cons(o); }
+        int IPersistentCollection.count() { return count(); }
+        int Counted.count() { return count(); }
+        IEnumerator<IMapEntry> IEnumerable<IMapEntry>.GetEnumerator() { return Entries(); }
+        IEnumerator<IMapEntry> Entries() { for (ISeq s = seq(); s != null; s = s.next()) yield return (IMapEntry)s.first(); }
+        IEnumerator IEnumerable.GetEnumerator() { return Entries(); }
+        IDictionaryEnumerator IDictionary.GetEnumerator() { return new clojure.lang.Runtime.ImmutableDictionaryEnumerator(this); }
         object IDictionary.this[object key] { get { return get_Item(key); } set { set_Item(key, value); } }
         ICollection IDictionary.Keys { get { return get_Keys(); } }
         ICollection IDictionary.Values { get { return get_Values(); } }

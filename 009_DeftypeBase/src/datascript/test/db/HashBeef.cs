@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 using System.Runtime.CompilerServices;
 using IList = System.Collections.IList;
 using IDictionary = System.Collections.IDictionary;

@@ -91,6 +91,7 @@ namespace DeftypeBase.datascript.db
         int ICollection.Count { get { return get_Count(); } }
         bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
         object ICollection.SyncRoot { get { return get_SyncRoot(); } }
+        protected internal static Keyword const__0;
         protected internal static Keyword const__1;
         protected internal static Keyword const__2;
         protected internal static Keyword const__3;
@@ -107,6 +108,7 @@ namespace DeftypeBase.datascript.db
         protected internal static Var const__14;
         protected internal static Var const__15;
         protected internal static Var const__16;
+        protected internal static AFn const__17;
         protected internal static Var const__18;
         protected internal static Var const__19;
         protected internal static Var const__20;

@@ -83,34 +83,34 @@ namespace DeftypeBase.datascript.parser
         int ICollection.Count { get { return get_Count(); } }
         bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
         object ICollection.SyncRoot { get { return get_SyncRoot(); } }
-        protected internal static object const__0;
-        protected internal static object const__1;
-        protected internal static object const__2;
-        protected internal static object const__3;
+        protected internal static Var const__0;
+        protected internal static Var const__1;
+        protected internal static Var const__2;
+        protected internal static Var const__3;
         protected internal static object const__4;
-        protected internal static object const__5;
-        protected internal static object const__6;
+        protected internal static Var const__5;
+        protected internal static Var const__6;
         protected internal static object const__7;
-        protected internal static object const__8;
-        protected internal static object const__9;
-        protected internal static object const__10;
-        protected internal static object const__11;
-        protected internal static object const__12;
-        protected internal static object const__13;
-        protected internal static object const__14;
-        protected internal static object const__15;
-        protected internal static object const__16;
-        protected internal static object const__17;
-        protected internal static object const__18;
-        protected internal static object const__19;
-        protected internal static object const__20;
-        protected internal static object const__21;
+        protected internal static Var const__8;
+        protected internal static Var const__9;
+        protected internal static Var const__10;
+        protected internal static Var const__11;
+        protected internal static Var const__12;
+        protected internal static Var const__13;
+        protected internal static Var const__14;
+        protected internal static Var const__15;
+        protected internal static Var const__16;
+        protected internal static Var const__17;
+        protected internal static Var const__18;
+        protected internal static Var const__19;
+        protected internal static Var const__20;
+        protected internal static Var const__21;
         protected internal static object const__22;
-        protected internal static object const__23;
-        protected internal static object const__24;
-        protected internal static object const__25;
-        protected internal static object const__26;
+        protected internal static Var const__23;
+        protected internal static Var const__24;
+        protected internal static Var const__25;
+        protected internal static Var const__26;
         protected internal static object const__27;
-        protected internal static object const__28;
+        protected internal static Var const__28;
     }
 }

@@ -93,6 +93,7 @@ namespace DeftypeBase.datascript.parser
         protected internal static Keyword const__0;
         protected internal static Keyword const__1;
         protected internal static Keyword const__2;
+        protected internal static AFn const__3;
         protected internal static Var const__4;
         protected internal static Var const__5;
         protected internal static Var const__6;
@@ -104,11 +105,12 @@ namespace DeftypeBase.datascript.parser
         protected internal static Var const__12;
         protected internal static Var const__13;
         protected internal static Var const__14;
+        protected internal static AFn const__15;
         protected internal static Var const__16;
         protected internal static Var const__17;
         protected internal static Var const__18;
         protected internal static Var const__19;
-        protected internal static object const__20;
+        protected internal static AFn const__20;
         protected internal static Var const__21;
         protected internal static Var const__22;
         protected internal static Var const__23;

@@ -86,6 +86,7 @@ namespace DeftypeBase.datascript.parser
         int ICollection.Count { get { return get_Count(); } }
         bool ICollection.IsSynchronized { get { return get_IsSynchronized(); } }
         object ICollection.SyncRoot { get { return get_SyncRoot(); } }
+        protected internal static Keyword const__0;
         protected internal static AFn const__1;
         protected internal static Var const__2;
         protected internal static Var const__3;

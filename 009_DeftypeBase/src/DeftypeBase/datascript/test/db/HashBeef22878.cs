@@ -57,38 +57,39 @@ namespace DeftypeBase.datascript.test.db
         IEnumerator IEnumerable.GetEnumerator() { return Entries(); }
         IDictionaryEnumerator IDictionary.GetEnumerator() { return new clojure.lang.Runtime.ImmutableDictionaryEnumerator(this); }
         protected internal static Keyword const__0;
-        protected internal static object const__1;
-        protected internal static object const__2;
-        protected internal static object const__3;
-        protected internal static object const__4;
-        protected internal static object const__5;
+        protected internal static AFn const__1;
+        protected internal static Var const__2;
+        protected internal static Var const__3;
+        protected internal static Var const__4;
+        protected internal static Var const__5;
         protected internal static object const__6;
-        protected internal static object const__7;
-        protected internal static object const__8;
+        protected internal static Var const__7;
+        protected internal static Var const__8;
         protected internal static object const__9;
-        protected internal static object const__10;
-        protected internal static object const__11;
-        protected internal static object const__12;
+        protected internal static Var const__10;
+        protected internal static Var const__11;
+        protected internal static Var const__12;
         protected internal static AFn const__13;
-        protected internal static object const__14;
-        protected internal static object const__15;
-        protected internal static object const__16;
-        protected internal static object const__17;
-        protected internal static object const__18;
-        protected internal static object const__19;
-        protected internal static object const__20;
-        protected internal static object const__21;
-        protected internal static object const__22;
-        protected internal static object const__23;
-        protected internal static object const__24;
-        protected internal static object const__25;
+        protected internal static Var const__14;
+        protected internal static Var const__15;
+        protected internal static Var const__16;
+        protected internal static Var const__17;
+        protected internal static AFn const__18;
+        protected internal static Var const__19;
+        protected internal static Var const__20;
+        protected internal static Var const__21;
+        protected internal static Var const__22;
+        protected internal static Var const__23;
+        protected internal static Var const__24;
+        protected internal static Var const__25;
         protected internal static object const__26;
-        protected internal static object const__27;
-        protected internal static object const__28;
-        protected internal static object const__29;
-        protected internal static object const__30;
+        protected internal static Var const__27;
+        protected internal static Var const__28;
+        protected internal static Var const__29;
+        protected internal static Var const__30;
         protected internal static object const__31;
         protected internal static object const__32;
+        protected internal static Keyword const__33;
 
         /// <summary>
         /// Lookup thunk for :x: reads the field of a target of the captured class, otherwise returns itself.
