@@ -1,13 +1,14 @@
 using System;
 using System.Runtime.CompilerServices;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 using clojure.lang.Runtime;
 
 namespace datascript.db
 {
 
     [Serializable]
-    public class TxReport : DeftypeBase.datascript.db.TxReport15860, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, System.Collections.IDictionary, IHashEq, Counted, IRecord, IKeywordLookup
+    public class TxReport : DeftypeBase.datascript.db.TxReport15860, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, IHashEq, Counted, IRecord, IKeywordLookup
     {
         static TxReport()
         {

@@ -2,11 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.query
 {
     [Serializable]
-    public partial class Context : DeftypeBase.datascript.query.Context20273, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, System.Collections.IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+    public partial class Context : DeftypeBase.datascript.query.Context20273, IObj, IPersistentMap, Associative, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
     {
         static Context()
         {
