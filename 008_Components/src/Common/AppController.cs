@@ -92,7 +92,7 @@ namespace Common
             if (Debug.isDebugBuild || Configs.g_IsLogMessage)
             {
                 TextLog.g_LogType |= TLogType.ltLog;
-                TextLog.g_LogType |= TLogType.ltMessage;
+                TextLog.g_LogType |= TLogType.ltAssert;
             }
 
             // All Unity console logging is switched off here. Output goes through TextLog, whose
