@@ -137,7 +137,8 @@ namespace clojure.lang
             if (((IPersistentSet)loaded.deref()).contains(name)) return;
             var init = Arcadia.Util.FindInitType(name.ToString());
             if (init == null) throw new FileNotFoundException("Could not locate " + name + " on load path.");
-            init.GetMethod("Initialize").Invoke(null, null);
+            try { init.GetMethod("Initialize").Invoke(null, null); }
+            catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             loaded.commute(new CoreFn("conj", x => ((IPersistentCollection)x[0]).cons(name)), null);
         }
 

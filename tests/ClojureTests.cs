@@ -1,0 +1,112 @@
+// Tests for the Clojure runtime parts: 004_part (nornerio.internal.repl) started by
+// Components.Clojure.ClojureHelper, and 011_part's protocol dispatchers (DataScript.cs).
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using clojure.lang;
+using Components.Clojure;
+using Xunit;
+
+public class ClojureTests
+{
+    const int ReplPort = 37221;
+
+    [Fact]
+    public void StartReplLoadsTheNamespaceAndServesTheLoopbackPort()
+    {
+        ClojureHelper.InitRuntime();
+        ClojureHelper.StartREPL();
+        try
+        {
+            var loaded = (IPersistentSet)((Ref)RT.var("clojure.core", "*loaded-libs*").deref()).deref();
+            Assert.True(loaded.contains(Symbol.intern("nornerio.internal.repl")));
+            Assert.IsType<ApplyReplRequires>(RT.var("nornerio.internal.repl", "init").getRawRoot());
+            Assert.Equal("A sequence of lib specs that are applied to `require`\n when a new command-line REPL is started.",
+                RT.var("nornerio.internal.repl", "requires").meta().valAt(RT.keyword(null, "doc")));
+
+            using (var client = new TcpClient("127.0.0.1", ReplPort))
+            {
+                var stream = client.GetStream();
+                stream.ReadTimeout = 5000;
+                var reader = new StreamReader(stream, Encoding.UTF8);
+                var writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true };
+                Assert.Equal("user=> ", ReadPrompt(reader));
+                writer.WriteLine("(+ 1 2)");
+                Assert.Contains("cannot read or evaluate", reader.ReadLine());
+            }
+        }
+        finally
+        {
+            ClojureHelper.StopREPL();
+        }
+        Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", ReplPort));
+    }
+
+    static string ReadPrompt(StreamReader reader)
+    {
+        var sb = new StringBuilder();
+        while (!sb.ToString().EndsWith("=> ")) sb.Append((char)reader.Read());
+        return sb.ToString();
+    }
+
+    [Fact]
+    public void StopReplWithoutServerAnswersNil()
+    {
+        ClojureHelper.InitRuntime();
+        Assert.Null(ClojureHelper.RequireAndInvokeClojure("nornerio.internal.repl", "stop-server", "no-such-server"));
+    }
+
+    [Fact]
+    public void RequireOfUnknownNamespaceThrows()
+    {
+        ClojureHelper.InitRuntime();
+        Assert.Throws<FileNotFoundException>(() => ClojureHelper.RequireAndInvokeClojure("no.such.namespace", "f"));
+    }
+
+    sealed class Conjable : datascript.impl.core.ITransientCollection, datascript.impl.core.ISeqable
+    {
+        public object _conj_BANG_(object x) { return "conj " + x; }
+        public object _seq() { return "seq"; }
+    }
+
+    static MethodImplCache Cache(string method, IPersistentMap impls = null)
+    {
+        var protocol = RT.map(RT.keyword(null, "var"), RT.var("datascript.impl.core", "ITransientCollection"), RT.keyword(null, "impls"), impls ?? PersistentArrayMap.EMPTY);
+        return new MethodImplCache(Symbol.intern(method), (IPersistentMap)protocol, RT.keyword(null, method));
+    }
+
+    [Fact]
+    public void DispatcherCallsTheInterfaceImplementationAndCachesItPerType()
+    {
+        var invoker = (TransientCollectionInvoker)TransientCollectionFnFactory.invokeStatic(Cache("-conj!"));
+        Assert.Null(invoker.__methodImplCache.fnFor(typeof(Conjable)));
+        Assert.Equal("conj 1", invoker.invoke(new Conjable(), 1L));
+        Assert.IsType<bg>(invoker.__methodImplCache.fnFor(typeof(Conjable)));
+        Assert.Equal("conj 2", invoker.invoke(new Conjable(), 2L));
+
+        var seqable = (SeqableInvoker)SeqableFnFactory.invokeStatic(Cache("-seq"));
+        Assert.Equal("seq", seqable.invoke(new Conjable()));
+    }
+
+    [Fact]
+    public void DispatcherUsesAnExtensionAndThrowsForATypeWithNone()
+    {
+        var viaExtension = new CoreFn("conj-string", a => a[0] + "+" + a[1]);
+        var impls = RT.map(typeof(string), RT.map(RT.keyword(null, "-conj!"), viaExtension));
+        var invoker = (TransientCollectionInvoker)TransientCollectionFnFactory.invokeStatic(Cache("-conj!", (IPersistentMap)impls));
+        Assert.Equal("a+b", invoker.invoke("a", "b"));
+        var e = Assert.Throws<ArgumentException>(() => invoker.invoke(42L, "b"));
+        Assert.Contains("No implementation of method: :-conj!", e.Message);
+        Assert.Contains("System.Int64", e.Message);
+    }
+
+    [Fact]
+    public void ProtocolVarIsDefinedOnlyOnce()
+    {
+        var first = SeqableVarHolder.invokeStatic();
+        Assert.Same(RT.var("datascript.impl.core", "ISeqable"), first);
+        Assert.Null(SeqableVarHolder.invokeStatic());
+        Assert.Equal(83, RT.var("datascript.impl.core", "ISeqable").meta().valAt(RT.keyword(null, "line")));
+    }
+}
