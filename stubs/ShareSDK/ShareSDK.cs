@@ -10,7 +10,22 @@ namespace cn.sharesdk.unity3d
     {
         public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
 
-        public static ShareSDK Instance { get; private set; }
+        static ShareSDK s_Instance;
+
+        /// <summary>The scene's ShareSDK object; made (and kept across scenes) at the first call when there is none.</summary>
+        public static ShareSDK Instance
+        {
+            get
+            {
+                if (s_Instance == null)
+                {
+                    var holder = new GameObject("ShareSDK");
+                    DontDestroyOnLoad(holder);
+                    s_Instance = holder.AddComponent<ShareSDK>();
+                }
+                return s_Instance;
+            }
+        }
 
         public EventHandler authHandler;
         public EventHandler shareHandler;
@@ -22,14 +37,14 @@ namespace cn.sharesdk.unity3d
 
         void Awake()
         {
-            Instance = this;
+            s_Instance = this;
         }
 
         void OnDestroy()
         {
-            if (Instance == this)
+            if (s_Instance == this)
             {
-                Instance = null;
+                s_Instance = null;
             }
         }
 
