@@ -4,5 +4,7 @@ namespace ThirdParty.Json.LitJson
     public static class JsonMapper
     {
         public static string ToJson(object obj) => global::LitJson.JsonMapper.ToJson(obj);
+
+        public static T ToObject<T>(string json) => global::LitJson.JsonMapper.ToObject<T>(json);
     }
 }
