@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SimpleFramework;
 
 namespace GameBase
 {

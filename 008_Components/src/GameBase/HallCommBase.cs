@@ -352,7 +352,7 @@ namespace GameBase
 			}
 
 			// Every state other than default or connected is reported as a reconnectable error.
-			if(netStateInfo.state != TNetState.nsDefault && netStateInfo.state != TNetState.nsConnected)//内置状态不要处理
+			if(netStateInfo.state != TNetState.nsNone && netStateInfo.state != TNetState.nsConnected)//内置状态不要处理
 			{
 				processErr(netStateInfo.info,true);
 			}

@@ -1,4 +1,3 @@
-using Systems.NetIO;
 
 namespace GameBase
 {

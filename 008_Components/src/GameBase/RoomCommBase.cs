@@ -409,7 +409,7 @@ namespace GameBase
             TextLog.writeLine(TLogType.ltWarning, "RoomCommBase.didReceiveNetState:" + netStateInfo.state);
             // Only states other than connected and exception are reported, and always as
             // reconnectable errors.
-            if (netStateInfo.state != TNetState.nsException && netStateInfo.state != TNetState.nsConnected) {
+            if (netStateInfo.state != TNetState.nsNone && netStateInfo.state != TNetState.nsConnected) {
                 processErr(netStateInfo.info, true);
             }
         }

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DBA;
 using Components.UI.PlayerInfo;
 using Components;
 using Components.Game;
 using Components.PlayerInfo;
-using Services.Core;
 using UnityEngine;
 using Common;
 using Components.HallParts;
 using Common.GameModel;
-using GameHallParts;
 
 namespace GameBase
 {

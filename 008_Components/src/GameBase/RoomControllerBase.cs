@@ -14,7 +14,6 @@ using Components.HurryUp;
 using Components.UserStoreInfo;
 using GameBase;
 using PokerGames.SDH.Room.View.SwitchByGameType;
-using ProtocolBuffer.data;
 using UnityEngine;
 using UnityEngine.Events;
 using Random = UnityEngine.Random;

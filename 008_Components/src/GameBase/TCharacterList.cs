@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameBase;
 
-using Hocoma.ConfigBasis;
 using Object = UnityEngine.Object;
 
 using Components;

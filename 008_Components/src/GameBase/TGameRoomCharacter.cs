@@ -1,17 +1,9 @@
-using Api.Game;
-using Api.Room.Enums;
-using ClientServiceEntities.IsxPacketEntity.GameCustomData;
-using ClientServiceEntities.IsxPacketEntity.UIControler;
 using Common;
 using Components.PlayerInfo;
 using DG.Tweening;
 using ExtSystem;
 using GameBase;
-using Global;
-using GuangZhou_3D_Hall.Client;
 using ICSharpCode.SharpZipLib.Zip;
-using ISXPacket;
-using ISXUtilityCs.Budp;
 
 namespace GameBase
 {
