@@ -3,11 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using clojure.lang;
+using Tuple = clojure.lang.Tuple;
 
 namespace datascript.parser
 {
 	[Serializable]
-	public partial class And : DeftypeBase.datascript.parser.And19636, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IDictionary, IRecord, IHashEq, IKeywordLookup, Counted
+	public partial class And : DeftypeBase.datascript.parser.And19636, IObj, IPersistentMap, Associative, ITraversable, ILookup, IPersistentCollection, IRecord, IHashEq, IKeywordLookup, Counted
 	{
 		/// <summary>
 		/// Field keys and clojure.core vars are resolved once per type; the methods call getRawRoot
