@@ -11,6 +11,7 @@ namespace Mahjong
         Concealed,
         Stand,
         Laid,
+        Shown,
     }
 
     /// <summary>
@@ -39,6 +40,7 @@ namespace Mahjong
         Lan       = 40,
         Zhu       = 41,
         Ju        = 42,
+        Zi        = Tong,
 
         /// <summary>
         /// COUNT is one past the last category and can size arrays indexed by category.
@@ -56,6 +58,7 @@ namespace Mahjong
         /// </summary>
         OnWall  = -1,
         South   = 0,
+        SELF    = South,
         East    = 1,
         North   = 2,
         West    = 3,
@@ -77,6 +80,8 @@ namespace Mahjong
         Eat        = 2,
         GangShown  = 3,
         GangHidden = 4,
+        Gang       = GangShown,
+        Hidden     = GangHidden,
     }
 
     /// <summary>
@@ -113,6 +118,11 @@ namespace Mahjong
         /// Haidi is the draw of the last tile in the wall.
         /// </summary>
         Haidi,
+        Zimo,
+        Zimohua,
+        GangShangHua,
+        GangShangPao,
+        GangPao,
     }
 
     /// <summary>
@@ -126,5 +136,6 @@ namespace Mahjong
         Bu,
         Hu,
         Zimo,
+        Hupao,
     }
 }

@@ -5,7 +5,7 @@ using Components.Avatar;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils = Components.Utils;
+using Utils = Mahjong.Utils;
 
 namespace Mahjong
 {
@@ -387,7 +387,7 @@ namespace Mahjong
         Discards.RemoveTile(tile);
     }
 
-    public Tile GetRecentDiscardedTile(int indexFromLast)
+    public Tile GetRecentDiscardedTile(int indexFromLast = 0)
     {
       // Zero means the latest discard; out of range returns null.
       var index = _discardedTiles.Count - 1 - indexFromLast;

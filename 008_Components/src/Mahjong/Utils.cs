@@ -23,7 +23,7 @@ namespace Mahjong
         /// Repeat keeps the result in 0..3, e.g. clockwise from 0 gives 3 and counter-clockwise
         /// from 3 gives 0.
         /// </summary>
-        public static WindDirection NextWind(WindDirection thisDir, bool isClockwise)
+        public static WindDirection NextWind(this WindDirection thisDir, bool isClockwise = false)
         {
             return (WindDirection)(int)Mathf.Repeat((int)thisDir + (isClockwise ? -1 : 1), 4);
         }
