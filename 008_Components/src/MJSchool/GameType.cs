@@ -1,6 +1,6 @@
 using UnityEngine;
 using Logger = DebugWrapper.Logger;
-using DebugWrapper;
+using static DebugWrapper;
 
 namespace MJSchool
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Logger = DebugWrapper.Logger;
-using DebugWrapper;
+using static DebugWrapper;
 
 namespace MJSchool
 {

@@ -12,7 +12,7 @@ using MJSchool.Constant;
 using UnityEngine.Rendering;
 using UnityEngine.Serialization;
 using Component = UnityEngine.Component;
-using DebugWrapper;
+using static DebugWrapper;
 
 using System.IO;
 using Debug = UnityEngine.Debug;
