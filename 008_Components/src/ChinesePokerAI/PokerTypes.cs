@@ -20,6 +20,8 @@ namespace ChinesePokerAI
         ccBlackJoker = 5,
         ccRedJoker = 6,
         ccSize = 7,
+        // 无主花色（只有王和常主）时的主花色
+        ccJoker = ccBlackJoker,
     }
 
     /// <summary>
@@ -112,6 +114,12 @@ namespace ChinesePokerAI
         crSpade_K = 52,
         crBlackJoker = 53,
         crRedJoker = 54,
+        // 0 也表示“没有牌”（没有移动的牌、无效的选择、空牌面）
+        CardNo_None = crBack,
+        crNone = crBack,
+        crInvalid = crBack,
+        Joker1 = crBlackJoker,
+        Joker2 = crRedJoker,
     }
 
     /// <summary>
