@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         internal static Tweener Axis(object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
             => DOTween.To(getter, setter, endValue, duration).SetTarget(target);
@@ -103,7 +103,7 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 
-    public static class DOTweenModuleUI
+    public static partial class DOTweenModuleUI
     {
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration).SetTarget(target);

@@ -10,9 +10,8 @@ namespace UniRx
 {
     internal sealed class FrameScheduler : IScheduler, IServiceProvider
     {
-        public static readonly FrameScheduler Instance = new FrameScheduler();
-
         static readonly DateTimeOffset Origin = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
+        public static readonly FrameScheduler Instance = new FrameScheduler();
         readonly object gate = new object();
         HistoricalScheduler inner = new HistoricalScheduler(Origin);
         float lastTime;
