@@ -97,6 +97,7 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
+        public Vector2 textureRectOffset => Vector2.zero;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
@@ -210,6 +211,49 @@ namespace UnityEngine
             var b = new Bounds(vertices[0], Vector3.zero);
             foreach (var v in vertices) b.Encapsulate(v);
             bounds = b;
+        }
+        public void GetUVs(int channel, List<Vector2> uvs) { uvs.Clear(); uvs.AddRange(channel == 0 ? uv : uv2); }
+        public void GetVertices(List<Vector3> verts) { verts.Clear(); verts.AddRange(vertices); }
+
+        // Blend shapes: named frames of vertex, normal and tangent deltas.
+        sealed class BlendShape { public string Name; public readonly List<(float weight, Vector3[] dv, Vector3[] dn, Vector3[] dt)> Frames = new List<(float, Vector3[], Vector3[], Vector3[])>(); }
+        readonly List<BlendShape> m_Shapes = new List<BlendShape>();
+        public int blendShapeCount => m_Shapes.Count;
+        public string GetBlendShapeName(int shapeIndex) => m_Shapes[shapeIndex].Name;
+        public int GetBlendShapeIndex(string blendShapeName) => m_Shapes.FindIndex(s => s.Name == blendShapeName);
+        public int GetBlendShapeFrameCount(int shapeIndex) => m_Shapes[shapeIndex].Frames.Count;
+        public float GetBlendShapeFrameWeight(int shapeIndex, int frameIndex) => m_Shapes[shapeIndex].Frames[frameIndex].weight;
+        public void GetBlendShapeFrameVertices(int shapeIndex, int frameIndex, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
+        {
+            var f = m_Shapes[shapeIndex].Frames[frameIndex];
+            void Copy(Vector3[] src, Vector3[] dst) { if (src != null && dst != null) Array.Copy(src, dst, Math.Min(src.Length, dst.Length)); }
+            Copy(f.dv, deltaVertices); Copy(f.dn, deltaNormals); Copy(f.dt, deltaTangents);
+        }
+        public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
+        {
+            var s = m_Shapes.Find(x => x.Name == shapeName);
+            if (s == null) m_Shapes.Add(s = new BlendShape { Name = shapeName });
+            s.Frames.Add((frameWeight, (Vector3[])deltaVertices?.Clone(), (Vector3[])deltaNormals?.Clone(), (Vector3[])deltaTangents?.Clone()));
+        }
+        public void ClearBlendShapes() => m_Shapes.Clear();
+
+        // CombineMeshes: the meshes' vertices (moved by each instance's matrix unless useMatrices is false) and triangles, one after another.
+        public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) => CombineMeshes(combine, mergeSubMeshes, true);
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+        {
+            var v = new List<Vector3>(); var n = new List<Vector3>(); var uvs = new List<Vector2>(); var c = new List<Color32>(); var t = new List<int>();
+            foreach (var ci in combine)
+            {
+                if (ci.mesh == null) continue;
+                int start = v.Count;
+                foreach (var p in ci.mesh.vertices) v.Add(useMatrices ? ci.transform.MultiplyPoint3x4(p) : p);
+                n.AddRange(ci.mesh.normals); uvs.AddRange(ci.mesh.uv); c.AddRange(ci.mesh.colors32);
+                foreach (var i in ci.mesh.triangles) t.Add(start + i);
+            }
+            vertices = v.ToArray(); normals = n.ToArray(); uv = uvs.ToArray(); colors32 = c.ToArray(); triangles = t.ToArray();
+            subMeshCount = mergeSubMeshes ? 1 : Math.Max(1, combine.Length);
+            RecalculateBounds();
         }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }

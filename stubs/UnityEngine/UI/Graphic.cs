@@ -41,6 +41,8 @@ namespace UnityEngine.UI
         static Material s_DefaultUI;
         public static Material defaultGraphicMaterial => s_DefaultUI ??= Canvas.GetDefaultCanvasMaterial();
         protected static Mesh s_Mesh;
+        static Texture2D s_White;
+        protected static Texture2D s_WhiteTexture => s_White ??= Texture2D.whiteTexture;
         protected static Mesh workerMesh => s_Mesh ??= new Mesh { name = "Shared UI Mesh" };
 
         [SerializeField] protected Material m_Material;
@@ -67,7 +69,7 @@ namespace UnityEngine.UI
                 return m;
             }
         }
-        public virtual Texture mainTexture => Texture2D.whiteTexture;
+        public virtual Texture mainTexture => s_WhiteTexture;
 
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetLayoutDirty() => m_OnDirtyLayoutCallback?.Invoke();
