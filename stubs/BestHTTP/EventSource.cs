@@ -120,6 +120,7 @@ namespace BestHTTP.ServerSentEvents
             string error = null;
             try
             {
+                HTTPManager.CheckReachable(InternalRequest.Uri);
                 using (var client = InternalRequest.BuildClient())
                 using (var message = InternalRequest.BuildMessage())
                 using (var answer = await client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, token).ConfigureAwait(false))

@@ -1,5 +1,5 @@
 // Stand-in for BestHTTP (BestHTTP.HTTPRequest): hands the request on to System.Net.Http. The request really goes
-// out to its Uri (a setting of the code points it at this machine in runs and tests); its state and callback are
+// out to its Uri when that is this machine (HTTPManager; the code's settings point it here in runs and tests); its state and callback are
 // set on the player's thread through EngineLoop.Post, as BestHTTP calls back on Unity's main thread.
 using System;
 using System.Collections;
@@ -173,6 +173,7 @@ namespace BestHTTP
                 try
                 {
                     Post(() => State = HTTPRequestStates.Processing);
+                    HTTPManager.CheckReachable(Uri);
                     using (var client = BuildClient())
                     using (var message = BuildMessage())
                     using (var answer = await client.SendAsync(message, HttpCompletionOption.ResponseContentRead, linked.Token).ConfigureAwait(false))
