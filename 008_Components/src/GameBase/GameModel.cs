@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Components.Avatar;
 using UnityEngine;
-using GameData;
 using Components;
 
 namespace GameBase

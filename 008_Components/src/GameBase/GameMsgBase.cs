@@ -1,5 +1,4 @@
 using Components;
-using Components.Conf;
 
 namespace GameBase
 {

@@ -7,7 +7,6 @@ using Components.Game;
 using Components.PlayerInfo;
 using UnityEngine;
 using Common;
-using Components.HallParts;
 using Common.GameModel;
 
 namespace GameBase

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Components.Conf;
-using Components.Conf.GameConfig;
 
 namespace GameBase
 {

@@ -1,4 +1,4 @@
-using AvatarShower;
+using static AvatarShower;
 using Components;
 using Components.Avatar;
 using DG.Tweening;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Debug = DebugWrapper.DebugWrapper;
+using Debug = DebugWrapper;
 using BestHTTP;
 
 namespace GameBase.Http
