@@ -29,6 +29,9 @@ namespace UnityEngine.Events
         public Object GetPersistentTarget(int index) => null;
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
         public void RemoveAllListeners() => m_Calls.Clear();
+        // What Instantiate gives a clone: Unity copies only persistent (serialized) listeners, and there are none here,
+        // so a clone's event starts without the listeners added to the original at run time.
+        internal UnityEventBase CopyForInstantiate() => (UnityEventBase)Activator.CreateInstance(GetType(), true);
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
 
