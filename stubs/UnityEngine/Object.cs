@@ -148,6 +148,7 @@ namespace UnityEngine
                     if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
                     var v = f.GetValue(target);
                     if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(target, n); }
+                    else if (v is Events.UnityEventBase ev) f.SetValue(target, ev.CopyForInstantiate());
                     else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
                     {
                         var copy = (Array)arr.Clone();
