@@ -17,12 +17,16 @@ namespace Player
         {
             { "MainScene", new[] { "Common.MainScene" } },
             { "ApplicationEntryScenes", new[] { "Common.ApplicationEntryScenes" } },
+            { "Home", new[] { "Home.HomeController" } },
         };
+
+        // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
+        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home" };
 
         public static void Install()
         {
             SceneManager.BuildScenes.Clear();
-            SceneManager.BuildScenes.AddRange(Table.Keys);
+            SceneManager.BuildScenes.AddRange(Order);
             SceneManager.SceneBuilder = Build;
         }
 

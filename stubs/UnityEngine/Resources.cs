@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): there are no built assets, so a
-// load answers null as Unity does for a missing one; only a text asset shipped as a file under one of Resources.Roots
-// (default: a Resources folder beside the program) is found.
+// load answers null as Unity does for a missing one. Only what is shipped as a file under one of Resources.Roots
+// (default: a Resources folder beside the program) is found: a text asset (any file), or a ScriptableObject asset
+// whose serialized fields are kept as JSON (`<path>.json`).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,13 +17,19 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            bool text = systemTypeInstance.IsAssignableFrom(typeof(TextAsset));
+            bool asset = typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract;
+            if (!text && !asset) return null;
             foreach (var root in Roots)
             {
                 var dir = Path.GetDirectoryName(Path.Combine(root, path));
                 if (!Directory.Exists(dir)) continue;
                 var file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
-                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                if (file == null) continue;
+                if (text) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                var so = (ScriptableObject)JsonUtility.FromJson(File.ReadAllText(file), systemTypeInstance);
+                so.name = Path.GetFileName(path);
+                return so;
             }
             return null;
         }
