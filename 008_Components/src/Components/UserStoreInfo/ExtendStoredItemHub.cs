@@ -81,7 +81,7 @@ namespace Components.UserStoreInfo
 
         #region Halo
 
-        public static IEnumerable<UserItem> GetValidHaloItems(this StoredItemHub info, GlobalDataCenter database)
+        public static IEnumerable<UserItem> GetValidHaloItems(this StoredItemHub info, GlobalDataCenter database = null)
         {
             return info.GetSafeItems()
                 .WhereSeedTypeOf<UserHaloItemSeed>(StoredItemType.Halo)

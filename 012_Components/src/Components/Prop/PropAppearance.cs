@@ -5,11 +5,12 @@ using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.Prop.Data.Stored;
 using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
-using Nornerio.Bamboo.Utils;
 using UnityEngine;
 
 namespace Components.Prop
 {
+    using Nornerio.Bamboo.Utils;
+
     /// <summary>
     /// Derives the appearance keys used to look up entries in PropAndRewardObjectConfig.
     /// </summary>

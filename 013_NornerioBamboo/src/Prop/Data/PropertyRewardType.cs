@@ -32,5 +32,32 @@ namespace Nornerio.Bamboo.Prop.Data
 
         [CommField(Kw.NsRewardType.AccumulatedStore)]
         accumulatedStore = 13,
+
+        // The same values under the names other callers use. The server's numbers for sign and
+        // storeItemGroup are not known: they take the next free values and have no keyword.
+        PROP = seed,
+        Seed = seed,
+        Goods = goods,
+        REAL_THING = goods,
+        TelephoneCharge = telephoneCharge,
+        PhoneRedeem = telephoneCharge,
+        PhoneDeposit = telephoneCharge,
+        PHONE = telephoneCharge,
+        Task = task,
+        TASK = task,
+        LotteryGenerator = lottery,
+        Currency = gem,
+        GEM = gem,
+        WUXING = wuxing,
+        WuXing = wuxing,
+        RedPacket = redPacket,
+        ENVELOPE = redPacket,
+        StoreItem = store,
+        NickName = nickName,
+        BattlePassEpLevel = experience,
+        EXPERIENCE = experience,
+        None = none,
+        Sign = 14,
+        StoreItemGroup = 15,
     }
 }

@@ -13,5 +13,9 @@ namespace Nornerio.Bamboo.Prop.Data
         /// </summary>
         [CommField(Kw.MsxyEasy)] msxy_easy = 1,
         [CommField(Kw.MsxyDevil)] msxy_devil = 2,
+
+        // The same values under the names other callers use.
+        MsxyNormal = msxy_easy,
+        MsxyDevil = msxy_devil,
     }
 }

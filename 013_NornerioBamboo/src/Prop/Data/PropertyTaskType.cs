@@ -12,5 +12,7 @@ namespace Nornerio.Bamboo.Prop.Data
         /// The only task type so far. unknown is the default.
         /// </summary>
         [CommField(Kw.Singlegame)] singleGame = 1,
+
+        SingleGame = singleGame,
     }
 }

@@ -12,6 +12,12 @@ namespace Nornerio.Bamboo.Prop.Data
     {
         [CommField(Kw.NsPriceType.Wuxing)] Wuxing,
         [CommField(Kw.NsPriceType.Gem)] Gem,
-        [CommField(Kw.NsPriceType.Money)] Money
+        [CommField(Kw.NsPriceType.Money)] Money,
+
+        // The same values under the names other callers use.
+        wuxing = Wuxing,
+        gem = Gem,
+        RMB = Money,
+        rmb = Money,
     }
 }

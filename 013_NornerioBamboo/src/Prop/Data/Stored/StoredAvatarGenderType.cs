@@ -11,6 +11,14 @@ namespace Nornerio.Bamboo.Prop.Data.Stored
         [CommField(Kw.NsUserAvatarGender.Male)]
         Male,
         [CommField(Kw.NsUserAvatarGender.Female)]
-        Female
+        Female,
+
+        // The same values under the names other callers use.
+        UNKNOWN = Null,
+        NonSex = Null,
+        MALE = Male,
+        FEMALE = Female,
+        WOMAN = Female,
+        GT_F = Female,
     }
 }
