@@ -3,31 +3,11 @@ using System.Threading.Tasks;
 
 namespace Components
 {
-    /// <summary>
-    /// default(ButtonLayoutType) is OKButtonOnLeft.
-    /// </summary>
-    public enum ButtonLayoutType
-    {
-        OKButtonOnLeft = 0,
-        OKButtonOnRight = 1,
-    }
-
     public enum ConfirmationBoxButtons
     {
         YesNo = 0,
         YesClose = 1,
         Yes = 2,
-    }
-
-    /// <summary>
-    /// Dispatch returns a Task, so a caller can await a view update finishing before dispatching
-    /// the next model.
-    /// </summary>
-    public interface IModelingViewController
-    {
-        Task Dispatch(object viewModel);
-        void Init();
-        void Dispose();
     }
 
     public struct RechargeGemModel
