@@ -143,4 +143,36 @@ public class PokerTests
         Assert.Equal(new[] { TScripCardNo.scXiao_1, TScripCardNo.scDa_10 }, TScripCardCommonFunction.StrToScripCardNos("1;20", ";"));
         Assert.Empty(TScripCardCommonFunction.StrToScripCardNos("1;x", ";"));
     }
+
+    [Theory]
+    [InlineData(new[] { 5 }, NCGZ.CardsAlias.Single)]
+    [InlineData(new[] { 5, 44 }, NCGZ.CardsAlias.Pair)]
+    [InlineData(new[] { 5, 18, 31 }, NCGZ.CardsAlias.Triple)]
+    [InlineData(new[] { 5, 18, 31, 44 }, NCGZ.CardsAlias.Boomb)]
+    [InlineData(new[] { 53, 53, 54, 54 }, NCGZ.CardsAlias.Boomb)]     // two of each joker
+    [InlineData(new[] { 53, 53, 53, 53 }, NCGZ.CardsAlias.Dun)]       // four of one joker
+    [InlineData(new[] { 5, 18, 31, 44, 5, 18, 31 }, NCGZ.CardsAlias.Dun)]
+    [InlineData(new[] { 5, 6 }, NCGZ.CardsAlias.Null)]
+    public void NcgzRecognizesCombinations(int[] cards, NCGZ.CardsAlias alias)
+    {
+        Assert.Equal(alias, NCGZ.NCGZAI.Recognize(Cards(cards)));
+    }
+
+    [Fact]
+    public void NcgzBasicAdvisorPicksTheMovedCardsGroup()
+    {
+        var hand = Cards(5, 18, 31, 6, 53);
+        var result = NCGZ.NCGZAI.GetBasicAdvisor(hand)(Cards(18, 6), (TCardNo)18);
+        Assert.Equal(new[] { 5, 31 }, Sorted(result.needAdd));
+        Assert.Equal(new[] { 6 }, Sorted(result.needRemove));
+    }
+
+    [Fact]
+    public void SdhPointBundlesIgnoreSuitAndOrder()
+    {
+        var bundle = new CardPointBundle(Cards(44, 5, 13));
+        Assert.Equal(new[] { TUCardNo.uc5, TUCardNo.uc5, TUCardNo.ucK }, bundle.cards);
+        Assert.True(bundle == new CardPointBundle(TUCardNo.ucK, TUCardNo.uc5, TUCardNo.uc5));
+        Assert.False(bundle == new CardPointBundle(Cards(44, 13)));
+    }
 }
