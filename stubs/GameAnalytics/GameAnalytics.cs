@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public class GameAnalytics : MonoBehaviour
+    public partial class GameAnalytics : MonoBehaviour
     {
         /// <summary>One kept event: its kind ("design", "error", "dimension01"), its text and its value.</summary>
         public struct KeptEvent

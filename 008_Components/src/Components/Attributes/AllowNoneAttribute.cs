@@ -5,7 +5,7 @@ namespace Components.Attributes
     /// <summary>
     /// A serialized reference that may be left empty: the reference checks skip it.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
     public class AllowNoneAttribute : Attribute
     {
     }
