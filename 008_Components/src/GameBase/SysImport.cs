@@ -40,7 +40,7 @@ namespace GameBase
         /// <summary>
         /// The items joined by the separator; null gives an empty string.
         /// </summary>
-        public static string printArray(IEnumerable items, string separator)
+        public static string printArray(this IEnumerable items, string separator)
         {
             if (items == null)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameData;
 
 namespace Common.Card {
 	public class RoomPokerLightManager : MonoBehaviour {

@@ -3,7 +3,7 @@ using GameBase;
 
 namespace Common.SpeedMode
 {
-	public class Actions
+	public partial class Actions
 	{
 		[EventQueueMessage("", "game", Channel = "game.speedmode")]
 		public struct Queue

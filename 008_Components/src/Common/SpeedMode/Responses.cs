@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameBase;
-using GameData;
 
 namespace Common.SpeedMode
 {
