@@ -33,7 +33,6 @@ public class GAImportBase
         }
     }
 
-    private static string _gameSign;
     private static float _gameSignSince;
 
     public static void Initialize()
@@ -138,7 +137,6 @@ public class GAImportBase
     /// </summary>
     public static void OnGameSignChanged()
     {
-        _gameSign = Common.AppController.GameSign;
         _gameSignSince = Time.realtimeSinceStartup;
     }
 
@@ -152,11 +150,6 @@ public class GAImportBase
 
     public static void RecordAllGameTimeInApp()
     {
-        if (!string.IsNullOrEmpty(_gameSign))
-        {
-            TimeElapsedInGame(_gameSign);
-        }
-
         RecordDesignEvent(Time.realtimeSinceStartup, "time", "app");
     }
 }

@@ -73,10 +73,10 @@ namespace Components.Network
                     case HTTPRequestStates.Aborted:
                         task.SetCanceled();
                         break;
-                    // Both connect and overall timeouts map to the same NetworkError.TimeOut.
+                    // Both connect and overall timeouts map to the same NetworkError.Timeout.
                     case HTTPRequestStates.ConnectionTimedOut:
                     case HTTPRequestStates.TimedOut:
-                        task.SetException(new NetworkException(NetworkError.TimeOut));
+                        task.SetException(new NetworkException(NetworkError.Timeout));
                         break;
                     default:
                         // Falls back to a generic exception when BestHTTP gives none, so the task

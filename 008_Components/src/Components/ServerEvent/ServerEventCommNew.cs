@@ -63,7 +63,7 @@ namespace Components.ServerEvent
             };
             // Unlike the topic stream, this sends no subscribe body and sets a 20-second timeout.
             return SseClient.Create(url, 
-                headerFunc, timeout:TimeSpan.FromSeconds(20));
+                headerFunc, heartbeatTimeout:TimeSpan.FromSeconds(20));
         }
     }
 }
