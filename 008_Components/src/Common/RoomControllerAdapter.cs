@@ -1,8 +1,8 @@
 using Components;
-using Components.App;
+using static Components.App;
 using Components.Card;
 using Components.Cinematics;
-using Components.ConfirmationBox;
+using static Components.ConfirmationBox;
 using Components.GameRecord;
 using Components.GamePropsStore.Scripts.View;
 using Components.GlobalScene;

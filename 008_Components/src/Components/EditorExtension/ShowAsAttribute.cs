@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace Components.Attributes
+namespace Components.EditorExtension
 {
     /// <summary>
     /// The label the editor shows for a field instead of its name.
