@@ -3,10 +3,9 @@ using System;
 namespace Components.Attributes
 {
     /// <summary>
-    /// A serialized reference that may be left empty (on a class: all its references): the
-    /// reference checks skip it.
+    /// A serialized reference that may be left empty: the reference checks skip it.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
     public class AllowNoneAttribute : Attribute
     {
     }
