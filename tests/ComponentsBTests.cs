@@ -1,6 +1,9 @@
 // Tests for 008_Components/src/Components folders Model..WorldInput, 012_Components and
 // 007_ComponentsGameMatchThreeView (issue 11).
+using System.Linq;
 using Components.QRCode;
+using GameAnalyticsSDK;
+using Nornerio.Bamboo.UniReport;
 using UnityEngine;
 using Xunit;
 using ZXing;
@@ -31,5 +34,17 @@ public class ComponentsBTests
         var tex = QRCodeGenerator.Encode("https://127.0.0.1/invite?code=42");
         Assert.Equal(256, tex.width);
         Assert.Equal("https://127.0.0.1/invite?code=42", DecodeTexture(tex));
+    }
+
+    [Fact]
+    public void UniReportInitRegistersItsChannelsAndHandsALogOnWithItsSeverity()
+    {
+        var report = Components.UniReport.UniReport.Instance;
+        report.Init();
+        Assert.Contains(report.GetReporters(), r => r is Components.UniReport.Reporter.ReporterGA);
+
+        report.Log("disk full", Severity.Critical);
+
+        Assert.Contains(GameAnalytics.Events, e => e.Kind == "error" && e.Text == "Critical disk full");
     }
 }
