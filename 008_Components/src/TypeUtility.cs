@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Runs an action on each element of a sequence, in order.
+/// Runs an action on each element of a sequence, in order; also called as an extension
+/// (cards.ForEach(...)).
 /// </summary>
 public static class TypeUtility
 {
-    public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
+    public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
     {
         foreach (var item in items)
         {
@@ -17,7 +18,7 @@ public static class TypeUtility
     /// <summary>
     /// The action is given each element with its index in the sequence.
     /// </summary>
-    public static void ForEach<T>(IEnumerable<T> items, Action<T, int> action)
+    public static void ForEach<T>(this IEnumerable<T> items, Action<T, int> action)
     {
         int index = 0;
         foreach (var item in items)

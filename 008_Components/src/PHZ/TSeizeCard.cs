@@ -1,0 +1,12 @@
+using ScripCardType;
+using GameBase;
+
+namespace PHZ
+{
+    [EventQueueMessage("", "game", Channel = "game.phz")]
+    public struct TSeizeCard
+    {
+        public int SeatIndex;
+        public TScripCardNo CardNo;
+    }
+}
