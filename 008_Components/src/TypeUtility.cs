@@ -2,28 +2,20 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Runs an action on each element of a sequence, in order; also called as an extension
-/// (cards.ForEach(...)).
+/// Sequence helpers the parts call on any IEnumerable: ForEach with the item, or with the item and
+/// its index in the order the sequence gives them.
 /// </summary>
-public static class TypeUtility
-{
-    public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
-    {
-        foreach (var item in items)
-        {
-            action(item);
-        }
+public static class TypeUtility {
+  public static void ForEach<T>(this IEnumerable<T> source, Action<T> action) {
+    foreach(var item in source) {
+      action(item);
     }
+  }
 
-    /// <summary>
-    /// The action is given each element with its index in the sequence.
-    /// </summary>
-    public static void ForEach<T>(this IEnumerable<T> items, Action<T, int> action)
-    {
-        int index = 0;
-        foreach (var item in items)
-        {
-            action(item, index++);
-        }
+  public static void ForEach<T>(this IEnumerable<T> source, Action<T, int> action) {
+    int index = 0;
+    foreach(var item in source) {
+      action(item, index++);
     }
+  }
 }
