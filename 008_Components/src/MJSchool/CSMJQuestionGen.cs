@@ -31,7 +31,7 @@ namespace MJSchool
 			var funcs = base.WeightedGenFuncs ();
 
 			funcs.Add (new GenFuncWeight (
-				funcGenerator: new QuestionGenFunc (GenerateJiangJiangHuQuestion),
+				func: new QuestionGenFunc (GenerateJiangJiangHuQuestion),
 				weight: 1));
 
 			return funcs;

@@ -1,7 +1,5 @@
 using System;
-using Common.GameConfig;
 using Common.Tools;
-using Edn;
 using UnityEngine;
 
 namespace MJSchool

@@ -1,5 +1,4 @@
 using Common;
-using Common.GameConfig;
 using Common.Tools;
 using LitJson;
 using System;

@@ -1,5 +1,4 @@
 using GameBase;
-using GameAnalytics;
 using UnityEngine;
 using Common;
 using System;

@@ -6,7 +6,6 @@ using System;
 using Mahjong;
 using GameBase;
 using Mahjong.Balance;
-using Debug;
 using Mahjong.Messages.Req;
 using Mahjong.Messages.Resp;
 using Mahjong.Messages;

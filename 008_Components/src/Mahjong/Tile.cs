@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Cheers;
 using Components.Attributes;
-using com.basecity.hjdmatchthree;
 using DG.Tweening;
 using UnityEngine;
 

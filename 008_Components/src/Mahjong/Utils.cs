@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Tsinghua.NornerioMatchThree;
 using UnityEngine;
 using UnityEngine.UI;
 
