@@ -19,7 +19,7 @@ namespace Components.Card
         [SerializeField]
         protected CardsValuer valuer;
 
-        public abstract SDH.TransformData[] Calculate(CardListObject cards);
+        public abstract TransformData[] Calculate(CardListObject cards);
 
         public CardsSorter Sorter
         {
