@@ -21,6 +21,8 @@ using Components.Store;
 using Nornerio.Bamboo.ServerEvent;
 using Components.Prop.Comm;
 using Components.DataCenter.GA;
+using PropEvent = Components.ServerEvent.PropEvent;
+using SystemInfo = Nornerio.Bamboo.Prop.Data.SystemInfo;
 
 namespace Components.DataCenter {
 
