@@ -1,4 +1,7 @@
-// Namespaces of the components that the parts import (using ...) but take nothing from:
+// Namespaces that the components import (using ...) but take nothing from:
 // declared here so the imports resolve.
 namespace Components.Hyperlink { }
+namespace Components.Assets { }
 namespace Components.Game.MatchThree.Unit { }
+namespace CheerNow { }
+namespace cfg.file.item { }
