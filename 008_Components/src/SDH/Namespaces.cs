@@ -1,0 +1,3 @@
+// The SDH namespaces that the parts import (using ...) but take nothing from: declared here so the
+// imports resolve. The scoring types the views use (PlayerScore, RankAnim, ScoreRank) are in SDH.
+namespace SDH.Scoring { }
