@@ -18,10 +18,15 @@ namespace Player
             { "MainScene", new[] { "Common.MainScene" } },
             { "ApplicationEntryScenes", new[] { "Common.ApplicationEntryScenes" } },
             { "Home", new[] { "Home.HomeController" } },
+            // the poker rooms (RoomScene, chosen by game type): the views manager that starts the room's controller
+            { "RoomPDK", new[] { "Components.ViewsManager" } },
+            { "RoomSDH", new[] { "Components.ViewsManager" } },
+            { "RoomNCGZ", new[] { "Components.ViewsManager" } },
+            { "RoomDDZ", new[] { "Components.ViewsManager" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
-        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home" };
+        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ" };
 
         public static void Install()
         {
