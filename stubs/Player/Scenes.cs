@@ -26,7 +26,7 @@ namespace Player
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
-        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ" };
+        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault" };
 
         public static void Install()
         {
