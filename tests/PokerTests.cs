@@ -175,4 +175,30 @@ public class PokerTests
         Assert.True(bundle == new CardPointBundle(TUCardNo.ucK, TUCardNo.uc5, TUCardNo.uc5));
         Assert.False(bundle == new CardPointBundle(Cards(44, 13)));
     }
+
+    [Fact]
+    public void NcgzGameDataTakesARoundsScoresThenTheSettlement()
+    {
+        var data = new NCGZ.PlayerGameData { grade = NCGZ.WinGrade.Invalid };
+        // A round's points (sg_Update_Scores) arrive as a delta; only the fields it sets change.
+        data.AssignChangesOnly(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty) { dunCount = 1, jokerCount = 2, gotScore = 25 });
+        Assert.Equal(25, data.changes.gotScore);
+        Assert.Equal(1, data.changes.dunCount);
+        data.AssignChangesOnly(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty) { gotScore = 40 });
+        Assert.Equal(15, data.changes.gotScore);
+        Assert.Equal(0, data.changes.dunCount);
+        Assert.Equal(2, data.jokerCount);
+
+        // The settlement (sg_Win_Fan) fills the grade and the score lines, and keeps the counts.
+        data.AssignChangesOnly(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty)
+        {
+            grade = NCGZ.WinGrade.First, gotScore = 40, dunScore = 20, jokerScore = 10, gradeScore = 30, totalScore = 100,
+        });
+        Assert.Equal(NCGZ.WinGrade.First, data.grade);
+        Assert.Equal(100, data.totalScore);
+        Assert.Equal(1, data.dunCount);
+        Assert.Equal(0, data.changes.gotScore);
+        Assert.False(data.IsEmpty);
+        Assert.True(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty).IsEmpty);
+    }
 }
