@@ -5,3 +5,5 @@ namespace Components.Assets { }
 namespace Components.Game.MatchThree.Unit { }
 namespace CheerNow { }
 namespace cfg.file.item { }
+namespace Base.Modules.CardSkins { }
+namespace Sound { }
