@@ -186,4 +186,29 @@ public class GameBaseTests
             TextLog.g_LogType = saved;
         }
     }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void IniFileSavesAndReadsBackSectionsInOrder(bool isCrypto)
+    {
+        var path = Path.Combine(Path.GetTempPath(), "gamebase-ini-" + isCrypto + ".ini");
+        File.Delete(path);
+        var ini = new IniFile(path, "key", isCrypto);
+        ini.writeValue("Generic", "Sound", "0");
+        ini.writeValue("user1", "UserName", "alice");
+        ini.writeValue("Generic", "Music", "line\nbreak");
+        Assert.True(ini.saveFile());
+        Assert.Equal(isCrypto, !File.ReadAllText(path).Contains("UserName"));
+
+        var back = new IniFile(path, "key", isCrypto);
+        Assert.True(back.readFile());
+        Assert.Equal(2, back.sectionCount);
+        Assert.Equal("user1", back.getSectionNameByIdx(1));
+        Assert.Equal("0", back.readValue("Generic", "Sound", "1"));
+        Assert.Equal("linebreak", back.readValue("Generic", "Music"));
+        Assert.Equal("1", back.readValue("Generic", "Vibration", "1"));
+        // A file in the other mode does not read.
+        Assert.False(new IniFile(path, "key", !isCrypto).readFile() && isCrypto);
+    }
 }

@@ -28,6 +28,14 @@ public static class PrettyLog
         UnityEngine.Debug.Log(Format(format, args));
     }
 
+    /// <summary>
+    /// One value logged as its text.
+    /// </summary>
+    public static void Log(object message)
+    {
+        UnityEngine.Debug.Log(message);
+    }
+
     public static void Warn(string format, params object[] args)
     {
         UnityEngine.Debug.LogWarning(Format(format, args));

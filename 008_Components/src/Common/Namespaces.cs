@@ -24,3 +24,5 @@ namespace Common.AudioSystem { }
 namespace Common.Account { }
 namespace Common.WebServices { }
 namespace Common.Module.OpenerModule { }
+// Imported by AppController, which takes nothing from it.
+namespace Core.Activity { }

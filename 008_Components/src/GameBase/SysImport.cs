@@ -38,9 +38,9 @@ namespace GameBase
         }
 
         /// <summary>
-        /// The items joined by the separator; null gives an empty string.
+        /// The items joined by the separator (a comma when none is given); null gives an empty string.
         /// </summary>
-        public static string printArray(this IEnumerable items, string separator)
+        public static string printArray(this IEnumerable items, string separator = ",")
         {
             if (items == null)
             {
