@@ -5,11 +5,6 @@ using Nornerio.Bamboo.Prop.Data;
 
 namespace Components.ServerEvent
 {
-    public interface IAttachToPlayerView
-    {
-        void SetPlayerViewRoot(IPlayerViewRoot playerViewRoot);
-    }
-
     public interface IPlayerViewRoot
     {
         UnityEngine.Transform getPlayerViewRoot(Components.PlayerInfo.PlayerSeatModel seatModel, int index);
@@ -160,12 +155,6 @@ namespace Components.ServerEvent.View
     {
         Default = 0,
         Strong = 1,
-    }
-
-    public interface IDirectEventViewDelegate
-    {
-        void InitView(DirectEventViewModel model);
-        void DestroyView();
     }
 
     /// <summary>

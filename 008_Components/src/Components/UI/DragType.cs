@@ -11,5 +11,7 @@ namespace Components.UI
         Start,
         Draging,
         Stop,
+        Begin = Start,
+        BeginDrag = Start,
     }
 }

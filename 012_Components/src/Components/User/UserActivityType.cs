@@ -5,6 +5,9 @@ namespace Components.User
         /// <summary>
         /// Kind of event carried in LatestActivity.
         /// </summary>
-        EnterServer, LeaveServer, BigWin
+        EnterServer, LeaveServer, BigWin,
+        Entering, Leaving, Winning, Playing, Online, InGame, Add, Join,
+        GAME_ROOM_WEREWOLF, GAME_ROOM_WEREWOLF_BABY,
+        SurviveSuccess, SaRechargeSuccess, NSaRechargeSuccess
     }
 }
