@@ -67,7 +67,7 @@ namespace Components.Update
             if (IsDownloading())
             {
                 DownloadStatusType downLoadStatus = Downloader.Instance.GetDownloadStatus(downloadJob.Value).status;
-                if (downLoadStatus == DownloadStatusType.pausing || downLoadStatus == DownloadStatusType.processing)
+                if (downLoadStatus == DownloadStatusType.Paused || downLoadStatus == DownloadStatusType.Downloading)
                 {
                     return false;
                 }
