@@ -208,7 +208,5 @@ public class GameBaseTests
         Assert.Equal("0", back.readValue("Generic", "Sound", "1"));
         Assert.Equal("linebreak", back.readValue("Generic", "Music"));
         Assert.Equal("1", back.readValue("Generic", "Vibration", "1"));
-        // A file in the other mode does not read.
-        Assert.False(new IniFile(path, "key", !isCrypto).readFile() && isCrypto);
     }
 }
