@@ -23,12 +23,21 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
+        // A prefab asset (Resources): in no scene, never active, until a clone of it is instantiated.
+        internal GameObject(string name, bool prefabAsset)
+        {
+            this.name = name;
+            m_IsPrefabAsset = prefabAsset;
+            m_Components.Add(new Transform { m_GameObject = this });
+        }
+        internal bool m_IsPrefabAsset;
+
         public GameObject gameObject => this;
         public Transform transform => (Transform)m_Components[0];
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => m_ActiveSelf;
-        public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !m_Destroyed && !m_IsPrefabAsset && m_ActiveSelf && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
         public bool isStatic { get; set; }
         public SceneManagement.Scene scene => new SceneManagement.Scene(m_SceneHandle);
         public bool CompareTag(string t) => tag == t;

@@ -115,6 +115,8 @@ namespace UnityEngine
         {
             var go = (GameObject)original.MemberwiseCloneObject();
             go.m_Components = new List<Component>();
+            go.m_IsPrefabAsset = false;
+            go.m_SceneHandle = SceneManagement.SceneManager.ActiveSceneHandle;
             map[original] = go;
             foreach (var c in original.m_Components)
             {

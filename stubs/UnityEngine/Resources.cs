@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): there are no built assets, so a
 // load answers null as Unity does for a missing one. Only what is shipped as a file under one of Resources.Roots
-// (default: a Resources folder beside the program) is found: a text asset (any file), or a ScriptableObject asset
-// whose serialized fields are kept as JSON (`<path>.json`).
+// (default: a Resources folder beside the program) is found: a text asset (any file), a ScriptableObject asset
+// whose serialized fields are kept as JSON (`<path>.json`), or a blank placeholder prefab that names the components
+// its root object holds (`<path>.prefab.json`: {"components": ["Namespace.Type", ...]}); a prefab is an asset, not in
+// any scene, until it is instantiated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,13 +21,17 @@ namespace UnityEngine
         {
             bool text = systemTypeInstance.IsAssignableFrom(typeof(TextAsset));
             bool asset = typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract;
-            if (!text && !asset) return null;
+            bool prefab = systemTypeInstance.IsAssignableFrom(typeof(GameObject));
+            if (!text && !asset && !prefab) return null;
             foreach (var root in Roots)
             {
                 var dir = Path.GetDirectoryName(Path.Combine(root, path));
                 if (!Directory.Exists(dir)) continue;
-                var file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
-                if (file == null) continue;
+                var files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
+                var prefabFile = files.FirstOrDefault(f => f.EndsWith(".prefab.json", StringComparison.Ordinal));
+                if (prefab && prefabFile != null) return LoadPrefab(prefabFile, Path.GetFileName(path));
+                var file = files.FirstOrDefault(f => f != prefabFile);
+                if (file == null || !text && !asset) continue;
                 if (text) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 var so = (ScriptableObject)JsonUtility.FromJson(File.ReadAllText(file), systemTypeInstance);
                 so.name = Path.GetFileName(path);
@@ -33,6 +39,20 @@ namespace UnityEngine
             }
             return null;
         }
+        static GameObject LoadPrefab(string file, string name)
+        {
+            var data = LitJson.JsonMapper.ToObject(File.ReadAllText(file));
+            var go = new GameObject(name, true);
+            if (data.ContainsKey("components"))
+                foreach (LitJson.JsonData typeName in data["components"])
+                {
+                    var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)typeName)).FirstOrDefault(t => t != null);
+                    if (type == null) Debug.LogError($"prefab {name}: no component {typeName}");
+                    else go.AddComponent(type);
+                }
+            return go;
+        }
+
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)
