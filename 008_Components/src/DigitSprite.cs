@@ -1,3 +1,4 @@
+using System;
 using Components;
 using Components.Attributes;
 using Components.UI;
