@@ -34,6 +34,11 @@ namespace Common
         private int m_vSyncCount = 0;
         private static string _gs;
 
+        /// <summary>
+        /// The project's game sign as a constant, for attributes (FeatureConfig.ProjectGameSign).
+        /// </summary>
+        public const string k_GameSign = GameSigns.Home;
+
         public bool FirstLoginEntrance { get; private set; }
 
         public TGameServerBase JoinServerInfo { get; private set; }
