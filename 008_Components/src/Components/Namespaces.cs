@@ -7,3 +7,4 @@ namespace CheerNow { }
 namespace cfg.file.item { }
 namespace Base.Modules.CardSkins { }
 namespace Sound { }
+namespace Components.GameLib.CrossPlatforming { }
