@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ModelBase;
 using GameBase;
-using GameBase.DispatchMessage;
+using static GameBase.DispatchMessage;
 using AssemblyScripCardInfo;
 using ScripCardType;
 using PHZConfig;

@@ -1,4 +1,4 @@
-using Common.GameConfig;
+using static Common.GameConfig;
 using Components;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Common.GameConfig;
+using static Common.GameConfig;
 using Components;
 using Components.Avatar;
 using UnityEngine;

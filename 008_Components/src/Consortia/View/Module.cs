@@ -1,4 +1,4 @@
-using DebugWrapper;
+using static DebugWrapper;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
