@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GameBase;
-using GameData;
 using Logger = DebugWrapper.Logger;
 
 namespace PDK

@@ -2,7 +2,6 @@ using UnityEngine;
 using Components;
 using Components.Avatar;
 using GameBase;
-using GameData;
 
 namespace DDZ.Model
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DebugWrapper;
 using GameBase;
-using GameData;
 using ExtSystem;
 using Logger = DebugWrapper.Logger;
 using GameView;

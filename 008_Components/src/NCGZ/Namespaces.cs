@@ -1,0 +1,3 @@
+// The NCGZ namespaces that the parts import (using ...) but take nothing from: declared here so the
+// imports resolve.
+namespace NCGZ.GameModel.PokerResource { }
