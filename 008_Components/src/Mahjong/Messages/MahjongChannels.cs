@@ -1,5 +1,4 @@
 using GameBase;
-using GameData;
 using LitJson;
 using Logger = DebugWrapper.Logger;
 
