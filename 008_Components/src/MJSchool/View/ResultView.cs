@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.CircularMask;
 using cn.sharesdk.unity3d;
-using MJSchool.Constant;
+using Components;
 using UnityEngine.Rendering;
 using UnityEngine.Serialization;
 using Component = UnityEngine.Component;
