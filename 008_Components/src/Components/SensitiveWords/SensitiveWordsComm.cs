@@ -23,9 +23,18 @@ namespace Components.SensitiveWords
     public class SensitiveWordsComm
     {
         /// <summary>
-        /// Every request made through _apiFactory is resolved against this base URL.
+        /// The server the checks go to: 127.0.0.1 unless the environment variable
+        /// SENSITIVE_WORDS_SERVER names another. Read once, when this class is first used.
         /// </summary>
-        private const string SensitiveApiUrl = "https://api.example/sensitive-word/";
+        public static readonly string SensitiveServer =
+            Environment.GetEnvironmentVariable("SENSITIVE_WORDS_SERVER") ?? "http://127.0.0.1";
+
+        /// <summary>
+        /// Every request made through _apiFactory is resolved against this base URL: the path of
+        /// the address the code names, on SensitiveServer.
+        /// </summary>
+        private static readonly string SensitiveApiUrl =
+            new Uri(new Uri(SensitiveServer), new Uri("https://api.example/sensitive-word/").AbsolutePath).ToString();
 
         private static PullApiFactory _apiFactory = new PullApiFactory(
             SensitiveApiUrl,
