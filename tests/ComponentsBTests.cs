@@ -3,11 +3,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using Components.QRCode;
+using Components.ResetPassword;
 using Components.SensitiveWords;
 using Components.ServerEvent;
 using Nornerio.Bamboo.Network;
@@ -73,22 +77,27 @@ public class ComponentsBTests
         return Task.FromResult<IHttpResponse>(new HttpResponse(SensitiveStatus, Encoding.UTF8.GetBytes(json)));
     }
 
-    // Called apart from the test body so the class's settings are read after the stand-in is set.
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    static (SensitiveWordsData data, Exception error) Filter(string text)
+    // Runs the player's frames until the stream answers (BestHTTP and ObserveOnMainThread post to them).
+    static (T value, Exception error) Await<T>(IObservable<T> stream)
     {
-        SensitiveWordsData data = null;
+        T value = default;
         Exception error = null;
         bool done = false;
-        SensitiveWordsComm.SensitiveWordsFilter(text).Subscribe(d => { data = d; done = true; },
-            e => { error = e; done = true; });
-        for (int i = 0; i < 300 && !done; i++)
+        stream.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!done && DateTime.UtcNow < until)
         {
             EngineLoop.Frame();
             System.Threading.Thread.Sleep(1);
         }
-        return (data, error);
+        Assert.True(done, "no answer");
+        return (value, error);
     }
+
+    // Called apart from the test body so the class's settings are read after the stand-in is set.
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static (SensitiveWordsData data, Exception error) Filter(string text) =>
+        Await(SensitiveWordsComm.SensitiveWordsFilter(text));
 
     [Fact]
     public void SensitiveWordsAreMaskedByTheServerOnThisMachineAndAFailedAnswerIsRefused()
@@ -151,5 +160,48 @@ public class ComponentsBTests
 
         Assert.Equal(new[] {"a+", "a-", "b+", "b-", "a+", "a-"}, log);
         Assert.Equal(1, idle);
+    }
+
+    [Fact]
+    public void ResetPasswordGoesToTheAccountServerOnThisMachineAndAnErrorMessageRefusesIt()
+    {
+        EngineLoop.Reset();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add($"http://127.0.0.1:{port}/");
+        server.Start();
+        string seen = null, answer = null;
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                seen = ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath + " " +
+                       new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                var bytes = Encoding.UTF8.GetBytes(answer);
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        ResetPasswordComm.AccountServer = $"http://127.0.0.1:{port}";
+
+        answer = "{\"msg\":\"wrong code\"}";
+        var (refused, error) = Await(ResetPasswordComm.ResetPasswordByPhone("ann", "p1", "v2", "secret"));
+        Assert.Null(error);
+        Assert.False(refused.isSucc);
+        Assert.Equal("wrong code", refused.errMsg);
+        Assert.StartsWith("PUT /user-inter/password/ann {", seen);
+        Assert.Contains("\"pic-vcode\":\"p1\"", seen);
+        Assert.Contains("\"vercode\":\"v2\"", seen);
+        Assert.Contains("\"password\":\"secret\"", seen);
+
+        answer = "{}";
+        var (done, _) = Await(ResetPasswordComm.ResetPasswordByPhone("ann", "p1", "v2", "secret"));
+        Assert.True(done.isSucc);
     }
 }

@@ -25,19 +25,25 @@ namespace Components.ResetPassword
         /// </summary>
         public static readonly HttpTimeoutOption shortTimeoutOption = new HttpTimeoutOption(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(5));
 
-        private const string AccountAPIUrl = "https://account.service.example/acc";
-        private const string GetVerifyCodePictureUrlFmt = "http://api.service.example/vcode/fetch-yzm?key={0}";
+        /// <summary>
+        /// The account and check-code servers: 127.0.0.1 unless the environment variable
+        /// ACCOUNT_SERVER names another. The addresses below keep only the paths the code names.
+        /// </summary>
+        public static string AccountServer = Environment.GetEnvironmentVariable("ACCOUNT_SERVER") ?? "http://127.0.0.1";
+
+        private static string AccountAPIUrl => AccountServer + "/acc";
+        private static string GetVerifyCodePictureUrlFmt => AccountServer + "/vcode/fetch-yzm?key={0}";
 
         /// <summary>
         /// The same URL, formatted with the user name, serves GetBindPhone as POST and
         /// ResetPasswordByPhone as PUT. Only the method separates the two.
         /// </summary>
-        private const string PhoneResetPasswordAPIUrlFmt = "https://account.service.example/user-inter/password/{0}";
+        private static string PhoneResetPasswordAPIUrlFmt => AccountServer + "/user-inter/password/{0}";
         /// <summary>
         /// GetPhoneVerifyCode (POST, sends the code) and CheckPhoneVerifyCode (PUT, checks it) also
         /// share one URL and differ only by method.
         /// </summary>
-        private const string PhoneVerifyCodeAPIUrlFmt = "https://account.service.example/user-inter/vercode/{0}/mobile-reset-pwd";
+        private static string PhoneVerifyCodeAPIUrlFmt => AccountServer + "/user-inter/vercode/{0}/mobile-reset-pwd";
 
         /// <summary>
         /// 通过通行证重置密码。
