@@ -21,7 +21,7 @@ namespace Nornerio.Bamboo.Prop.Data
         /// Splits on '/': "prop/id" gives namespace prop and name id. A keyword without '/' gets no
         /// namespace, and anything after a second '/' is dropped.
         /// </summary>
-        public static Edn ParseKw(string keyword)
+        public static Edn ParseKw(this string keyword)
         {
             var nameSpace_Name = keyword.Split('/');
             if (!(nameSpace_Name.Length > 1))
