@@ -8,5 +8,17 @@ namespace Components.Audio
         Sound = 0,
         BGM = 1,
         Player = 2,
+
+        // Names other callers use for the same slots.
+        SYSTEM = Sound,
+        system = Sound,
+        Audio = Sound,
+        AudioAssistant = Sound,
+        UI = Sound,
+        BACKGROUND = BGM,
+        background = BGM,
+        MUSIC_AUDIO_SOURCE = BGM,
+        TRASHTALK_SELF = Player,
+        PlayerEffect = Player,
     }
 }
