@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.LayerMask, JsonUtility): layer bits, and JSON of an object's public fields
-// through LitJson.
+// Stand-in for the Unity engine (UnityEngine.LayerMask, JsonUtility): layer bits, and JSON of an object's serialized
+// fields (read and written with LitJson's reader and writer).
 using System;
 
 namespace UnityEngine
@@ -17,6 +17,8 @@ namespace UnityEngine
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { var l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
+    // As Unity's: the public fields and the [SerializeField] private ones, of the object and of the [Serializable]
+    // classes, arrays and lists it holds; properties are not serialized.
     public static partial class JsonUtility
     {
         public static string ToJson(object obj) => ToJson(obj, false);
@@ -24,17 +26,87 @@ namespace UnityEngine
         {
             if (obj == null) return "";
             var w = new LitJson.JsonWriter { PrettyPrint = prettyPrint };
-            LitJson.JsonMapper.ToJson(obj, w);
+            Write(obj, w);
             return w.ToString();
         }
-        public static T FromJson<T>(string json) => LitJson.JsonMapper.ToObject<T>(json);
-        public static object FromJson(string json, Type type) => LitJson.JsonMapper.ToObject(json, type);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+        public static object FromJson(string json, Type type)
         {
-            var fresh = LitJson.JsonMapper.ToObject(json, objectToOverwrite.GetType());
-            var data = LitJson.JsonMapper.ToObject(json);
-            foreach (var f in objectToOverwrite.GetType().GetFields())
-                if (data.IsObject && data.ContainsKey(f.Name)) f.SetValue(objectToOverwrite, f.GetValue(fresh));
+            var target = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type, true);
+            FromJsonOverwrite(json, target);
+            return target;
+        }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Fill(objectToOverwrite, LitJson.JsonMapper.ToObject(json));
+
+        static System.Collections.Generic.IEnumerable<System.Reflection.FieldInfo> Fields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))) yield return f;
+        }
+
+        static void Fill(object target, LitJson.JsonData data)
+        {
+            if (data == null || !data.IsObject) return;
+            foreach (var f in Fields(target.GetType()))
+                if (data.ContainsKey(f.Name)) f.SetValue(target, Read(data[f.Name], f.FieldType, f.GetValue(target)));
+        }
+
+        static object Read(LitJson.JsonData d, Type type, object existing)
+        {
+            if (d == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (type == typeof(string)) return d.IsString ? (string)d : d.ToString();
+            if (type.IsEnum) return Enum.ToObject(type, d.IsString ? Enum.Parse(type, (string)d) : Convert.ToInt64(Scalar(d)));
+            if (type.IsPrimitive || type == typeof(decimal)) return Convert.ChangeType(Scalar(d), type, System.Globalization.CultureInfo.InvariantCulture);
+            if (type.IsArray)
+            {
+                var et = type.GetElementType();
+                var arr = Array.CreateInstance(et, d.IsArray ? d.Count : 0);
+                for (int i = 0; i < arr.Length; i++) arr.SetValue(Read(d[i], et, null), i);
+                return arr;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
+                if (d.IsArray) for (int i = 0; i < d.Count; i++) list.Add(Read(d[i], type.GetGenericArguments()[0], null));
+                return list;
+            }
+            if (typeof(Object).IsAssignableFrom(type)) return existing;
+            var obj = existing ?? Activator.CreateInstance(type, true);
+            Fill(obj, d);
+            return obj;
+        }
+
+        static object Scalar(LitJson.JsonData d) =>
+            d.IsBoolean ? (object)(bool)d : d.IsInt ? (int)d : d.IsLong ? (long)d : d.IsDouble ? (double)d : d.IsString ? (object)(string)d : 0;
+
+        static void Write(object value, LitJson.JsonWriter w)
+        {
+            switch (value)
+            {
+                case null: w.Write(null); return;
+                case string s: w.Write(s); return;
+                case bool b: w.Write(b); return;
+                case Enum e: w.Write(Convert.ToInt64(e)); return;
+                case int i: w.Write(i); return;
+                case long l: w.Write(l); return;
+                case float f: w.Write(f); return;
+                case double db: w.Write(db); return;
+                case Object _: w.Write(null); return;
+                case System.Collections.IList list:
+                    w.WriteArrayStart();
+                    foreach (var item in list) Write(item, w);
+                    w.WriteArrayEnd();
+                    return;
+            }
+            if (value.GetType().IsPrimitive) { w.Write(Convert.ToDouble(value)); return; }
+            w.WriteObjectStart();
+            foreach (var f in Fields(value.GetType()))
+            {
+                w.WritePropertyName(f.Name);
+                Write(f.GetValue(value), w);
+            }
+            w.WriteObjectEnd();
         }
     }
 }
