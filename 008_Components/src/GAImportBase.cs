@@ -7,7 +7,7 @@ using UnityEngine;
 /// The base of the GAImport* analytics facades: design events are built from category parts
 /// joined with ':' and handed to GameAnalytics.
 /// </summary>
-public class GAImportBase
+public partial class GAImportBase
 {
     /// <summary>
     /// The currencies of resource events.
@@ -16,6 +16,7 @@ public class GAImportBase
     {
         wx,
         gem,
+        gold,
     }
 
     /// <summary>
@@ -125,6 +126,15 @@ public class GAImportBase
     public static void UserChangeTheme(string key, int colorIndex)
     {
         RecordDesignEvent("theme", "userChange", key, colorIndex.ToString());
+    }
+
+    /// <summary>
+    /// A resource event: what flowed in (Source) or out (Sink), in which currency, for what kind of
+    /// item and which item. The currency is sent as its enum name.
+    /// </summary>
+    protected static void GAResourceEvent(GAResourceFlowType flowType, string itemType, string itemId, long amount, ResourceCurrency currency)
+    {
+        GameAnalytics.NewResourceEvent(flowType, currency.ToString(), amount, itemType, itemId);
     }
 
     public static void SetGameChannelDimension(string channel)
