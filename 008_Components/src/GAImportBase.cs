@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Linq;
 using GameAnalyticsSDK;
+using Generic.Store;
 using UnityEngine;
 
 /// <summary>
@@ -135,6 +136,14 @@ public partial class GAImportBase
     protected static void GAResourceEvent(GAResourceFlowType flowType, string itemType, string itemId, long amount, ResourceCurrency currency)
     {
         GameAnalytics.NewResourceEvent(flowType, currency.ToString(), amount, itemType, itemId);
+    }
+
+    /// <summary>
+    /// The pay type as its enum name ("weixin_app", "ali_app"), one field of a recharge event.
+    /// </summary>
+    protected static string PayTypeToString(PayType payType)
+    {
+        return payType.ToString();
     }
 
     public static void SetGameChannelDimension(string channel)
