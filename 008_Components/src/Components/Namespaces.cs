@@ -8,3 +8,8 @@ namespace cfg.file.item { }
 namespace Base.Modules.CardSkins { }
 namespace Sound { }
 namespace Components.GameLib.CrossPlatforming { }
+namespace Components.Async.Tasks { }
+namespace Components.GameReady.View { }
+namespace ViewComponents.Tweening { }
+namespace Components.Effect.DynamicUI { }
+namespace Components.Timeline { }

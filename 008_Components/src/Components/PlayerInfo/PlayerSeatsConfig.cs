@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using GameBase;
+using Components.UI;
 using UnityEngine;
 
 namespace Components.PlayerInfo

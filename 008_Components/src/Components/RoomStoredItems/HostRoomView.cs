@@ -14,9 +14,10 @@ using Home;
 using UniRx;
 using UnityEngine;
 using Cheers;
-using TypeUtility = Components.TypeUtility;
+using TypeUtility = global::TypeUtility;
 using GameBase;
 using Components.CountDown;
+using Components.Attributes;
 using Nornerio.Bamboo.Prop;
 
 namespace Components.RoomStoredItems

@@ -13,7 +13,7 @@ namespace Components.GamePropsStore.Scripts.View.GameServer
     {
         [SerializeField] private Components.Prop.PropAndRewardObjectConfig propAndRewardObjectConfig;
 
-        public IEnumerable<(long bet, string name)> GetServers(ServerGameType gameType)
+        public IEnumerable<(long, string)> GetServers(ServerGameType gameType)
             => App.database.GameServers[gameType]?.Select((s)=>(s.betCount, s.name)) ?? Enumerable.Empty<(long, string)>();
 
         public GameObject GetGameLogoPrefab(ServerGameType gameType)

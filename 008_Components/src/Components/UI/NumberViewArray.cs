@@ -1,0 +1,13 @@
+using System;
+
+namespace Components.UI
+{
+    /// <summary>
+    /// A non-generic subclass so Unity can serialize and show the array in the inspector.
+    /// </summary>
+    [Serializable]
+    public class NumberViewArray : SerializableArray<NumberView>
+    {
+
+    }
+}
