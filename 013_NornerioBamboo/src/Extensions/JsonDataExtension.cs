@@ -19,5 +19,23 @@ namespace Nornerio.Bamboo.Extensions.LitJsonExtension
             value = null;
             return false;
         }
+
+        /// <summary>
+        /// The value the data holds, boxed as its own type (an int stays int, a long stays long).
+        /// An array or object is returned as the JsonData itself, and empty data as null.
+        /// </summary>
+        public static object GetRawData(this JsonData jsonData)
+        {
+            switch (jsonData.GetJsonType())
+            {
+                case JsonType.Int: return (int)jsonData;
+                case JsonType.Long: return (long)jsonData;
+                case JsonType.Double: return (double)jsonData;
+                case JsonType.Boolean: return (bool)jsonData;
+                case JsonType.String: return (string)jsonData;
+                case JsonType.None: return null;
+                default: return jsonData;
+            }
+        }
     }
 }

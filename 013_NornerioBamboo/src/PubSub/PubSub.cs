@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Nornerio.Bamboo.Debug;
 
 namespace Nornerio.Bamboo.PubSub
 {
@@ -13,6 +14,8 @@ namespace Nornerio.Bamboo.PubSub
     public class PubSub : IPub, ISub
     {
         private readonly List<ISubscriber> _subscribers = new List<ISubscriber>();
+
+        public ILogger Logger { get; set; }
 
         public void Subscribe(ISubscriber subscriber)
         {
@@ -55,6 +58,7 @@ namespace Nornerio.Bamboo.PubSub
             }
 
             var type = topic.GetType();
+            Logger?.Log($"[PubSub] publish {type.Name}");
             var handlers = GetAllHandler()
                 .Where(s => s.GetSupportTopics().Any(t => t.IsAssignableFrom(type)))
                 .ToArray();

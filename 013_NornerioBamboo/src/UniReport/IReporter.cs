@@ -22,5 +22,10 @@ namespace Nornerio.Bamboo.UniReport
         Warning,
         Error,
         Critical,
+
+        /// <summary>
+        /// Reported without being an error; a reporter writing streams by name keeps it apart.
+        /// </summary>
+        IMPORTANT,
     }
 }

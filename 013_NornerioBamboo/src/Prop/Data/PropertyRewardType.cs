@@ -57,6 +57,7 @@ namespace Nornerio.Bamboo.Prop.Data
         BattlePassEpLevel = experience,
         EXPERIENCE = experience,
         None = none,
+        seedWrapper = seed,
         Sign = 14,
         StoreItemGroup = 15,
     }

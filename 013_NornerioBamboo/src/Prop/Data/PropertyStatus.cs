@@ -15,5 +15,16 @@ namespace Nornerio.Bamboo.Prop.Data
         [CommField(Kw.NsPropStatus.Waiting)] waiting = 3,
         [CommField(Kw.NsPropStatus.Ok)] ok = 4,
         [CommField(Kw.NsPropStatus.Transferring)] transferring = 5,
+
+        // In use has no keyword: it takes the next free value.
+        USING = 6,
+
+        // The same values under the names other callers use.
+        USE_OVER = used,
+        USED = used,
+        Expired = expired,
+        ToOwn = waiting,
+        Owned = ok,
+        UNUSED = ok,
     }
 }

@@ -19,5 +19,10 @@ namespace Nornerio.Bamboo.Prop.Data
         gem = Gem,
         RMB = Money,
         rmb = Money,
+        crystal = Gem,
+
+        // Prices with no keyword, after the others so the numbers above stay.
+        Apple = Money + 1,
+        RechargeAmount = Money + 2,
     }
 }

@@ -33,5 +33,24 @@ namespace Nornerio.Bamboo.Prop.Data
         [CommField(Kw.ServerGame.MsxyDevil)] MsxyDevil = 19,
         [CommField(Kw.ServerGame.JiBuQi)] JiBuQi = 20,
         [CommField(Kw.ServerGame.Hall)] Hall = 21,
+
+        // Games the server knows that have no keyword here: they take the next free values.
+        SixCard = 22,
+        YuLe = 23,
+        AnPai = 24,
+        GamePK = 25,
+        NCWD = 26,
+        KVKDG = 27,
+        NCKDG = 28,
+        ServerGameTypeStarBoy = 29,
+        ServerGameType_Team = 30,
+        JianKang = 31,
+        HundredZeroSixEightChess = 32,
+
+        // The same values under the names other callers use. GameSigns builds a sign from the
+        // upper-cased name, so an alias must not change it.
+        Unkonwn = Unknown,
+        XIAOXIAOLE = XiaoXiaoLe,
+        JIBUQI = JiBuQi,
     }
 }

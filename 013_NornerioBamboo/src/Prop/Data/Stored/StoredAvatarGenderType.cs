@@ -20,5 +20,8 @@ namespace Nornerio.Bamboo.Prop.Data.Stored
         FEMALE = Female,
         WOMAN = Female,
         GT_F = Female,
+        StoredAvatarGenderTypeNone = Null,
+        StoredAvatarGenderTypeMale = Male,
+        StoredAvatarGenderTypeFemale = Female,
     }
 }
