@@ -182,7 +182,7 @@ namespace Common
 
             if (string.IsNullOrEmpty(gameSign))
             {
-                return Nornerio.Bamboo.Prop.Data.ServerGameType.Unkonwn;
+                return Nornerio.Bamboo.Prop.Data.ServerGameType.Unknown;
             }
 
             try
@@ -191,7 +191,7 @@ namespace Common
             }
             catch
             {
-                return Nornerio.Bamboo.Prop.Data.ServerGameType.Unkonwn;
+                return Nornerio.Bamboo.Prop.Data.ServerGameType.Unknown;
             }
         }
 

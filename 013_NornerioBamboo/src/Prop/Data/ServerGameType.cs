@@ -49,7 +49,6 @@ namespace Nornerio.Bamboo.Prop.Data
 
         // The same values under the names other callers use. GameSigns builds a sign from the
         // upper-cased name, so an alias must not change it.
-        Unkonwn = Unknown,
         XIAOXIAOLE = XiaoXiaoLe,
         JIBUQI = JiBuQi,
     }
