@@ -1,5 +1,6 @@
 using ChinesePokerAI;
 using Common;
+using GameBase;
 using UnityEngine.Assertions;
 using LitJson;
 using UnityEngine;

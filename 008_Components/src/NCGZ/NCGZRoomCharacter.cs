@@ -1,4 +1,5 @@
 using Common;
+using GameBase;
 using UnityEngine;
 
 namespace NCGZ

@@ -1,3 +1,4 @@
+using Common;
 using GameBase;
 using ChinesePokerAI;
 

@@ -1,4 +1,5 @@
 using Common;
+using GameBase;
 using ChinesePokerAI;
 
 namespace SDH

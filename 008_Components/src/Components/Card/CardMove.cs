@@ -79,6 +79,10 @@ namespace Components.Card {
             // Already the target type, so the same array comes back without a copy.
             return cards;
         }
+        public static TCardNo[] Format(this TScripCardNo card)
+        {
+            return new TCardNo[] { (TCardNo)card };
+        }
         public static TCardNo[] Format(this TScripCardNo[] cards)
         {
             return Array.ConvertAll(cards, c => (TCardNo)c);
