@@ -83,7 +83,7 @@ namespace CSMJ.Logic
         public void recvPiaoStatus(CSMJResp.PiaoStatus commMsg, long ticks)
         {
             var seatIdx = Data.getSeatIdx(commMsg.username);
-            var chara = Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(seatIdx);
+            var chara = Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(seatIdx);
             chara.isPiao = commMsg.isOn;
             SendPiaoStatusBeforeGame();
         }
@@ -289,7 +289,7 @@ namespace CSMJ.Logic
 
         private void SaveBalanceSimpleModel()
         {
-            var chara = Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(selfSeatIdx);
+            var chara = Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(selfSeatIdx);
 
             m_CommDataBase.m_BalanceSimpleModel = new BalanceSimpleModel()
             {
@@ -304,7 +304,7 @@ namespace CSMJ.Logic
         {
             // Each bird becomes +1, or -1 when it has no effect; the balance screen reads the
             // first two as the bird flags.
-            Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(commMsg.seatIndex).birds.Add(commMsg.birdType == BirdType.NoEffect ? -1 : 1);
+            Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(commMsg.seatIndex).birds.Add(commMsg.birdType == BirdType.NoEffect ? -1 : 1);
             Data.birdPaiMsgs.Add(commMsg);
         }
 
@@ -325,7 +325,7 @@ namespace CSMJ.Logic
 
         public void recvWinFan(CSMJResp.WinFan commMsg, long ticks)
         {
-            var chara = Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(commMsg.seatIndex);
+            var chara = Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(commMsg.seatIndex);
             chara.totalScore = commMsg.totalScore;
             chara.qishouhuScore = commMsg.qishouhuScore;
             chara.normalScore = commMsg.normalScore;
@@ -336,7 +336,7 @@ namespace CSMJ.Logic
         {
             // Indexed by wind, not by server seat, so the flags line up with the table positions.
             var showArray = new bool[Data.PlayerCount];
-            foreach (var kv in Data.ForeachCharacterBySeatIndex<CSMJRoomCharacter>())
+            foreach (var kv in Data.ForeachCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>())
             {
                 showArray[(int)Data.SeatIndex2Wind(kv.Key)] = Data.isPiaoSupported && kv.Value.isPiao;
             }
@@ -347,7 +347,7 @@ namespace CSMJ.Logic
 
         void SendSelfPiaoModel()
         {
-            var chara = Data.self as CSMJRoomCharacter;
+            var chara = Data.self as Mahjong.CSMJRoomCharacter;
             // The piao button appears only before the game starts and only when the mode is
             // supported.
             if (Data.isPiaoSupported && chara != null && Data.m_GameStarted == false)
@@ -365,7 +365,7 @@ namespace CSMJ.Logic
         {
             Data.PrintJoinedPlayers();
 
-            foreach (var kv in Data.ForeachCharacterBySeatIndex<CSMJRoomCharacter>())
+            foreach (var kv in Data.ForeachCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>())
             {
                 long balance = 0;
                 // Seats beyond the received score array get zero instead of throwing.
@@ -435,8 +435,8 @@ namespace CSMJ.Logic
         void SetPiaoVisibility()
         {
             // Piao amounts are shown only when more than one player chose piao.
-            bool isShow = Data.ForeachCharacterBySeatIndex<CSMJRoomCharacter>().Count(kv => kv.Value.isPiao) > 1;
-            foreach (var kv in Data.ForeachCharacterBySeatIndex<CSMJRoomCharacter>())
+            bool isShow = Data.ForeachCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>().Count(kv => kv.Value.isPiao) > 1;
+            foreach (var kv in Data.ForeachCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>())
             {
                 kv.Value.showPiaoBalance = isShow;
             }
@@ -485,7 +485,7 @@ namespace CSMJ.Logic
             };
             for (int i = 0; i < Data.PlayerCount; i++)
             {
-                CSMJRoomCharacter roomCharacter = Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(i);
+                Mahjong.CSMJRoomCharacter roomCharacter = Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(i);
                 int seat = (int)Data.SeatIndexToSeatType(i);
                 balanceModel.playerBalances[seat] = buildPlayerBalance(roomCharacter, (TSeatType)seat, i);
             }
@@ -495,7 +495,7 @@ namespace CSMJ.Logic
             return balanceModel;
         }
 
-        protected CSMJPlayerBalance buildPlayerBalance(CSMJRoomCharacter character, TSeatType seat, int serverSeatIdx)
+        protected CSMJPlayerBalance buildPlayerBalance(Mahjong.CSMJRoomCharacter character, TSeatType seat, int serverSeatIdx)
         {
             var balanceData = new CSMJPlayerBalance();
             balanceData.seat = seat;
@@ -531,7 +531,7 @@ namespace CSMJ.Logic
         {
             base.SetPlayerBalanceSecondModel(bm, seatIndex);
 
-            CSMJRoomCharacter character = Data.GetCharacterBySeatIndex<CSMJRoomCharacter>(seatIndex);
+            Mahjong.CSMJRoomCharacter character = Data.GetCharacterBySeatIndex<Mahjong.CSMJRoomCharacter>(seatIndex);
             if (character == null)
             {
                 return;

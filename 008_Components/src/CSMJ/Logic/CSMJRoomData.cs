@@ -69,7 +69,7 @@ namespace CSMJ.Logic
 
         protected override TGameRoomCharacter createUserWithBaseInfo(TCharacterBase baseUser)
         {
-            var user = new CSMJRoomCharacter();
+            var user = new Mahjong.CSMJRoomCharacter();
             user.reset();
             if (baseUser != null)
             {
