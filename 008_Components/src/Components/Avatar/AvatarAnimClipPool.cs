@@ -19,7 +19,7 @@ namespace Components.Avatar
         public virtual float timeLength => clip == null ? 0 : clip.length;
 
         // 站姿限制（用于特殊情况动画指定站姿要求）
-        public AvatarStanceGroup stanceLimit = AvatarStanceGroup.Undefined;
+        public AvatarStanceGroup stanceLimit = AvatarStanceGroup.Empty;
         [HideInInspector] public bool IsBindEmotionSequence = false;
         public AvatarEmotion[] EmotionSequence;
     }

@@ -135,8 +135,7 @@ namespace Components.Avatar
 					CreatedMs = EpochTime.ToEpochTime(DateTime.Now)
 				});
 
-				AvatarHelper.UpdateAvatarUsingStoreData(userSex, ref newAvatar, updatedItems, x => true,
-					isMergingCurrentAvatarItemSet: true);
+				AvatarHelper.UpdateAvatarUsingStoreData(userSex, ref newAvatar, updatedItems, x => true);
 				// The halo view is never refreshed on this branch, so halos keep whatever they
 				// last showed.
 				Refresh(userSex, newAvatar);
@@ -592,7 +591,7 @@ namespace Components.Avatar
 			.OnComplete(() => Debug.Log("第一组被杀"))
 			.WaitForCompletion();
 
-			anim.PlayGesture(AvatarGesture.Victory, immediate: false);
+			anim.PlayGesture(AvatarGesture.Victory, stopPlayingSequence: false);
 
 			yield return waits;
 

@@ -148,10 +148,10 @@ namespace Components.Avatar
             public IEnumerable<Clip> FindByStance(AvatarStanceGroup stance)
             {
                 // 搜索的指定站姿
-                if (stance != AvatarStanceGroup.Undefined)
+                if (stance != AvatarStanceGroup.Empty)
                 {
                     // Clips with no stance limit fit every stance.
-                    return _clips.Where(c => c.stanceLimit == AvatarStanceGroup.Undefined ||
+                    return _clips.Where(c => c.stanceLimit == AvatarStanceGroup.Empty ||
                                              c.stanceLimit == stance)
                         .Cast<Clip>();
                 }

@@ -18,7 +18,7 @@ namespace Components.DataCenter
         /// <param name="reward"></param>
         /// <param name="genderType"></param>
         /// <returns></returns>
-        public static bool IsAvatarRewardMatchGender(PropertyReward reward, StoredAvatarGenderType genderType)
+        public static bool IsAvatarRewardMatchGender(this PropertyReward reward, StoredAvatarGenderType genderType)
         {
             // A reward that is not a direct-store reward always matches.
             if (!reward.IsDirectStore())
@@ -45,7 +45,7 @@ namespace Components.DataCenter
         /// <param name="reward"></param>
         /// <param name="genderType"></param>
         /// <returns></returns>
-        public static bool IsGenderRewardMatchGender(PropertyReward reward, StoredAvatarGenderType genderType)
+        public static bool IsGenderRewardMatchGender(this PropertyReward reward, StoredAvatarGenderType genderType)
         {
             // Non-store rewards and NonSex rewards match any gender.
             if (!reward.IsDirectStore() || reward.avatarGender == StoredAvatarGenderType.NonSex)
