@@ -1,4 +1,5 @@
 using GameBase;
+using EngineImport = GameBase.EngineImport;
 using Components.ThreeDPrinter;
 using Components.Effects;
 using UnityEngine;

@@ -59,7 +59,7 @@ namespace Components.Pay.AppleStore
                 onPaySuccAndWaitFinish = onPaySuccAndWaitFinish
             };
             // A new purchase of the same product replaces any pending task for it.
-            taskTable.Assoc(from: appleProductId, to: task);
+            taskTable.Assoc(appleProductId, task);
             HandleTask(task);
         }
 
@@ -74,7 +74,7 @@ namespace Components.Pay.AppleStore
             foreach (var product in products)
             {
                 var appleProductId = product.productIdentifier;
-                productTable.Assoc(from: appleProductId, to: product);
+                productTable.Assoc(appleProductId, product);
                 if (taskTable.ContainsKey(appleProductId) && taskHandled == false)
                 {
                     HandleTask(taskTable[appleProductId]);
@@ -89,7 +89,7 @@ namespace Components.Pay.AppleStore
             // Transactions are recorded even without a task, so a later PurchaseProduct for that
             // product finishes it without buying again.
             var appleProductId = transaction.productIdentifier;
-            transactionTable.Assoc(from: appleProductId, to: transaction);
+            transactionTable.Assoc(appleProductId, transaction);
             if (taskTable.ContainsKey(appleProductId))
             {
                 HandleTask(taskTable[appleProductId]);

@@ -1,0 +1,8 @@
+namespace Components.Register
+{
+    public class TAgreementData
+    {
+        public bool changed;
+        public string text;
+    }
+}
