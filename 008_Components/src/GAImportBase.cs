@@ -1,13 +1,14 @@
 using System.Diagnostics;
 using System.Linq;
 using GameAnalyticsSDK;
+using Generic.Store;
 using UnityEngine;
 
 /// <summary>
 /// The base of the GAImport* analytics facades: design events are built from category parts
 /// joined with ':' and handed to GameAnalytics.
 /// </summary>
-public class GAImportBase
+public partial class GAImportBase
 {
     /// <summary>
     /// The currencies of resource events.
@@ -16,6 +17,7 @@ public class GAImportBase
     {
         wx,
         gem,
+        gold,
     }
 
     /// <summary>
@@ -125,6 +127,23 @@ public class GAImportBase
     public static void UserChangeTheme(string key, int colorIndex)
     {
         RecordDesignEvent("theme", "userChange", key, colorIndex.ToString());
+    }
+
+    /// <summary>
+    /// A resource event: what flowed in (Source) or out (Sink), in which currency, for what kind of
+    /// item and which item. The currency is sent as its enum name.
+    /// </summary>
+    protected static void GAResourceEvent(GAResourceFlowType flowType, string itemType, string itemId, long amount, ResourceCurrency currency)
+    {
+        GameAnalytics.NewResourceEvent(flowType, currency.ToString(), amount, itemType, itemId);
+    }
+
+    /// <summary>
+    /// The pay type as its enum name ("weixin_app", "ali_app"), one field of a recharge event.
+    /// </summary>
+    protected static string PayTypeToString(PayType payType)
+    {
+        return payType.ToString();
     }
 
     public static void SetGameChannelDimension(string channel)
