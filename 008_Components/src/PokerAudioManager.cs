@@ -148,7 +148,7 @@ public class PokerAudioManager<T> : AudioSourceMgr where T : AudioSourceMgr
         return clip;
     }
 
-    protected AudioClip FindRegionClip(TSeatType seat, string clipName, bool findInDefaultRegion)
+    protected AudioClip FindRegionClip(TSeatType seat, string clipName, bool findInDefaultRegion = true)
     {
         var voice = GetVoice(seat);
         var subFolder = voice.sex == EPlayerSex.Female ? _femaleFolder : _maleFolder;

@@ -120,7 +120,7 @@ namespace SITUAN {
 						// co[0] decides the seat for the whole batch, so this assumes every card
 						// object in one callback belongs to the same hand area.
 						if ((TSeatType)co[0].cardArea.areaIndex == makerSeat) {
-							ICardObject makeCard = Array.Find(co, cardObj => cardObj.Value == (int)RoomData.makerCard);
+							var makeCard = Array.Find(co, cardObj => cardObj.Value == (int)RoomData.makerCard);
 							if (makeCard != null) {
 								makeCard.isSelected = true;
 								makeCard.cardArea.ReSort(!isInGameHistroy);
