@@ -59,7 +59,7 @@ namespace Components.Game.MatchThree.View
         
         public void RegisterEventHub(IEventHubForScene hub)
         {
-            hub.Register<LevelMap>(UpdateData);
+            hub.Register<LevelMap>(data => { UpdateData(data); return Task.CompletedTask; });
             hub.Register<MoveResult>(ShowMove);
             hub.Register<RemoveResult>(UpdateRemoveResultData);
             hub.Register<MapRegenerateResult>(ShowRegenerate);

@@ -27,7 +27,7 @@ namespace Components.Game.MatchThree.View
         public void RegisterEventHub(IEventHubForScene hub)
         {
             _hubForScene = hub;
-            hub.Register<BlockDragEventConfig>(Receive);
+            hub.Register<BlockDragEventConfig>(config => { Receive(config); return System.Threading.Tasks.Task.CompletedTask; });
         }
 
         /// <summary>

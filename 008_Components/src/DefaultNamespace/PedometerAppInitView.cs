@@ -216,10 +216,10 @@ namespace DefaultNamespace
         private GameStoredItem GetHighestScore()
         {
             var max = App.database.GetHighestGameScore(App.database.CurrentUsername,
-                ServerGameType.PEDOMETER);
+                ServerGameType.JiBuQi);
             if (max == null)
             {
-                max = new GameStoredItem() {gameType = ServerGameType.PEDOMETER};
+                max = new GameStoredItem() {gameType = ServerGameType.JiBuQi};
             }
 
             return max;

@@ -79,7 +79,7 @@ namespace Game
             hub.Register<GameStart>(OnStartGame);
             hub.Register<GameOver>(OnGameOver);
             hub.Register<GameSettlementOver>(OnGameSettlementOver);
-            hub.Register<Components.Audio.AudioGroupOnData>(SyncAudioConfig);
+            hub.Register<Components.Audio.AudioGroupOnData>(data => { SyncAudioConfig(data); return Task.CompletedTask; });
             hub.Register<Components.Game.MatchThree.View.UserInput.ClickReturnEvent>(OnClickReturn);
             hub.Register<Components.Game.MatchThree.View.UserInput.ClickRestartEvent>(OnClickRestart);
             hub.Register<ClickCloseGameEvent>(OnClickCloseGame);
@@ -168,10 +168,10 @@ namespace Game
         {
             // Null means no stored best score for this user; a new item of the match-three game
             // type is created instead.
-            var result = App.database.GetHighestGameScore(App.database.CurrentUsername, ServerGameType.XiaoxiaoleGame);
+            var result = App.database.GetHighestGameScore(App.database.CurrentUsername, ServerGameType.XiaoXiaoLe);
             if (result == null)
             {
-                result = new GameStoredItem {gameType = ServerGameType.XiaoxiaoleGame};
+                result = new GameStoredItem {gameType = ServerGameType.XiaoXiaoLe};
             }
 
             return result;
