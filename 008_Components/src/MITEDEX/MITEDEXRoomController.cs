@@ -8,9 +8,7 @@ using Components.Game;
 using Common.ScreenShot;
 using Components.PlayerInfo;
 using HZZZMJ.Balance.View;
-using Components.FinishBalance;
 using Mahjong.Balance;
-using Configs = Common.Configs;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -21,7 +19,7 @@ using GameBase;
 
 using Mahjong;
 using Mahjong.Model;
-using Mahjong.Messages.Resp;
+using static Mahjong.Messages.Resp;
 
 namespace MITEDEX
 {

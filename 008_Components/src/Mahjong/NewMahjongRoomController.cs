@@ -779,7 +779,7 @@ namespace Mahjong
                 this.requireCancelDelegate(new TRequestDelegateMsg()
                 {
                     IsDelegate = false
-                });
+                }, 0);
             });
             PushToView(new Common.DelegatePlayingModel()
             {

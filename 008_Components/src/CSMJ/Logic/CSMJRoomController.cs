@@ -25,7 +25,6 @@ using static CSMJ.Room.HaiDiView;
 using DG.Tweening;
 using static CSMJ.Room.HaiDiResultView;
 using static CSMJ.Room.FreeLookSwitch;
-using Components.GroupPlayback;
 using GA;
 using Common.GameModel.GyroSwitchView;
 using UnityEngine;
@@ -391,7 +390,7 @@ namespace CSMJ.Logic
             {
                 MahjongAudioSourceManagerGeneric<CSMJAudioSourceManager>.Instance.PlayPiaoSfx();
                 GAImportRoom.PiaoButton();
-                requireQueueJoinRoom(new TRequestQueueMsg { IsQueue = true });
+                requireQueueJoinRoom(new TRequestQueueMsg { IsQueue = true }, 0);
                 PushToComm(new CSMJReq.PiaoJoin());
             }
             else
@@ -544,18 +543,18 @@ namespace CSMJ.Logic
                 );
             }
 
-            // The first bird gives the zm or pz flag and the second the hzm or hpz flag, each by
+            // The first bird gives the Bird1Hit or Bird1NoHit flag and the second the Bird2 pair, each by
             // its sign.
             if (character.birds.Count >= 1)
             {
                 bm.playerFlagDatas.Add(
-                    new PlayerFlagData(character.birds[0] > 0 ? PlayerFlag.zm : PlayerFlag.pz));
+                    new PlayerFlagData(character.birds[0] > 0 ? PlayerFlag.Bird1Hit : PlayerFlag.Bird1NoHit));
 
             }
             if (character.birds.Count >= 2)
             {
                 bm.playerFlagDatas.Add(
-                    new PlayerFlagData(character.birds[1] > 0 ? PlayerFlag.hzm : PlayerFlag.hpz));
+                    new PlayerFlagData(character.birds[1] > 0 ? PlayerFlag.Bird2Hit : PlayerFlag.Bird2NoHit));
             }
 
             // 起手胡

@@ -6,7 +6,7 @@ using CSMJ.Messages;
 
 namespace CSMJ.Logic
 {
-    public class CSMJRoomCharacter : GameBase.TGameRoomCharacter
+    public class CSMJRoomCharacter : Mahjong.MahjongRoomCharacter
     {
         public int qishouhuScore;
         public List<int> birds;

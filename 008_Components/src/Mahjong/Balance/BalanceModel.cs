@@ -5,7 +5,6 @@ using GameBase;
 using Common;
 using Common.GameModel;
 using Components.PlayerInfo;
-using Components.TDLib;
 
 namespace Mahjong.Balance
 {

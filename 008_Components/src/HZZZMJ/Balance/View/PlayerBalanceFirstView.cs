@@ -1,6 +1,5 @@
 using Components.Balance;
 using Components.PlayerInfo;
-using NCMJ.Balance.View;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
