@@ -68,7 +68,7 @@ namespace Mahjong
 
             if (character.HasQiShouHu)
             {
-                Utils.PlayNumberAnimation(_qishouhuScore, character.qishouhuScore, _highlightColor, null, step: 0.5f);
+                Utils.PlayNumberAnimation(_qishouhuScore, character.qishouhuScore, _highlightColor, null, duration: 0.5f);
             }
 
             // The panel shows only when both flags are set, but the number and icon still update
@@ -81,7 +81,7 @@ namespace Mahjong
                     character.piaoBalance,
                     character.piaoBalance > 0 ? _positiveColor : _negativeColor,
                     null,
-                    step: 0.5f);
+                    duration: 0.5f);
                 // A balance of 0 gets the win icon, while the number above uses the negative
                 // colour, since that test is > 0.
                 _piaoIcon.sprite = character.piaoBalance >= 0 ? iconPiaoWin : iconPiaoLose;

@@ -191,13 +191,14 @@ namespace Mahjong
 			Utils.PlayNumberAnimation(
 				this._playerInfo.textMoney,
 				finalMoney,
-				callback: () =>
+				null,
+				onComplete: () =>
 				{
 					// The sound is switched off for every player on finish, including those for
 					// whom it was never switched on.
 					MahjongAudioSourceManager.Instance.ToggleMoneyChangeSfx(_audioSrc, false);
 				},
-				durationInSeconds:0.5f);
+				duration:0.5f);
 		}
 	}
 }

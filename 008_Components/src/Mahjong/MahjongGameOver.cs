@@ -1,4 +1,5 @@
 using Components.Audio;
+using GameBase;
 using Components.Attributes;
 using Common;
 using Mahjong.Model;

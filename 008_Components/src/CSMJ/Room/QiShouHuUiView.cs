@@ -2,7 +2,6 @@ using Common;
 using Components;
 using Components.Attributes;
 using Components.PlayerInfo;
-using Components.Sound;
 using CSMJ.Messages;
 using Mahjong;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Common.GameModel.View;
 using Components;
 using Components.Avatar;
 using Components.Attributes;
-using Components.Sound;
 using CSMJ.Messages;
 using Mahjong;
 using UnityEngine;

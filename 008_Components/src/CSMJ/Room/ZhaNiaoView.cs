@@ -1,6 +1,5 @@
 using System.Collections;
 using Components;
-using Components.Sound;
 using CSMJ.Messages;
 using DG.Tweening;
 using Mahjong;

@@ -123,12 +123,12 @@ namespace Components.Balance
                 // within that list.
                 var viewSeat = (int)data.playerBalances[i].seat;
                 var isWinner = data.playerBalances[i].isWinner;
-                var players = RoomPlayerAvatar.GetInstance().Avatars;
+                var players = RoomPlayerAvatar.GetInstance(false).Avatars;
                 var avatar = players[viewSeat];
                 var builtInAnim = Components.Avatar.AvatarBuiltInAnim.Current;
                 if (avatar != null && avatar.isValid && builtInAnim != null)
                 {
-                    var gesture = isWinner ? Components.Avatar.AvatarGesture.Win : Components.Avatar.AvatarGesture.Lose;
+                    var gesture = isWinner ? Components.Avatar.AvatarGesture.Victory : Components.Avatar.AvatarGesture.Defeat;
                     var aniMix = Components.Avatar.AvatarAnimMix.Make(gesture, null, null);
                     // Loops the gesture with arguments 1 and 3 and stops once this component is
                     // destroyed.

@@ -10,7 +10,6 @@ using Components.Cam;
 using Components.UI;
 using Components.UIAnimation;
 using Components;
-using Components.RhythmTiming.Commands;
 using Components.Avatar;
 using Components.WinBalance3D;
 using System.Linq;
@@ -139,7 +138,7 @@ namespace Mahjong.Balance
 
         private void PlayAvatarMotion(int seat)
         {
-            AvatarPlayer avatar = RoomPlayerAvatar.GetInstance().Avatars[seat];
+            AvatarPlayer avatar = RoomPlayerAvatar.GetInstance(false).Avatars[seat];
             if (avatar != null && avatar.isValid)
             {
                 avatar.PlayVictory();

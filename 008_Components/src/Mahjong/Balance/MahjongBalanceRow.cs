@@ -1,6 +1,6 @@
 using Components;
 using Components.Balance;
-using Components.Balance.BalanceRow;
+using static Components.Balance.BalanceRow;
 using Components.PlayerInfo;
 using DG.Tweening;
 using UnityEngine;

@@ -919,7 +919,7 @@ namespace Mahjong.Model.View
                 // directly.
                 if (winTiles.Count == 1 && AvatarBuiltInAnim.Current != null)
                 {
-                    var avatar = RoomPlayerAvatar.GetInstance().Avatars[(int) winnerWind];
+                    var avatar = RoomPlayerAvatar.GetInstance(false).Avatars[(int) winnerWind];
                     if (avatar != null && avatar.isValid)
                     {
                         // The tile leaves the hand before the avatar places it, so it is not drawn
@@ -1007,7 +1007,7 @@ namespace Mahjong.Model.View
             //自摸场景播放推牌动画
             if (!isHistory && wind == winnner && AvatarBuiltInAnim.Current != null)
             {
-                var avatar = RoomPlayerAvatar.GetInstance().Avatars[(int) wind];
+                var avatar = RoomPlayerAvatar.GetInstance(false).Avatars[(int) wind];
                 if (avatar != null && avatar.isValid)
                 {
                     // The same arrange action runs both as the push callback and as the fallback
