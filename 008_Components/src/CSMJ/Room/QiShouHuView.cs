@@ -6,6 +6,7 @@ using Common.GameModel.View;
 using Components;
 using Components.Avatar;
 using Components.Attributes;
+using GameBase;
 using CSMJ.Messages;
 using Mahjong;
 using UnityEngine;
