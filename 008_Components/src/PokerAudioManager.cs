@@ -93,7 +93,7 @@ public class PokerAudioManager<T> : AudioSourceMgr where T : AudioSourceMgr
     public virtual IEnumerator PlayDealCardsForSecondsCo(float duration)
     {
         // The Sfx group is checked here because this drives m_SystemAudio directly.
-        if(!App.audioPlayer.IsAudioGroupOn(Components.Audio.AudioGroupType.Sfx))
+        if(!Components.App.audioPlayer.IsAudioGroupOn(Components.Audio.AudioGroupType.Sfx))
         {
             yield break;
         }
@@ -137,7 +137,7 @@ public class PokerAudioManager<T> : AudioSourceMgr where T : AudioSourceMgr
     protected AudioClip FindVoiceClip(TSeatType seat, string clipName)
     {
         var voice = GetVoice(seat);
-        var subFolder = voice.sex == EPlayerSex.Female ? _femaleFolder : _maleFolder;
+        var subFolder = voice.sex == TSex.sxFemale ? _femaleFolder : _maleFolder;
         // The path is root/sex/clipName, with slashes trimmed from the parts.
         var clip = FindClipInResources(subFolder.Trim('/'), clipName.Trim('/'));
         if (clip == null)
@@ -151,7 +151,7 @@ public class PokerAudioManager<T> : AudioSourceMgr where T : AudioSourceMgr
     protected AudioClip FindRegionClip(TSeatType seat, string clipName, bool findInDefaultRegion)
     {
         var voice = GetVoice(seat);
-        var subFolder = voice.sex == EPlayerSex.Female ? _femaleFolder : _maleFolder;
+        var subFolder = voice.sex == TSex.sxFemale ? _femaleFolder : _maleFolder;
         // The path is root/region/sex/clipName, for example "NCGZAudio/00/Female/name". These
         // parts are not trimmed.
         var clip = FindClipInResources(voice.region.regionID, subFolder, clipName);

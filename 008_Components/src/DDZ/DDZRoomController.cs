@@ -2,11 +2,9 @@ using ChinesePokerAI;
 using Common;
 using Common.GameModel.Flag.View;
 using Components;
-using Components.App;
+using static Components.App;
 using Components.Card;
 using Components.Card.Updater;
-using Components.Common;
-using Components.Common.PopupMessage;
 using Components.GameAction;
 using Components.PlayerInfo;
 using Components.PerspectiveBalance;
@@ -21,7 +19,7 @@ using DDZ;
 using DDZ.View;
 using Components.Activity.Share;
 using DDZ.Model;
-using DDZ.Model.View.GameOverView;
+using GameOverView = DDZ.Model.View.GameOverView;
 using DDZ.View;
 using System;
 using Components.NotifyCenter;
@@ -852,18 +850,18 @@ namespace DDZ
         {
             if (outCardType == OutComboType.Bomb && isBombExploded)
             {
-                return StoredGameActionScene.DdzBombExplode;
+                return StoredGameActionScene.CardBomb;
             }
 
             if (outCardType == OutComboType.TriplesWithWings ||
                outCardType == OutComboType.TriplesWithPairs)
             {
-                return StoredGameActionScene.DdzTriplesWithWingsOrPair;
+                return StoredGameActionScene.CardPlane;
             }
 
             if (outCardType == OutComboType.Rocket && isBombExploded)
             {
-                return StoredGameActionScene.CrazyRocketExplode;
+                return StoredGameActionScene.DDZRocket;
             }
             // -1 is the sentinel for "no special scene", checked before a stored game action is
             // played.

@@ -8,9 +8,9 @@ namespace NCGZ
         private void Start()
         {
             // Skipped silently when no audio manager exists in the scene.
-            if (Common.PokerAudioManager<NCGZAudioManager>.Instance != null)
+            if (PokerAudioManager<NCGZAudioManager>.Instance != null)
             {
-                Common.PokerAudioManager<NCGZAudioManager>.Instance.PlayDunFx();
+                PokerAudioManager<NCGZAudioManager>.Instance.PlayDunFx();
             }
         }
 

@@ -106,7 +106,6 @@ namespace NCGZ
                     StartCoroutine(PlayDealCardsForSecondsCo(1.5f));
                     return;
 
-                case Components.Card.CardAction.Join:
                 case Components.Card.CardAction.Out:
                     break;
 

@@ -3,8 +3,9 @@ using System.Linq;
 using System.Threading.Tasks; 
 using Components.Avatar;
 using Components.Card;
-using DebugWrapper;
+using static DebugWrapper;
 using GameBase;
+using ChinesePokerAI;
 using Nornerio.Bamboo.Prop.Data.Stored.GameAction;
 using PokerGames.PDK.Room.Scripts.ModelView.OutCardEffect;
 using PokerGames.PDK.Room.Scripts.ModelView.OutCardEffect.ActionPlayer;
@@ -95,35 +96,35 @@ namespace PDK
             yield return AvatarAnimHelper.Run(
                 (int) model.viewSeat,
                 param,
-                when: avatar =>
+                onStart: avatar =>
                 {
                     cardManager.GetCardArea(CardAreaType.Temp, 0).CardRoot =
                         avatar.poi[AvatarPoi.Interest.IndexThumbFingerTipR];
                     cardManager.UpdateModel(showCardFromHands[0]);
                     PlayEffectItem(effect.whenThrow, model);
                 },
-                whenOnDesktop: () =>
+                onFinish: () =>
                 {
                     cardManager.UpdateModel(showCardFromHands[1]);
                     PlayEffectItem(effect.whenOnDesktop, model);
                 },
-                onEnd: () => { cardManager.UpdateModel(showCardFromHands[1]); });
+                onSkip: () => { cardManager.UpdateModel(showCardFromHands[1]); });
             // The camera is reset only after the avatar animation has finished.
             Components.SingletonSceneMonoBehaviour<Components.Cam.CameraManager>.FindInstance.ResetLook();
         }
 
         /// <summary>
-        /// Scenes other than BombIScale and PlayerPlay fall back to the da shuai pai animation.
+        /// Scenes other than CardBomb and CardPlane fall back to the da shuai pai animation.
         /// </summary>
         private AvatarAnimHelper.AvatarAnimParameter GetAvatarAnimParameter(StoredGameActionScene scene)
         {
             AvatarAnimHelper.AvatarAnimParameter param;
             switch (scene)
             {
-                case StoredGameActionScene.BombIScale:
+                case StoredGameActionScene.CardBomb:
                     param = shuaiPaiParam;
                     break;
-                case StoredGameActionScene.PlayerPlay:
+                case StoredGameActionScene.CardPlane:
                     param = duiPaiParam;
                     break;
                 default:
@@ -168,7 +169,7 @@ namespace PDK
                 action = CardAction.ShuaiPai;
             }
             return new CardCmds(new CardMove(CardAreaType.Hand, (int) viewSeat, cardNos,
-                action, CardAreaType.Out, (int) viewSeat, mid: cardsInfo), isInGameHistroy)
+                action, CardAreaType.Out, (int) viewSeat, cardsInfo: cardsInfo), isInGameHistroy)
             {
                 onStart = onStartAction
             };

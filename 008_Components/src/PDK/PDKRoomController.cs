@@ -310,7 +310,7 @@ namespace PDK
 
             // The stored game action is only looked up for live play with a recognised scene;
             // otherwise the plain card animation is queued.
-            if (actionType != StoredGameActionScene.Invalid && !isInGameHistroy)
+            if (actionType != StoredGameActionScene.None && !isInGameHistroy)
             {
                 var gameActionModel = new GameActionModel<OutCardEffectModel> ()
                 {
@@ -349,8 +349,8 @@ namespace PDK
         }
 
         /// <summary>
-        /// Bomb only counts when the server reports it exploded. Plane and Single2 only count for
-        /// non-exploding plays. If none of these match, an empty hand still returns Victory.
+        /// Bomb only counts when the server reports it exploded. CardPlane and CardMax (a single 2) only
+        /// count for non-exploding plays. If none of these match, an empty hand still returns CardLast.
         /// </summary>
         public StoredGameActionScene CardCombToActionType(TCardCombination comb, TCardNo[] outCards, bool isBombExploded, TCardNo[] remainCards)
         {
@@ -358,14 +358,14 @@ namespace PDK
             {
                 if (comb == TCardCombination.cbBomb)
                 {
-                    return StoredGameActionScene.Bomb;
+                    return StoredGameActionScene.CardBomb;
                 }
             }
             else
             {
                 if (comb == TCardCombination.cbTriples || comb == TCardCombination.cbTriplesOfWing)
                 {
-                    return StoredGameActionScene.Plane;
+                    return StoredGameActionScene.CardPlane;
                 }
                 else if (comb == TCardCombination.cbSingle && outCards != null)
                 {
@@ -374,7 +374,7 @@ namespace PDK
                         TCardNo cardNo = outCards[0];
                         if (AiCommon.cardNoToUCardNo[(int)cardNo] == TPDKUCardNo.uc2)
                         {
-                            return StoredGameActionScene.Single2;
+                            return StoredGameActionScene.CardMax;
                         }
                     }
                 }
@@ -382,10 +382,10 @@ namespace PDK
 
             if (remainCards.Length == 0)
             {
-                return StoredGameActionScene.Victory;
+                return StoredGameActionScene.CardLast;
             }
 
-            return StoredGameActionScene.Invalid;
+            return StoredGameActionScene.None;
         }
 
         public void didReceiveRoundCompletion(TRoundCompletionInfo info, long receiveTimeTicks)

@@ -3,3 +3,11 @@
 namespace SDH.Scoring { }
 // SDHAudioSourceMgr aliases it (using AudioAgent = ...) and takes nothing from it.
 namespace ChinesePoker.SDH.AudioString { }
+// Imported by SDHRoomController and the SDH views, which take nothing from them.
+namespace Service { }
+namespace LuckyGameCommon { }
+namespace ExtUI.Animations { }
+namespace Clojure { }
+namespace Components.Helpers.Extensions { }
+namespace Exts { }
+namespace Framework.Coroutines.TweenAnimations { }

@@ -182,7 +182,7 @@ namespace SDH
 
         private AudioClip GetPlayerClip( PlayerVoiceInfo voice, string clipName )
         {
-            string sex = voice.sex == TSex.Female ? _femaleFolder : _maleFolder;
+            string sex = voice.sex == TSex.sxFemale ? _femaleFolder : _maleFolder;
             // Trimming slashes from each part keeps the path from doubling separators, e.g.
             // "SDHAudio/Male/100".
             string p = string.Join("/", _rootFolder.Trim( '/' ), sex.Trim( '/' ), clipName.Trim( '/' ) );

@@ -511,7 +511,7 @@ namespace SDH
         }
         private void StartChooseHost(TSeatType seat){
             bool needShow = seat == TSeatType.Left;
-            PushMsgToSendQueue(new HostView.Model() { phase = (needShow ? HostView.Model.Phase.ChooseBegin : HostView.Model.Phase.OtherChooseBegin), onChooseHost = reqChooseHost, isHistory = isInGameHistroy});
+            PushMsgToSendQueue(new HostView.Model() { phase = (needShow ? HostView.Model.Phase.SelfChoosing : HostView.Model.Phase.OtherChoosing), onChooseHost = reqChooseHost, isHistory = isInGameHistroy});
             PushMsgToSendQueue(new GameStageTipsView.Model(SDHGamePhase.ChooseHostBegin));
             if (needShow){
                 PushMsgToSendQueue(new ChooseHostView.Model(){onChooseHost = reqChooseHost, isHistory = isInGameHistroy});
@@ -628,7 +628,7 @@ namespace SDH
             // scored cards. Callers update RoomData only after this call, so the first batch is an
             // Add.
             bool isUpdate = RoomData.ScoreCards.Count > 0;
-            PushMsgToSendQueue(new ScoredCardPoolView.Model() { action = isUpdate ? ScoredCardPoolView.Model.Action.Update : ScoredCardPoolView.Model.Action.Add, cards = scoreCards, isHistory = isInGameHistroy});
+            PushMsgToSendQueue(new ScoredCardPoolView.Model() { action = isUpdate ? ScoredCardPoolView.Model.Action.Set : ScoredCardPoolView.Model.Action.Add, cards = scoreCards, isHistory = isInGameHistroy});
         }
         private void UpdateHitActivePlayer() {
         }
@@ -718,7 +718,7 @@ namespace SDH
             PushToView(model);
             if(winnerSeatIndex == RoomData.m_SeatIdx){
                 shareCtrler.CanShare = true;
-                shareCtrler.Init(PushToView,new BigWinShareModel(model.playerModel.info.UserInfo.userName,AppController.GameSign,true));
+                shareCtrler.Init(PushToView,new object[] { new BigWinShareModel(model.playerModel.info.UserInfo.userName,AppController.GameSign,true) });
             }
         }
         bool IsPlayerBigWin(int serverSeat){
@@ -876,13 +876,13 @@ namespace SDH
 		private int RepeatInt(int val, int length){
 			return (int)Mathf.Repeat (val, length);
 		}
-        Action<ICardObject[], CardAction> CardsInCallback(int seatIndex){
+        Action<Components.Card.ICardObject[], CardAction> CardsInCallback(int seatIndex){
             // The leader flag is captured now, because by the time the animation calls back, DaPai
             // or DaPaiResult may already have changed it.
             bool isRoundLeader = RoomData.IsRoundLeaderPlaying;
             return (c,a)=>PlayCardsAudio(c, a, seatIndex, isRoundLeader);
         }
-        void PlayCardsAudio(ICardObject[] cards, CardAction action, int seatIndex, bool isRoundLeader){
+        void PlayCardsAudio(Components.Card.ICardObject[] cards, CardAction action, int seatIndex, bool isRoundLeader){
             switch(action){
                 case CardAction.Deal:
                     SDHAudioSourceMgr.Instance.PlayDealCards();

@@ -37,7 +37,7 @@ namespace DDZ.Model
         {
             return new AskScoreModel
             {
-                askScores = askScores.ArrayCopy(),
+                askScores = SysImport.ArrayCopy(askScores),
                 minScore = minScore,
                 canNotAskScore = canNotAskScore,
                 AskScoreState = this.AskScoreState, 

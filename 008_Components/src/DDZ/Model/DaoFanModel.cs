@@ -37,8 +37,8 @@ namespace DDZ.Model
         {
             return new DaoFanModel
             {
-                opType = opType.ArrayCopy(),
-                infos = infos.ArrayCopy(), 
+                opType = SysImport.ArrayCopy(opType),
+                infos = SysImport.ArrayCopy(infos), 
                 dealerSeat = dealerSeat,
             };
         }

@@ -39,15 +39,15 @@ namespace DDZ.View
                 currentShowCards.Add(card);
             }
             // InCard returns the total animation time in seconds, which the caller waits for.
-            var key = cardArea.InCard(currentShowCards);
+            var key = cardArea.InCard(currentShowCards, false);
             return key;
         }
 
-        ICardObject SpawnCard(TCardNo cardNo)
+        Components.Card.ICardObject SpawnCard(TCardNo cardNo)
         {
             // With no spawnPoint set, cards are spawned under this object.
             var spawn = spawnPoint != null ? spawnPoint : this.transform;
-            ICardObject card = Instantiate(cardPref, spawn, false);
+            Components.Card.ICardObject card = Instantiate(cardPref, spawn, false);
             card.Value = (int)cardNo;
             return card;
         }

@@ -193,9 +193,9 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
     if (avatar != null) {
       avatar.anim.GotoSitDownQuickly();
       if (isWin) {
-        avatar.PlayGeneralVictory(immediate:true);
+        avatar.PlayGeneralVictory(isSitDown:true);
       } else {
-        avatar.PlayGeneralDefeat(immediate:true);
+        avatar.PlayGeneralDefeat(isSitDown:true);
       }
     }
   }

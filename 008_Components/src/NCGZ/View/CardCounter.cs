@@ -60,7 +60,7 @@ public class CardCounter : MonoBehaviour {
     // Groups are assumed to be contiguous, and getValue must return at least 1, otherwise i never
     // advances.
     while (i < cards.Count) {
-      ICardObject card = cards[i];
+      Components.Card.ICardObject card = cards[i];
       var value = card.Value;
       int countInGroup = getValue(card);
       IEnumerable<TransformData> transformDataOfGroup = transformDataList.Skip(i).Take(countInGroup);

@@ -36,11 +36,11 @@ namespace PDK.View
             return cardArea.InCard(currentShowCards,false);
         }
 
-        private ICardObject SpawnCard(TCardNo cardNo)
+        private Components.Card.ICardObject SpawnCard(TCardNo cardNo)
         {
             // Cards spawn under spawnPoint when set, else under this object.
             var parent = spawnPoint != null ? spawnPoint : transform;
-            ICardObject card = Instantiate(cardPref, parent, false);
+            Components.Card.ICardObject card = Instantiate(cardPref, parent, false);
             card.Value = (int)cardNo;
             return card;
         }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DebugWrapper;
+using static DebugWrapper;
 using GameBase;
 using ExtSystem;
 using Logger = DebugWrapper.Logger;

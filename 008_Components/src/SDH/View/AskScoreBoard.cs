@@ -8,6 +8,7 @@ using DG.Tweening;
 using GameBase;
 using UnityEngine.Serialization;
 using UnityEngine.Test;
+using Components.Attributes;
 
 namespace SDH.View
 {
@@ -142,7 +143,7 @@ namespace SDH.View
 				// The fly effect plays only the first time the score text appears; later changes
 				// just update the number.
 				if(!_txtScore.gameObject.activeSelf) {
-					seq.Append(_flyFx.Play(OnFlyStart))
+					seq.Append(_flyFx.Play(OnFlyStart, null))
 					   .AppendCallback(()=> {
 						   _txtScore.gameObject.SetActive(true);
 					   });

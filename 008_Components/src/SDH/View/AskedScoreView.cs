@@ -3,13 +3,14 @@ using Common;
 
 
 using PokerGames.SDH.Room.View;
+using Components.Attributes;
 
 namespace SDH.View
 {
     using GameBase;
     using DG.Tweening;
     using Components;
-    using UI;
+    using Components.UI;
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.Test;

@@ -226,7 +226,7 @@ namespace SDH.View
             protected void UpdateAvatar(BalanceModel.Info info, BalanceInfo player, bool isWinner, bool isDealer, bool avatarOnly)
             {
                 var tex = GetAvatarTexture(info.seat);
-                player.SetAvatar(tex, isDealer && !avatarOnly ? VersusDecorations.Dealer : VersusDecorations.None);
+                player.SetAvatar(tex, isDealer && !avatarOnly ? VersusDecorations.Halo : VersusDecorations.None);
 
                 // The seat type is used as an index into both the avatar list and the texture
                 // list.

@@ -1,7 +1,7 @@
 using System;
 using GameBase;
 using DG.Tweening;
-using PrettyLog;
+using static PrettyLog;
 using SDH.Scoring;
 
 namespace SDH.View

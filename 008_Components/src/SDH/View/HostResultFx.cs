@@ -51,7 +51,7 @@ namespace SDH.View
                     popFly.flyTo = HostToRoot;
                     // The image stays hidden until the fly effect calls back, so it never appears
                     // at the spawn point first.
-                    seq.Append(popFly.Play(() => { img.gameObject.SetActive(true); })); //飞之前隐藏，飞中设置适合终点的位置大小
+                    seq.Append(popFly.Play(() => { img.gameObject.SetActive(true); }, null)); //飞之前隐藏，飞中设置适合终点的位置大小
                     dur += popFly.TotalDuration;
                 }
 

@@ -13,6 +13,8 @@ using PokerGames.SDH.Room.View;
 using UnityEngine.Test;
 using MoreMountains.NiceVibrations;
 using ExtUI.Animations;
+using Components.Attributes;
+using Components;
 
 
 namespace SDH.View

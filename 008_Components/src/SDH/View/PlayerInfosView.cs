@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using PrettyLog;
+using Components.Attributes;
+using Components;
+using static PrettyLog;
 
 namespace SDH.View
 {

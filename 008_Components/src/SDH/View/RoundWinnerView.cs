@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Test;
 using GameBase;
 using PokerGames.SDH.Room.View;
+using Components.Attributes;
 
 namespace SDH.View
 {

@@ -18,9 +18,13 @@ namespace Components.UI.VersusScreen
         Background = 1,
         Sofa       = 2,
         /// <summary>
+        /// The dealer's halo.
+        /// </summary>
+        Halo       = 4,
+        /// <summary>
         /// All must be updated whenever a new decoration bit is added, or it stops meaning every
         /// decoration.
         /// </summary>
-        All        = Background|Sofa,
+        All        = Background|Sofa|Halo,
     }
 }

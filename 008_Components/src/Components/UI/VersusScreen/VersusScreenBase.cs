@@ -389,7 +389,7 @@ namespace Components.UI.VersusScreen
         /// </summary>
         public void HideAfterDelay( float delay = 0.3f)
         {
-            cDelay = StartCoroutine( EngineImport.PureCoroutine.Delay( Hide, delay));
+            cDelay = StartCoroutine( GameBase.EngineImport.PureCoroutine.Delay( Hide, delay));
 		}
 		Coroutine cDelay;
 

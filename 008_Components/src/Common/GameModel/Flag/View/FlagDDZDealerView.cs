@@ -1,6 +1,5 @@
 using System;
 using Common.GameModel.Flag.View;
-using Game.Common;
 using Game.Pure;
 using UnityEngine;
 

@@ -22,12 +22,12 @@ namespace PokerGames.PDK.Room.Scripts.ModelView.OutCardEffect.ActionPlayer
         /// </summary>
         public override void Play(OutCardEffectModel model)
         {
-            StartCoroutine(EngineImport.PureCoroutine.Delay(() =>
+            StartCoroutine(GameBase.EngineImport.PureCoroutine.Delay(() =>
             {
                 audioEvent?.Invoke(model.viewSeat);
                 PlayVibration();
             }, soundDelay));
-            StartCoroutine(EngineImport.PureCoroutine.Delay(() =>
+            StartCoroutine(GameBase.EngineImport.PureCoroutine.Delay(() =>
             {
                 _layoutHelper.BlowAwayOthersOutCards(model.viewSeat);
             }, blowAwayDelay));

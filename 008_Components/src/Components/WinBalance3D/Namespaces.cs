@@ -1,0 +1,3 @@
+// A namespace that the 3D win balance imports (using ...) but takes nothing from: declared here so
+// the import resolves.
+namespace ViewComponents.Interface { }
