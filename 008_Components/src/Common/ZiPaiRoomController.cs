@@ -275,7 +275,7 @@ namespace Common
             var viewIdx = ServerSeatIdxToViewIdx(data.SeatIndex);
             var cardMoves = new CardMove[2];
             cardMoves[0] = new CardMove(CardAreaType.Out, viewIdxLastSeizeCard, CardInfoFormater.Format(data.CardNo), CardAction.Pao, CardAreaType.Out, (int) viewIdx, 0);
-            var discardCardArea = data.PaoType == TPaoType.ptHandCard ? CardAreaType.Hand : CardAreaType.Wei;
+            var discardCardArea = data.PaoType == TPaoType.ptHandCard ? CardAreaType.Hand : CardAreaType.Point;
             cardMoves[1] = new CardMove(discardCardArea, (int) viewIdx, CardInfoFormater.Format(new[] {data.CardNo, data.CardNo, data.CardNo}), CardAction.Pao, CardAreaType.Out,
                 (int) viewIdx);
             HideActionSelectView();
@@ -321,7 +321,7 @@ namespace Common
             {
                 cardMoves = new CardMove[2];
                 cardMoves[0] = new CardMove(CardAreaType.Out, (int) viewIdx, CardInfoFormater.Format(data.CardNo), CardAction.Ti, CardAreaType.Out, (int) viewIdx, 0);
-                var discardCardArea = data.TiType == TTiType.ttHand3 ? CardAreaType.Hand : CardAreaType.Wei;
+                var discardCardArea = data.TiType == TTiType.ttHand3 ? CardAreaType.Hand : CardAreaType.Point;
                 cardMoves[1] = new CardMove(discardCardArea, (int) viewIdx, CardInfoFormater.Format(new[] {data.CardNo, data.CardNo, data.CardNo}), CardAction.Ti,
                     CardAreaType.Out, (int) viewIdx);
             }
@@ -352,7 +352,7 @@ namespace Common
             // The first eat type is the main Chi. Its hand cards are the triple minus the claimed
             // card, and UnsetExcept removes that card.
             var cards = CardHelper.EatTypeToCardList(data.CardNo, data.EatTypeTree[0]);
-            var handCards = cards.UnsetExcept(new[] { data.CardNo });
+            var handCards = CardsAI.UnsetExcept(cards, new[] { data.CardNo });
 
             var cardMoves = new CardMove[2];
             cardMoves[0] = new CardMove(CardAreaType.Out, viewIdxLastSeizeCard, CardInfoFormater.Format(data.CardNo), CardAction.Chi, CardAreaType.Out, (int) viewIdx, 0);
@@ -410,7 +410,7 @@ namespace Common
                 // Clearing this makes the pending ChooseHit card callback a no-op once a card has
                 // been played.
                 GameData.IsInChooseHit = false;
-                PushToView(new CardSelectModel(CardAreaType.Hand, 0));
+                PushToView(new CardSelectModel(CardAreaType.Hand, 0, null));
             }
             var viewIdx = ServerSeatIdxToViewIdx(data.SeatIndex);
 
@@ -842,7 +842,7 @@ namespace Common
             if (!showCardFromDealLastCard && cardAnim.showWinCardFromPoint==null)
             {
                 var handCards = CardHelper.HuTypeToCardList(card, msg.HuType);
-                handCards=handCards.UnsetExcept(new[] { card });
+                handCards=CardsAI.UnsetExcept(handCards, new[] { card });
                 cardAnim.showWinCardFromHand = new CardCmds(sourceArea, (int)viewIdx, CardInfoFormater.Format(handCards),
                     CardAction.Win, targetArea, targetIdx, false);
                 cardAnim.showWinCardFromOut = new CardCmds(CardAreaType.Out, viewIdxLastSeizeCard, CardInfoFormater.Format(card),
