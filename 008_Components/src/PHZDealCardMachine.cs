@@ -86,7 +86,7 @@ public class PHZDealCardMachine : MonoBehaviour
         {
             PHZAudioSourceMgr.instance().playGetCard();
             StartCoroutine(CoroutineAnimCreator.RotationToTarget(getCardSprite.transform,
-                dealCardLayer.CardFlyTime, Vector3.zero, callback: callback));
+                dealCardLayer.CardFlyTime, Vector3.zero, callBack: callback));
         }
         else
         {

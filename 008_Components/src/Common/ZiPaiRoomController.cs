@@ -1020,7 +1020,7 @@ namespace Common
 
             if (showShareTrigger)
             {
-                shareCtrler.Init(PushToView, new BigWinShareModel(msg.WinPlayer.m_Name, AppController.GameSign, true));
+                shareCtrler.Init(PushToView, new object[] { new BigWinShareModel(msg.WinPlayer.m_Name, AppController.GameSign, true) });
                 shareCtrler.CanShare = true;
                 PushToView(new ZiPaiWinBalanceModel(
                     msg,
@@ -1031,7 +1031,7 @@ namespace Common
                         PushToView(new BigWinShareModel(false));
                         ShowBalanceView();
                     })),
-                    isBigWin: isBigWin));
+                    null, isBigWin: isBigWin));
             }
             else
             {
@@ -1041,7 +1041,7 @@ namespace Common
 
         private void ShowBalanceView()
         {
-            PushToView(new GameIntroModel(GameIntroModel.State.Balance));
+            PushToView(new GameIntroModel(GameIntroModel.State.Balance, false));
 
             PushToView(new BalanceSecondModel
             {

@@ -3,6 +3,7 @@ using UnityEngine;
 using Components;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using PDK;
 
 namespace PHZ
 {

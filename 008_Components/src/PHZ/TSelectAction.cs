@@ -18,5 +18,13 @@ namespace PHZ
         public int ActionKey;
         public bool CanCancel;
         public bool AlwaysCanAction;
+        /// <summary>
+        /// Milliseconds the seat has to choose; the room controller sets it from the round's play time.
+        /// </summary>
+        public int ActionTime;
+        /// <summary>
+        /// When the message arrived (DateTime ticks), for the time left to choose.
+        /// </summary>
+        public long ReceiveTimeTicks;
     }
 }

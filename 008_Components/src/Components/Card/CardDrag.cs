@@ -299,7 +299,7 @@ namespace Components.Card
                 if (card != draggingCard && card.ColorMode != CardColor.Lowlight)
                 {
                     bool isEffect = NeedAddGroup && closedCard != null && card.ValueInCards.groupId == closedCard.ValueInCards.groupId;
-                    card.ColorMode = isEffect ? CardColor.Bright : CardColor.Default;
+                    card.ColorMode = isEffect ? CardColor.Highlight : CardColor.Default;
                 }
             }
             if (insertEffect == null) return;

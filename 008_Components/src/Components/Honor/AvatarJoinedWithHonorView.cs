@@ -9,6 +9,7 @@ using Components.UI;
 using DG.Tweening;
 using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.Prop.Data.Stored;
+using UserItemSeed = Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using UnityEngine;
 using UnityEngine.UI;
 using ViewComponents;
@@ -66,7 +67,7 @@ namespace Components.Honor
                 CameraManager.FindInstance.FreeLook(CameraPresetHelper.RoomAvatarHonor, false, cameraRoot);
                 
                 App.audioPlayer.PlayOneShot(audioEffect);
-                RoomPlayerAvatar.GetInstance().Avatars[model.ViewSeatTypeIndex].anim.Play(AvatarAnimMix.Make(avatarGesture, AvatarStance.SitDown));
+                RoomPlayerAvatar.GetInstance(false).Avatars[model.ViewSeatTypeIndex].anim.Play(AvatarAnimMix.Make(avatarGesture, AvatarStance.SitDown));
                 // The view stays up for blockSeconds; awaiting here holds the caller until the
                 // announcement is over.
                 await new WaitForSeconds(blockSeconds);

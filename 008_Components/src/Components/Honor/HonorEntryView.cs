@@ -20,7 +20,7 @@ namespace Components.Honor
         {
             // Stops the ticker from an earlier call so two loops never update the same badge.
             DOTween.Kill(this);
-            if (honors.IsNullOrEmpty())
+            if (ArrayExt.IsNullOrEmpty(honors))
             {
                 vHonorEntry.Show(false);
             }

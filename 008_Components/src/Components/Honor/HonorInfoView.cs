@@ -1,6 +1,7 @@
 using Components.UI;
 using Components.UserStoreInfo;
 using Nornerio.Bamboo.Prop.Data.Stored;
+using UserItemSeed = Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using ViewComponents.Runtime.Script.Ext;
 using UnityEngine;
 using UnityEngine.UI;

@@ -191,7 +191,7 @@ namespace Components.PerspectiveBalance
             // Set before any loop starts so that the coroutines below keep running until the
             // screen is hidden.
             isLoopAvatarAnimSeq = true;
-            var avatar = RoomPlayerAvatar.GetInstance().Avatars[(int)playerBalanceModel.seat];
+            var avatar = RoomPlayerAvatar.GetInstance(false).Avatars[(int)playerBalanceModel.seat];
             if (playerBalanceModel.isWon)
             {
                 // Fireworks play only for a big win; every win gets the victory gesture.

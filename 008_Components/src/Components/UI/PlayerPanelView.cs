@@ -329,11 +329,11 @@ namespace Components.UI
                 var decor = VersusDecorations.None;
                 if (withBG)
                 {
-                    decor = withShafa ? VersusDecorations.BGChair : VersusDecorations.BgOnly;
+                    decor = withShafa ? VersusDecorations.All : VersusDecorations.Background;
                 }
                 else
                 {
-                    decor = withShafa ? VersusDecorations.Chair : VersusDecorations.None;
+                    decor = withShafa ? VersusDecorations.Sofa : VersusDecorations.None;
                 }
                 avatarImg.SetDecorations(decor);
             }

@@ -253,7 +253,7 @@ namespace Components.Activity.Share
 					{
 						ResetShareStatus();
 						onShareDone();
-					}, timeOut: 30, timePass: 3));
+					}, timeOut: 30, delayWaitDone: 3));
 			};
 		}
 
