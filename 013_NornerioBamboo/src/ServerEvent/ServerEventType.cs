@@ -16,5 +16,20 @@ namespace Nornerio.Bamboo.ServerEvent
         [CommField(EventNameSpace.EventTypeProp)] Prop = 6,
         [CommField(EventNameSpace.EventTypeBroadcast)] Broadcast = 7,
         [CommField(EventNameSpace.EventTypeTaskProgress)] TaskProgress = 8,
+
+        // The same values under the names other callers use.
+        BroadcastEvent = Broadcast,
+        PropGetCost = PropNew,
+        PropGetCommute = PropUse,
+
+        // Types no member above matches. The server's keywords and numbers for them are not
+        // known: they take the next free values and have no keyword, so parsing never yields them.
+        UserActivityTypeReliefSuccessActivityMissionComplete = 9,
+        UserActivityTypeReliefSuccessAccumulatePayTotalMoney = 10,
+        UserActivityTypeReliefSuccessNOAccumulatePayTotalMoney = 11,
+        BestGpLoginCheerNavigator = 12,
+        BestGpLoginUserNavigator = 13,
+        DirectEvent = 14,
+        FriendRecharge = 15,
     }
 }

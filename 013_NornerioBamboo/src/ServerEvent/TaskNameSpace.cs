@@ -42,5 +42,7 @@ namespace Nornerio.Bamboo.ServerEvent
         UnKnown,
         [CommField(TaskNameSpace.ShowTagsTimeLimited)]
         TimeLimited,
+
+        unknown = UnKnown,
     }
 }

@@ -12,7 +12,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using Components.Prop;
-using Components.Prop.View.PropPanel;
+using Components.Prop.View;
 using Components.UI.Showcase;
 using Components.Pay;
 using Components.Prop.Extension;
@@ -103,7 +103,7 @@ namespace Components.GlobalScene
         public void Close()
         {
             ShowShowcase(false);
-            PushToViewNoBlocking(new Model{ propEffectMode = PropEffectMode.Store, isShow = false });
+            PushToViewNoBlocking(new PropPanel.Model{ propEffectMode = PropEffectMode.Store, isShow = false });
             // OnClose comes from the most recent Show call. Reopening the store replaces _option,
             // and with it the callback.
             _option?.OnClose?.Invoke();
@@ -120,7 +120,7 @@ namespace Components.GlobalScene
                 _rewardPreviewCtrler.Close();
             }
 
-            var model = new Model()
+            var model = new PropPanel.Model()
             {
                 propEffectMode = PropEffectMode.Store,
                 prop = seed,

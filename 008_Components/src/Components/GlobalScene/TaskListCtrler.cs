@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Common;
 using Components.Parsers.Json;
+using Components.Prop;
+using Components.Prop.View;
 using Components.ServerEvent;
 using Components.TimeLimit.Script;
 using Components.TimeTool;

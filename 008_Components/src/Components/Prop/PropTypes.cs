@@ -28,6 +28,10 @@ namespace Components.Prop
         Store = 4,
         TaskInfo = 5,
         WinWinGuide = 6,
+        // The reward preview hides the panel it opens over with these (the package's with
+        // PackagePropCtrlerIgnore); only a panel set to the same mode takes them.
+        PanelIgnore = 7,
+        PackagePropCtrlerIgnore = 8,
     }
 
     public enum PropEventType

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Components.Prop;
 using Components.Prop.Extension;
-using Components.Prop.View.PropPanel;
+using Components.Prop.View;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -29,7 +29,7 @@ namespace Components.RewardPreview
 
             // Hides the prop panel before showing the preview; Package sources get
             // PackagePropCtrlerIgnore, every other source PanelIgnore.
-            PushToView(new Model
+            PushToView(new PropPanel.Model
             {
                 isShow = false,
                 propEffectMode = source == PropEffectMode.Package ? PropEffectMode.PackagePropCtrlerIgnore : PropEffectMode.PanelIgnore,

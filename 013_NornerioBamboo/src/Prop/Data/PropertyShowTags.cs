@@ -16,5 +16,9 @@ namespace Nornerio.Bamboo.Prop.Data
         battle = 3,
         [CommField(Kw.NsPropAppearanceShowTags.WinWinGuide)]
         winWinGuide = 4,
+
+        // The same values under the names other callers use.
+        WINWIN = winWin,
+        WinWinGuideEnable = winWinGuide,
     }
 }

@@ -10,6 +10,11 @@ namespace Nornerio.Bamboo.Prop.Data
     {
         [CommField(Kw.NsSeed.TimeType.Duration)] Duration,
         [CommField(Kw.NsSeed.TimeType.Absolute)] Absolute,
-        [CommField(Kw.NsSeed.TimeType.WithDay)] WithDay
+        [CommField(Kw.NsSeed.TimeType.WithDay)] WithDay,
+
+        // The same values under the names other callers use: UD an absolute time, DD a time of
+        // the purchase day.
+        UD = Absolute,
+        DD = WithDay,
     }
 }

@@ -31,7 +31,7 @@ namespace Components.Prop.Comm
                 apiUrl,
                 new DebugLogger(),
                 HttpProxy.CommDelegate,
-                new Accepter(AcceptType.JSON, JsonSmartParser.Parser)
+                new Accepter(AcceptType.Json, JsonSmartParser.Parser)
             );
         #endregion
         public static IObservable<T> ExecWithToken<T>(this PullRequester requester)

@@ -107,7 +107,7 @@ namespace Components.Prop.Comm
         /// Returns a default instance with SERVER_ERROR and no message if parsing fails, so a
         /// failed parse reads as no error.
         /// </summary>
-        public static RespWithError<T> ParseJson(JsonParser.Parser parser, JsonData jsonData)
+        public static RespWithError<T> ParseJson(Nornerio.Bamboo.Parsers.JsonParser.Parser parser, JsonData jsonData)
         {
             var result = new RespWithError<T>();
 

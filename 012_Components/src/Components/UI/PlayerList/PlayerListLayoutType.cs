@@ -5,6 +5,9 @@ namespace Components.UI.PlayerList
     /// </summary>
     public enum PlayerListLayoutType
     {
-        Vertical, Horizontal
+        Vertical, Horizontal,
+
+        // The list instances the controllers name: each view takes only the models of its own.
+        Normal, Primary, Three,
     }
 }

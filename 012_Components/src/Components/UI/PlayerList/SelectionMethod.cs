@@ -5,6 +5,9 @@ namespace Components.UI.PlayerList
     /// </summary>
     public enum SelectionMethod
     {
-        Disable, Single, Multiple
+        Disable, Single, Multiple,
+
+        // The name the friend list uses: toggling any number of entries.
+        Toggle = Multiple,
     }
 }

@@ -84,5 +84,11 @@ namespace Nornerio.Bamboo.Prop.Data.Stored
         Charm,
         Letter,
         GameTicket,
+        HUMAN_SHAPE_TEXT,
+        TABLE_DECORATION,
+
+        INVITE_TOOL = gameRight,
+        USER_EMOTICON = chatRight,
+        headBorderImage = PhotoFrame,
     }
 }

@@ -1,0 +1,18 @@
+// Namespaces that the global scene's, prop and server event files import (using ...) but take
+// nothing from: declared here so the imports resolve.
+namespace Components.GuardSchedule { }
+namespace Models { }
+namespace Components.Scene { }
+namespace Components.ChatroomManagement { }
+namespace Components.Chatroom { }
+namespace Chatroom { }
+namespace Chatroom.Data { }
+namespace Components.Activity.Config { }
+namespace Entertainment.Webviews { }
+namespace Home3D.View { }
+namespace Components.Language { }
+namespace Components.Utility { }
+namespace Map { }
+namespace Bamboo.Extensions { }
+namespace UI.Extensions.RecyclerView.Sample { }
+namespace Components.Sound { }
