@@ -1,4 +1,4 @@
-using Components.App;
+using static Components.App;
 using System.Collections.Generic;
 
 public class UserReportMetric {

@@ -168,6 +168,14 @@ namespace Components
             });
 		}
 
+        /// <summary>
+        /// A notice with only the OK button, and nothing to call back.
+        /// </summary>
+        public static GameObject ShowMessage (string text)
+        {
+            return ShowMessage(text, null, ConfirmationBoxButtons.Yes);
+        }
+
 		public static GameObject ShowMessage (string text, UnityAction<bool, object> action, ConfirmationBoxButtons buttons, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
 		{
             return DoShowMessage(text, action, callback, delegate(ConfirmationBox box) {

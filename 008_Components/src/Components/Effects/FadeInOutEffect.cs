@@ -342,6 +342,14 @@ namespace Components.Effects
             return null;
         }
 
+        /// <summary>
+        /// Logs a line about this effect's target; callers check showDebugInfo first.
+        /// </summary>
+        protected void PrintDebugInfo(string info)
+        {
+            PrettyLog.Log(info + ": " + this.Name);
+        }
+
         private void ResetTween(Tween tween)
         {
             if (this._tweenInfo == null)

@@ -16,3 +16,7 @@ namespace Map { }
 namespace Bamboo.Extensions { }
 namespace UI.Extensions.RecyclerView.Sample { }
 namespace Components.Sound { }
+// Outside libraries' namespaces (an EDN library's ring helpers, a top-down camera package): an
+// empty namespace leaves no trace in the stand-ins' assembly, so they are declared here.
+namespace Edn.Lib.ring { }
+namespace TopDownCamera.Utils { }

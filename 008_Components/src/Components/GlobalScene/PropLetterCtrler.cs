@@ -152,9 +152,9 @@ namespace Components.GlobalScene
                     LetterPropReport.Send();
                     
                     ClientSendEventComm.SendLetterEvent(
-                            recvUser: _sendEdit.receiver.userName,
-                            sendUsername: App.database.UserInfo.userName,
-                            content: data.Treated)
+                            toUserName: _sendEdit.receiver.userName,
+                            senderName: App.database.UserInfo.userName,
+                            textContent: data.Treated)
                         .Subscribe(_ =>
                         {
                             CloseSendLetter(callback, true);

@@ -50,7 +50,7 @@ namespace Components.GlobalScene
             var realGiftProps = propCreated;
             // Props sharing a group key collapse into one list item, so the item count can be
             // smaller than the prop count.
-            var props = realGiftProps.GroupToPropItems(p => p.PropItemGroupKey()).ToList();
+            var props = realGiftProps.GroupToPropItems(ExtPropViewItem.PropItemGroupKey).ToList();
             var rewardDatas = new IPropViewItem[props.Count];
             for (int i = 0; i < props.Count; i++)
             {
@@ -94,7 +94,7 @@ namespace Components.GlobalScene
                 propTransferCtrler.TransferPropToUser(prop, userName, _ =>
                 {
                     RefreshViewAfterTransfer();
-                    fastPropPackageCtrler.RefreshFastPropPackage(isRefreshDialogopenButton : true);
+                    fastPropPackageCtrler.RefreshFastPropPackage(usePreIdx : true);
                 });
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Common;
+using Components.DataCenter;
 using Components.Parsers.Json;
 using Components.Prop;
 using Components.Prop.View;
@@ -19,6 +20,7 @@ using UnityEngine;
 namespace Components.GlobalScene
 {
     using ServerEvent = Components.ServerEvent.ServerEvent;
+    using TaskDestination = Components.ServerEvent.TaskDestination;
 
     /// <summary>
     /// Keeps the current user's task list in sync with the server: a full pull on login, then live
@@ -81,7 +83,7 @@ namespace Components.GlobalScene
                     // parsed and then converted.
                     if (!rawJson[0].ContainsKey("event/type"))
                     {
-                        var oldTaskEvents = rawJson.Parse<TaskProgressEvent[]>();
+                        var oldTaskEvents = JsonSmartParser.Parse<TaskProgressEvent[]>(rawJson);
                         if (oldTaskEvents == null)
                         {
                             return;
@@ -99,7 +101,7 @@ namespace Components.GlobalScene
                     }
                     else
                     {
-                        var newTaskEvents = rawJson.Parse<ServerTaskEventData[]>();
+                        var newTaskEvents = JsonSmartParser.Parse<ServerTaskEventData[]>(rawJson);
                         if (newTaskEvents == null)
                         {
                             return;
@@ -343,7 +345,7 @@ namespace Components.GlobalScene
             var attachPropId = model.PropID;
             // The prop is fetched only when the task has an effect and a prop attached; otherwise
             // the popup is queued straight away.
-            if (viewModel.TaskEffectType == TaskEffectType.None || attachPropId == null)
+            if (viewModel.TaskEffectType == TaskEffectType.Default || attachPropId == null)
             {
                 msgQueue.SeqPush(viewModel);
                 return;

@@ -59,8 +59,8 @@ namespace Components.GlobalScene
                     PushToView(new ThemeCamRotateView.Model
                     {
                         context = App.database.NowUserScene.IsInGame
-                            ? ThemeCamRotateContext.INGAME
-                            : ThemeCamRotateContext.SELFSPACE,
+                            ? ThemeCamRotateContext.Room
+                            : ThemeCamRotateContext.Home,
                         rotateAngle = rotateAngle
                     });
                 }
@@ -68,8 +68,8 @@ namespace Components.GlobalScene
             PushToView(new ThemeCamRotateView.Model
             {
                 context = App.database.NowUserScene.IsInGame
-                    ? ThemeCamRotateContext.INGAME
-                    : ThemeCamRotateContext.SELFSPACE,
+                    ? ThemeCamRotateContext.Room
+                    : ThemeCamRotateContext.Home,
                 isReset = true
             });
         }

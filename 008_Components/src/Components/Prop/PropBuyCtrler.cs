@@ -1,4 +1,4 @@
-using Components.App;
+using static Components.App;
 using Components.Pay;
 using Components.Prop.Comm;
 using Nornerio.Bamboo.Prop.Data;

@@ -67,7 +67,7 @@ namespace Components.Prop
             // Emits the data unchanged when no filtered reward is a good. Otherwise it waits on
             // the address view, which may never call back, leaving the chain pending.
             return Observable.Create<PropPreProcessData> (obs => {
-                if (!data.rewards.FilterRewards(true, true).Any(r =>
+                if (!PropertyReward.FilterRewards(data.rewards, true, true).Any(r =>
                     r.type == PropertyRewardType.Goods)) {
                     obs.OnNext (data);
                     return Disposable.Empty;
@@ -94,7 +94,7 @@ namespace Components.Prop
 
         IObservable<PropPreProcessData> PreProcessPhoneRedeem(PropPreProcessData data) {
             return Observable.Create<PropPreProcessData> (obs => {
-                if (!data.rewards.FilterRewards(true, true).Any(r =>
+                if (!PropertyReward.FilterRewards(data.rewards, true, true).Any(r =>
                     r.type == PropertyRewardType.PhoneDeposit)) {
                     obs.OnNext (data);
                     return Disposable.Empty;
@@ -153,7 +153,7 @@ namespace Components.Prop
         /// </summary>
         public IObservable<PropPreProcessData> PreProcessNickName(PropPreProcessData data){
             return Observable.Create<PropPreProcessData> (obs => {
-                if (!data.rewards.FilterRewards(true, true).Any(r =>
+                if (!PropertyReward.FilterRewards(data.rewards, true, true).Any(r =>
                     r.type == PropertyRewardType.NickName)) {
                     obs.OnNext (data);
                     return Disposable.Empty;

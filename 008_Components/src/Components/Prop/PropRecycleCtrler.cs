@@ -5,6 +5,7 @@ using System.Linq;
 using ExtSystem;
 using Chatroom.Data;
 using Components.Chatroom;
+using Components.Prop.View;
 
 namespace Components.Prop
 {

@@ -21,7 +21,7 @@ namespace Components.RewardPreview
                 AvatarGesture.DressUp,
                 AvatarStance.Standing,
                 AvatarEmotion.Laugh),
-                instantly: true);
+                stopPlayingSequence: true);
 
             // The avatar is hidden until the delayed reset of its pose and position, so the first
             // frame never shows a misplaced model.

@@ -129,7 +129,7 @@ namespace Components.RewardPreview
 
         void UpdateLevel(long level)
         {
-            var c = levelConfig.GetColorConfig(level, PropAppearanceLevelConfig.LevelConfigType.TableGroup);
+            var c = levelConfig.GetColorConfig(level, PropAppearanceLevelConfig.LevelConfigType.Preview);
             // Level 0 or a level without a colour entry falls back to the title colour captured in
             // Awake.
             if (level == 0 || c == null)

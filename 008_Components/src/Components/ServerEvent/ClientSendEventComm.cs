@@ -116,7 +116,7 @@ namespace Components.ServerEvent
                 new Tuple<Edn, Edn>("event/content".ParseKw(), Edn.MapOf(keyValues))
             );
 
-            return ApiUrl.PostEdnRequest(eventContentEdn.ToString(), true, timeoutOption)
+            return RootTokenComm.PostEdnRequest(ApiUrl, eventContentEdn.ToString(), true, timeoutOption)
                 .Select(JsonSmartParser.Parse<SendEventResp>);
         }
 

@@ -46,7 +46,7 @@ namespace Components.ServerEvent
 
         public static void ReportError(string error, string curState, string sseName)
         {
-            App.uniReport.Report(new[] { SERVER_EVENT, "Error", error, curState, sseName });
+            App.uniReport.Report(new[] { SERVER_EVENT, "Error", error, curState, sseName }, 0f);
         }
 
         public static void LogError(string error)

@@ -357,7 +357,7 @@ namespace Components.ServerEvent
                 statisticId,
                 Keyword.ToSafeString(clientEventType),
                 effectType.ToString()
-            });
+            }, 0f);
 
         }
     }

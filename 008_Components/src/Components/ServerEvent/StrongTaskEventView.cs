@@ -59,8 +59,8 @@ namespace Components.ServerEvent
             gameObject.SetActive(true);
 
             var title = model.taskProgressModel?.Title ?? "任务";
-            vTitle.Show(title, isWrapContentSize: false);
-            vText.Show("目标达成", isWrapContentSize: false);
+            vTitle.Show(title);
+            vText.Show("目标达成");
             // Without a property from the model, a default "task" appearance is used.
             var property = model.property ?? new Property()
             {

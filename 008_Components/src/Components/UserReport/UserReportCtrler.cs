@@ -33,7 +33,7 @@ namespace Components.UserReport
             switch (status)
             {
                 case GameStatus.Idle:
-                    // Going back to idle drops the feedback held during the game.
+                    // Going back to idle sends the feedback held during the game.
                     ClearFeadbackList();
                     SetToolBarReportSendNow(true);
                     break;

@@ -153,7 +153,7 @@ namespace Components.Prop.Extension
                     foreach (var seed in propReward.GetSafeItemSeeds())
                         rewardNames.Add(GetUserItemRewardName(seed));
 
-                    var joinedRewardName = rewardNames.FormatEnumerable(_ => _, ",");
+                    var joinedRewardName = Formatter.FormatEnumerable(rewardNames, _ => _, ",", "", "");
                     // An empty set would join to an empty string, so a fallback label is used
                     // instead.
                     return rewardNames.Count > 0 ? joinedRewardName : "未知物品";

@@ -627,7 +627,7 @@ namespace Components.Prop.View
             else
             {
                 var colorConfig =
-                    _levelConfig.GetColorConfig(apprLevel, PropAppearanceLevelConfig.LevelConfigType.Title);
+                    _levelConfig.GetColorConfig(apprLevel, PropAppearanceLevelConfig.LevelConfigType.PropPanel);
                 levelRoot.SetActive(true);
                 ((Graphic) topBgImage).color = colorConfig.bgColor;
                 ((Graphic) levelTextBgImage).color = colorConfig.bgColor;

@@ -160,7 +160,7 @@ namespace Components.Prop.View
                             itemView.propRoot
                         );
                         // The level tint comes from the prop's appearance level.
-                        itemView.UpdateLevel(levelConfig.GetColorConfig(propItem.prop.Appearance.Level));
+                        itemView.UpdateLevel(levelConfig.GetColorConfig(propItem.prop.Appearance.Level, PropAppearanceLevelConfig.LevelConfigType.Package));
                     }
                 }
                 else if (data is UIItem)

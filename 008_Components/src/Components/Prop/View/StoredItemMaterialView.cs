@@ -1,3 +1,4 @@
+using System;
 using Nornerio.Bamboo.Prop.Data.Stored;
 using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using UnityEngine;

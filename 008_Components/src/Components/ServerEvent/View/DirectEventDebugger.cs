@@ -107,7 +107,7 @@ namespace Components.ServerEvent.View
         {
             // Feeds the raw string into the same stream that server events go through. testIndex
             // is shared with RunTestCase, so it must also fit within rawJsonMsg.
-            ServerEventCommNew.EventsJsonString.OnNext(rawJsonMsg[testIndex]);
+            ((UniRx.ISubject<string>) ServerEventCommNew.EventsJsonString).OnNext(rawJsonMsg[testIndex]);
             testIndex++;
             if (testIndex >= rawJsonMsg.Length)
                 testIndex = 0;

@@ -24,7 +24,7 @@ namespace Components.Prop.View
         {
             base.UpdatePropAppr(prop);
             ResetRedeemPriceTexts();
-            for (int i = 0; i < prop.rewards.SafeLength(); i++)
+            for (int i = 0; i < ArrayExt.SafeLength(prop.rewards); i++)
             {
                 if (prop.rewards[i].type == PropertyRewardType.PhoneRedeem)
                 {
