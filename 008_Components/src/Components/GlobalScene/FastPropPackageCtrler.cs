@@ -253,7 +253,7 @@ namespace Components.GlobalScene
                     // again.
                     SetPropShortcutBarLockStatus(true);
 
-                    friendsListViewCtrler.ShowFriendList(modeling: SelectPlayerModelingView.Model.ActionType.ShowInStayMode, selectListLayoutType: PlayerListLayoutType.Three);
+                    friendsListViewCtrler.ShowFriendList(listLayoutType: PlayerListLayoutType.Three);
                     PushToViewNoBlocking(new SeedShowcaseModel{Show = false});
                 },
                 onDragPropToUser = (prop, user) =>

@@ -12,7 +12,6 @@ using Components.Share;
 using Components.User;
 using Components.UserReport;
 using DG.Tweening;
-using Edn.Lib.ring;
 using GameAnalyticsSDK;
 using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.PubSub;

@@ -16,7 +16,6 @@ namespace Map { }
 namespace Bamboo.Extensions { }
 namespace UI.Extensions.RecyclerView.Sample { }
 namespace Components.Sound { }
-// Outside libraries' namespaces (an EDN library's ring helpers, a top-down camera package): an
-// empty namespace leaves no trace in the stand-ins' assembly, so they are declared here.
-namespace Edn.Lib.ring { }
+// An outside package's namespace (a top-down camera's utilities): an empty namespace leaves no
+// trace in the stand-ins' assembly, so it is declared here.
 namespace TopDownCamera.Utils { }

@@ -57,7 +57,7 @@ namespace Components.Prop.View
                 });
 
                 genderRenderer.sharedMaterial = genderMat; 
-                faceRenderer.sharedMaterial = config?.Get(id);
+                faceRenderer.sharedMaterial = config?.Get(id) as Material;
             }
         }
     }
