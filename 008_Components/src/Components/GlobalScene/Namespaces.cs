@@ -19,3 +19,4 @@ namespace Components.Sound { }
 // An outside package's namespace (a top-down camera's utilities): an empty namespace leaves no
 // trace in the stand-ins' assembly, so it is declared here.
 namespace TopDownCamera.Utils { }
+namespace Components.ChatView { }
