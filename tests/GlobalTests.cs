@@ -1,0 +1,83 @@
+// Tests for the global scene's parts: the prop package and store listings, and the scene's
+// effects (008_Components/src/Components/GlobalScene, Prop, Effects; 012 Prop and UI/Showcase).
+using System.Linq;
+using Components.Effects;
+using Components.Prop;
+using Components.UI.Showcase;
+using Nornerio.Bamboo.Prop.Data;
+using UnityEngine;
+using Xunit;
+
+public class GlobalTests
+{
+    static Property Prop(string id, string seedId, long validTo = long.MaxValue, bool transferring = false) =>
+        new Property { propId = id, validTo = validTo, transferring = transferring, propSeed = new PropertySeed { seedId = seedId } };
+
+    [Fact]
+    public void PropPackageStacksPropsOfOneSeedShowingTheFirstToExpireButKeepsATransferApart()
+    {
+        var props = new[]
+        {
+            Prop("p1", "s1", validTo: 200),
+            Prop("p2", "s1", validTo: 100),
+            Prop("p3", "s1", transferring: true),
+            Prop("p4", "s2"),
+        };
+
+        // As the fast prop package builds its list, with p1 just arrived and p4 failed to use.
+        var items = props.GroupToPropItems(ExtPropViewItem.PropItemGroupKey, new[] { "p1" }, new[] { "p4" }).ToArray();
+
+        Assert.Equal(new[] { "p2", "p3", "p4" }, items.Select(i => i.prop.propId));
+        Assert.Equal(new[] { 2, 1, 1 }, items.Select(i => i.count));
+        Assert.Equal(new[] { true, false, false }, items.Select(i => i.isBrandNewProp));
+        Assert.Equal(new[] { false, false, true }, items.Select(i => i.isUseFailedProp));
+    }
+
+    [Fact]
+    public void PropStorePagesSeedsByTheirTypesAndGathersTheUnpagedOnesUnderOther()
+    {
+        var pages = new System.Collections.Generic.Dictionary<string, string[]>
+        {
+            ["coat"] = new[] { "dress", "upper" },
+            ["trousers"] = new[] { "dress", "lower" },
+            ["scarf"] = new[] { "dress" },
+            ["dice"] = new string[0],
+        };
+
+        // The store's steps: build the page tree from the seeds' type names, then move what no
+        // child page holds to an "other" page.
+        var root = ShowcasePage<string>.Build("all", pages.Keys, s => pages[s]);
+        root.MakeFreeItemsAsOtherPage("other");
+
+        Assert.Equal(4, root.Items.Count);
+        Assert.Equal(new[] { "dress", "other" }, root.Children.Select(p => p.PageName));
+        Assert.Equal(new[] { "dice" }, root.Children[1].Items);
+        var dress = root.Children[0];
+        Assert.Equal(new[] { "upper", "lower", "other" }, dress.Children.Select(p => p.PageName));
+        Assert.Equal(new[] { "scarf" }, dress.Children[2].Items);
+        Assert.Same(dress, dress.Children[0].Parent);
+    }
+
+    [Fact]
+    public void SlideFadeInBringsItsTargetFromTheOffsetBackToItsLayoutPosition()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("panel", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        var rect = (RectTransform) go.transform;
+        rect.anchoredPosition = new Vector2(100, 20);
+        // Awake takes the layout position and hides the target until it fades in.
+        var effect = go.AddComponent<SlideFadeInOutEffect>();
+        effect.slideInVector = new Vector2(30, 0);
+        effect.showDebugInfo = true;
+        Assert.False(go.activeSelf);
+
+        effect.FadeIn();
+        Assert.True(go.activeSelf);
+        Assert.Equal(new Vector2(70, 20), rect.anchoredPosition);
+
+        EngineLoop.RunFrames(120);
+        Assert.Equal(new Vector2(100, 20), rect.anchoredPosition);
+        Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+    }
+}
