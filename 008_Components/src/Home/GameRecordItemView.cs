@@ -62,7 +62,7 @@ namespace Home
             ShowBrowseCount();
             ShowPraiseCount();
             // Delete shows on every list except All, and collect only on NotCollected.
-            m_DeleteObj.SetActive(model.recordType != GameRecordManageView.GameRecordType.All);
+            m_DeleteObj.SetActive(model.recordType != GameRecordManageView.GameRecordType.NotCollected);
             m_CollectObj.SetActive(model.recordType == GameRecordManageView.GameRecordType.NotCollected);
 
             if (m_Model.isSelect)
@@ -150,7 +150,7 @@ namespace Home
 
         private void ShowPraiseCount()
         {
-            if (m_Model.recordType != GameRecordManageView.GameRecordType.All)         //自己的有赞
+            if (m_Model.recordType != GameRecordManageView.GameRecordType.NotCollected)         //自己的有赞
             {
                 m_PraiseCountText.transform.parent.gameObject.SetActive(true);
                 m_PraiseCountText.text = m_Model.recordInfo.LikeCount.ToString();
@@ -178,7 +178,7 @@ namespace Home
             GAImportHome.GameRecord_Share();
             // Sharing from All first saves the record through the collect callback and shares the
             // saved copy, not the original.
-            if (m_Model.recordType == GameRecordManageView.GameRecordType.All)         //无官方标记视频，要保存到所有游戏视频中
+            if (m_Model.recordType == GameRecordManageView.GameRecordType.NotCollected)         //无官方标记视频，要保存到所有游戏视频中
             {
                 if (m_Model.collectCallback != null)
                 {

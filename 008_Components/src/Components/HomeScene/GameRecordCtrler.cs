@@ -637,7 +637,7 @@ namespace Components.HomeScene
             {
                 // Each record type loads from its own folder. A type outside these three leaves
                 // record null.
-                if (type == GameRecordManageView.GameRecordType.Temp)
+                if (type == GameRecordManageView.GameRecordType.NotCollected)
                 {
                     record = GameRecordHelper.LoadTempRecord(recordInfo);
                 }

@@ -5,6 +5,6 @@ namespace Components.UI.PlayerList
     /// </summary>
     public enum PlayerListLayoutType
     {
-        Vertical, Horizontal
+        Vertical, Horizontal, Normal, Primary, Three
     }
 }
