@@ -160,7 +160,7 @@ namespace Components
             return ins;
         }
 
-        public static void ShowMessage (string text, UnityAction<bool, object> action, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
+        public static void ShowMessage (string text, UnityAction<bool, object> action = null, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
         {
             DoShowMessage(text, action, callback, delegate(ConfirmationBox box) {
                 box.ResetBoxButtons(ConfirmationBoxButtons.YesNo, "确定", "取消", buttonLayoutType);

@@ -13,3 +13,15 @@ namespace Components.GameReady.View { }
 namespace ViewComponents.Tweening { }
 namespace Components.Effect.DynamicUI { }
 namespace Components.Timeline { }
+namespace Components.Queryable { }
+namespace Components.Recharge { }
+namespace Components.RoomScene.Comm { }
+namespace Components.UserInfo { }
+namespace Components.Compatibility { }
+namespace com.basecity.View { }
+namespace Components.Team.Model { }
+namespace Archility.Actions { }
+namespace Artifact { }
+namespace Components.GamePropsStore.Scripts.NewStore.TemplateStore { }
+namespace Components.UIAnimation.UIAnimationNode { }
+namespace Components.BatchTask { }

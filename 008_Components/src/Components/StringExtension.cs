@@ -9,5 +9,26 @@ namespace Components
 		{
 			return string.Format(format, args);
 		}
+
+		public static bool IsNullOrEmpty(this string str)
+		{
+			return string.IsNullOrEmpty(str);
+		}
+
+		/// <summary>
+		/// SysImport.strIsEqualIgnoreCase as an extension.
+		/// </summary>
+		public static bool strIsEqualIgnoreCase(this string a, string b)
+		{
+			return GameBase.SysImport.strIsEqualIgnoreCase(a, b);
+		}
+
+		/// <summary>
+		/// The string, or "" for null.
+		/// </summary>
+		public static string GetSafeString(this string str)
+		{
+			return str ?? string.Empty;
+		}
 	}
 }

@@ -70,7 +70,7 @@ namespace Components.HomeScene
 			});
 		}
 
-		private void ShowConsortiaView(Team team, bool isFirstShow)
+		private void ShowConsortiaView(Components.Team.Team team, bool isFirstShow)
 		{
 			// The leader check ignores case, so names differing only in case count as the same
 			// user.
@@ -95,7 +95,7 @@ namespace Components.HomeScene
 			}
 		}
 
-		private void ShowConsortiaView(Team team, bool isFirstShow, bool isSelfLeader, int applyAmount) 
+		private void ShowConsortiaView(Components.Team.Team team, bool isFirstShow, bool isSelfLeader, int applyAmount) 
 		{
 			var viewModel = new ConsortiaView.Model
 			{

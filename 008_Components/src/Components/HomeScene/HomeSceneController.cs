@@ -122,9 +122,9 @@ namespace Components.HomeScene
 		{
 			if (inHome3D)
 			{
-				GameBase.SingletonSceneMonoBehaviour<Home3DAudioMgr>.FindInstance.PlayBackgroundMusic();
-				GameBase.SingletonSceneMonoBehaviour<CameraManager>.FindInstance.FreeLook(CameraPresetHelper.Home3D, false, null);
-				GameBase.SingletonSceneMonoBehaviour<CameraManager>.FindInstance.UICamera.enabled = true;
+				SingletonSceneMonoBehaviour<Home3DAudioMgr>.FindInstance.PlayBackgroundMusic();
+				SingletonSceneMonoBehaviour<CameraManager>.FindInstance.FreeLook(CameraPresetHelper.Home3D, false, null);
+				SingletonSceneMonoBehaviour<CameraManager>.FindInstance.UICamera.enabled = true;
 				// User info and game entrances only load once a user is known; before login only
 				// the view state is pushed.
 				if (App.database.CurrentUsername != null)

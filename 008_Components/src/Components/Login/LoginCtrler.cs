@@ -7,7 +7,7 @@ using Components.ResetPassword;
 using Components.Share;
 using Components.UserReport;
 using GameBase;
-using GameBase.Http.RootTokenComm;
+using GameBase.Http;
 using Nornerio.Bamboo.Authorization;
 using Nornerio.Bamboo.Network;
 using Nornerio.Bamboo.UniReport;
@@ -89,7 +89,7 @@ namespace Components.Login
 						throw new ThirdPlatform.Wechat.BindException(ThirdPlatform.Wechat.BindException.Type.NoBind, oauth.message);
 					}
 					Waiting.CreateInstance("正在获取账号权限，请稍候...");
-					string userToken = await TokenManager.RequireWithWechat(wechat.OpenId, wechat.UnionId, wechat.AccessToken);
+					string userToken = await RootTokenComm.TokenManager.RequireWithWechat(wechat.OpenId, wechat.UnionId, wechat.AccessToken);
 					Waiting.ClearInstance();
 					// The token from the messaging platform is used to set a new password, and the
 					// login then uses that plain password.
@@ -103,7 +103,7 @@ namespace Components.Login
 					ResetPasswordException ex = exception as ResetPasswordException;
 					// A reset cancelled by the player only returns to the login view. Every other
 					// failure is also shown as a message.
-					if (ex == null || ex.ExceptionType != ResetPasswordException.Type.OperatorCancel)
+					if (ex == null || ex.ExceptionType != ResetPasswordException.Type.CancelSetNewPassword)
 					{
 						MessageBox.ShowMessage(exception.Message, null, null);
 					}
@@ -436,7 +436,7 @@ namespace Components.Login
 					oauth = result;
 				}
 				Waiting.CreateInstance("正在获取账号权限，请稍候...");
-				string userToken = await TokenManager.RequireWithWechat(wechat.OpenId, wechat.UnionId, wechat.AccessToken);
+				string userToken = await RootTokenComm.TokenManager.RequireWithWechat(wechat.OpenId, wechat.UnionId, wechat.AccessToken);
 				Waiting.ClearInstance();
 				// bindInfo.OAuth still holds the state from before CreateAccountAsync, so the
 				// prompt can tell a new account apart from one that already existed.
@@ -449,7 +449,7 @@ namespace Components.Login
 				Waiting.ClearInstance();
 				this.ShowLogin(null);
 				ResetPasswordException ex = exception as ResetPasswordException;
-				if (ex == null || ex.ExceptionType != ResetPasswordException.Type.OperatorCancel)
+				if (ex == null || ex.ExceptionType != ResetPasswordException.Type.CancelSetNewPassword)
 				{
 					MessageBox.ShowMessage(exception.Message, null, null);
 				}

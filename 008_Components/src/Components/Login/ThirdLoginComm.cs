@@ -34,7 +34,7 @@ namespace Components.Login
 		public static IObservable<TShareActivateResult> AutoReg(string openId, string unionId, string accessToken)
 		{
 			string url = ObservableHttp.BuildUrl(apiUrl, "/auto-reg");
-			return ObservableHttp.PostJson(url, new Dictionary<string, object> { { "token", accessToken }, { "openid", openId }, { "unionid", unionId } }, (response) => JsonMapper.ToObject<TShareActivateResult>(response));
+			return ObservableHttp.PostJson(url, new Dictionary<string, object> { { "token", accessToken }, { "openid", openId }, { "unionid", unionId } }, (response) => JsonMapper.ToObject<TShareActivateResult>(response), true);
 		}
 
 		private struct ThirdAuthUrlResp

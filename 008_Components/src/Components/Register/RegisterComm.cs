@@ -68,7 +68,7 @@ namespace Components.Register
             {
                 return;
             }
-            ObservableHttp.Get(ToAccountServer(AgreementUrl)).ObserveOnMainThread().Subscribe(text =>
+            ObservableHttp.Get(ToAccountServer(AgreementUrl), true).ObserveOnMainThread().Subscribe(text =>
             {
                 var archive = UserAgreementArchive.Instance;
                 var changed = text != archive.Agreement;

@@ -5,6 +5,7 @@ namespace Components.Share
 	using System;
 	using System.Linq;
 	using UnityEngine;
+	using Components.UI;
 
 	using Common;
 

@@ -2,6 +2,7 @@ namespace Components.Share
 {
 	using System;
 	using UnityEngine;
+	using Components.UI;
 
 	public class ShareScreenShotBtnView : ModelingViewInTime<ShareScreenShotBtnView.Model>
 	{

@@ -25,7 +25,7 @@ namespace Components.Share {
 		/// in OnShowLogo, which the logo view calls back with its canvas.
 		/// </summary>
 		public void CreateShareScreenShot (float planeDistance, Camera camera, Action onScreenShotOver = null) {
-			App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, REPROT_CREATE });
+			App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, REPROT_CREATE }, 0f);
 
 			PushToView (new ScreenShotLogoView.Model(){ isShow = true, onShowLogo = OnShowLogo, planeDistance = planeDistance, targetCamera = camera, onScreenShotOver = onScreenShotOver});
 		}
@@ -126,7 +126,7 @@ namespace Components.Share {
 
 
 		private void CancelShare() {
-			App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, REPROT_CANCEL });
+			App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, REPROT_CANCEL }, 0f);
 
 			PushToView (new ShareSelectViewModel () {
 				mode = ShareSelectViewMode.Global,
@@ -147,7 +147,7 @@ namespace Components.Share {
 
 			new ShareJob (platformType, content, isSucc => {
 				MessageBox.ShowMessage(isSucc ? "分享成功" : "分享失败");
-				App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, platformType.ToString(), isSucc ? "success" : "fail" });
+				App.uniReport.Report (new string[]{ SHARE_SCREEN_SHOT, platformType.ToString(), isSucc ? "success" : "fail" }, 0f);
 			});
 
 		}

@@ -2,6 +2,7 @@ namespace Components.Share
 {
 	using PHZ;
 	using UnityEngine;
+	using Components.UI;
 
 	using Common;
 

@@ -1,7 +1,7 @@
 using Common;
 using Components.Parsers.Json;
 using GameBase;
-using GameBase.DispatchMessage;
+using static GameBase.DispatchMessage;
 using Nornerio.Bamboo;
 using Nornerio.Bamboo.Parsers;
 using Nornerio.Bamboo.Prop.Data;
@@ -365,7 +365,7 @@ namespace Components.Team
         public void Parse( List<string> strList, long ticks )
         {
             // Joins every item after the header into one message.
-            info = GameBaseFuncs.strListToString( strList, 1 );
+            info = GameBaseFuncs.strListToString( strList, 1, "" );
         }
     }
 }

@@ -46,19 +46,19 @@ namespace Components.Team
         public static string SelfTeamName { get { return selfTeamName; } }
         public static string SelfUserName { get { return AppController.Instance.getUserLoginInfo().userName; } }
 
-        public static IObservable<Team> GetTeamInfo(string teamName)
+        public static IObservable<Team> GetTeamInfo(string teamName = "")
         {
             var pulls = new[] { "team/team-info", "team/need-pretige" };
             return GetTeam( teamName, pulls, 0, 0 );
         }
 
-        public static IObservable<Team> GetTeamMemberList( string teamName, int maxMemberCount)
+        public static IObservable<Team> GetTeamMemberList( string teamName, int maxMemberCount = 100)
         {
             var pulls = new[] { "team/team-member-list" };
             return GetTeam( teamName, pulls, maxMemberCount, 0 );
         }
 
-        public static IObservable<Team> GetTeamLogList( string teamName, int maxLogCount)
+        public static IObservable<Team> GetTeamLogList( string teamName, int maxLogCount = 100)
         {
             var pulls = new[] { "team/team-log-list" };
             return GetTeam( teamName, pulls, 0, maxLogCount );
@@ -128,7 +128,7 @@ namespace Components.Team
             return ednReqJsonResp<TeamBaseResp>( body, shortTimeoutOption );
         }
 
-        public static IObservable<AskJoinTeamList> GetJoinTeamRequests(string teamName, int maxCount )
+        public static IObservable<AskJoinTeamList> GetJoinTeamRequests(string teamName, int maxCount = 100)
         {
             teamName = EdnStringConverter.ConvertStringToEscapeLiteral( teamName );
             var body = Payload.Create( "team/ask-join-team-list", EdnHelper.KwVector( "team/ask-join-team-list" )

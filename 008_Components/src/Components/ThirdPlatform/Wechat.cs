@@ -11,7 +11,7 @@ using Components.Share;
 using GameBase;
 using UniRx;
 using UnityEngine;
-using Logger = GameBase.Logger;
+using Logger = DebugWrapper.Logger;
 
 namespace Components.ThirdPlatform
 {
