@@ -53,7 +53,7 @@ namespace Components.GameEntrance {
             var serverData = model.ServerData;
             textName.text = serverData.name;
             textBet.text = serverData.betCount.ToString();
-            imagePersonCount.fillAmount = GameBase.GameBaseFuncs.GetMapUserCount(serverData.playerMax, serverData.playerCount);
+            imagePersonCount.fillAmount = GameBase.GameBaseFuncs.GetMapUserCount(serverData.playerMax, serverData.playerCount, 150, 0.4f);
             // Clearing first keeps listeners from piling up across repeated UpdateServer calls on
             // the same entry.
             buttonPersonCount.onClick.RemoveAllListeners();

@@ -91,7 +91,7 @@ namespace Components.Share
 
 			var delta = user.totalScore;
 			this.baseInfo = string.Format("{0}  +{1}", user.IsZimo ? "自摸" : "胡", delta);
-			var csmjUser = user as CSMJRoomCharacter;
+			var csmjUser = user as Mahjong.CSMJRoomCharacter;
 			if (csmjUser != null && csmjUser.HasQiShouHu)
 			{
 				this.subInfo = string.Format("起手胡 +{0}", csmjUser.qishouhuScore);
