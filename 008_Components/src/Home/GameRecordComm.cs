@@ -95,7 +95,12 @@ namespace Home
 
     public class GameRecordComm
     {
-        private const string host = "https://gamerecord.example";
+        /// <summary>
+        /// The record server: 127.0.0.1 unless the environment variable GAME_RECORD_SERVER names
+        /// another (a test or run may also set it).
+        /// </summary>
+        public static string RecordServer = Environment.GetEnvironmentVariable("GAME_RECORD_SERVER") ?? "http://127.0.0.1";
+        private static string host => RecordServer;
         private static HttpTimeoutOption longTimeoutOption = new HttpTimeoutOption(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(15));
         private static HttpTimeoutOption shortTimeoutOption = new HttpTimeoutOption(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(5));
         /// <summary>

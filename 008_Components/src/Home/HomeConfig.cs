@@ -99,7 +99,12 @@ namespace Home
 
     public class HomeConfigComm
     {
-        const string CONFIG_URL = @"http://cdn.gamestudio.example/androidApk/HomeConfig.json?time={0}";
+        /// <summary>
+        /// The server of the home config: 127.0.0.1 unless the environment variable
+        /// HOME_CONFIG_SERVER names another; the address keeps only the path the code names.
+        /// </summary>
+        public static string ConfigServer = Environment.GetEnvironmentVariable("HOME_CONFIG_SERVER") ?? "http://127.0.0.1";
+        static string CONFIG_URL => ConfigServer + "/androidApk/HomeConfig.json?time={0}";
 
         public static IEnumerator Request(Action<HomeConfig> callback)
         {

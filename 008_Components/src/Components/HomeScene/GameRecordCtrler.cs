@@ -24,7 +24,12 @@ namespace Components.HomeScene
     {
         public GlobalScene.FriendsViewCtrler FriendsViewCtrler;
 
-        private const string gameRecordFtpBaseUrl = "ftp://file.records.example/";
+        /// <summary>
+        /// The FTP server records are sent to for customer service: 127.0.0.1 unless the
+        /// environment variable GAME_RECORD_FTP_SERVER names another.
+        /// </summary>
+        public static string RecordFtpServer = Environment.GetEnvironmentVariable("GAME_RECORD_FTP_SERVER") ?? "ftp://127.0.0.1";
+        private static string gameRecordFtpBaseUrl => RecordFtpServer + "/";
         private const string gameRecordUsrName = "YOUR_FTP_USER";
         private const string gameRecordPwd = "YOUR_FTP_PASSWORD";
 

@@ -17,7 +17,12 @@ namespace Components.Login
 	/// </summary>
 	public static class ThirdLoginComm
 	{
-		private const string apiUrl = @"https://room.game-portal.example/oauth";
+		/// <summary>
+		/// The sign-in service of the messaging platform's accounts: 127.0.0.1 unless the environment
+		/// variable OAUTH_SERVER names another; the address keeps only the path the code names.
+		/// </summary>
+		public static string OAuthServer = Environment.GetEnvironmentVariable("OAUTH_SERVER") ?? "http://127.0.0.1";
+		private static string apiUrl => OAuthServer + "/oauth";
 
 		public static IObservable<TShareActivateResult> GetOauthInfo(string username)
 		{

@@ -24,7 +24,12 @@ namespace Components.Team
         /// </summary>
         private static HttpTimeoutOption longTimeoutOption = new HttpTimeoutOption( TimeSpan.FromSeconds( 2 ), TimeSpan.FromSeconds( 10 ) );
         private static HttpTimeoutOption shortTimeoutOption = new HttpTimeoutOption( TimeSpan.FromSeconds( 2 ), TimeSpan.FromSeconds( 5 ) );
-        private const string csBaseUrl = "https://team.example/api/";
+        /// <summary>
+        /// The team service: 127.0.0.1 unless the environment variable TEAM_SERVER names another
+        /// (a test or run may also set it); the address keeps only the path the code names.
+        /// </summary>
+        public static string TeamServer = Environment.GetEnvironmentVariable("TEAM_SERVER") ?? "http://127.0.0.1";
+        private static string csBaseUrl => TeamServer + "/api/";
         private static TeamConfig s_cacheConfig;
         private static string selfTeamName;
 
