@@ -13,7 +13,15 @@ public static class DebugWrapper
     {
     }
 
-    public static void LogError(object message, UnityEngine.Object context = null)
+    /// <summary>
+    /// Also takes the place of an Action&lt;Exception&gt; error handler.
+    /// </summary>
+    public static void LogError(object message)
+    {
+        UnityEngine.Debug.LogError(message);
+    }
+
+    public static void LogError(object message, UnityEngine.Object context)
     {
         UnityEngine.Debug.LogError(message, context);
     }

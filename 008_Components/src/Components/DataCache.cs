@@ -24,11 +24,11 @@ namespace Components
 
         /// <summary>
         /// A negative lifetime means a cache that has ever been refreshed never expires;
-        /// ForceRefresh skips the cache, and the two "AndForce" modes reply at once then refresh.
+        /// IgnoreCache skips the cache, and the two "AndForce" modes reply at once then refresh.
         /// </summary>
         public void Get(Action<T> onResult, Action<Exception> onError, long validCacheLifeMs = -1, TrustMode trustMode = TrustMode.TrustCache)
         {
-            if (trustMode != TrustMode.ForceRefresh && CanTrust(validCacheLifeMs))
+            if (trustMode != TrustMode.IgnoreCache && CanTrust(validCacheLifeMs))
             {
                 onResult(cache);
                 if (trustMode == TrustMode.TrustCacheAndForceRefresh)

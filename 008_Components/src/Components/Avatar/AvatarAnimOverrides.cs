@@ -50,7 +50,7 @@ namespace Components.Avatar
 				{
 					// Only the clips of a random pick with an empty stance group are taken, so
 					// each key starts out with whichever variant the pool returns.
-					AnimationClip[] foundedList = animPool.RandomClip(enumData, AvatarStanceGroup.Empty)?.Clips;
+					AnimationClip[] foundedList = animPool.RandomClip(enumData, AvatarStanceGroup.Empty, null)?.Clips;
 
 					if (foundedList == null) { continue; }
 

@@ -56,9 +56,9 @@ namespace Components.Avatar
 			if (this._target && this.animator)
 			{
 				Animator a = this.animator;
-				// Grab drives both position and rotation of the chosen limb goal, while LookAt
+				// Position drives both position and rotation of the chosen limb goal, while LookAt
 				// only moves the head and ignores _source.
-				if (this._action == IKAction.Grab)
+				if (this._action == IKAction.Position)
 				{
 					a.SetIKPositionWeight(_source, this.ik_weight);
 					a.SetIKRotationWeight(_source, this.ik_weight);

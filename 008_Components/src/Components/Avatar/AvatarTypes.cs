@@ -23,6 +23,8 @@ namespace Components.Avatar
         Unknown = 0,
         femaleGeneric = 1,
         maleGeneric = 2,
+        MaleYoung = 3,
+        FemaleYoung = 4,
     }
 
     public struct AvatarCloseupModel

@@ -75,7 +75,7 @@ namespace Components.DataCenter
             System.Collections.Generic.IEnumerable<UserItem> avatarItems, 
             System.Func<UserItem, bool> validationChecker = null, bool clearIfInvalid = true)
         {
-            var character = gender.GetCharacterBySex();
+            var character = AvatarRuntime.GetCharacterBySex(gender);
             var itemSetChanged = false;
             foreach (var item in avatarItems)
             {

@@ -225,7 +225,7 @@ namespace Components.DataCenter {
             // Items in the stored package but missing from the response are dropped first, so only
             // the server's current package stays. ToArray takes a copy so the store is not changed
             // while it is being enumerated.
-            DB.UseableProps.Except (resp, CustomComparers.PropIdEqualityComparer.Instance)
+            DB.UseableProps.Except (resp, Prop.CustomComparers.PropIdEqualityComparer.Instance)
                 .ToArray ()
                 .ForEach (p => DB.Props.Dissoc (p.propId));
             foreach (Property p in resp) {
@@ -574,12 +574,12 @@ namespace Components.DataCenter {
             // One batched request loads profile, package and system info. In async-store mode the
             // shop slot is null and the shop is fetched separately afterwards without blocking
             // login.
-            PullRequester p = PropComm.Batch (
+            PullRequester p = PropComm.Batch (new[] {
                 PropComm.GetUserPropInfoRequester (false, username),
                 PropComm.GetUseablePropertiesRequester (),
                 PropComm.GetSystemInfoRequester (),
                 isStoreAsync ? null : PropComm.GetAllPropertySeedsForSale ()
-            )
+            })
                 .SetToken (token)
                 .SetTimeout (new HttpTimeoutOption (TimeSpan.FromSeconds (10), TimeSpan.FromSeconds (10)));
             UserPropInfo userInfo;

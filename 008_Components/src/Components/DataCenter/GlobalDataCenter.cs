@@ -12,7 +12,6 @@ using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.Prop.Data.Stored;
 using Nornerio.Bamboo.ServerEvent;
-using SceneLoader = SceneLoader;
 
 namespace Components.DataCenter
 {

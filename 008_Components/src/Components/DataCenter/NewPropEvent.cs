@@ -65,7 +65,7 @@ namespace Components.DataCenter
                 case PropOperationType.Reward: return PropSource.Reward;
                 case PropOperationType.Generate: return PropSource.Generate;
                 case PropOperationType.Use: return PropSource.Use;
-                case PropOperationType.Unknown: return PropSource.UnknownServerSource;
+                case PropOperationType.Unknow: return PropSource.UnknownServerSource;
                 default: return PropSource.UnknownServerSource;
             }
         }

@@ -10,7 +10,7 @@ using Generic.Store;
 using GameBase;
 using Nornerio.Bamboo.Parsers;
 using Nornerio.Bamboo.Prop.Data;
-using PayCenterComm;
+using static Components.Pay.PayCenterComm;
 using Robertluo;
 using UniRx;
 using UnityEngine;

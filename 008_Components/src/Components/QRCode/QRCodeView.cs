@@ -3,7 +3,6 @@ using Common;
 using Components.QRCode;
 using FlagClient.Model;
 using UnityEngine;
-using Result = Common.Model.Result;
 using UnityEngine.UI;
 using ZXing.QrCode;
 

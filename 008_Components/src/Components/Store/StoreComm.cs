@@ -53,7 +53,7 @@ namespace Components.Store
                 .ContinueWith(token =>
                 {
                     return ObservableHttp.Create(url, HTTPMethods.Post, null, true,
-                        ObservableHttp.GetAuthHeader(token));
+                        new[] { ObservableHttp.GetAuthHeader(token) });
                 })
                 .Select(JsonSmartParser.Parse<ExchangeResp>);
         }

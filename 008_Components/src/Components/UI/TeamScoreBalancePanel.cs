@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Common.GameModel;
 using Common.GameModel.GameBalance;
+using GameResult = Common.GameModel.GameResult;
 using Components.Attributes;
 
 namespace Components.UI

@@ -114,7 +114,7 @@ namespace Components.Update
                 var map = data.notSupportHotUpdateDevices;
                 isHotUpdateEnable = map == null ||
                     !map.Any(v => systemVersion.Contains(v.Key)
-                    && (v.Value.IsNullOrEmpty() || v.Value.Contains(deviceModel)));
+                    && (ArrayExtension.IsNullOrEmpty(v.Value) || v.Value.Contains(deviceModel)));
             }
         }
 

@@ -131,7 +131,7 @@ namespace Components.Update
             showingBox.txtTitle.text = "下载已完成，马上就好";
             showingBox.txtInfo.text = "正在校验，请稍后";
             showingBox.BtnNo.text = "后台校验";
-            showingBox.progressBar.SetRepeatly();
+            showingBox.progressBar.SetRepeatly(true);
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace Components.Update
             if (SceneLoader.Instance.NowSceneName != SceneType.Home) return null;
 
             var box = ProgressBox.Show("下载已完成，马上就好", "正在准备安装包，请稍后", null, isMust ? null : "后台准备");
-            box.progressBar.SetRepeatly();
+            box.progressBar.SetRepeatly(true);
             return box;
         }
 

@@ -5,6 +5,7 @@ using GameBase.EngineImport;
 using Components.Effects;
 using GameBase;
 using Components.Avatar;
+using Components;
 using Components.UI;
 using Common;
 using PokerGames;

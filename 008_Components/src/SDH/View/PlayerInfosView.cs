@@ -9,6 +9,7 @@ namespace SDH.View
     using System.Linq;
     using GameBase;
     using Components.Avatar;
+    using Components;
     using Components.UI;
     using Common;
     using PokerGames;

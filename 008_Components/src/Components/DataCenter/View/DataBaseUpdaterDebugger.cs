@@ -53,12 +53,12 @@ namespace Components.DataCenter.View
         [ClickMe]
         public void SyncUserDatabase2Comm()
         {
-            LogTime(() => Updater.SyncUserDatabase(withCommunity: true));
+            LogTime(() => Updater.SyncUserDatabase(isStoreAsync: true));
         }
         [ClickMe]
         public void SyncUserDatabase1Comm()
         {
-            LogTime(() => Updater.SyncUserDatabase(withCommunity: false));
+            LogTime(() => Updater.SyncUserDatabase(isStoreAsync: false));
         }
 
         [ClickMe]
