@@ -112,7 +112,7 @@ namespace Components.Avatar
                 .OnKill(finish =>
                 {
                 });
-            player.anim.Play(anim, restart: true);
+            player.anim.Play(anim, stopPlayingSequence: true);
         }
 
         private async Task DelayPlayTakeCardAnim(AvatarPlayer player)

@@ -111,7 +111,7 @@ namespace Components.Avatar
         private void PlayAnim(TSeatType seatType, ConfigItem configItem)
         {
             // Assumes the avatar manager exists and the seat has an avatar when the timer fires.
-            RoomPlayerAvatar.GetInstance(false)[seatType].anim.Play(configItem.ToAnimMix(), restart: true);
+            RoomPlayerAvatar.GetInstance(false)[seatType].anim.Play(configItem.ToAnimMix(), stopPlayingSequence: true);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Components.User
                 forceWuxing = forceWuxing,
                 gameType = Common.AppController.GameType
             });
-            if (App.database.CurrentGameStatus == EDna.CurrentGameStatus.Gameing)
+            if (App.database.CurrentGameStatus == DataCenter.GameStatus.PlayingGame)
             {
                 RoomStoredItems.HostRoomViewController.SetMyRoomView(obj => 
                 {
@@ -94,10 +94,10 @@ namespace Components.User
         {
             switch (reward.type)
             {
-                case PropertyRewardType.JustWuxing:
+                case PropertyRewardType.wuxing:
                     wuxing += reward.wuxingAmount;
                     break;
-                case PropertyRewardType.JustGem:
+                case PropertyRewardType.gem:
                     gem += reward.gemAmount;
                     break;
                 default:
@@ -147,7 +147,7 @@ namespace Components.User
                 onClick = delegate
                 {
                     ClickOpenStoreAndLoadingView(LoadingViewType.StoreEntryToAddWuxing,
-                        PropertyRewardType.JustWuxing);
+                        PropertyRewardType.wuxing);
                 },
             });
 
@@ -155,7 +155,7 @@ namespace Components.User
             {
                 onClick = () =>
                 {
-                    ClickOpenStoreAndLoadingView(LoadingViewType.StoreEntryToAddGem, PropertyRewardType.JustGem);
+                    ClickOpenStoreAndLoadingView(LoadingViewType.StoreEntryToAddGem, PropertyRewardType.gem);
                 }
             });
         }

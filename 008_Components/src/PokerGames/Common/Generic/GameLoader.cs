@@ -98,7 +98,7 @@ namespace PokerGames.Common.Generic
             // After the user's info and activity sync, the game is reopened only when the latest
             // activity is Playing. In that case its Location is opened as a hyperlink.
             Components.App.dataUpdater
-                .SyncUsersInfoAndActivity(user)
+                .SyncUsersInfoAndActivity(new[] { user })
                 .Subscribe(lastestActivity =>
                 {
                     if (lastestActivity.Type == UserActivityType.Playing)
