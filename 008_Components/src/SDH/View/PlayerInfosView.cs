@@ -11,6 +11,7 @@ namespace SDH.View
     using System.Linq;
     using GameBase;
     using Components.Avatar;
+    using Components;
     using Components.UI;
     using Common;
     using PokerGames;
