@@ -2,3 +2,5 @@
 // declared here so the imports resolve.
 namespace ExtSystem { }
 namespace Defines { }
+namespace Fashion { }
+namespace BubbleText { }

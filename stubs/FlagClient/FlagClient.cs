@@ -9,4 +9,8 @@ namespace FlagClient.Model
 
 namespace FlagClient.InfoCenter
 {
+    // One empty type, so that the import of this namespace resolves from the stand-in assembly.
+    public static class InfoCenterNamespace
+    {
+    }
 }

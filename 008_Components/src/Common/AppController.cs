@@ -452,7 +452,7 @@ namespace Common
                 var err = $"登录成功，但后续处理流程发生异常！User:{user}, Exception：{ex}";
                 TextLog.writeLine(TLogType.ltException, err);
 
-                App.uniReport.Log(err);
+                App.uniReport.Log(err, Nornerio.Bamboo.UniReport.Severity.Error);
             }
             finally
             {

@@ -73,7 +73,7 @@ namespace Common
                 Channelstr = "NULL";
             }
             var url = string.Format(@"http://mobile.example/{0}/{1}/{2}/{3}/{4}/{5}", userName, os, deviceModel, Channelstr, imei, meid);
-            GameBase.Http.ObservableHttp.ForceRun(GameBase.Http.ObservableHttp.Get(url));
+            GameBase.Http.ObservableHttp.ForceRun(GameBase.Http.ObservableHttp.Get(url, true));
         }
 
         /// <summary>

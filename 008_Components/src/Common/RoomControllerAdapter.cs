@@ -29,6 +29,7 @@ using Home2;
 using Components.Cute;
 using Nornerio.Bamboo.Prop.Data;
 using Components.Avatar;
+using DataCenter = Components.DataCenter;
 
 namespace Common
 {
@@ -81,7 +82,7 @@ namespace Common
 
 
         public RoomControllerAdapter(
-            PubSub.PubSub pubSub,
+            Nornerio.Bamboo.PubSub.PubSub pubSub,
             List<GameModelControllerBase> subModelCtrlers
             ) : base(pubSub)
         {
@@ -145,7 +146,7 @@ namespace Common
 
         void UpdateSceneData()
         {
-            App.dataUpdater.UpdateNowSceneData(new UserScene
+            App.dataUpdater.UpdateNowSceneData(new DataCenter.UserScene
             {
                 SceneType = SceneType.RoomScene,
                 GameType = GameSigns.Parse(GameSign),
@@ -216,7 +217,7 @@ namespace Common
             HallCommDataBase cur = AppController.Instance.IsReplay ? recordHallComm.refDataBase : hallComm.refDataBase;
             GAImportBase.SignIn(cur.curServer.safeId);
 
-            if (EnterRoomType == RoomType.Normal && !string.IsNullOrEmpty(cur.getSelfName()))
+            if (EnterRoomType == RoomType.NORMAL && !string.IsNullOrEmpty(cur.getSelfName()))
             {
                 PlayerArchiveMgr.instance().SetLastLogonServer(cur.getSelfName(), AppController.GameSign, cur.curServer.m_ServerName);
             }
@@ -236,7 +237,7 @@ namespace Common
             // saves after each result.
             if (!AppController.Instance.IsReplay)
             {
-                if (EnterRoomType == RoomType.Normal)
+                if (EnterRoomType == RoomType.NORMAL)
                 {
                     gameRecorder = GameRecorder.Create(cur.getSelfName(), AppController.GameSign, EnterRoomType, cur.curServer.m_ServerName, cur.curServer.m_Multiple, hallComm.dispatcher);
                     gameRecorder.AutoSave = false;
@@ -497,7 +498,7 @@ namespace Common
             App.audioPlayer.IsMuteAll = msg.IsInHistory;
             if (msg.IsInHistory)
             {
-                CutScene.Show();
+                CutScene.Show(null);
             }
             else
             {
@@ -602,7 +603,7 @@ namespace Common
         /// <summary>
         /// This second overload handles a different win-none message type in the same way.
         /// </summary>
-        public void didReceiveGameWinNone(WinNone msg, long ticks)
+        public void didReceiveGameWinNone(Mahjong.Messages.Resp.WinNone msg, long ticks)
         {
             SaveGameRecord();
             PushToModel(new GameModelEvents.GameOver { IsWinNone = true });
@@ -678,7 +679,7 @@ namespace Common
             // Reconnecting reloads the room scene. A new adapter then connects from scratch, and
             // IsReconnecting stops the auto-queue.
             SceneLoader.Instance.Load(SceneType.RoomScene, false);
-            ReconnectView.Instance.ReconnectStart();
+            ReconnectView.Instance.ReconnectStart(10, 3);
         }
 
         #endregion
@@ -876,7 +877,7 @@ namespace Common
 
             switch (EnterRoomType)
             {
-                case RoomType.Normal:
+                case RoomType.NORMAL:
                     {
                         if (!ReconnectView.IsReconnecting)
                         {

@@ -64,7 +64,7 @@ namespace Common
 			if(info!=null){
 				player.Refresh(info);
 			}else{
-				player.Refresh (sex, itemSet, isResourceOrigin: true);
+				player.Refresh (sex, itemSet, true);
 			}
 			
 			if (notifyEvents) {
@@ -94,7 +94,7 @@ namespace Common
 		/// Prefers an instance already placed in the scene before falling back to creating one from
 		/// the prefab.
 		/// </summary>
-		public static RoomPlayerAvatar GetInstance(bool createIfNull) {
+		public static RoomPlayerAvatar GetInstance(bool createIfNull = true) {
 			if (m_RoomPlayerAvatar == null) {
 				m_RoomPlayerAvatar = FindObjectOfType<RoomPlayerAvatar> ();
 			}

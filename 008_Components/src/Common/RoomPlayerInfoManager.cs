@@ -240,7 +240,7 @@ public class RoomPlayerInfoManager : MonoBehaviour
         }
     }
 
-    public IEnumerable<PlayerInfoViewModel> PlayerInfoViewModels
+    public IEnumerable<Components.PlayerInfo.PlayerInfoViewModel> PlayerInfoViewModels
     {
         get
         {

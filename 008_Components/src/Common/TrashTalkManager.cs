@@ -141,7 +141,7 @@ namespace Common
                     onPlay = () => DoPlayTrashTalk(trashTalk, seatIdx, sex, regionID)
                 });
 
-                RoomPlayerAvatar.Instance.Avatars[seatIdx].anim.Play(AvatarAnimMix.Make(gesture:AvatarGesture.TrashTalk, emotion:AvatarEmotion.TrashTalk, key1:trashTalk.anim_key, key3:trashTalk.anim_key), true);
+                RoomPlayerAvatar.Instance.Avatars[seatIdx].anim.Play(AvatarAnimMix.Make(gesture:AvatarGesture.TrashTalk, emotion:AvatarEmotion.TrashTalk, gestureKey:trashTalk.anim_key, emotionKey:trashTalk.anim_key), true);
             } else {
                 DoPlayTrashTalk(trashTalk, seatIdx, sex, regionID);
             }

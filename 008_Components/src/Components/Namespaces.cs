@@ -13,3 +13,7 @@ namespace Components.GameReady.View { }
 namespace ViewComponents.Tweening { }
 namespace Components.Effect.DynamicUI { }
 namespace Components.Timeline { }
+namespace Components.Sound { }
+namespace Components.Room.Model { }
+namespace Components.Cute { }
+namespace Components.UtilityComponent { }

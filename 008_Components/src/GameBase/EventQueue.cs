@@ -126,6 +126,21 @@ namespace GameBase
             }
         }
 
+        /// <summary>
+        /// Whether a message whose type name (Type.ToString()) is cmd is still queued.
+        /// </summary>
+        public bool ContainsCmd(string cmd)
+        {
+            foreach (var ev in m_events)
+            {
+                if (ev.Msg.GetType().ToString() == cmd)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private Event TakeNext()
         {
             for (int i = 0; i < m_events.Count; ++i)

@@ -229,7 +229,7 @@ namespace GameBase
 		{
 			// The nickname view is shown only when another table seat uses the same non-empty
 			// nickname, so players can be told apart.
-			var aliasMode = hasSameAliasName(serverSeatIdx) ? UserAndAliasNameView.Mode.UserNick : UserAndAliasNameView.Mode.User;
+			var aliasMode = hasSameAliasName(serverSeatIdx) ? UserAndAliasNameView.Mode.All : UserAndAliasNameView.Mode.AliasFirst;
 			var nnnn = getPlayerInfoBySeatIdx(serverSeatIdx).m_Name;
 			var gameSeatType = SeatIndexToSeatType(serverSeatIdx);
 			// Falls back to the unknown user when the name has no entry in the user database.
@@ -501,7 +501,7 @@ namespace GameBase
 		{
 			var model = new PlayerSeatModel()
 			{
-				seatType = Common.GameSigns.IsMahjoneGame(AppController.GameSign) ? PlayerSeatType.roomSeat_3p_Mahjon : PlayerSeatType.roomSeat_4p_Poker,
+				seatType = Common.GameSigns.IsMahjoneGame(AppController.GameSign) ? PlayerSeatType.Anticlockwise : PlayerSeatType.Clockwis,
 				playerCount = TOnlineGameInfos.instance().minPlayerCount,
 			};
 			return model;

@@ -9,7 +9,7 @@ using Components;
 using Components.Avatar;
 using Components.Cinematics;
 using static Components.ConfirmationBox;
-using static Components.Game.View.NetworkWeakView;
+using Components.Game.View;
 using Components.HurryUp;
 using Components.UserStoreInfo;
 using GameBase;
@@ -329,7 +329,7 @@ namespace GameBase
             {
                 m_CommDataBase.m_ChatList.add(info);
                 bool pushToView = true;
-                if (info.m_Type == TChatType.ctPlayer)
+                if (info.m_Type == TChatType.ctCommon)
                 {
                     // Player chat from a viewer seat is still stored in the chat list but is not
                     // shown.

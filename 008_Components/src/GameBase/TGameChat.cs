@@ -87,7 +87,7 @@ namespace GameBase
 		private static bool m_IsLastKKK = false;
 		public static TKKKChatType DoKKKChat(TChatInfo chatInfo)
 		{
-			if(chatInfo.m_Type != TChatInfo.TType.ctNormal || string.IsNullOrEmpty(chatInfo.m_Content))
+			if(chatInfo.m_Type != TChatType.ctCommon || string.IsNullOrEmpty(chatInfo.m_Content))
 			{
 				return TKKKChatType.None;
 			}

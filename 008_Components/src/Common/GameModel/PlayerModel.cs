@@ -13,13 +13,15 @@ namespace Common.GameModel
     public class PlayerModel
     {
         /// <summary>
-        /// The order is the order of PlayerPanelView.needActive: not joined, joined, quitted.
+        /// The order is the order of PlayerPanelView.needActive: not joined, joined, quitted; Playing
+        /// (a seat in a running game) lies past it, so the panel keeps its active state.
         /// </summary>
         public enum Status
         {
             Null,
             Joined,
             Quitted,
+            Playing,
         }
 
         public int index;

@@ -42,7 +42,7 @@ namespace Components.UIAnimation
             if (this.state == State.In)
             {
                 // will not play IN when current state is IN
-                return new AnimResult(null);
+                return new AnimResult(null, 0);
             }
             this.state = State.In;
 
@@ -58,7 +58,7 @@ namespace Components.UIAnimation
             if (this.state == State.Out)
             {
                 // will not play OUT when current state is OUT
-                return new AnimResult(null);
+                return new AnimResult(null, 0);
             }
             this.state = State.Out;
 

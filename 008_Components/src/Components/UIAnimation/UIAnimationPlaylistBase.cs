@@ -78,7 +78,7 @@ namespace Components.UIAnimation
             UnityEvent onStart = null, UnityEvent onEnd = null)
         {
             this.Initialize();
-            var result = new AnimResult(null);
+            var result = new AnimResult(null, 0);
             // This is only a warning: the sequence is still built and returned.
             if (!this.gameObject.activeSelf || !this.gameObject.activeInHierarchy)
             {
@@ -140,14 +140,14 @@ namespace Components.UIAnimation
                         if (animation.appendToPrevious)
                         {
                             result.duration += lastJoinedDuration;
-                            seq.Append(animation.Play(reCaptureStartValue: shouldCaptureStartValue,
-                                isDebug: this._showDebugInfo));
+                            seq.Append(animation.Play(shouldCaptureStartValue,
+                                this._showDebugInfo));
 
                             lastJoinedDuration = animation.duration;
                         }
                         else
                         {
-                            seq.Join(animation.Play(reCaptureStartValue:shouldCaptureStartValue, isDebug: this._showDebugInfo));
+                            seq.Join(animation.Play(shouldCaptureStartValue, this._showDebugInfo));
                             lastJoinedDuration = Mathf.Max(animation.duration, lastJoinedDuration);
                         }
                     }

@@ -27,8 +27,8 @@ namespace Components.UserStoreInfo
 		{
 			if (isEnable)
 			{
-				CameraType validCameraType = ExtendStoredItemHub.GetValidCameraType(this.Self, App.database, CameraId.Unknown);
-				this.CanWaitOtherUser = (validCameraType == CameraType.WaitOtherUser);
+				CameraType validCameraType = ExtendStoredItemHub.GetValidCameraType(this.Self, App.database, CameraId.GameWaitOtherPlay);
+				this.CanWaitOtherUser = (validCameraType == CameraType.Closeup);
 			}
 			else
 			{

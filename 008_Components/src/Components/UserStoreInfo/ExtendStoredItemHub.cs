@@ -192,13 +192,13 @@ namespace Components.UserStoreInfo
         public static StoredGameAction GetValidGameAction(this StoredItemHub info, GlobalDataCenter database,
             StoredGameActionScene scene)
         {
-            // A null hub or no matching item falls through to GameActionNone rather than throwing.
+            // A null hub or no matching item falls through to None rather than throwing.
             return info
                 ?.GetSafeItems()
                 .WhereSeedTypeOf<UserGameActionItemSeed>(StoredItemType.GameAction, seed => seed.GameActionSceneId == scene)
                 .Where(item => item.IsValid(database))
                 .FindNewestItemSeed<UserGameActionItemSeed>()
-                ?.GameActionActionId ?? StoredGameAction.GameActionNone;
+                ?.GameActionActionId ?? StoredGameAction.None;
         }
 
         #endregion
@@ -207,13 +207,13 @@ namespace Components.UserStoreInfo
 
         public static CameraType GetValidCameraType(this StoredItemHub info, GlobalDataCenter db, CameraId id)
         {
-            // A null hub or no valid camera choice for this id yields CameraType.Unknown.
+            // A null hub or no valid camera choice for this id yields CameraType.None.
             return info
                 ?.GetSafeItems()
                 .WhereSeedTypeOf<UserCameraItemSeed>(StoredItemType.Camera, seed => seed.CameraId == id)
                 .Where(c => c.IsValid(db))
                 .FindNewestItemSeed<UserCameraItemSeed>()
-                ?.CameraType ?? CameraType.Unknown;
+                ?.CameraType ?? CameraType.None;
         }
 
         #endregion

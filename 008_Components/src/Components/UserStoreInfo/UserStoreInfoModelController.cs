@@ -134,7 +134,7 @@ namespace Components.UserStoreInfo
 
         private void HandleHalo(UserPropInfo[] infos)
         {
-            HaloController.BuildHaloListModelInGame(infos, RoomData).ForEach(m => SafePush(m, status: true));
+            HaloController.BuildHaloListModelInGame(infos, RoomData).ForEach(m => SafePush(m, true));
         }
 
         #endregion

@@ -1,5 +1,4 @@
 using Components;
-using Components.Common.btn;
 using Components.PlayerInfo;
 using Components.ServerEvent;
 using Components.UI;

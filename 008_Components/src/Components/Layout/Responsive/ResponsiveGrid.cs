@@ -115,7 +115,7 @@ namespace Components.Layout.Responsive
 			get => _dimensions;
 			private set
 			{
-				if (SetProperty(ref _dimensions, value) && IsVisible)
+				if (SetProperty(ref _dimensions, value, "Dimensions") && IsVisible)
 				{
 					afterLayout?.Invoke(this);	
 				}
