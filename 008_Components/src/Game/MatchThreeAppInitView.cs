@@ -13,6 +13,7 @@ using NORNERIOMatchThree.Runtime.Components.Game.MatchThree.OutData;
 using UnityEngine;
 using EdnHelper = Nornerio.Bamboo.Prop.Data.EdnHelper;
 using Keyword = Components.ServerEvent.Keyword;
+using DataCenter = Components.DataCenter;
 
 namespace Game
 {
