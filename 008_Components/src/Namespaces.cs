@@ -4,3 +4,11 @@ namespace ExtSystem { }
 namespace Defines { }
 namespace Fashion { }
 namespace BubbleText { }
+namespace Views { }
+namespace XUI { }
+namespace Table { }
+namespace Data { }
+namespace S2C { }
+namespace GameComponent.RoomHint { }
+namespace FSL { }
+namespace UI.Views { }

@@ -10,6 +10,7 @@ using Components;
 using Components.Cam;
 using Common;
 using MoreMountains.NiceVibrations;
+using UniReport = Nornerio.Bamboo.UniReport;
 
 namespace Common
 {

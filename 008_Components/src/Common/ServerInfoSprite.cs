@@ -40,7 +40,7 @@ namespace Common
         {
             ServerName.text = m_ServerInfo.m_ServerName;
             Bet.Value = (long)m_ServerInfo.m_Multiple;
-            PersonCount.fillAmount = GameBaseFuncs.GetMapUserCount(m_ServerInfo.m_MaxPerson, m_ServerInfo.m_CurPerson, m_MaxMarkCount:150, m_MinFillAmount: 0.4f);//人数柱；
+            PersonCount.fillAmount = GameBaseFuncs.GetMapUserCount(m_ServerInfo.m_MaxPerson, m_ServerInfo.m_CurPerson, 150, 0.4f);//人数柱；
         }
 
         /// <summary>

@@ -17,6 +17,11 @@ namespace Components
     {
         public PubSub vmPubsub { get; }
 
+        /// <summary>
+        /// True while a scene controller is being built and initialised.
+        /// </summary>
+        public bool IsLoading { get; private set; }
+
         private readonly Dictionary<String, IModelingViewController> mViewControllers =
             new Dictionary<String, IModelingViewController>();
 
@@ -31,13 +36,21 @@ namespace Components
             // A null result is not cached, so later calls try to create the controller again.
             if (mViewControllers.TryGetValue(strSceneType, out IModelingViewController controller) == false)
             {
-                controller = CreateSceneController(sceneType);
-                if (controller != null)
+                IsLoading = true;
+                try
                 {
-                    mViewControllers.Add(strSceneType, controller);
-                    // Init runs only after the controller is registered, so code run by Init can
-                    // already look it up through GetSceneController.
-                    controller.Init();
+                    controller = CreateSceneController(sceneType);
+                    if (controller != null)
+                    {
+                        mViewControllers.Add(strSceneType, controller);
+                        // Init runs only after the controller is registered, so code run by Init can
+                        // already look it up through GetSceneController.
+                        controller.Init();
+                    }
+                }
+                finally
+                {
+                    IsLoading = false;
                 }
             }
 

@@ -17,3 +17,7 @@ namespace Components.Sound { }
 namespace Components.Room.Model { }
 namespace Components.Cute { }
 namespace Components.UtilityComponent { }
+namespace Components.RoomEntrance { }
+namespace Components.LoopList { }
+namespace Components.ChatView { }
+namespace Components.Poker { }

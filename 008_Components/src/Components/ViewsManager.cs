@@ -6,7 +6,7 @@ using UnityEngine;
 using Cheers;
 using Components.SceneHelper;
 using Nornerio.Bamboo.PubSub;
-using DebugWrapper;
+using static DebugWrapper;
 using RSG;
 using UnityEngine.SceneManagement;
 using Views;

@@ -212,7 +212,7 @@ namespace Home2
                     pb.txtInfo.text = progressMsg;
                     return true;
                 },
-                displayInterval: 0.5f
+                interval: 0.5f
             );
         }
     }

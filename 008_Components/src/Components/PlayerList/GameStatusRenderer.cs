@@ -28,7 +28,7 @@ namespace Components.PlayerList
 
             // The icon is hidden when the user is offline, has no game link, or the game type is
             // unknown.
-            if (isOnline && gameLocation != null && gameLocation.gameType != GameType.unknown)
+            if (isOnline && gameLocation != null && gameLocation.gameType != Nornerio.Bamboo.Prop.Data.ServerGameType.Unknown)
             {
                 _statusImg.sprite = this._gameIcons.GetSprite(Common.GameSigns.GetGameSign((latestActivity.Location as GameHyperlink).gameType));
                 _statusImg.gameObject.SetActive(true);

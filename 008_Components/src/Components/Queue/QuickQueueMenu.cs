@@ -8,7 +8,6 @@ using UniRx;
 using UnityEngine.UI;
 using Components.RoomEntrance;
 using UnityEngine.EventSystems;
-using LogLevel = Generic.Logger.LogLevel;
 using Generic;
 
 namespace Components.Queue

@@ -11,7 +11,6 @@ using Generic.StateMachine;
 using UnityEngine;
 using UnityEngine.UI;
 using Player = FlagClient.Model.Player;
-using Result = Common.Model.Result;
 
 namespace Components.Queue
 {

@@ -88,7 +88,7 @@ namespace Components.Test
                 return;
             }
             // 测试环境和登陆状态测试
-            if (AppController.HasInstance == false || SceneLoader.Instance.NowSceneName != SceneType.Home)
+            if (Common.AppController.HasInstance == false || SceneLoader.Instance.NowSceneName != SceneType.Home)
             {
                 logView.Log("登录到首页后进行测试！");
                 return;

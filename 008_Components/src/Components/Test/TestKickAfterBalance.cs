@@ -46,7 +46,7 @@ namespace Components.Test
 
 		public void LoadMatchThree()
 		{
-			App.openerHub.OpenAsync(new GameHyperlink { gameType = ServerGameType.MatchThree });
+			App.openerHub.OpenAsync(new GameHyperlink { gameType = ServerGameType.XiaoXiaoLe });
 		}
 
 		ServerGameType[] validGames = GameSigns.GameTypes.Select(d => d.ToServerGameType()).ToArray();

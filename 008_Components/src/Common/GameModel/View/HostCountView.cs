@@ -1,6 +1,5 @@
 using Components;
 using Components.UI;
-using Game.Scripts.Helper;
 using UnityEngine;
 
 namespace Common.GameModel.View

@@ -1,9 +1,6 @@
 using Components;
 using Common.GameModel.View;
 using DG.Tweening;
-using Game.Common;
-using Game.Pool;
-using Game.Scripts.Helper;
 using UnityEngine;
 using UnityEngine.UI;
 using GameBase.LogModel;

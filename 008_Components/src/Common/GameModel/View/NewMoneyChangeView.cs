@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Components;
 using Components.PlayerInfo;
 using Components.UI;
-using Game.Common;
-using Game.Scripts.Helper;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

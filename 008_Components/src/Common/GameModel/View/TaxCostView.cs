@@ -31,7 +31,7 @@ namespace Common.GameModel.View
             tax.ShowFormat(sInfo, model.number, model.taxType);
 
             this.StartCoroutine(
-                EngineImport.PureCoroutine.Delay(() =>
+                GameBase.EngineImport.PureCoroutine.Delay(() =>
                 {
                     // Needs a live PlayerViewHub instance by the time the delay ends.
                     foreach (var panel in PlayerViewHub.Instance.panels)

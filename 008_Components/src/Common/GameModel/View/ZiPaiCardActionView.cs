@@ -1,6 +1,5 @@
 using Common.GameModel.View;
 using Components;
-using Components.AudioSource;
 using Components.Card;
 using GameBase;
 using GameModel;
@@ -60,7 +59,7 @@ public class ZiPaiCardActionView : ModelingViewInTime<CardActionModel> {
         action.transform.SetParent(root, false);
         action.PlayEffect();
         StartCoroutine(
-            EngineImport.PureCoroutine.Delay(() =>
+            GameBase.EngineImport.PureCoroutine.Delay(() =>
             {
                 GameObject.Destroy(action.gameObject);
             }, 1f));

@@ -1,5 +1,4 @@
 using Components;
-using Game.Pool;
 using Common.GameModel.GameResult;
 using Components.Attributes;
 using Components.UI;
