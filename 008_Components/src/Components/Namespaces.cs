@@ -25,3 +25,11 @@ namespace Artifact { }
 namespace Components.GamePropsStore.Scripts.NewStore.TemplateStore { }
 namespace Components.UIAnimation.UIAnimationNode { }
 namespace Components.BatchTask { }
+namespace Components.Sound { }
+namespace Components.Room.Model { }
+namespace Components.Cute { }
+namespace Components.UtilityComponent { }
+namespace Components.RoomEntrance { }
+namespace Components.LoopList { }
+namespace Components.ChatView { }
+namespace Components.Poker { }
