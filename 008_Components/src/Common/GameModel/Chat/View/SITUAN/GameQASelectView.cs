@@ -1,4 +1,5 @@
 using System;
+using Components;
 using Components.UI;
 using GameBase;
 using SITUAN;

@@ -1,6 +1,7 @@
 using Cheers;
 using Common.GameModel.View;
 using Components.PlayerInfo;
+using Components;
 using Components.UI;
 using GameBase;
 using SITUAN;
