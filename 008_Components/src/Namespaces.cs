@@ -2,3 +2,13 @@
 // declared here so the imports resolve.
 namespace ExtSystem { }
 namespace Defines { }
+namespace Fashion { }
+namespace BubbleText { }
+namespace Views { }
+namespace XUI { }
+namespace Table { }
+namespace Data { }
+namespace S2C { }
+namespace GameComponent.RoomHint { }
+namespace FSL { }
+namespace UI.Views { }

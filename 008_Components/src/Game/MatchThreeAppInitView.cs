@@ -14,6 +14,7 @@ using NORNERIOMatchThree.Runtime.Components.Game.MatchThree.OutData;
 using UnityEngine;
 using EdnHelper = Nornerio.Bamboo.Prop.Data.EdnHelper;
 using Keyword = Components.ServerEvent.Keyword;
+using DataCenter = Components.DataCenter;
 
 namespace Game
 {

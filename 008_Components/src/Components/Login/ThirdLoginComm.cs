@@ -17,7 +17,12 @@ namespace Components.Login
 	/// </summary>
 	public static class ThirdLoginComm
 	{
-		private const string apiUrl = @"https://room.game-portal.example/oauth";
+		/// <summary>
+		/// The sign-in service of the messaging platform's accounts: 127.0.0.1 unless the environment
+		/// variable OAUTH_SERVER names another; the address keeps only the path the code names.
+		/// </summary>
+		public static string OAuthServer = Environment.GetEnvironmentVariable("OAUTH_SERVER") ?? "http://127.0.0.1";
+		private static string apiUrl => OAuthServer + "/oauth";
 
 		public static IObservable<TShareActivateResult> GetOauthInfo(string username)
 		{
@@ -34,7 +39,7 @@ namespace Components.Login
 		public static IObservable<TShareActivateResult> AutoReg(string openId, string unionId, string accessToken)
 		{
 			string url = ObservableHttp.BuildUrl(apiUrl, "/auto-reg");
-			return ObservableHttp.PostJson(url, new Dictionary<string, object> { { "token", accessToken }, { "openid", openId }, { "unionid", unionId } }, (response) => JsonMapper.ToObject<TShareActivateResult>(response));
+			return ObservableHttp.PostJson(url, new Dictionary<string, object> { { "token", accessToken }, { "openid", openId }, { "unionid", unionId } }, (response) => JsonMapper.ToObject<TShareActivateResult>(response), true);
 		}
 
 		private struct ThirdAuthUrlResp
