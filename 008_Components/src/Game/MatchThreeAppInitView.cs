@@ -6,7 +6,6 @@ using Components.Game.MatchThree;
 using Components.Game.MatchThree.LevelData;
 using Components.MatchThreeHome.View;
 using Components.ServerEvent;
-using DataCenter = Components.DataCenter;
 using GameBase.Http;
 using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.Prop.Data.Stored;
