@@ -6,7 +6,7 @@ using Common.GameModel.View;
 using Components;
 using Components.Avatar;
 using Components.Attributes;
-using Components.Sound;
+using GameBase;
 using CSMJ.Messages;
 using Mahjong;
 using UnityEngine;

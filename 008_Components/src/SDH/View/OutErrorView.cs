@@ -5,6 +5,7 @@ using GameBase.EngineImport;
 using Components.Effects;
 using GameBase;
 using Components.Avatar;
+using Components;
 using Components.UI;
 using Common;
 using PokerGames;
@@ -13,6 +14,8 @@ using PokerGames.SDH.Room.View;
 using UnityEngine.Test;
 using MoreMountains.NiceVibrations;
 using ExtUI.Animations;
+using Components.Attributes;
+using Components;
 
 
 namespace SDH.View
