@@ -1117,7 +1117,7 @@ namespace Common
                 playerBalanceSecondModel.playerInfoChangesModel = playerInfo.MakeInfoChangesModel();
                 if (playerBalanceSecondModel.playerModelBeforeBalance.info != null)
                 {
-                    if (AppController.GameSign == AppController.Sign3DHGW)
+                    if (AppController.GameSign == GameSigns.HGW)
                     {
                         playerBalanceSecondModel.playerModelBeforeBalance.forceWuxing = playerBalanceSecondModel.playerModelBeforeBalance.info.UserInfo.wuxing;
                     }
@@ -1246,7 +1246,7 @@ namespace Common
 
         protected override string UrgeTrashTalkId()
         {
-            if (AppController.GameSign == AppController.Sign3DBYZP)
+            if (AppController.GameSign == GameSigns.BYZP)
             {
                 //八叶
                 return "8";
@@ -1256,7 +1256,7 @@ namespace Common
 
         protected override string ReplayTrashTalkId()
         {
-            if (AppController.GameSign == AppController.Sign3DBYZP)
+            if (AppController.GameSign == GameSigns.BYZP)
             {
                 //八叶
                 return "9";
