@@ -809,13 +809,13 @@ namespace Common
                 case THuType.htButtPao:
                 case THuType.htWeiPao:
                     var pointCards = cardManager.GetCardArea(CardAreaType.Point, (int)viewIdx).Cards;
-                    var pointCardListMap = new Dictionary<int, List<ICardObject>>();//key==groupId,value==cards
+                    var pointCardListMap = new Dictionary<int, List<Components.Card.ICardObject>>();//key==groupId,value==cards
                     foreach (var item in pointCards)
                     {
                         int groupId = item.ValueInCards.groupId;
                         if (!pointCardListMap.ContainsKey(groupId))
                         {
-                            pointCardListMap.Add(groupId, new List<ICardObject>());
+                            pointCardListMap.Add(groupId, new List<Components.Card.ICardObject>());
                         }
                         pointCardListMap[groupId].Add(item);
                     }

@@ -33,7 +33,7 @@ namespace PHZ.WinBalance3D
                 CardListObject groupCards = new CardListObject();
                 foreach (var card in paiXing.cards)
                 {
-                    ICardObject cardObj = SpawnCard(card);
+                    Components.Card.ICardObject cardObj = SpawnCard(card);
                     groupCards.Add(cardObj);
                 }
                 cardListGroup.Add(groupCards);
@@ -50,9 +50,9 @@ namespace PHZ.WinBalance3D
             return cardAnim.Run(currentShowCards, null, layout);
         }
 
-        private ICardObject SpawnCard(ScripCardType.TScripCardNo cardNo)
+        private Components.Card.ICardObject SpawnCard(ScripCardType.TScripCardNo cardNo)
         {
-            ICardObject card = Instantiate(cardPref);
+            Components.Card.ICardObject card = Instantiate(cardPref);
 
             card.transform.SetParent(transform, false);
             // Spawns behind the view, offset along z, before the animation moves the card into
