@@ -86,7 +86,7 @@ namespace Components.Effects
                 target.gameObject.SetActive(false);
         }
 
-        public Tween Play(TweenCallback onStart, TweenCallback onComplete)
+        public Tween Play(TweenCallback onStart, TweenCallback onComplete = null)
         {
             // Awake never runs on an inactive object. If the target is this object, OnPlayStart
             // initializes and shows it directly; otherwise activating this object runs Awake.

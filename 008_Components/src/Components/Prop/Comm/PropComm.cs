@@ -174,6 +174,14 @@ namespace Components.Prop.Comm
         {
             return requesterBuilder(_apiFactory);
         }
+        /// <summary>
+        /// The same batch, for requesters listed one by one.
+        /// </summary>
+        public static PullRequester Batch(params PullRequester[] requesters)
+        {
+            return Batch((IEnumerable<PullRequester>) requesters);
+        }
+
         public static PullRequester Batch(IEnumerable<PullRequester> requesters)
         {
             // Null requesters are skipped. The first remaining requester starts the batch, and
