@@ -67,6 +67,8 @@ namespace Nornerio.Bamboo.Prop.Data
         PROP_STORE_CURRENCY_DIAMOND = gem,
         JustGem = gem,
         USER_ITEM = store,
+        Avatar = store,
+        HostRoom = accumulatedStore,
         storedItemGift = store,
         USER_ITEMS = accumulatedStore,
         NEST = seed,
