@@ -19,9 +19,13 @@ namespace Components.GameRecord
         private const string storedExt = ".srec";
         private static readonly ISerializer serializer = new GameRecordSerializer();
 
+        /// <summary>
+        /// User names are kept lower-case (TLoginInfo), so the folder is too, whatever case a
+        /// record's header carries.
+        /// </summary>
         private static string GetUserPath(string userName)
         {
-            return Path.Combine(Application.persistentDataPath, "GameRecord", userName ?? "");
+            return Path.Combine(Application.persistentDataPath, "GameRecord", (userName ?? "").ToLowerInvariant());
         }
 
         public static string GetStorePath(string userName)
