@@ -1,7 +1,7 @@
 namespace Components.UI.PlayerList
 {
     /// <summary>
-    /// Direction items are laid out in.
+    /// Direction items are laid out in; Normal, Primary and Three name which of the scene's lists a model is for.
     /// </summary>
     public enum PlayerListLayoutType
     {
