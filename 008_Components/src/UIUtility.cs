@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// UI helpers of the game views.
 /// </summary>
-public static class UIUtility {
+public static partial class UIUtility {
   /// <summary>
   /// The number colours of a gain and of a loss (top and bottom of the text gradient).
   /// </summary>
@@ -62,17 +62,6 @@ public static class UIUtility {
     } else {
       text.color = color.bottomColor;
     }
-  }
-
-  /// <summary>
-  /// Starts or stops the looping money tick sound on the number's own AudioSource.
-  /// </summary>
-  public static void ToggleMoneyTickSfx(Component number, bool isOn) {
-    var mgr = AudioSourceMgr.instance();
-    if(number == null || mgr == null) {
-      return;
-    }
-    mgr.ToggleMoneyChangeSfx(number.GetComponent<AudioSource>(), isOn);
   }
 
   /// <summary>
