@@ -160,13 +160,21 @@ namespace Components
             return ins;
         }
 
-        public static void ShowMessage (string text, UnityAction<bool, object> action, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
+        public static void ShowMessage (string text, UnityAction<bool, object> action = null, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
         {
             DoShowMessage(text, action, callback, delegate(ConfirmationBox box) {
                 box.ResetBoxButtons(ConfirmationBoxButtons.YesNo, "确定", "取消", buttonLayoutType);
                 return;
             });
 		}
+
+        /// <summary>
+        /// A notice with only the OK button, and nothing to call back.
+        /// </summary>
+        public static GameObject ShowMessage (string text)
+        {
+            return ShowMessage(text, null, ConfirmationBoxButtons.Yes);
+        }
 
 		public static GameObject ShowMessage (string text, UnityAction<bool, object> action, ConfirmationBoxButtons buttons, object callback = null, ButtonLayoutType buttonLayoutType = ButtonLayoutType.OKButtonOnRight)
 		{
