@@ -53,7 +53,7 @@ namespace Components.EventHubSystem
             HandToListeners(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>());
         }
 
-        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
         {
             foreach (var root in scene.GetRootGameObjects())
             {
