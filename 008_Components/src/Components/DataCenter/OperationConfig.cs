@@ -24,10 +24,16 @@ namespace Components.DataCenter
             return true;
         }
 
+        /// <summary>
+        /// The operation config server: 127.0.0.1 unless the environment variable
+        /// OPERATION_CONFIG_SERVER names another (a test or run may also set it).
+        /// </summary>
+        public static string ConfigServer = Environment.GetEnvironmentVariable("OPERATION_CONFIG_SERVER") ?? "http://127.0.0.1";
+
         public static IObservable<OperationConfig> Pull()
         {
             // The tick query value changes on every call, so each pull bypasses cached copies.
-            var url = $"https://activity.config.example/ops/OperationConfig.json?time={DateTime.Now.Ticks}";
+            var url = $"{ConfigServer}/ops/OperationConfig.json?time={DateTime.Now.Ticks}";
             return ObservableHttp.GetJson(url, true)
                                  .Select(JsonSmartParser.Parse<OperationConfig>);
         }
