@@ -12,3 +12,5 @@ namespace S2C { }
 namespace GameComponent.RoomHint { }
 namespace FSL { }
 namespace UI.Views { }
+namespace Game.Pool { }
+namespace Game.GameModel { }

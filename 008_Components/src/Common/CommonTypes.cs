@@ -57,6 +57,8 @@ namespace Common
         SPEED_MODE = 2,
         MJSCHOOL = 3,
         RECORD = 4,
+        // A club room (PropEventModelController shows prop pop-ups there); no value of the server's.
+        ClubRoom = 5,
     }
 }
 

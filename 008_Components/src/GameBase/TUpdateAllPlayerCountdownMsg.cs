@@ -1,3 +1,6 @@
+using System;
+using UnityEngine;
+
 namespace GameBase
 {
     /// <summary>
@@ -7,5 +10,26 @@ namespace GameBase
     public struct TUpdateAllPlayerCountdownMsg
     {
         public TUpdatePlayerCountdownMsg[] Countdowns;
+
+        /// <summary>
+        /// The countdown view's model: each seat's deadline, from now (unscaled time), in the slot
+        /// of its view seat (seatIndexToView maps a server seat), with the given tip.
+        /// </summary>
+        public Common.CountdownModel ToViewModel(Func<int, TSeatType> seatIndexToView, string tip)
+        {
+            var model = new Common.CountdownModel
+            {
+                expireTimeList = new float[Countdowns.Length],
+                tip = tip,
+                gameType = Common.AppController.GameType,
+                SeatModel = RoomCommDataBase.GetRoomSeatModel(),
+            };
+            foreach (var countdown in Countdowns)
+            {
+                var seat = seatIndexToView(countdown.SeatIndex);
+                model.expireTimeList[(int)seat] = Time.unscaledTime + countdown.CountdownTimeMs / 1000f;
+            }
+            return model;
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Components;
 using Components.UI;
+using Game.Scripts.Helper;
 using UnityEngine;
 
 namespace Common.GameModel.View

@@ -1,6 +1,8 @@
 using Components;
 using Common.GameModel.View;
 using DG.Tweening;
+using Game.Pool;
+using Game.Scripts.Helper;
 using UnityEngine;
 using UnityEngine.UI;
 using GameBase.LogModel;

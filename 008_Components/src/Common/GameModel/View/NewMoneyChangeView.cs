@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Components;
 using Components.PlayerInfo;
 using Components.UI;
+using Game.Scripts.Helper;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using Components;
+using Game.Pool;
 using Common.GameModel.GameResult;
 using Components.Attributes;
 using Components.UI;
