@@ -1,0 +1,113 @@
+// Tests for the room framework in 008_Components (issue 9, helper "room"): the button that clicks
+// itself when its time runs out, the countdown that reports each tick, and the seat bubbles.
+using System.Collections.Generic;
+using System.Reflection;
+using Common;
+using Components.CountDown;
+using Components.PlayerInfo;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RoomTests
+{
+    public RoomTests()
+    {
+        EngineLoop.Reset();
+        UnityEngine.Debug.WriteToConsole = false;
+    }
+
+    static void SetField(object target, string name, object value)
+    {
+        var t = target.GetType();
+        FieldInfo f = null;
+        for (; f == null && t != null; t = t.BaseType)
+            f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        f.SetValue(target, value);
+    }
+
+    [Fact]
+    public void ButtonTimeoutShowsTheSecondsLeftAndClicksWhenTheyRunOut()
+    {
+        var go = new GameObject("timeout");
+        go.SetActive(false);
+        var timeout = go.AddComponent<ButtonTimeout>();
+        timeout.m_button = go.AddComponent<Button>();
+        timeout.m_showingText = new GameObject("text").AddComponent<Text>();
+        go.SetActive(true);
+        var clicks = 0;
+        timeout.m_button.onClick.AddListener(() => clicks++);
+
+        timeout.StartTimeout(2f);
+        EngineLoop.RunSeconds(1.2f);
+        // 0.8 s left shows as 1: the count is rounded up.
+        Assert.Equal("1", timeout.m_showingText.text);
+        Assert.Equal(0, clicks);
+
+        EngineLoop.RunSeconds(1.5f);
+        Assert.Equal(1, clicks);
+        // The click stops the countdown and clears the text.
+        Assert.Equal(string.Empty, timeout.m_showingText.text);
+        EngineLoop.RunSeconds(3f);
+        Assert.Equal(1, clicks);
+    }
+
+    [Fact]
+    public void CountDownReportsEachTickAndAFinalNegativeOne()
+    {
+        var countDown = new GameObject("countdown").AddComponent<CountDown>();
+        var ticks = new List<float>();
+        countDown.OnCountDownEvent.AddListener((left, total) =>
+        {
+            ticks.Add(left);
+            Assert.Equal(1f, total);
+        });
+
+        countDown.StartCountDown(1f);
+        EngineLoop.RunSeconds(2f);
+
+        Assert.Equal(1f, ticks[0]);
+        Assert.True(ticks.Count >= 5, "a tick every 0.2 s");
+        Assert.True(ticks[ticks.Count - 1] < 0);
+        Assert.True(ticks.GetRange(0, ticks.Count - 1).TrueForAll(t => t > 0));
+        Assert.True(countDown.LastTime < 0);
+    }
+
+    [Fact]
+    public void GameBubbleShowsTheSeatsTextAfterItsCallbackAndHidesAfterItsDuration()
+    {
+        // Two seat panels, each holding its bubble at "bubble".
+        var seats = new GameObject("seats");
+        for (int i = 0; i < 2; i++)
+        {
+            var seat = new GameObject("seat" + i);
+            seat.transform.SetParent(seats.transform, false);
+            var bubbleGo = new GameObject("bubble");
+            bubbleGo.SetActive(false);
+            bubbleGo.AddComponent<RectTransform>();
+            bubbleGo.transform.SetParent(seat.transform, false);
+            var bubble = bubbleGo.AddComponent<BubbleView>();
+            bubble.TargetText = new GameObject("text").AddComponent<Text>();
+            bubble.TargetText.transform.SetParent(bubbleGo.transform, false);
+        }
+        var view = new GameObject("bubbles").AddComponent<GameBubbleViewHub>();
+        var hub = view.gameObject.AddComponent<BubbleViewHub>();
+        SetField(view, "m_GameBubbleViewHub", hub);
+        SetField(view, "viewPath", "bubble");
+        view.Init(seats.transform, 2);
+
+        var shownWhenCalled = true;
+        view.UpdateView(new GameBubbleModel(1, "不要", () => shownWhenCalled = hub.bubbles[1].IsShowing));
+
+        Assert.False(shownWhenCalled);
+        Assert.True(hub.bubbles[1].IsShowing);
+        Assert.Equal("不要", hub.bubbles[1].TargetText.text);
+        Assert.False(hub.bubbles[0].IsShowing);
+
+        // The hub shows each bubble for its showDuration (1 s by default).
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(hub.bubbles[1].IsShowing);
+        EngineLoop.RunSeconds(1f);
+        Assert.False(hub.bubbles[1].IsShowing);
+    }
+}
