@@ -24,7 +24,12 @@ namespace Components.Team
         /// </summary>
         private static HttpTimeoutOption longTimeoutOption = new HttpTimeoutOption( TimeSpan.FromSeconds( 2 ), TimeSpan.FromSeconds( 10 ) );
         private static HttpTimeoutOption shortTimeoutOption = new HttpTimeoutOption( TimeSpan.FromSeconds( 2 ), TimeSpan.FromSeconds( 5 ) );
-        private const string csBaseUrl = "https://team.example/api/";
+        /// <summary>
+        /// The team service: 127.0.0.1 unless the environment variable TEAM_SERVER names another
+        /// (a test or run may also set it); the address keeps only the path the code names.
+        /// </summary>
+        public static string TeamServer = Environment.GetEnvironmentVariable("TEAM_SERVER") ?? "http://127.0.0.1";
+        private static string csBaseUrl => TeamServer + "/api/";
         private static TeamConfig s_cacheConfig;
         private static string selfTeamName;
 
@@ -46,19 +51,19 @@ namespace Components.Team
         public static string SelfTeamName { get { return selfTeamName; } }
         public static string SelfUserName { get { return AppController.Instance.getUserLoginInfo().userName; } }
 
-        public static IObservable<Team> GetTeamInfo(string teamName)
+        public static IObservable<Team> GetTeamInfo(string teamName = "")
         {
             var pulls = new[] { "team/team-info", "team/need-pretige" };
             return GetTeam( teamName, pulls, 0, 0 );
         }
 
-        public static IObservable<Team> GetTeamMemberList( string teamName, int maxMemberCount)
+        public static IObservable<Team> GetTeamMemberList( string teamName, int maxMemberCount = 100)
         {
             var pulls = new[] { "team/team-member-list" };
             return GetTeam( teamName, pulls, maxMemberCount, 0 );
         }
 
-        public static IObservable<Team> GetTeamLogList( string teamName, int maxLogCount)
+        public static IObservable<Team> GetTeamLogList( string teamName, int maxLogCount = 100)
         {
             var pulls = new[] { "team/team-log-list" };
             return GetTeam( teamName, pulls, 0, maxLogCount );
@@ -128,7 +133,7 @@ namespace Components.Team
             return ednReqJsonResp<TeamBaseResp>( body, shortTimeoutOption );
         }
 
-        public static IObservable<AskJoinTeamList> GetJoinTeamRequests(string teamName, int maxCount )
+        public static IObservable<AskJoinTeamList> GetJoinTeamRequests(string teamName, int maxCount = 100)
         {
             teamName = EdnStringConverter.ConvertStringToEscapeLiteral( teamName );
             var body = Payload.Create( "team/ask-join-team-list", EdnHelper.KwVector( "team/ask-join-team-list" )

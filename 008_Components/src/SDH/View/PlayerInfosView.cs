@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using PrettyLog;
+using Components.Attributes;
+using Components;
+using static PrettyLog;
 
 namespace SDH.View
 {
@@ -9,6 +11,7 @@ namespace SDH.View
     using System.Linq;
     using GameBase;
     using Components.Avatar;
+    using Components;
     using Components.UI;
     using Common;
     using PokerGames;
