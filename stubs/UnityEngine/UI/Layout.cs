@@ -74,6 +74,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
         [SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
+        [System.NonSerialized] protected DrivenRectTransformTracker m_Tracker;
         Vector2 m_TotalMin, m_TotalPreferred, m_TotalFlexible;
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
         public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }

@@ -23,5 +23,15 @@ namespace Common.GameModel
         public Change[] changes;
         public Action onStartFlyHeart;
         public Action onComplete;
+
+        public MoneyChangeModel()
+        {
+        }
+
+        public MoneyChangeModel(Change[] changes, Action onStartFlyHeart)
+        {
+            this.changes = changes;
+            this.onStartFlyHeart = onStartFlyHeart;
+        }
     }
 }

@@ -2,7 +2,6 @@
 // nothing from: declared here so the imports resolve.
 namespace Components.GuardSchedule { }
 namespace Models { }
-namespace Components.Scene { }
 namespace Components.ChatroomManagement { }
 namespace Components.Chatroom { }
 namespace Chatroom { }

@@ -7,7 +7,6 @@ using Nornerio.Bamboo.Prop.Data.Conditional;
 using Components.AddressBookManager;
 using Components.Prop.View;
 using Nornerio.Bamboo.Hyperlink;
-using Components.Scene;
 using Components.ChatroomManagement;
 using BubbleText;
 using Chatroom.Data;

@@ -5,7 +5,6 @@ using ExtSystem;
 using cn.sharesdk.unity3d;
 using Components.Prop.Comm;
 using Components.Share;
-using Components.Scene;
 using Components.ServerEvent;
 
 namespace Components.Prop
