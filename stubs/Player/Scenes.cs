@@ -49,6 +49,7 @@ namespace Player
                 Debug.Log($"[Player] scene {scene} has no start object");
                 return;
             }
+            System.Reflection.Assembly.Load("Game"); // the project's code, as the player loads its scripts
             var root = new GameObject(scene);
             foreach (var name in components)
             {
