@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -23,6 +24,8 @@ namespace Player
             { "RoomSDH", new[] { "Components.ViewsManager" } },
             { "RoomNCGZ", new[] { "Components.ViewsManager" } },
             { "RoomDDZ", new[] { "Components.ViewsManager" } },
+            // the global scene, loaded beside the others: the voice clips' database (App.Init reads its Instance)
+            { "GlobalDefault", new[] { "Components.ResourceDatabase.AudioDatabase" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
@@ -38,7 +41,7 @@ namespace Player
         /// <summary>Loads the first scene, as the player does at launch.</summary>
         public static void Start()
         {
-            Debug.Log("[Player] start scene " + First);
+            Console.WriteLine("[Player] start scene " + First);
             Build(First);
         }
 
@@ -46,17 +49,57 @@ namespace Player
         {
             if (!Table.TryGetValue(scene, out var components))
             {
-                Debug.Log($"[Player] scene {scene} has no start object");
+                Console.WriteLine($"[Player] scene {scene} has no start object");
                 return;
             }
             System.Reflection.Assembly.Load("Game"); // the project's code, as the player loads its scripts
             var root = new GameObject(scene);
+            root.SetActive(false); // the scene's references are set before Awake, as when a scene file is read
             foreach (var name in components)
             {
                 var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-                if (type == null) { Debug.LogError($"[Player] scene {scene}: no component {name} in the build"); continue; }
-                root.AddComponent(type);
+                if (type == null) { Console.WriteLine($"[Player] scene {scene}: no component {name} in the build"); continue; }
+                Wire(root.AddComponent(type), 2);
             }
+            root.SetActive(true);
+        }
+
+        // The scene file's references: each empty serialized field of a component type that the scene must fill
+        // (not marked AllowNone) gets a blank child object holding that component.
+        static void Wire(Component component, int depth)
+        {
+            if (depth == 0) return;
+            for (var t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+                    bool optional = f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("AllowNone"));
+                    if (!serialized || optional || f.IsInitOnly || f.GetValue(component) != null) continue;
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
+                    var child = new GameObject(f.Name);
+                    child.transform.SetParent(component.transform, false);
+                    var part = child.AddComponent(f.FieldType);
+                    f.SetValue(component, part);
+                    Watch(component.name + "." + f.Name, part);
+                    Wire(part, depth - 1);
+                }
+        }
+
+        // Prints what the scene shows as it changes: a text's words, an image's fill.
+        static void Watch(string label, Component part)
+        {
+            string last = null;
+            Func<string> read = part is UnityEngine.UI.Text text ? () => text.text
+                : part is UnityEngine.UI.Image image ? () => $"{Mathf.RoundToInt(image.rectTransform.anchorMax.x * 100)}%" : (Func<string>)null;
+            if (read == null) return;
+            last = read();
+            EngineLoop.LateUpdated += () =>
+            {
+                if (part == null) return;
+                var now = read();
+                if (now != last) Console.WriteLine($"[Player] {label}: {now}");
+                last = now;
+            };
         }
     }
 }

@@ -93,7 +93,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(BuildScenes[sceneBuildIndex], mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            Debug.Log($"[Player] load scene {sceneName} ({mode})");
+            Console.WriteLine($"[Player] load scene {sceneName} ({mode})");
             var op = new AsyncOperation();
             s_Pending.Add(new Pending { Name = sceneName, Mode = mode, Op = op });
             return op;

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The start (issue 3): the player builds MainScene and runs frames; the start-up path runs through App.Init to the
@@ -7,26 +7,22 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void TheStartRunsAppInitAndAsksForTheServerScene()
+    public void TheStartRunsAppInitAndLoadsTheServerScene()
     {
         EngineLoop.Reset();
         Debug.WriteToConsole = false;
-        var log = new List<string>();
-        Application.LogCallback onLog = (condition, stackTrace, type) => log.Add(type + " " + condition);
-        Application.logMessageReceived += onLog;
         try
         {
             Player.Scenes.Install();
             Player.Scenes.Start();
-            EngineLoop.RunFrames(900);
+            EngineLoop.RunFrames(600);
         }
         finally
         {
-            Application.logMessageReceived -= onLog;
+            Debug.unityLogger.logEnabled = true; // AppController.Awake turns the console log off
         }
 
-        Assert.Contains("Log [Player] load scene ApplicationEntryScenes (Single)", log);
-        Assert.Contains("Log [Player] load scene Home (Single)", log);
+        Assert.Equal("Home", SceneManager.GetActiveScene().name);
         // App.Init registered its openers: the url opener is there to remove.
         Assert.True(Components.App.openerHub.UnregisterOpener(new Components.HyperlinkOpeners.UrlLinkOpener()));
     }
