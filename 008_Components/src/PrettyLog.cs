@@ -13,6 +13,10 @@ public static class PrettyLog
         public string Category { get; private set; }
         public string NameColor { get; private set; }
         public string CategoryColor { get; private set; }
+        /// <summary>
+        /// The colour of the providing module's name, set by name in the attribute.
+        /// </summary>
+        public string ModuleColorString { get; set; }
 
         public ProviderAttribute(string name, string category, string nameColor, string categoryColor)
         {
