@@ -1,8 +1,11 @@
 // Tests for the room framework in 008_Components (issue 9, helper "room"): the button that clicks
-// itself when its time runs out, the countdown that reports each tick, and the seat bubbles.
+// itself when its time runs out, the countdown that reports each tick, the seat bubbles, the
+// speed-mode model fed as RoomControllerAdapter feeds it, and the table countdown.
 using System.Collections.Generic;
 using System.Reflection;
 using Common;
+using GameBase;
+using Common.SpeedMode;
 using Components.CountDown;
 using Components.PlayerInfo;
 using UnityEngine;
@@ -109,5 +112,67 @@ public class RoomTests
         Assert.True(hub.bubbles[1].IsShowing);
         EngineLoop.RunSeconds(1f);
         Assert.False(hub.bubbles[1].IsShowing);
+    }
+
+    [Fact]
+    public void SpeedModeAsksForSupportInTheHallAndInitsTheRoomWhenTheServerSupportsIt()
+    {
+        var ctrl = new SpeedModeModelController(RoomType.SPEED_MODE);
+        var sent = new List<List<string>>();
+        var views = new List<object>();
+        ctrl.PushToComm = data => { sent.Add(data); return true; };
+        ctrl.PushToView = vm => views.Add(vm.modelData);
+        // The adapter registers the model on its comm-to-controller queue and the replies the
+        // model names on the comm, parsed by their headers.
+        var queue = new EventQueue();
+        queue.Register(ctrl);
+        var headers = new List<string>();
+        ctrl.RegisterCommMsg(type => headers.Add(CommHelper.FetchHeader(type)));
+        Assert.Contains("<s_CtrlSpeedMode_Support>", headers);
+
+        queue.PushMsg(new GameModelEvents.EnterHall());
+        queue.Update();
+        Assert.Equal(new List<string> { "<c_CtrlSpeedMode_Support>", "1.0.0" }, sent[0]);
+
+        queue.PushMsg(CommHelper.Parse(typeof(Responses.SpeedModeSupport), new List<string> { "<s_CtrlSpeedMode_Support>", "0" }, 0));
+        queue.Update();
+        Assert.Empty(views);
+
+        queue.PushMsg(CommHelper.Parse(typeof(Responses.SpeedModeSupport), new List<string> { "<s_CtrlSpeedMode_Support>", "1" }, 0));
+        queue.Update();
+        var init = Assert.IsType<Commands>(Assert.Single(views));
+        Assert.Equal(Commands.Type.InitRoom, init.type);
+        Assert.Equal(RoomType.SPEED_MODE, init.roomType);
+        Assert.NotNull(init.onQueue);
+    }
+
+    [Fact]
+    public void CountdownViewCountsDownTheFirstSeatWithTimeLeftAndClearsWhenAllRanOut()
+    {
+        var clock = new GameObject("clock");
+        var countdown = clock.AddComponent<CountDownObject>();
+        var text = new GameObject("time").AddComponent<Text>();
+        var pointer = new GameObject("pointer").transform;
+        typeof(CountDownObject).GetField("timeText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(countdown, text);
+        typeof(CountDownObject).GetField("pointer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(countdown, pointer);
+        var manager = new GameObject("countdowns").AddComponent<GlobalCountdownManager>();
+        var view = manager.gameObject.AddComponent<CountdownView>();
+        typeof(CountdownView).GetField("Mgr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(view, manager);
+        view.UpdateCountdownGameObject(clock);
+
+        // Seat 0 has run out, seat 1 has 3 s left: the clock turns to seat 1 of 4, clockwise.
+        var now = Time.unscaledTime;
+        view.UpdateModel(new CountdownModel
+        {
+            expireTimeList = new[] { now - 1, now + 3, 0f, 0f },
+            SeatModel = new PlayerSeatModel { seatType = PlayerSeatType.Clockwis, playerCount = 4 },
+        });
+        Assert.Equal("3", text.text);
+        Assert.Equal(-90f, Mathf.DeltaAngle(0, pointer.localEulerAngles.z), 3);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.Equal("2", text.text);
+
+        view.UpdateModel(new CountdownModel { expireTimeList = new[] { now - 1, now - 1 } });
+        Assert.False(clock.activeSelf);
     }
 }
