@@ -1,4 +1,5 @@
-// Tests for issue 14's part of 008_Components/src: the zipai and SITUAN AI choosing a play, and the vibration switch.
+// Tests for issue 14's part of 008_Components/src: the zipai and SITUAN AI choosing a play, a zipai server message
+// parsed, and the vibration switch.
 using System.Linq;
 using ChinesePokerAI;
 using MoreMountains.NiceVibrations;
@@ -36,6 +37,26 @@ public class ZiPaiTests
             TScripCardNo.scXiao_6, TScripCardNo.scXiao_6, TScripCardNo.scDa_6);
 
         Assert.Equal(expected, string.Join("|", groups.Select(g => string.Join(" ", g))));
+    }
+
+    [Theory]
+    // an older server sends no cancel/always fields: both count as set
+    [InlineData(false, true, true)]
+    [InlineData(true, false, false)]
+    public void ZiPaiSelectActionMessageGivesTheWaysToEatEachCard(bool withFlags, bool canCancel, bool alwaysCanAction)
+    {
+        // the eat tree: two hex digits a card, a bit an eat type; card 3 may be eaten as head or middle (0x06)
+        var tree = string.Concat(Enumerable.Range(0, 43).Select(i => i == 3 ? "06" : "00"));
+        var fields = new System.Collections.Generic.List<string> { "<sg_Select_Action>", "x", "1", "3", "1", "0", "1", tree, "7" };
+        if (withFlags)
+            fields.AddRange(new[] { "0", "0" });
+
+        var msg = PHZ.ParseRoomProtocol.ParseSelectAction(fields);
+
+        Assert.Equal((1, TScripCardNo.scXiao_3, true, false, true, 7), (msg.SeatIndex, msg.CardNo, msg.CanButt, msg.CanWin, msg.CanEat, msg.ActionKey));
+        Assert.Equal(new[] { TEatType.etHead, TEatType.etMiddle }, msg.EatTypeTree[3]);
+        Assert.All(msg.EatTypeTree.Where((_, i) => i != 3), ways => Assert.Empty(ways));
+        Assert.Equal((canCancel, alwaysCanAction), (msg.CanCancel, msg.AlwaysCanAction));
     }
 
     [Fact]
