@@ -1,6 +1,4 @@
-// Pending until the GameBase comm cluster (RoomCommBase, DispatchMessage) and PHZ/PHZRoomComm.cs, PHZ/TGameComm.cs,
-// GameModel/TGameCommBase.cs are in the build (rename to .cs then; it compiles against them now): the zipai (PHZ)
-// room's round of server messages through the room comm and its game comm.
+// Tests for the zipai (PHZ) room: a round's server messages through the room comm and its game comm.
 using System.Collections.Generic;
 using System.Linq;
 using PHZ;
