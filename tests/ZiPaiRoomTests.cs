@@ -1,4 +1,5 @@
-// Tests for the zipai (PHZ) room: a round's server messages through the room comm and its game comm.
+// Tests for the zipai (PHZ) room: a round's server messages through the room comm and its game comm, and the room
+// controller handling them.
 using System.Collections.Generic;
 using System.Linq;
 using PHZ;
@@ -50,5 +51,42 @@ public class ZiPaiRoomTests
         Assert.True(win.isFanPao(3));   // seat 2 fed the winning card
         Assert.Equal(2, Assert.IsType<TFanXing>(got[6]).XingCount);
         Assert.Equal(new[] { TScripCardNo.scXiao_4, TScripCardNo.scDa_5 }, Assert.IsType<TShengCards>(got[7]).CardNos);
+    }
+
+    [Fact]
+    public void PhzWeiGoesToTheMeldAreaCountsTheSeatsHuXiAndAPaoTakesItFromThere()
+    {
+        var infos = GameBase.TOnlineGameInfos.instance();
+        var oldPlayerCount = infos.minPlayerCount;
+        infos.minPlayerCount = 3;   // a zipai table
+        try
+        {
+            var ctrl = new Common.ZiPaiRoomController();
+            var views = new List<object>();
+            ctrl.pushToView = vm => views.Add(vm.modelData);
+            ctrl.initCommData(new PHZRoomCommData { m_SeatIdx = 0 });
+
+            // the local seat makes a wei of the big 3 from its hand and the card it was dealt
+            ctrl.DisposeWeiCard(new TWeiCard { SeatIndex = 0, CardNo = TScripCardNo.scDa_3 }, 0);
+            var cmds = views.OfType<Components.Card.CardCmds>().ToList();
+            Assert.Equal(new[] { Components.Card.CardAreaType.Out, Components.Card.CardAreaType.Hand }, cmds[0].moves.Select(m => m.src));
+            Assert.Equal(Components.Card.CardAreaType.Point, cmds[1].moves.Single().dest);
+            Assert.Equal(Components.Card.CardAction.Wei, views.OfType<Components.Card.CardActionModel>().Single().cardAction);
+
+            // a big wei is 6 hu-xi: the seat's own count is shown, not the server's
+            views.Clear();
+            ctrl.DisposeTableHuXi(new TTableHuXi { SeatIndex = 0, HuXiCount = 99 }, 0);
+            var score = Assert.IsType<Common.GameModel.PlayerScoreModel>(Assert.Single(views));
+            Assert.Equal((0, 6), (score.index, score.score));
+
+            // a pao on that wei takes its three cards from the meld area
+            views.Clear();
+            ctrl.DisposePaoCard(new TPaoCard { SeatIndex = 0, CardNo = TScripCardNo.scDa_3, PaoType = TPaoType.ptActive }, 0);
+            Assert.Equal(Components.Card.CardAreaType.Point, views.OfType<Components.Card.CardCmds>().First().moves[1].src);
+        }
+        finally
+        {
+            infos.minPlayerCount = oldPlayerCount;
+        }
     }
 }
