@@ -1,0 +1,92 @@
+// Tests for the zipai (PHZ) room: a round's server messages through the room comm and its game comm, and the room
+// controller handling them.
+using System.Collections.Generic;
+using System.Linq;
+using PHZ;
+using ScripCardType;
+using Xunit;
+
+public class ZiPaiRoomTests
+{
+    // Feeds the server's lines to the PHZ room comm without a network and collects what it hands on.
+    static List<object> Receive(params string[][] lines)
+    {
+        var comm = new PHZRoomComm();
+        comm.initComm(null, null, false);
+        var queue = new GameBase.EventQueue();
+        var got = new List<object>();
+        queue.AttachHandler(e => got.Add(e.Msg));
+        comm.setCommEventReceiver(queue);
+        foreach (var line in lines)
+        {
+            comm.pushDataList(line.ToList(), 123);
+        }
+        comm.update(0);
+        queue.Update();
+        return got;
+    }
+
+    [Fact]
+    public void PhzRoundFromTheServersMessages()
+    {
+        var noEats = string.Concat(Enumerable.Repeat("00", 43));
+        var got = Receive(
+            new[] { "<sg_Begin_Play>", "r", "x", "1", "15000" },
+            new[] { "<sg_Fa_Pai>", "r", "0", "1", "1", "11" },
+            new[] { "<sg_Select_Action>", "r", "0", "3", "1", "0", "0", noEats, "7" },
+            new[] { "<sg_Eat_Pai>", "r", "0", "3", "1" },
+            new[] { "<sg_Wei_Pai>", "r", "1", "13", "1" },
+            new[] { "<sg_Win_Pai>", "r", "0", "5", "2", "0" },
+            new[] { "<sg_Fan_Xin>", "r", "0", "5", "6", "2" },
+            new[] { "<sg_ShengPais>", "r", "4", "15" });
+
+        var start = Assert.IsType<GameBase.TGameStartMsg>(got[0]);
+        Assert.Equal((1, 15000), (start.MakerSeatIdx, start.MsMaxPlayingCardTime));
+        Assert.Equal(new[] { 1, 1, 11 }, Assert.IsType<TDealCard>(got[1]).CardNos.Select(c => (int)c));
+        var select = Assert.IsType<TSelectAction>(got[2]);
+        Assert.Equal((TScripCardNo.scXiao_3, true, 123L), (select.CardNo, select.CanButt, select.ReceiveTimeTicks));
+        Assert.Equal(new[] { TEatType.etHead }, Assert.IsType<TEatCard>(got[3]).EatTypeTree);
+        Assert.True(Assert.IsType<TWeiCard>(got[4]).IsChouWei);
+        var win = Assert.IsType<TWinCard>(got[5]);
+        Assert.True(win.isFanPao(3));   // seat 2 fed the winning card
+        Assert.Equal(2, Assert.IsType<TFanXing>(got[6]).XingCount);
+        Assert.Equal(new[] { TScripCardNo.scXiao_4, TScripCardNo.scDa_5 }, Assert.IsType<TShengCards>(got[7]).CardNos);
+    }
+
+    [Fact]
+    public void PhzWeiGoesToTheMeldAreaCountsTheSeatsHuXiAndAPaoTakesItFromThere()
+    {
+        var infos = GameBase.TOnlineGameInfos.instance();
+        var oldPlayerCount = infos.minPlayerCount;
+        infos.minPlayerCount = 3;   // a zipai table
+        try
+        {
+            var ctrl = new Common.ZiPaiRoomController();
+            var views = new List<object>();
+            ctrl.pushToView = vm => views.Add(vm.modelData);
+            ctrl.initCommData(new PHZRoomCommData { m_SeatIdx = 0 });
+
+            // the local seat makes a wei of the big 3 from its hand and the card it was dealt
+            ctrl.DisposeWeiCard(new TWeiCard { SeatIndex = 0, CardNo = TScripCardNo.scDa_3 }, 0);
+            var cmds = views.OfType<Components.Card.CardCmds>().ToList();
+            Assert.Equal(new[] { Components.Card.CardAreaType.Out, Components.Card.CardAreaType.Hand }, cmds[0].moves.Select(m => m.src));
+            Assert.Equal(Components.Card.CardAreaType.Point, cmds[1].moves.Single().dest);
+            Assert.Equal(Components.Card.CardAction.Wei, views.OfType<Components.Card.CardActionModel>().Single().cardAction);
+
+            // a big wei is 6 hu-xi: the seat's own count is shown, not the server's
+            views.Clear();
+            ctrl.DisposeTableHuXi(new TTableHuXi { SeatIndex = 0, HuXiCount = 99 }, 0);
+            var score = Assert.IsType<Common.GameModel.PlayerScoreModel>(Assert.Single(views));
+            Assert.Equal((0, 6), (score.index, score.score));
+
+            // a pao on that wei takes its three cards from the meld area
+            views.Clear();
+            ctrl.DisposePaoCard(new TPaoCard { SeatIndex = 0, CardNo = TScripCardNo.scDa_3, PaoType = TPaoType.ptActive }, 0);
+            Assert.Equal(Components.Card.CardAreaType.Point, views.OfType<Components.Card.CardCmds>().First().moves[1].src);
+        }
+        finally
+        {
+            infos.minPlayerCount = oldPlayerCount;
+        }
+    }
+}
