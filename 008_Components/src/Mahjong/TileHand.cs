@@ -122,13 +122,14 @@ namespace Mahjong
         }
 
         /// <summary>
-        /// 吃、碰、明杠：别家的牌comeTile（已由AddTile收进手牌）在前，再从未成组的牌中取出
-        /// handCodes.Length张，一起组成牌组
+        /// 吃、碰、明杠：别家的牌comeTile（已由AddTile收进手牌）和从未成组的牌中取出的
+        /// handCodes.Length张一起组成牌组。comeTile放在第二张，吃牌组的排序（交换前两张）
+        /// 后它在最前，其后是handCodes的牌。
         /// </summary>
         public Tile[] AddGroup(Tile comeTile, int[] handCodes, GroupType type)
         {
-            var groupTiles = new List<Tile> { comeTile };
-            groupTiles.AddRange(PickForGroup(handCodes, comeTile));
+            var groupTiles = new List<Tile>(PickForGroup(handCodes, comeTile));
+            groupTiles.Insert(Mathf.Min(1, groupTiles.Count), comeTile);
             return MakeGroup(groupTiles.ToArray(), type);
         }
 
