@@ -69,4 +69,33 @@ public class PokerRoomTests
         Assert.True(fan.isDealerWin);
         Assert.Equal(new[] { 12, -6, -6 }, fan.playerScores);     // each score at its seat's slot
     }
+
+    [Fact]
+    public void SdhBidThenTrumpSetTheRoundAndLetTheDealerBury()
+    {
+        var data = new SDH.SDHRoomData();
+        var room = new SDH.SDHRoomController();
+        room.initCommData(data);
+        data.m_SeatIdx = 0;
+        var views = new List<object>();
+        room.pushToView = v => views.Add(v.modelData);
+        room.PushToComm = m => { };
+
+        var bid = new SDH.Comm.Resp.JiaoFenResult();
+        bid.Parse(new List<string> { "<sg_JiaoFen_Result>", "r", "0", "70", "2" });
+        room.didReceiveJiaoFenResult(bid, 0);
+        Assert.Equal((0, 70, 2), (data.m_MakerSeatIdx, data.AskScore, data.Multiplier));
+        Assert.Equal(SDH.SDHGamePhase.ChooseHostBegin, data.GamePhase);
+
+        var trump = new SDH.Comm.Resp.JiaoZhu();
+        trump.Parse(new List<string> { "<sg_JiaoZhu>", "r", "0", "3" });
+        room.didReceiveJiaoZhu(trump, 0);
+        Assert.True(data.HostInfo.IsHost((TCardNo)27));      // a heart is trump now
+        Assert.False(data.HostInfo.IsHost((TCardNo)5));      // a club is not
+        // The dealer (this seat) buries eight cards, no fewer.
+        var bury = views.OfType<Components.Card.CardSelectModel>().Last();
+        Assert.Equal(Components.Card.CardAction.PutBase, bury.action);
+        Assert.True(bury.validator(new TCardNo[8]));
+        Assert.False(bury.validator(new TCardNo[7]));
+    }
 }
