@@ -1,4 +1,3 @@
-// Namespaces that the flag views import (using ...) but take nothing from: declared here so the
-// imports resolve.
+// A namespace that the flag views import (using ...) but take nothing from: declared here so the
+// import resolves.
 namespace Components.AnimEntry { }
-namespace Game.Pure { }

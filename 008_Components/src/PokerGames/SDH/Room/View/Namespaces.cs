@@ -1,4 +1,3 @@
-// Namespaces that the SDH room views import (using ...) but take nothing from: declared here so the
-// imports resolve.
-namespace Components.Extensions { }
+// A namespace that the SDH room views import (using ...) but take nothing from: declared here so the
+// import resolves.
 namespace Components.Utils { }
