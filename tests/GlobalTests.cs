@@ -1,10 +1,19 @@
 // Tests for the global scene's parts: the prop package and store listings, and the scene's
-// effects (008_Components/src/Components/GlobalScene, Prop, Effects; 012 Prop and UI/Showcase).
+// effects and hyperlink openers (008_Components/src/Components/GlobalScene, Prop, Effects,
+// HyperlinkOpeners; 012 Prop and UI/Showcase).
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Components;
 using Components.Effects;
+using Components.Game.MatchThree.Effect;
+using Components.HyperlinkOpeners;
 using Components.Prop;
 using Components.UI.Showcase;
+using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.PubSub;
 using UnityEngine;
 using Xunit;
 
@@ -79,5 +88,46 @@ public class GlobalTests
         EngineLoop.RunFrames(120);
         Assert.Equal(new Vector2(100, 20), rect.anchoredPosition);
         Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public async Task ServerListLinksAreHeldUntilLoginAndOnlyTheNewestWaitingOneOpens()
+    {
+        var topics = new PubSub();
+        var viewModels = new PubSub();
+        var opened = new List<ServerListHyperlink>();
+        viewModels.Subscribe<ServerListHyperlink>(l => opened.Add(l));
+        var opener = new ServerListLinkOpener(topics, viewModels);
+        new ServerListLinkOpenerController(topics);
+
+        var first = opener.OpenAsync(new ServerListHyperlink { GameType = ServerGameType.ServerGameType_Team });
+        var second = opener.OpenAsync(new ServerListHyperlink());
+        Assert.Null(await first);
+        Assert.Empty(opened);
+
+        await topics.Publish(new LoginSuccessTopic());
+        Assert.Same(await second, Assert.Single(opened));
+
+        // After login a link opens at once.
+        Assert.NotNull(await opener.OpenAsync(new ServerListHyperlink()));
+        Assert.Equal(2, opened.Count);
+    }
+
+    [Theory]
+    [InlineData(GameSkillType.MatchThreeEffectExplosionLine, MatchThreeEffectType.MatchThreeEffectExplosionLine)]
+    [InlineData(GameSkillType.MatchThreeEffectReduceTime, MatchThreeEffectType.MatchThreeEffectReduceTime)]
+    public async Task AGameSkillLinkSendsItsEffectToTheMatchThreeView(GameSkillType skill, MatchThreeEffectType effect)
+    {
+        var views = new PubSub();
+        var sent = new List<MatchThreeEffectData>();
+        views.Subscribe<MatchThreeEffectData>(d => sent.Add(d));
+
+        await new GameSkillHyperlinkOpener(views).OpenAsync(new GameSkillHyperlink { Type = skill, MatchThreeReduceTime = 15 });
+
+        var data = Assert.Single(sent);
+        Assert.Equal(effect, data.Type);
+        Assert.Equal(15, data.ReduceTime);
+        await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() =>
+            new GameSkillHyperlinkOpener(views).OpenAsync(new GameSkillHyperlink { Type = GameSkillType.Unknown }));
     }
 }
