@@ -9,6 +9,7 @@ using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.Prop.Data.Stored;
 using UI.Extensions.RecyclerView;
+using UI.Extensions.RecyclerView.Sample;
 using UnityEngine;
 using UnityEngine.UI;
 using ViewComponents.Runtime.Script.Ext;
