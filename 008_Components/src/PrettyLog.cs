@@ -13,6 +13,7 @@ public static class PrettyLog
         public string Category { get; private set; }
         public string NameColor { get; private set; }
         public string CategoryColor { get; private set; }
+        public string ModuleColorString { get; set; }
 
         public ProviderAttribute(string name, string category, string nameColor, string categoryColor)
         {

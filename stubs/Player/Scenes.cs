@@ -30,6 +30,8 @@ namespace Player
 
         public static void Install()
         {
+            Built.Clear();
+            Printed.Clear();
             SceneManager.BuildScenes.Clear();
             SceneManager.BuildScenes.AddRange(Order);
             SceneManager.SceneBuilder = Build;
@@ -44,18 +46,45 @@ namespace Player
 
         public static void Build(string scene)
         {
+            Built.Add(scene);
             if (!Table.TryGetValue(scene, out var components))
             {
-                Debug.Log($"[Player] scene {scene} has no start object");
+                Print($"[Player] loaded scene {scene} (no start object)");
                 return;
             }
+            // Built inactive, as a scene file is read: the components wake once their serialized references are set.
             var root = new GameObject(scene);
+            root.SetActive(false);
             foreach (var name in components)
             {
-                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+                var type = FindType(name);
                 if (type == null) { Debug.LogError($"[Player] scene {scene}: no component {name} in the build"); continue; }
                 root.AddComponent(type);
             }
+            SceneObjects.Wire(scene, root);
+            Print("[Player] loaded scene " + scene);
+            root.SetActive(true);
+        }
+
+        /// <summary>The scenes loaded so far, in order.</summary>
+        public static readonly List<string> Built = new List<string>();
+
+        /// <summary>The player's own lines (what it shows), also printed while the game has Unity's log switched off;
+        /// kept in Printed. The console gets them while Debug.WriteToConsole is on.</summary>
+        public static readonly List<string> Printed = new List<string>();
+
+        public static void Print(string line)
+        {
+            Printed.Add(line);
+            if (Debug.WriteToConsole) Console.WriteLine(line);
+        }
+
+        /// <summary>A part type by full name. The parts' assembly (Game) is loaded on first use, so it is named when no
+        /// loaded assembly has the type.</summary>
+        public static Type FindType(string name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+                   ?? Type.GetType(name + ", Game");
         }
     }
 }

@@ -1,0 +1,95 @@
+// Stand-in for the scene files' serialized objects: the UI objects that each start object's serialized references
+// point at (the scene files are the engine's and are not rebuilt). The player shows the screen by printing what
+// changes on it.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class SceneObjects
+    {
+        // scene name -> builds the objects its start object refers to and sets the references, before it wakes
+        static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>
+        {
+            { "ApplicationEntryScenes", WireLoadingScreen },
+        };
+
+        public static void Wire(string scene, GameObject root)
+        {
+            if (Wiring.TryGetValue(scene, out var wire)) wire(root);
+        }
+
+        // The loading screen: a progress bar (its fill image), the status text and the version text.
+        static void WireLoadingScreen(GameObject root)
+        {
+            var entry = root.GetComponent(Scenes.FindType("Common.ApplicationEntryScenes"));
+            var barType = Scenes.FindType("Common.UI.ProgressBar");
+            if (entry == null || barType == null) return;
+
+            var fill = Child(root, "LoadingFill").AddComponent<Image>();
+            var barObject = Child(root, "LoadingProgress");
+            barObject.SetActive(false);
+            var bar = barObject.AddComponent(barType);
+            Set(bar, "_progressImage", fill);
+            barObject.SetActive(true);
+            var status = Child(root, "LoadingStatus").AddComponent<Text>();
+            Set(entry, "loadingProgress", bar);
+            Set(entry, "loadingStatus", status);
+            Set(entry, "versionTxt", Child(root, "Version").AddComponent<Text>());
+
+            root.AddComponent<LoadingScreenPrinter>().Watch(status, fill.rectTransform);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static void Set(Component target, string field, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            Debug.LogError($"[Player] {target.GetType().Name} has no field {field}");
+        }
+    }
+
+    /// <summary>Prints the loading screen as it changes: the status text and the progress the bar's fill shows. The
+    /// player prints it itself: the game may switch Unity's log off (AppController does).</summary>
+    public class LoadingScreenPrinter : MonoBehaviour
+    {
+        Text _status;
+        RectTransform _fill;
+        string _shownStatus;
+        int _shownProgress = -1;
+
+        public void Watch(Text status, RectTransform fill)
+        {
+            _status = status;
+            _fill = fill;
+        }
+
+        void LateUpdate()
+        {
+            if (_status == null || _fill == null) return;
+            if (_status.text != _shownStatus)
+            {
+                _shownStatus = _status.text;
+                Scenes.Print("[Player] loading: " + _shownStatus);
+            }
+            int progress = Mathf.RoundToInt(_fill.anchorMax.x * 100f);
+            if (progress != _shownProgress)
+            {
+                _shownProgress = progress;
+                Scenes.Print($"[Player] progress: {progress}%");
+            }
+        }
+    }
+}
