@@ -52,6 +52,7 @@ namespace Player
                 Print($"[Player] loaded scene {scene} (no start object)");
                 return;
             }
+            System.Reflection.Assembly.Load("Game"); // the project's code, as the player loads its scripts
             // Built inactive, as a scene file is read: the components wake once their serialized references are set.
             var root = new GameObject(scene);
             root.SetActive(false);
