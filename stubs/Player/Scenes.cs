@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -24,8 +23,6 @@ namespace Player
             { "RoomSDH", new[] { "Components.ViewsManager" } },
             { "RoomNCGZ", new[] { "Components.ViewsManager" } },
             { "RoomDDZ", new[] { "Components.ViewsManager" } },
-            // the global scene, loaded beside the others: the voice clips' database (App.Init reads its Instance)
-            { "GlobalDefault", new[] { "Components.ResourceDatabase.AudioDatabase" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
@@ -33,6 +30,8 @@ namespace Player
 
         public static void Install()
         {
+            Built.Clear();
+            Printed.Clear();
             SceneManager.BuildScenes.Clear();
             SceneManager.BuildScenes.AddRange(Order);
             SceneManager.SceneBuilder = Build;
@@ -41,65 +40,52 @@ namespace Player
         /// <summary>Loads the first scene, as the player does at launch.</summary>
         public static void Start()
         {
-            Console.WriteLine("[Player] start scene " + First);
+            Debug.Log("[Player] start scene " + First);
             Build(First);
         }
 
         public static void Build(string scene)
         {
+            Built.Add(scene);
             if (!Table.TryGetValue(scene, out var components))
             {
-                Console.WriteLine($"[Player] scene {scene} has no start object");
+                Print($"[Player] loaded scene {scene} (no start object)");
                 return;
             }
             System.Reflection.Assembly.Load("Game"); // the project's code, as the player loads its scripts
+            // Built inactive, as a scene file is read: the components wake once their serialized references are set.
             var root = new GameObject(scene);
-            root.SetActive(false); // the scene's references are set before Awake, as when a scene file is read
+            root.SetActive(false);
             foreach (var name in components)
             {
-                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-                if (type == null) { Console.WriteLine($"[Player] scene {scene}: no component {name} in the build"); continue; }
-                Wire(root.AddComponent(type), 2);
+                var type = FindType(name);
+                if (type == null) { Debug.LogError($"[Player] scene {scene}: no component {name} in the build"); continue; }
+                root.AddComponent(type);
             }
+            SceneObjects.Wire(scene, root);
+            Print("[Player] loaded scene " + scene);
             root.SetActive(true);
         }
 
-        // The scene file's references: each empty serialized field of a component type that the scene must fill
-        // (not marked AllowNone) gets a blank child object holding that component.
-        static void Wire(Component component, int depth)
+        /// <summary>The scenes loaded so far, in order.</summary>
+        public static readonly List<string> Built = new List<string>();
+
+        /// <summary>The player's own lines (what it shows), also printed while the game has Unity's log switched off;
+        /// kept in Printed. The console gets them while Debug.WriteToConsole is on.</summary>
+        public static readonly List<string> Printed = new List<string>();
+
+        public static void Print(string line)
         {
-            if (depth == 0) return;
-            for (var t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    bool optional = f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("AllowNone"));
-                    if (!serialized || optional || f.IsInitOnly || f.GetValue(component) != null) continue;
-                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
-                    var child = new GameObject(f.Name);
-                    child.transform.SetParent(component.transform, false);
-                    var part = child.AddComponent(f.FieldType);
-                    f.SetValue(component, part);
-                    Watch(component.name + "." + f.Name, part);
-                    Wire(part, depth - 1);
-                }
+            Printed.Add(line);
+            if (Debug.WriteToConsole) Console.WriteLine(line);
         }
 
-        // Prints what the scene shows as it changes: a text's words, an image's fill.
-        static void Watch(string label, Component part)
+        /// <summary>A part type by full name. The parts' assembly (Game) is loaded on first use, so it is named when no
+        /// loaded assembly has the type.</summary>
+        public static Type FindType(string name)
         {
-            string last = null;
-            Func<string> read = part is UnityEngine.UI.Text text ? () => text.text
-                : part is UnityEngine.UI.Image image ? () => $"{Mathf.RoundToInt(image.rectTransform.anchorMax.x * 100)}%" : (Func<string>)null;
-            if (read == null) return;
-            last = read();
-            EngineLoop.LateUpdated += () =>
-            {
-                if (part == null) return;
-                var now = read();
-                if (now != last) Console.WriteLine($"[Player] {label}: {now}");
-                last = now;
-            };
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+                   ?? Type.GetType(name + ", Game");
         }
     }
 }
