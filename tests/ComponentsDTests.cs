@@ -1,0 +1,161 @@
+// Tests for 008_Components/src/Components folders Activity..Login and the Components root files (issue 10):
+// login through the data center, the data base updater, honor levels.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Components;
+using Components.HonorLevel;
+using Components.Network;
+using GameBase;
+using Nornerio.Bamboo.Authorization;
+using Nornerio.Bamboo.Network;
+using Nornerio.Bamboo.Prop.Data;
+using ErrorReason = Nornerio.Bamboo.Authorization.ErrorReason;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+public class ComponentsDTests
+{
+    /// <summary>The sign-in server on this machine: answers each request with (status, body).</summary>
+    sealed class SignInServer : IDisposable
+    {
+        readonly HttpListener _listener = new HttpListener();
+        public readonly List<string> Seen = new List<string>();
+        public int Status = 200;
+        public string Answer = "{}";
+
+        public SignInServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+            probe.Stop();
+            _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            _listener.Start();
+            TokenManager.ServerAddress = $"http://127.0.0.1:{port}";
+            Task.Run(async () =>
+            {
+                while (_listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
+                    lock (Seen)
+                    {
+                        Seen.Add(ctx.Request.Url.AbsolutePath + " " + new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    }
+                    var bytes = Encoding.UTF8.GetBytes(Answer);
+                    ctx.Response.StatusCode = Status;
+                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            });
+        }
+
+        public void Dispose() => _listener.Close();
+    }
+
+    static Exception Run(Task task)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!task.IsCompleted && DateTime.UtcNow < until)
+        {
+            EngineLoop.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(task.IsCompleted, "no answer");
+        return task.Exception?.InnerException;
+    }
+
+    static SignInServer StartLogin()
+    {
+        EngineLoop.Reset();
+        HttpProxy.CommDelegate = BestHttpProxy.RequestDelegate; // as MainScene sets it
+        App.dataUpdater.Init(App.database);                      // as App.Init binds it
+        return new SignInServer();
+    }
+
+    [Fact]
+    public void LoginGoesToTheSignInServerOnThisMachineAndTheDataCenterAnnouncesTheUserOnce()
+    {
+        using var server = StartLogin();
+        server.Answer = "{\"access_token\":\"tok-1\"}";
+        var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var announced = new List<string>();
+        using var sub = App.database.LoginUserChanged.Subscribe(announced.Add);
+
+        var login = TLoginInfo.BuildWithPwd(user, "pw");
+        Assert.Null(Run(App.dataUpdater.SyncUserToken(login)));
+        Assert.Null(Run(App.dataUpdater.SyncUserToken(login)));
+
+        Assert.Equal(user, App.database.LoginUser.userName);
+        Assert.Equal(user, App.database.CurrentUsername);
+        Assert.Equal(new[] { user }, announced);
+        Assert.Equal(2, server.Seen.Count);
+        Assert.StartsWith("/token grant_type=password&username=" + user + "&password=" + login.PasswordMD5, server.Seen[0]);
+    }
+
+    [Theory]
+    [InlineData(401, "{\"error\":\"invalid-credential\"}", ErrorReason.InvalidCredential)]
+    [InlineData(403, "{\"error\":\"locked-user\"}", ErrorReason.LockedUser)]
+    [InlineData(200, "{}", ErrorReason.Unknown)]
+    public void ARefusedLoginLeavesTheDataCenterAsItWas(int status, string answer, ErrorReason reason)
+    {
+        using var server = StartLogin();
+        server.Status = status;
+        server.Answer = answer;
+        var before = App.database.LoginUser.userName;
+        var announced = new List<string>();
+        using var sub = App.database.LoginUserChanged.Subscribe(announced.Add);
+
+        var error = Run(App.dataUpdater.SyncUserToken(TLoginInfo.BuildWithPwd("mallory", "bad")));
+
+        var refused = Assert.IsType<AuthFailedException>(error);
+        Assert.Equal(reason, refused.Error);
+        Assert.Equal(status, refused.ResponseCode);
+        Assert.Equal(before, App.database.LoginUser.userName);
+        Assert.Empty(announced);
+    }
+
+    [Fact]
+    public void UpdaterStoresAUsersInfoAndAnnouncesIt()
+    {
+        EngineLoop.Reset();
+        App.dataUpdater.Init(App.database);
+        var user = "bob-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var seen = new List<UserPropInfo>();
+        using var sub = App.dataUpdater.UserPropInfoEvent.Subscribe(seen.Add);
+
+        var info = new UserPropInfo { userName = user, wuxing = 12, honorLevel = 3 };
+        App.dataUpdater.UpdateUserPropInfo(info);
+
+        var stored = App.database.UserInfos[user];
+        Assert.Same(info, stored.UserInfo);
+        Assert.True(stored.IsUserInfoContainsAll);
+        Assert.Same(info, Assert.Single(seen));
+        // A stored, complete profile is answered from the data center without a request.
+        UserPropInfo cached = null;
+        App.dataUpdater.GetOrSyncUserInfo(user).Subscribe(i => cached = i);
+        Assert.Same(info, cached);
+    }
+
+    [Theory]
+    [InlineData(0, new long[] { 0, 0, 0 })]
+    [InlineData(37, new long[] { 2, 2, 1 })]
+    [InlineData(124, new long[] { 4, 4, 4 })]
+    [InlineData(130, new long[] { 0, 1, 5 })]
+    public void HonorLevelCountsItsSignsInStepsOfFiveWithTheTopSignUnbounded(long level, long[] signs)
+    {
+        var model = new UserPropInfo { userName = "cy", honorLevel = level, honorExperience = 7, honorExpToUpgrade = 10 }
+            .GetHonorLevelModel();
+
+        Assert.Equal(signs, model.LevelSigns);
+        Assert.Equal(level, model.Level);
+        Assert.Equal(3, model.ExpToUpgrade - model.Exp);
+    }
+}
