@@ -8,12 +8,18 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Components;
+using Common;
+using Components.Avatar;
+using Components.DataCenter;
 using Components.HonorLevel;
+using Components.User;
 using Components.Network;
 using GameBase;
 using Nornerio.Bamboo.Authorization;
 using Nornerio.Bamboo.Network;
 using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.Prop.Data.Stored;
+using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using ErrorReason = Nornerio.Bamboo.Authorization.ErrorReason;
 using UniRx;
 using UnityEngine;
@@ -157,5 +163,38 @@ public class ComponentsDTests
         Assert.Equal(signs, model.LevelSigns);
         Assert.Equal(level, model.Level);
         Assert.Equal(3, model.ExpToUpgrade - model.Exp);
+    }
+
+    static UserItem Dress(StoredItemType type, string id, long createdMs, long durationMs = -1) =>
+        new UserItem { Seed = new UserSimpleItemSeed { RawType = type, Id = id, LimitDurationMs = durationMs }, CreatedMs = createdMs };
+
+    [Fact]
+    public void AvatarWearsTheNewestValidDressItemOfEachTypeFromTheUsersData()
+    {
+        EngineLoop.Reset();
+        App.dataUpdater.Init(App.database);
+        App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home }); // as the home scene does
+        var now = App.database.NowMsInPropSvr;
+        var info = new UserPropInfo
+        {
+            userName = "dee",
+            avatarGender = StoredAvatarGenderType.Female,
+            items = new[]
+            {
+                Dress(StoredItemType.Wardrobe_Hair, "femaleGeneric.hair_3.mat2", now - 2000),
+                Dress(StoredItemType.Wardrobe_Hair, "femaleGeneric.hair_5.mat1", now - 1000),
+                Dress(StoredItemType.Wardrobe_Face, "femaleGeneric.face_1.mat3", now - 1000),
+                Dress(StoredItemType.Wardrobe_Clothes, "femaleGeneric.cloth_9.mat1", now - 5000, 1000),
+                Dress(StoredItemType.Wardrobe_Trousers, "maleGeneric.pants_2.mat1", now - 1000),
+            }
+        };
+
+        var set = info.GetAvatarItemSet(App.database);
+
+        string Worn(AvatarCategory c) => set[c].character + "." + set[c].meshId + "." + set[c].matId;
+        Assert.Equal("femaleGeneric.hair_5.mat1", Worn(AvatarCategory.Hair));  // the newest hair
+        Assert.Equal("femaleGeneric.skin_1.mat3", Worn(AvatarCategory.Skin));  // a face is worn as skin
+        Assert.Equal("femaleGeneric.cloth_7.mat2", Worn(AvatarCategory.Cloth)); // expired: the default
+        Assert.Equal(AvatarItemSet.MakeDefault(GameBase.TSex.sxFemale)[AvatarCategory.Pants], set[AvatarCategory.Pants]); // another character's
     }
 }
