@@ -5,16 +5,19 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Components;
 using Common;
 using Components.Avatar;
 using Components.DataCenter;
+using Components.GameEntrance;
 using Components.HonorLevel;
 using Components.User;
 using Components.Network;
 using GameBase;
+using Nornerio.Bamboo.PubSub;
 using Nornerio.Bamboo.Authorization;
 using Nornerio.Bamboo.Network;
 using Nornerio.Bamboo.Prop.Data;
@@ -196,5 +199,72 @@ public class ComponentsDTests
         Assert.Equal("femaleGeneric.skin_1.mat3", Worn(AvatarCategory.Skin));  // a face is worn as skin
         Assert.Equal("femaleGeneric.cloth_7.mat2", Worn(AvatarCategory.Cloth)); // expired: the default
         Assert.Equal(AvatarItemSet.MakeDefault(GameBase.TSex.sxFemale)[AvatarCategory.Pants], set[AvatarCategory.Pants]); // another character's
+    }
+
+    /// <summary>The entrance list view's place on the view PubSub: keeps what it is given.</summary>
+    sealed class EntranceListView : ISubscriber<GameEntranceListViewModel>
+    {
+        public readonly List<GameEntranceListViewModel> Models = new List<GameEntranceListViewModel>();
+        public Task HandleTopic(GameEntranceListViewModel topic) { Models.Add(topic); return Task.CompletedTask; }
+        public Task HandleTopic(object topic) => HandleTopic((GameEntranceListViewModel) topic);
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(GameEntranceListViewModel); }
+    }
+
+    static UserItem Right(ServerGameType game, string server) =>
+        new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server }, CreatedMs = long.MinValue };
+
+    static GameServerCommData Server(ServerGameType game, string name, long bet) =>
+        new GameServerCommData { type = game, name = name, betCount = bet, host = "127.0.0.1", port = 7000 + (int) bet };
+
+    [Fact]
+    public void GameEntranceListsTheUsersGameRightsByServerAndAClickOpensThatGamesRoomScene()
+    {
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        try
+        {
+            Player.Scenes.Install();
+            Player.Scenes.Start();
+            EngineLoop.RunFrames(600);
+            Assert.Equal("Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            // as HomeSceneController does (the player's Home scene holds no ViewsManager that would start it)
+            App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home });
+            var user = "eve-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));
+            App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
+            {
+                userName = user,
+                items = new[] { Right(ServerGameType.DDZ, "ddz-high"), Right(ServerGameType.DDZ, "ddz-low"), Right(ServerGameType.PDK, "gone") },
+            });
+            App.database.GameServers.Clear();
+            App.database.GameServers.Assoc(ServerGameType.DDZ, new List<GameServerCommData> { Server(ServerGameType.DDZ, "ddz-high", 50), Server(ServerGameType.DDZ, "ddz-low", 5) });
+
+            var pubsub = new PubSub();
+            var view = new EntranceListView();
+            pubsub.Subscribe(view);
+            var scene = new QueuedModelingViewController(pubsub);
+            scene.ViewLoadFinish();
+            new GameEntranceCtrler { parent = scene }.ShowGameEntranceListView();
+
+            var list = Assert.Single(view.Models);
+            Assert.True(list.IsShow);
+            var entrance = Assert.Single(list.Entrances); // the right with no server in the table is left out
+            Assert.Equal(ServerGameType.DDZ, entrance.GameType);
+            Assert.Equal(new[] { "ddz-low", "ddz-high" }, entrance.Servers.Select(s => s.ServerData.name)); // by bet
+
+            list.OnClickServer(entrance.Servers[1]);
+            EngineLoop.RunFrames(10);
+
+            Assert.Equal(GameSigns.DDZ, AppController.GameSign);
+            Assert.Equal("ddz-high", AppController.Instance.JoinServerInfo.m_ServerName);
+            Assert.Equal("RoomDDZ", Player.Scenes.Built.Last());
+        }
+        finally
+        {
+            Components.Clojure.ClojureHelper.StopREPL();
+            Debug.unityLogger.logEnabled = true;
+            Debug.WriteToConsole = true;
+        }
     }
 }
