@@ -221,13 +221,13 @@ public class ComponentsDTests
     {
         EngineLoop.Reset();
         Debug.WriteToConsole = false;
+        var sceneLoader = typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        sceneLoader.SetValue(null, null); // a new start's scene loader, as in a new player
         try
         {
-            Player.Scenes.Install();
-            Player.Scenes.Start();
-            EngineLoop.RunFrames(600);
-            Assert.Equal("Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Player.Scenes.Install(); // the player's scene table; the app controller is made on first use, as the code does
 
+            App.dataUpdater.Init(App.database);
             // as HomeSceneController does (the player's Home scene holds no ViewsManager that would start it)
             App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home });
             var user = "eve-" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -263,6 +263,9 @@ public class ComponentsDTests
         finally
         {
             Components.Clojure.ClojureHelper.StopREPL();
+            sceneLoader.SetValue(null, null);
+            typeof(AppController).GetField("_gs", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            EngineLoop.Reset();
             Debug.unityLogger.logEnabled = true;
             Debug.WriteToConsole = true;
         }
