@@ -11,6 +11,9 @@ using Components.Notification;
 using Components.Pay.AppleStore;
 using Components.ProcessComm;
 using Components.Register;
+using Components.TimeLimit.Script;
+using Components.UserGuide;
+using Components.WorldInput;
 using Components.ResetPassword;
 using Prime31;
 using UnityEngine;
@@ -153,5 +156,121 @@ public class ComponentsCTests
         FramesUntil(() => result != null);
         Assert.True(result.isSucc);
         Assert.Equal("secret", result.password);
+    }
+
+    // Fills a view's serialized field as the scene would.
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic |
+                                         System.Reflection.BindingFlags.Public).SetValue(target, value);
+
+    static Components.UI.FlagView Flag(string name)
+    {
+        var flag = new GameObject(name).AddComponent<Components.UI.FlagView>();
+        flag.txtInfo = flag.gameObject.AddComponent<UnityEngine.UI.Text>();
+        return flag;
+    }
+
+    [Fact]
+    public void TimeLimitShowsTheEntriesStillRunningWithTheirTimeLeftAndColourBand()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("timelimit");
+        go.SetActive(false);
+        var view = go.AddComponent<TimeLimitView>();
+        var title = Flag("title");
+        var time = Flag("time");
+        var bg = go.AddComponent<UnityEngine.UI.Image>();
+        Set(view, "title", title);
+        Set(view, "time", time);
+        Set(view, "bg", bg);
+        Set(view, "animator", go.AddComponent<Animator>());
+        Set(view, "turnToNextTime", 5f);
+        Set(view, "colors", new[] { Color.green, Color.yellow, Color.red, Color.white });
+        long now = Components.App.database.NowMsInPropSvr;
+
+        view.UpdateView(new[]
+        {
+            new TimeLimitView.Model { Title = "gone", DeadlineTimeStamp = now - 1000 },
+            new TimeLimitView.Model { Title = "task", DeadlineTimeStamp = now + 30 * 60 * 1000 + 500 },
+        });
+        EngineLoop.RunFrames(3);
+
+        Assert.True(go.activeSelf);
+        Assert.Equal("task", title.txtInfo.text);
+        Assert.Matches("^00:30:00|00:29:5[0-9]$", time.txtInfo.text);
+        Assert.Equal(Color.red, bg.color);
+
+        view.UpdateView(null);
+        Assert.False(go.activeSelf);
+    }
+
+    [Fact]
+    public void UserGuideShowsItsStepsOneAtATimeAndKeepsTheUsersPage()
+    {
+        EngineLoop.Reset();
+        Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("guide-user", "pw"));
+        new GuideRecord { version = "1.2.3", page = 1 }.Save();
+        var rec = GuideRecord.Load();
+        Assert.Equal(("1.2.3", 1), (rec.version, rec.page));
+
+        var go = new GameObject("guide");
+        var view = go.AddComponent<GuideListView>();
+        var pages = new[] { new GameObject("p0"), new GameObject("p1"), new GameObject("p2") };
+        Set(view, "guidePage", pages);
+        var next = Flag("next");
+        next.btn = next.gameObject.AddComponent<UnityEngine.UI.Button>();
+        Set(view, "closeBtn", Flag("close"));
+        Set(view, "nextBtn", next);
+        int nexts = 0;
+
+        view.UpdateView(new GuildListModel { show = true, page = rec.page, onNext = () => nexts++ }).Wait();
+        Assert.True(go.activeSelf);
+        Assert.Equal(new[] { false, true, false }, Array.ConvertAll(pages, p => p.activeSelf));
+        next.btn.onClick.Invoke();
+        Assert.Equal(1, nexts);
+
+        view.UpdateView(new GuildListModel { show = true, page = 3 }).Wait();
+        Assert.False(go.activeSelf);   // past the last page the guide ends
+    }
+
+    class ClickRecorder : IClickListener
+    {
+        public readonly List<string> Clicks = new List<string>();
+        public bool OnClick(bool hitted, RaycastHit hit, bool isOverUI)
+        {
+            Clicks.Add(hitted ? hit.collider.gameObject.name : "-");
+            return hitted;
+        }
+    }
+
+    [Fact]
+    public void WorldSelectorHandsAClickToItsLayersListenerWithTheObjectUnderIt()
+    {
+        EngineLoop.Reset();
+        var cam = new GameObject("cam").AddComponent<Camera>();
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        var box = new GameObject("table");
+        box.AddComponent<BoxCollider>();
+        var selector = new WorldSelector();
+        selector.Init();
+        var listener = new ClickRecorder();
+        selector.RegisterLayer("Default", listener);
+        try
+        {
+            Input.MouseButtonsUp.Add(0);
+            foreach (var pos in new[] { new Vector3(Screen.width / 2f, Screen.height / 2f), new Vector3(5, 5) })
+            {
+                Input.mousePosition = pos;
+                selector.UpdateLoop();
+            }
+            Input.mousePosition = new Vector3(-5, 5);   // off the screen: ignored
+            selector.UpdateLoop();
+        }
+        finally
+        {
+            Input.MouseButtonsUp.Clear();
+        }
+        Assert.Equal(new[] { "table", "-" }, listener.Clicks);
     }
 }

@@ -52,6 +52,8 @@ namespace UnityEngine
         // The state a test may set; the player leaves it as it is (no device).
         public static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
         public static readonly List<Touch> Touches = new List<Touch>();
+        /// <summary>Mouse buttons released this frame (a test sets them).</summary>
+        public static readonly HashSet<int> MouseButtonsUp = new HashSet<int>();
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
@@ -85,7 +87,7 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) => false;
         public static bool GetMouseButton(int button) => KeysHeld.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButtonUp(int button) => MouseButtonsUp.Contains(button);
         public static bool GetButton(string buttonName) => false;
         public static bool GetButtonDown(string buttonName) => false;
         public static bool GetButtonUp(string buttonName) => false;
