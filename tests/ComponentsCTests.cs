@@ -16,6 +16,7 @@ using Components.UserGuide;
 using Components.WorldInput;
 using Components.ResetPassword;
 using Prime31;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -272,5 +273,42 @@ public class ComponentsCTests
             Input.MouseButtonsUp.Clear();
         }
         Assert.Equal(new[] { "table", "-" }, listener.Clicks);
+    }
+
+    [Fact]
+    public void AShareThroughShareSdkAnswersEachJobOnceAndTheUserBackingOutIsNoSuccess()
+    {
+        EngineLoop.Reset();
+        var results = new List<string>();
+        var content = Components.Share.ShareJob.BuildImage("/tmp/shot.png");
+        new Components.Share.ShareJob(cn.sharesdk.unity3d.PlatformType.WeChat, content, ok => results.Add("a" + ok));
+        new Components.Share.ShareJob(cn.sharesdk.unity3d.PlatformType.WeChat, content, ok => results.Add("b" + ok));
+        EngineLoop.RunFrames(5);
+
+        Assert.Equal(new[] { "aFalse", "bFalse" }, results);
+    }
+
+    [Fact]
+    public void CreatingATeamGoesToTheTeamServerOnThisMachineWithATokenAndAFailureCarriesItsMessage()
+    {
+        EngineLoop.Reset();
+        string reply = "{\"succ?\":false,\"error-msg\":\"name taken\"}";
+        using var server = new LocalServer(path => path.EndsWith("/token") ? "{\"access_token\":\"tk1\"}" : reply);
+        Nornerio.Bamboo.Network.HttpProxy.CommDelegate = Components.Network.BestHttpProxy.RequestDelegate;   // as MainScene sets it
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = server.Address;
+        Components.Team.TeamComm.TeamServer = server.Address;
+        Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("team-user", "pw"));
+
+        Components.Team.TeamBaseResp resp = null;
+        Exception error = null;
+        Components.Team.TeamComm.CreateTeam("Tigers \"1\"", "we play").Subscribe(r => resp = r, e => error = e);
+        FramesUntil(() => resp != null || error != null);
+
+        Assert.Null(error);
+        Assert.False(resp.Succ);
+        Assert.Equal("name taken", resp.ErrMsg);
+        var sent = server.Seen.Find(s => s.StartsWith("POST /api/"));
+        Assert.Contains(":team/create-team", sent);
+        Assert.Contains("\"Tigers \\\"1\\\"\"", sent);   // the name is escaped into the EDN string
     }
 }
