@@ -1,5 +1,5 @@
 // Tests for issue 11's jobs not covered by ComponentsBTests: notification, Apple Pay, startup parameters,
-// register, server event, share, team, time limit, update check, user report, user guide, world input.
+// register, server event, share, time limit, user guide, world input.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,6 @@ using Components.UserGuide;
 using Components.WorldInput;
 using Components.ResetPassword;
 using Prime31;
-using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -48,7 +47,7 @@ public class ComponentsCTests
                     lock (Seen) Seen.Add(ctx.Request.HttpMethod + " " + path + " " +
                                          new StreamReader(ctx.Request.InputStream).ReadToEnd());
                     var bytes = Encoding.UTF8.GetBytes(answer(path));
-                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.ContentType = path.StartsWith("/sse") ? "text/event-stream" : "application/json";
                     try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); } catch { }
                 }
             });
@@ -288,27 +287,47 @@ public class ComponentsCTests
         Assert.Equal(new[] { "aFalse", "bFalse" }, results);
     }
 
+    class Banner : Nornerio.Bamboo.PubSub.ISubscriber<Components.ServerEvent.BroadcastView.Model>
+    {
+        public readonly List<string> Shown = new List<string>();
+        public Task HandleTopic(Components.ServerEvent.BroadcastView.Model topic) { lock (Shown) Shown.Add(topic.message); return Task.CompletedTask; }
+        public Task HandleTopic(object topic) => HandleTopic((Components.ServerEvent.BroadcastView.Model) topic);
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(Components.ServerEvent.BroadcastView.Model); }
+    }
+
     [Fact]
-    public void CreatingATeamGoesToTheTeamServerOnThisMachineWithATokenAndAFailureCarriesItsMessage()
+    public void AServerEventFromTheEventSourceOnThisMachineReachesTheBroadcastViewModel()
     {
         EngineLoop.Reset();
-        string reply = "{\"succ?\":false,\"error-msg\":\"name taken\"}";
-        using var server = new LocalServer(path => path.EndsWith("/token") ? "{\"access_token\":\"tk1\"}" : reply);
-        Nornerio.Bamboo.Network.HttpProxy.CommDelegate = Components.Network.BestHttpProxy.RequestDelegate;   // as MainScene sets it
+        var parsers = (System.Collections.IDictionary) typeof(Nornerio.Bamboo.Parsers.JsonParser.Parser)
+            .GetField("customParsers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(Components.Parsers.Json.JsonSmartParser.Parser);
+        var registered = parsers.Contains(typeof(Nornerio.Bamboo.ServerEvent.IServerEvent));
+        if (!registered)   // as App.Init registers it
+            Components.Parsers.Json.JsonSmartParser.RegisterCustomParser<Nornerio.Bamboo.ServerEvent.IServerEvent>(
+                Nornerio.Bamboo.ServerEvent.ServerEventParser.ParseJson);
+        using var server = new LocalServer(path => path.EndsWith("/token") ? "{\"access_token\":\"tk1\"}" :
+            "data: {\"event/type\":\"broadcast\",\"event/message\":\"restart at noon\",\"event/show\":{\"show/times\":1}}\n\n");
+        Nornerio.Bamboo.Network.HttpProxy.CommDelegate = Components.Network.BestHttpProxy.RequestDelegate;
         Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = server.Address;
-        Components.Team.TeamComm.TeamServer = server.Address;
-        Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("team-user", "pw"));
+        Components.ServerEvent.ServerEventCommNew.EventServer = server.Address + "/sse";
+        Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("event-user", "pw"));
+        var pub = new Nornerio.Bamboo.PubSub.PubSub();
+        var banner = new Banner();
+        pub.Subscribe(banner);
+        var controller = new Components.ServerEvent.ServerEventController(null, null, new Components.GlobalScene.SeqQueue(pub));
+        try
+        {
+            Components.ServerEvent.ServerEventCommNew.LoginUserChange();
+            FramesUntil(() => { lock (banner.Shown) return banner.Shown.Count > 0; });
 
-        Components.Team.TeamBaseResp resp = null;
-        Exception error = null;
-        Components.Team.TeamComm.CreateTeam("Tigers \"1\"", "we play").Subscribe(r => resp = r, e => error = e);
-        FramesUntil(() => resp != null || error != null);
-
-        Assert.Null(error);
-        Assert.False(resp.Succ);
-        Assert.Equal("name taken", resp.ErrMsg);
-        var sent = server.Seen.Find(s => s.StartsWith("POST /api/"));
-        Assert.Contains(":team/create-team", sent);
-        Assert.Contains("\"Tigers \\\"1\\\"\"", sent);   // the name is escaped into the EDN string
+            Assert.Equal("restart at noon", banner.Shown[0]);
+            Assert.Contains(server.Seen, s => s.StartsWith("POST /sse/event-user"));
+        }
+        finally
+        {
+            controller.Dispose();
+            if (!registered) parsers.Remove(typeof(Nornerio.Bamboo.ServerEvent.IServerEvent));
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace Components.ServerEvent
         private const string Tag = "#ServerEventCommNew#";
         private const string ApiUrl = "https://sse.service.example";
 
+        /// <summary>
+        /// The event server asked instead of ApiUrl's host (env SSE_SERVER, else this machine); ApiUrl's path is kept.
+        /// </summary>
+        public static string EventServer = Environment.GetEnvironmentVariable("SSE_SERVER") ?? "http://127.0.0.1";
+
         private static readonly ISubject<string> EventSubject = new Subject<string>();
         
         private static IDisposable _currentEventComm;
@@ -49,7 +54,7 @@ namespace Components.ServerEvent
         private static IObservable<string> Create(string userName)
         {
             // The username is URL-escaped because it becomes a path segment.
-            var url = ApiUrl + "/" + WWW.EscapeURL(userName);
+            var url = EventServer + new Uri(ApiUrl).AbsolutePath + WWW.EscapeURL(userName);
 
             Func<Task<KeyValuePair<string, string>[]>> headerFunc = async () =>
             {
