@@ -330,4 +330,56 @@ public class ComponentsCTests
             if (!registered) parsers.Remove(typeof(Nornerio.Bamboo.ServerEvent.IServerEvent));
         }
     }
+
+    class ViewModels : Nornerio.Bamboo.PubSub.ISubscriber
+    {
+        public readonly List<object> Got = new List<object>();
+        public Task HandleTopic(object topic) { Got.Add(topic); return Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics()
+        {
+            yield return typeof(Components.UserReport.View.ToolbarCreateReportView.Model);
+            yield return typeof(Components.UserReport.View.UserReportView.Model);
+        }
+    }
+
+    [Fact]
+    public void AUserReportMadeDuringAGameIsHeldAndSentWithItsScreenshotOnceBackToIdle()
+    {
+        EngineLoop.Reset();
+        Components.UniReport.UniReport.Instance.Init();
+        Screen.SetResolution(64, 36, false);
+        var pub = new Nornerio.Bamboo.PubSub.PubSub();
+        var views = new ViewModels();
+        pub.Subscribe(views);
+        var parent = new Components.QueuedModelingViewController(pub);
+        parent.ViewLoadFinish();
+        new Components.UserReport.UserReportCtrler { parent = parent }.Init();
+        IReadOnlyList<Unity.Cloud.UserReporting.UserReport> Sent() =>
+            Unity.Cloud.UserReporting.Plugin.UnityUserReporting.CurrentClient?.SentReports ?? new Unity.Cloud.UserReporting.UserReport[0];
+        try
+        {
+            Components.App.database.CurrentGameStatus = Components.DataCenter.GameStatus.PlayingGame;
+            EngineLoop.RunFrames(2);
+            var toolbar = (Components.UserReport.View.ToolbarCreateReportView.Model) views.Got.FindLast(
+                m => m is Components.UserReport.View.ToolbarCreateReportView.Model);
+            toolbar.OnClick();
+            EngineLoop.RunFrames(3);
+            var report = (Components.UserReport.View.UserReportView.Model) views.Got.FindLast(
+                m => m is Components.UserReport.View.UserReportView.Model);
+            Assert.True(report.IsShow);
+            Assert.Equal(32, report.ScreenShot.texture.width);   // the screen at half size
+            report.OnSend("555-0100", "cards froze");
+            EngineLoop.RunFrames(3);
+            Assert.DoesNotContain(Sent(), r => r.Fields.Exists(f => f.Value.Contains("cards froze")));   // held while playing
+
+            Components.App.database.CurrentGameStatus = Components.DataCenter.GameStatus.Idle;
+            EngineLoop.RunFrames(3);
+            Assert.Contains(Sent(), r => r.Fields.Exists(f => f.Value.Contains("cards froze")) && r.Screenshots.Count == 1);
+        }
+        finally
+        {
+            Components.App.database.CurrentGameStatus = Components.DataCenter.GameStatus.Idle;
+            Screen.SetResolution(1920, 1080, false);
+        }
+    }
 }
