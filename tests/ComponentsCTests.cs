@@ -382,4 +382,31 @@ public class ComponentsCTests
             Screen.SetResolution(1920, 1080, false);
         }
     }
+
+    [Theory]
+    [InlineData("1.0.1", true)]    // newer: the package is asked for
+    [InlineData("1.0.0.9", false)] // the fourth part is not compared
+    [InlineData("0.9.9", false)]   // older
+    public void TheUpdateCheckFetchesThePackageOnlyForANewerVersion(string served, bool fetched)
+    {
+        EngineLoop.Reset();
+        string pkg = null;   // the package address is the config's answer, here on this machine
+        using var server = new LocalServer(path => path.EndsWith("UpdateConfigs.txt")
+            ? "{\"version\":\"" + served + "\",\"url\":\"" + pkg + "\"}" : "");
+        pkg = server.Address + "/pkg/game.zip";
+        typeof(Components.Update.UpdateController).Assembly.GetType("Components.Update.UpdateConfig")
+            .GetField("UpdateServer").SetValue(null, server.Address);
+        Application.version = "1.0.0";
+
+        new Components.Update.UpdateController().Check();
+        var until = DateTime.UtcNow.AddSeconds(fetched ? 5 : 1);
+        while (DateTime.UtcNow < until && !server.Seen.Exists(s => s.Contains("/pkg/")))
+        {
+            EngineLoop.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+
+        Assert.StartsWith("GET /androidApk/pc_nornerioUpdateConfigs.txt", server.Seen[0]);
+        Assert.Equal(fetched, server.Seen.Exists(s => s.StartsWith("HEAD /pkg/game.zip")));
+    }
 }

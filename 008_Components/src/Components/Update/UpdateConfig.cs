@@ -24,6 +24,11 @@ namespace Components.Update {
 
     internal class UpdateConfig
     {
+        /// <summary>
+        /// The update server asked instead of the configs' host (env UPDATE_SERVER, else this machine); the path is kept.
+        /// </summary>
+        public static string UpdateServer = Environment.GetEnvironmentVariable("UPDATE_SERVER") ?? "http://127.0.0.1";
+
         public static void query(Action<ConfigData> onFinish)
         {
             var encoder = new HttpUrlEncode();
@@ -44,7 +49,7 @@ namespace Components.Update {
             encoder.addKeyValue("Version", "");
             // The changing tick value keeps caches from serving an old config.
             encoder.addKeyValue("t", System.DateTime.Now.Ticks.ToString());
-            new HTTPRequest(new Uri(GetUpdateConfigsUrl(clientVersionUpdateSign.Item2, encoder)), (req, resp) => {
+            new HTTPRequest(new Uri(UpdateServer + new Uri(GetUpdateConfigsUrl(clientVersionUpdateSign.Item2, encoder)).PathAndQuery), (req, resp) => {
                 ConfigData configData = null;
                 // On failure configData stays null, and onFinish still runs with null, so callers
                 // must handle a null config.
