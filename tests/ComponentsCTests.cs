@@ -150,6 +150,13 @@ public class ComponentsCTests
         Assert.Contains("\"username\":\"ann\"", server.Seen[0]);
         Assert.Contains("\"udid\":\"dev1\"", server.Seen[0]);
 
+        // A second verify-code fetch is refused while one runs; a failed fetch frees it again.
+        TCodeData code = null;
+        Assert.True(comm.RefreshVerifyCode(c => code = c));
+        Assert.False(comm.RefreshVerifyCode(c => { }));
+        FramesUntil(() => code != null);
+        Assert.True(comm.RefreshVerifyCode(c => { }));
+
         reply = "{}";
         result = null;
         comm.Register(new TRegisterData { UserName = "ann", Password = "secret" }, r => result = r);
