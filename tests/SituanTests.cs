@@ -1,6 +1,4 @@
-// Tests for the SITUAN game (008_Components/src/SITUAN). Pending until GameBase's RoomCommBase,
-// CommBase (IResponse), RoomControllerBase and PokerRoomData build, and the gaps the room
-// controller waits for (CardDealerModel, BalanceFirstModel, MoneyChangeModel's constructor) land.
+// Tests for the SITUAN game (008_Components/src/SITUAN): its room comm and its room controller.
 using System.Collections.Generic;
 using System.Linq;
 using ChinesePokerAI;
