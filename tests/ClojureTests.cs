@@ -6,6 +6,18 @@ using System.Net.Sockets;
 using System.Text;
 using clojure.lang;
 using Components.Clojure;
+using System.Collections.Generic;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using UniRx;
+using Components;
+using Components.QA;
+using Components.Network;
+using GameBase;
+using Nornerio.Bamboo.Authorization;
+using Nornerio.Bamboo.Network;
 using Xunit;
 
 public class ClojureTests
@@ -108,5 +120,53 @@ public class ClojureTests
         Assert.Same(RT.var("datascript.impl.core", "ISeqable"), first);
         Assert.Null(SeqableVarHolder.invokeStatic());
         Assert.Equal(83, RT.var("datascript.impl.core", "ISeqable").meta().valAt(RT.keyword(null, "line")));
+    }
+
+    const int ChatPort = 37223;
+
+    [Fact]
+    public void LiveServiceChatUrlAsksTheChatServiceWithTheUsersToken()
+    {
+        EngineLoop.Reset();
+        var server = "http://127.0.0.1:" + ChatPort;
+        TokenManager.ServerAddress = server;
+        QAWebComm.ChatServer = server;
+        HttpProxy.CommDelegate = BestHttpProxy.RequestDelegate;
+        App.database.OnUserLogin(TLoginInfo.BuildWithPwdMD5("ann", "0123abcd"));
+        string chatQuery = null, chatAuth = null;
+        using (var listener = new HttpListener())
+        {
+            listener.Prefixes.Add(server + "/");
+            listener.Start();
+            Task.Run(async () =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    var ctx = await listener.GetContextAsync();
+                    string answer = "{\"access_token\":\"t0\"}";
+                    if (ctx.Request.Url.AbsolutePath != "/token")
+                    {
+                        chatQuery = ctx.Request.Url.PathAndQuery;
+                        chatAuth = ctx.Request.Headers["Authorization"];
+                        answer = "\"http://127.0.0.1/chat/" + ctx.Request.QueryString["enter-url"] + "\"";
+                    }
+                    var bytes = Encoding.UTF8.GetBytes(answer);
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            });
+
+            ClojureHelper.InitRuntime();
+            var chatUrl = (IObservable<string>)ClojureHelper.RequireAndInvokeClojure("nornerio.live-service", "chat-url", "lobby");
+            Assert.IsType<ChatUrlFunction>(RT.var("nornerio.live-service", "chat-url").getRawRoot());
+            string url = null;
+            Exception error = null;
+            chatUrl.Subscribe(u => url = u, e => error = e);
+            for (int i = 0; i < 500 && url == null && error == null; i++) { EngineLoop.Frame(); Thread.Sleep(10); }
+            Assert.Null(error);
+            Assert.Equal("http://127.0.0.1/chat/lobby", url);
+            Assert.Equal("/customer/live800/chat-url?enter-url=lobby", chatQuery);
+            Assert.Equal("Bearer t0", chatAuth);
+        }
     }
 }

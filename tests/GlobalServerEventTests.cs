@@ -1,6 +1,4 @@
-// Tests for the server events (008_Components/src/Components/ServerEvent). Pending until
-// ServerEventController and ServerEventCommNew are in the build (they wait on the start closure's
-// GameBase/Common cluster): then rename to .cs.
+// Tests for the server events (008_Components/src/Components/ServerEvent).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

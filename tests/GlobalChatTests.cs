@@ -1,6 +1,5 @@
 // Tests for the chat (008_Components/src/Components/Chat, and the chat entry the message sender
-// link opens). Pending until the start closure's GameBase/Common cluster (GameModel.cs,
-// CommHelper.cs, TChatInfo.cs, ...) is in the build: then rename to .cs.
+// link opens).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
