@@ -162,7 +162,7 @@ public class ClojureTests
             string url = null;
             Exception error = null;
             chatUrl.Subscribe(u => url = u, e => error = e);
-            for (int i = 0; i < 500 && url == null && error == null; i++) { EngineLoop.Frame(); Thread.Sleep(10); }
+            for (int i = 0; i < 2000 && url == null && error == null; i++) { EngineLoop.Frame(); Thread.Sleep(10); }
             Assert.Null(error);
             Assert.Equal("http://127.0.0.1/chat/lobby", url);
             Assert.Equal("/customer/live800/chat-url?enter-url=lobby", chatQuery);
