@@ -1,12 +1,19 @@
-// Tests for the app's own services (Components.App's audio and data caches): the audio hub that views drive through
-// the scene's event hub, and the data cache's trust modes.
+// Tests for the app's own services and UI (Components.App's audio and data caches, the 012 player list): the audio hub
+// that views drive through the scene's event hub, the data cache's trust modes, and the player list that shows a long
+// list through a few recycled rows.
 using System;
+using System.Linq;
+using System.Reflection;
 using Components;
 using Components.Audio;
 using Components.EventHubSystem;
+using Components.UI.PlayerList;
+using Components.User;
+using Nornerio.Bamboo.Prop.Data;
 using Nornerio.Bamboo.PubSub;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class AppTests
@@ -61,5 +68,50 @@ public class AppTests
         Assert.Equal(expectedRequests, requests);
         Assert.Equal(mode == TrustMode.IgnoreCache ? "server" : "cached", first);
         Assert.Equal(expectedRequests > 0 ? "server" : "cached", cache.cache);
+    }
+
+    class User : IUserInfoAdapter
+    {
+        public UserPropInfo PropInfo { get; } = new UserPropInfo();
+        public UserActivity LatestActivity => null;
+    }
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+    [Fact]
+    public void PlayerListShowsTenUsersThroughTheRowsInSightAndKeepsTheSelectionWhileScrolling()
+    {
+        EngineLoop.Reset();
+        var scrollRect = new GameObject("scroll", typeof(RectTransform)).AddComponent<ScrollRect>();
+        scrollRect.content = new GameObject("content", typeof(RectTransform)).GetComponent<RectTransform>();
+        scrollRect.content.SetParent(scrollRect.transform, false);
+        var prefab = new GameObject("item", typeof(RectTransform)).AddComponent<PlayerListItemView>();
+        Set(prefab, "buttonOnClick", prefab.gameObject.AddComponent<Button>());
+        var list = new GameObject("list").AddComponent<PlayerListView>();
+        Set(list, "scrollRect", scrollRect);
+        Set(list, "parentRect", (RectTransform)scrollRect.transform);
+        Set(list, "listItemViewPrefab", prefab);
+        var users = Enumerable.Range(0, 10).Select(_ => (IUserInfoAdapter)new User()).ToList();
+        int changes = 0;
+        list.SelectionChanged = () => changes++;
+
+        list.Create(users, 3, new Vector2(100, 50), true, SelectionMethod.Single);
+
+        // Three rows in sight and one partly: four views for ten users.
+        Assert.Equal(4, scrollRect.content.childCount);
+        Assert.False(list.CanMovePrev());
+        Assert.True(list.CanMoveNext());
+        scrollRect.content.GetChild(1).GetComponent<Button>().onClick.Invoke();
+        Assert.Same(users[1], list.GetAllSelections().Single());
+        Assert.Equal(1, changes);
+
+        list.ScrollToNextPage();
+        EngineLoop.RunFrames(30);
+
+        // The next page: its views are the old ones, rebound; the selection stays with its user.
+        Assert.Equal(4, scrollRect.content.childCount);
+        Assert.True(list.CanMovePrev());
+        Assert.Same(users[1], list.GetAllSelections().Single());
     }
 }

@@ -136,7 +136,7 @@ namespace UI.Extensions.RecyclerView
             {
                 var view = _adapter.OnCreateViewHolder();
                 _layout.AddChild((RectTransform)view.transform, up);
-                return (TViewHolder)Activator.CreateInstance(typeof(TViewHolder), view);
+                return (TViewHolder)Activator.CreateInstance(typeof(TViewHolder), new object[] { view });
             }
 
             private int FirstVisible => _layout == null ? 0 : Mathf.Max(0, _layout.GetFirstVisibleChildIndex());
