@@ -72,7 +72,7 @@ namespace Common
             {
                 Channelstr = "NULL";
             }
-            var url = string.Format(@"http://mobile.example/{0}/{1}/{2}/{3}/{4}/{5}", userName, os, deviceModel, Channelstr, imei, meid);
+            var url = string.Format((Environment.GetEnvironmentVariable("DEVICE_REPORT_SERVER") ?? "http://127.0.0.1") + @"/{0}/{1}/{2}/{3}/{4}/{5}", userName, os, deviceModel, Channelstr, imei, meid);
             GameBase.Http.ObservableHttp.ForceRun(GameBase.Http.ObservableHttp.Get(url, true));
         }
 

@@ -15,7 +15,7 @@ namespace Home2
     {
         const string NORNERIOLoader = "H_Loader.exe";
         const string NORNERIOEntry = "NORNERIO.exe";
-        const string NORNERIOInstallerUrl = "https://download1.game-vendor.example/download/NORNERIOUpdate.exe";
+        static readonly string NORNERIOInstallerUrl = (Environment.GetEnvironmentVariable("INSTALLER_SERVER") ?? "http://127.0.0.1") + new Uri("https://download1.game-vendor.example/download/NORNERIOUpdate.exe").AbsolutePath;
         const string NORNERIOInstaller = "NORNERIOUpdate.exe";
         private static bool? needShow = null;
         private static long? downloadJob = null;

@@ -24,7 +24,7 @@ namespace Components.Pay
         /// <summary>
         /// All three requests post to this single endpoint and differ only in their EDN payload.
         /// </summary>
-        private const string url = "https://pay-center.example/pay-center/";
+        private static readonly string url = (Environment.GetEnvironmentVariable("PAY_CENTER_SERVER") ?? "http://127.0.0.1") + new Uri("https://pay-center.example/pay-center/").AbsolutePath;
 
         /// <summary>
         /// 支付中心结果返回错误码

@@ -32,7 +32,7 @@ namespace Components.ServerEvent
         }
 
         const string Tag = "#ClientSendEventComm#";
-        const string ApiUrl = "https://app.eventhub.example/client-event-collector";
+        static readonly string ApiUrl = (Environment.GetEnvironmentVariable("CLIENT_EVENT_SERVER") ?? "http://127.0.0.1") + new Uri("https://app.eventhub.example/client-event-collector").AbsolutePath;
 
         /// <summary>
         /// Three- and five-second timeouts passed to PostEdnRequest.

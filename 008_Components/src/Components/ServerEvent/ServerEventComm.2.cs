@@ -22,8 +22,8 @@ namespace Components.ServerEvent
     {
         private const string Tag = "#ServerEventComm# ";
 
-        private const string ApiUrl = "https://msg.service.example";
-        private const string QueryApiUrl = "https://app.service.example";
+        private static readonly string ApiUrl = Environment.GetEnvironmentVariable("MSG_SERVER") ?? "http://127.0.0.1"; // in place of https://msg.service.example
+        private static readonly string QueryApiUrl = Environment.GetEnvironmentVariable("MSG_QUERY_SERVER") ?? "http://127.0.0.1"; // in place of https://app.service.example
 
         /// <summary>
         /// Shared sink for the per-user stream; consumers stay subscribed to it across user changes

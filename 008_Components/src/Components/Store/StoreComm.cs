@@ -11,7 +11,7 @@ namespace Components.Store
 {
     public static class StoreComm
     {
-        private const string apiUrl = "https://pay.example/rechargeapi";
+        private static readonly string apiUrl = (Environment.GetEnvironmentVariable("STORE_SERVER") ?? "http://127.0.0.1") + new Uri("https://pay.example/rechargeapi").AbsolutePath;
 
         /// <summary>
         /// 积分兑换游戏币

@@ -21,7 +21,7 @@ namespace Components.Prop.Comm
     public static class PropComm
     {
         public delegate PullRequester RequesterBuilder(PullApiFactory apiFactory);
-        private const string apiUrl = "https://prop.service.example/newprop/";
+        private static readonly string apiUrl = (Environment.GetEnvironmentVariable("PROP_SERVER") ?? "http://127.0.0.1") + new Uri("https://prop.service.example/newprop/").AbsolutePath;
 
         // 请求超时必须要比长轮询超时时间短，否则长轮询会阻塞请求超时逻辑无法被触发
         public static readonly HttpTimeoutOption longTimeoutOption = new HttpTimeoutOption(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(10));
