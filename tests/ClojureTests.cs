@@ -122,7 +122,16 @@ public class ClojureTests
         Assert.Equal(83, RT.var("datascript.impl.core", "ISeqable").meta().valAt(RT.keyword(null, "line")));
     }
 
-    const int ChatPort = 37223;
+    static readonly int ChatPort = FreePort();
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
 
     [Fact]
     public void LiveServiceChatUrlAsksTheChatServiceWithTheUsersToken()
