@@ -1,0 +1,119 @@
+// Tests for the game rules of issues 13 and 14 not covered elsewhere: the PHZ settlement (a win's card groups and
+// bonus patterns from the server, the ming-tang list and the all-players balance screen).
+using System.Collections.Generic;
+using System.Linq;
+using PHZ;
+using ScripCardType;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameRulesTests
+{
+    static List<object> ReceivePhz(params string[][] lines)
+    {
+        var comm = new PHZRoomComm();
+        comm.initComm(null, null, false);
+        var queue = new GameBase.EventQueue();
+        var got = new List<object>();
+        queue.AttachHandler(e => got.Add(e.Msg));
+        comm.setCommEventReceiver(queue);
+        foreach (var line in lines)
+        {
+            comm.pushDataList(line.ToList(), 1);
+        }
+        comm.update(0);
+        queue.Update();
+        return got;
+    }
+
+    static T Add<T>(GameObject parent, string name = "x") where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void PhzWinSettlementShowsItsCardGroupsAndMingTangThenTheTotal()
+    {
+        var got = ReceivePhz(
+            new[] { "<sg_Win_PaiXing>", "r", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
+            new[] { "<sg_Win_HuaYang>", "r", "4", "3", "12", "120", "HongHu", "2;13;1", "ZiMo", "1;0;0", "Nothing", "1;0;0" });
+        var paiXing = Assert.IsType<TWinPaiXing>(got[0]);
+        Assert.Equal((21, 3, 2), (paiXing.HuXiTotalCount, paiXing.TunCount, paiXing.SinglePaiXing.Length));
+        Assert.Equal(new[] { 6, 0 }, paiXing.SinglePaiXing.Select(p => p.HuXiCount));
+        var mingTang = Assert.IsType<TWinMingTang>(got[1]);
+        // self-drawn is shown beside the tun count, so it is dropped from the list
+        Assert.Equal(new[] { "HongHu", "Nothing" }, mingTang.MingTangInfos.Select(m => m.MingTangType));
+        Assert.Equal((4, 12, 120), (mingTang.TotalFanCount, mingTang.TotalTunCount, mingTang.TotalBetCount));
+
+        EngineLoop.Reset();
+        new GameObject("audio").AddComponent<PHZAudioSourceMgr>();
+        var root = new GameObject("mingtang");
+        var list = root.AddComponent<MingTangListManager>();
+        list.MingTangList = new List<SingleMingTangInfo>();
+        for (int i = 0; i < 2; i++)
+        {
+            var slot = Add<SingleMingTangInfo>(root, "slot" + i);
+            slot.MingTang = Add<Image>(slot.gameObject);
+            slot.MingTangZiList = Enumerable.Range(0, 13).Select(n => (Sprite)null).ToList();
+            slot.MingTangTypeName = Add<Text>(slot.gameObject);
+            slot.Count = Add<Text>(slot.gameObject);
+            slot.gameObject.SetActive(false);
+            list.MingTangList.Add(slot);
+        }
+        list.TotalCount = Add<Text>(root);
+        list.TotalCount.gameObject.SetActive(false);
+        list.FenDing = new GameObject("fending");
+        list.FenDing.SetActive(false);
+
+        list.UpdateMingTang(mingTang, true, 12, "囤");
+        EngineLoop.RunFrames(120);
+        // red hu shows its name and base plus added count; an unknown pattern leaves its slot hidden
+        Assert.Equal(("红胡", "3"), (list.MingTangList[0].MingTangTypeName.text, list.MingTangList[0].Count.text));
+        Assert.True(list.MingTangList[0].gameObject.activeSelf);
+        Assert.False(list.MingTangList[1].gameObject.activeSelf);
+        Assert.Equal("12", list.TotalCount.text);
+        Assert.True(list.TotalCount.gameObject.activeSelf && list.FenDing.activeSelf);
+    }
+
+    [Fact]
+    public void PhzBalanceFillsEveryRowThenOrdersAllButTheFirstByWonCards()
+    {
+        EngineLoop.Reset();
+        var root = new GameObject("balance");
+        root.SetActive(false);   // its Awake resets the whole screen (camera, canvas, buttons): only its row slots are set here
+        var scene = root.AddComponent<GameBalanceScene>();
+        scene.Tax = Add<Text>(root);
+        scene.PlayerInfos = new List<BalanceSinglePlayer>();
+        for (int i = 0; i < 3; i++)
+        {
+            var row = Add<BalanceSinglePlayer>(root, "row" + i);
+            row.BalanceInfo = new GameObject("info");
+            row.BattleFanRoot = new GameObject("battle");
+            row.winFX = new GameObject("fx");
+            row.WinBG = new GameObject("win");
+            scene.PlayerInfos.Add(row);
+        }
+        typeof(GameBalanceScene).GetField("m_playerInfoStartPos", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(scene, scene.PlayerInfos.Select(r => r.transform.localPosition).ToArray());
+        var chrs = Enumerable.Range(0, 3).Select(i => new GameBase.TGameRoomCharacter()).ToArray();
+        var info = new TBalanceInfo
+        {
+            Tax = 5,
+            PlayerInfoList = new[]
+            {
+                new TBalancePlayerInfo { Character = chrs[0], winCount = -3 },
+                new TBalancePlayerInfo { Character = chrs[1], winCount = -6 },
+                new TBalancePlayerInfo { Character = chrs[2], winCount = 9 },
+            }
+        };
+
+        scene.didReceiveBalanceInfo(info, 0);
+        Assert.Equal("牌局消耗：5", scene.Tax.text);
+        // the first row keeps its place; the others go highest won count first
+        Assert.Equal(new[] { chrs[0], chrs[2], chrs[1] }, scene.PlayerInfos.Select(r => r.Chr));
+        Assert.Equal(new[] { false, true, false }, scene.PlayerInfos.Select(r => r.WinBG.activeSelf));
+    }
+}
