@@ -1,0 +1,273 @@
+// Tests for 008_Components/src/Components folders Activity..Login and the Components root files (issue 10):
+// login through the data center, the data base updater, honor levels.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Components;
+using Common;
+using Components.Avatar;
+using Components.DataCenter;
+using Components.GameEntrance;
+using Components.HonorLevel;
+using Components.User;
+using Components.Network;
+using GameBase;
+using Nornerio.Bamboo.PubSub;
+using Nornerio.Bamboo.Authorization;
+using Nornerio.Bamboo.Network;
+using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.Prop.Data.Stored;
+using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
+using ErrorReason = Nornerio.Bamboo.Authorization.ErrorReason;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+public class ComponentsDTests
+{
+    /// <summary>The sign-in server on this machine: answers each request with (status, body).</summary>
+    sealed class SignInServer : IDisposable
+    {
+        readonly HttpListener _listener = new HttpListener();
+        public readonly List<string> Seen = new List<string>();
+        public int Status = 200;
+        public string Answer = "{}";
+
+        public SignInServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+            probe.Stop();
+            _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            _listener.Start();
+            TokenManager.ServerAddress = $"http://127.0.0.1:{port}";
+            Task.Run(async () =>
+            {
+                while (_listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
+                    lock (Seen)
+                    {
+                        Seen.Add(ctx.Request.Url.AbsolutePath + " " + new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    }
+                    var bytes = Encoding.UTF8.GetBytes(Answer);
+                    ctx.Response.StatusCode = Status;
+                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            });
+        }
+
+        public void Dispose() => _listener.Close();
+    }
+
+    static Exception Run(Task task)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!task.IsCompleted && DateTime.UtcNow < until)
+        {
+            EngineLoop.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(task.IsCompleted, "no answer");
+        return task.Exception?.InnerException;
+    }
+
+    static SignInServer StartLogin()
+    {
+        EngineLoop.Reset();
+        HttpProxy.CommDelegate = BestHttpProxy.RequestDelegate; // as MainScene sets it
+        App.dataUpdater.Init(App.database);                      // as App.Init binds it
+        return new SignInServer();
+    }
+
+    [Fact]
+    public void LoginGoesToTheSignInServerOnThisMachineAndTheDataCenterAnnouncesTheUserOnce()
+    {
+        using var server = StartLogin();
+        server.Answer = "{\"access_token\":\"tok-1\"}";
+        var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var announced = new List<string>();
+        using var sub = App.database.LoginUserChanged.Subscribe(announced.Add);
+
+        var login = TLoginInfo.BuildWithPwd(user, "pw");
+        Assert.Null(Run(App.dataUpdater.SyncUserToken(login)));
+        Assert.Null(Run(App.dataUpdater.SyncUserToken(login)));
+
+        Assert.Equal(user, App.database.LoginUser.userName);
+        Assert.Equal(user, App.database.CurrentUsername);
+        Assert.Equal(new[] { user }, announced);
+        Assert.Equal(2, server.Seen.Count);
+        Assert.StartsWith("/token grant_type=password&username=" + user + "&password=" + login.PasswordMD5, server.Seen[0]);
+    }
+
+    [Theory]
+    [InlineData(401, "{\"error\":\"invalid-credential\"}", ErrorReason.InvalidCredential)]
+    [InlineData(403, "{\"error\":\"locked-user\"}", ErrorReason.LockedUser)]
+    [InlineData(200, "{}", ErrorReason.Unknown)]
+    public void ARefusedLoginLeavesTheDataCenterAsItWas(int status, string answer, ErrorReason reason)
+    {
+        using var server = StartLogin();
+        server.Status = status;
+        server.Answer = answer;
+        var before = App.database.LoginUser.userName;
+        var announced = new List<string>();
+        using var sub = App.database.LoginUserChanged.Subscribe(announced.Add);
+
+        var error = Run(App.dataUpdater.SyncUserToken(TLoginInfo.BuildWithPwd("mallory", "bad")));
+
+        var refused = Assert.IsType<AuthFailedException>(error);
+        Assert.Equal(reason, refused.Error);
+        Assert.Equal(status, refused.ResponseCode);
+        Assert.Equal(before, App.database.LoginUser.userName);
+        Assert.Empty(announced);
+    }
+
+    [Fact]
+    public void UpdaterStoresAUsersInfoAndAnnouncesIt()
+    {
+        EngineLoop.Reset();
+        App.dataUpdater.Init(App.database);
+        var user = "bob-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var seen = new List<UserPropInfo>();
+        using var sub = App.dataUpdater.UserPropInfoEvent.Subscribe(seen.Add);
+
+        var info = new UserPropInfo { userName = user, wuxing = 12, honorLevel = 3 };
+        App.dataUpdater.UpdateUserPropInfo(info);
+
+        var stored = App.database.UserInfos[user];
+        Assert.Same(info, stored.UserInfo);
+        Assert.True(stored.IsUserInfoContainsAll);
+        Assert.Same(info, Assert.Single(seen));
+        // A stored, complete profile is answered from the data center without a request.
+        UserPropInfo cached = null;
+        App.dataUpdater.GetOrSyncUserInfo(user).Subscribe(i => cached = i);
+        Assert.Same(info, cached);
+    }
+
+    [Theory]
+    [InlineData(0, new long[] { 0, 0, 0 })]
+    [InlineData(37, new long[] { 2, 2, 1 })]
+    [InlineData(124, new long[] { 4, 4, 4 })]
+    [InlineData(130, new long[] { 0, 1, 5 })]
+    public void HonorLevelCountsItsSignsInStepsOfFiveWithTheTopSignUnbounded(long level, long[] signs)
+    {
+        var model = new UserPropInfo { userName = "cy", honorLevel = level, honorExperience = 7, honorExpToUpgrade = 10 }
+            .GetHonorLevelModel();
+
+        Assert.Equal(signs, model.LevelSigns);
+        Assert.Equal(level, model.Level);
+        Assert.Equal(3, model.ExpToUpgrade - model.Exp);
+    }
+
+    static UserItem Dress(StoredItemType type, string id, long createdMs, long durationMs = -1) =>
+        new UserItem { Seed = new UserSimpleItemSeed { RawType = type, Id = id, LimitDurationMs = durationMs }, CreatedMs = createdMs };
+
+    [Fact]
+    public void AvatarWearsTheNewestValidDressItemOfEachTypeFromTheUsersData()
+    {
+        EngineLoop.Reset();
+        App.dataUpdater.Init(App.database);
+        App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home }); // as the home scene does
+        var now = App.database.NowMsInPropSvr;
+        var info = new UserPropInfo
+        {
+            userName = "dee",
+            avatarGender = StoredAvatarGenderType.Female,
+            items = new[]
+            {
+                Dress(StoredItemType.Wardrobe_Hair, "femaleGeneric.hair_3.mat2", now - 2000),
+                Dress(StoredItemType.Wardrobe_Hair, "femaleGeneric.hair_5.mat1", now - 1000),
+                Dress(StoredItemType.Wardrobe_Face, "femaleGeneric.face_1.mat3", now - 1000),
+                Dress(StoredItemType.Wardrobe_Clothes, "femaleGeneric.cloth_9.mat1", now - 5000, 1000),
+                Dress(StoredItemType.Wardrobe_Trousers, "maleGeneric.pants_2.mat1", now - 1000),
+            }
+        };
+
+        var set = info.GetAvatarItemSet(App.database);
+
+        string Worn(AvatarCategory c) => set[c].character + "." + set[c].meshId + "." + set[c].matId;
+        Assert.Equal("femaleGeneric.hair_5.mat1", Worn(AvatarCategory.Hair));  // the newest hair
+        Assert.Equal("femaleGeneric.skin_1.mat3", Worn(AvatarCategory.Skin));  // a face is worn as skin
+        Assert.Equal("femaleGeneric.cloth_7.mat2", Worn(AvatarCategory.Cloth)); // expired: the default
+        Assert.Equal(AvatarItemSet.MakeDefault(GameBase.TSex.sxFemale)[AvatarCategory.Pants], set[AvatarCategory.Pants]); // another character's
+    }
+
+    /// <summary>The entrance list view's place on the view PubSub: keeps what it is given.</summary>
+    sealed class EntranceListView : ISubscriber<GameEntranceListViewModel>
+    {
+        public readonly List<GameEntranceListViewModel> Models = new List<GameEntranceListViewModel>();
+        public Task HandleTopic(GameEntranceListViewModel topic) { Models.Add(topic); return Task.CompletedTask; }
+        public Task HandleTopic(object topic) => HandleTopic((GameEntranceListViewModel) topic);
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(GameEntranceListViewModel); }
+    }
+
+    static UserItem Right(ServerGameType game, string server) =>
+        new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server }, CreatedMs = long.MinValue };
+
+    static GameServerCommData Server(ServerGameType game, string name, long bet) =>
+        new GameServerCommData { type = game, name = name, betCount = bet, host = "127.0.0.1", port = 7000 + (int) bet };
+
+    [Fact]
+    public void GameEntranceListsTheUsersGameRightsByServerAndAClickOpensThatGamesRoomScene()
+    {
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        var sceneLoader = typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        sceneLoader.SetValue(null, null); // a new start's scene loader, as in a new player
+        try
+        {
+            Player.Scenes.Install(); // the player's scene table; the app controller is made on first use, as the code does
+
+            App.dataUpdater.Init(App.database);
+            // as HomeSceneController does (the player's Home scene holds no ViewsManager that would start it)
+            App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home });
+            var user = "eve-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));
+            App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
+            {
+                userName = user,
+                items = new[] { Right(ServerGameType.DDZ, "ddz-high"), Right(ServerGameType.DDZ, "ddz-low"), Right(ServerGameType.PDK, "gone") },
+            });
+            App.database.GameServers.Clear();
+            App.database.GameServers.Assoc(ServerGameType.DDZ, new List<GameServerCommData> { Server(ServerGameType.DDZ, "ddz-high", 50), Server(ServerGameType.DDZ, "ddz-low", 5) });
+
+            var pubsub = new PubSub();
+            var view = new EntranceListView();
+            pubsub.Subscribe(view);
+            var scene = new QueuedModelingViewController(pubsub);
+            scene.ViewLoadFinish();
+            new GameEntranceCtrler { parent = scene }.ShowGameEntranceListView();
+
+            var list = Assert.Single(view.Models);
+            Assert.True(list.IsShow);
+            var entrance = Assert.Single(list.Entrances); // the right with no server in the table is left out
+            Assert.Equal(ServerGameType.DDZ, entrance.GameType);
+            Assert.Equal(new[] { "ddz-low", "ddz-high" }, entrance.Servers.Select(s => s.ServerData.name)); // by bet
+
+            list.OnClickServer(entrance.Servers[1]);
+            EngineLoop.RunFrames(10);
+
+            Assert.Equal(GameSigns.DDZ, AppController.GameSign);
+            Assert.Equal("ddz-high", AppController.Instance.JoinServerInfo.m_ServerName);
+            Assert.Equal("RoomDDZ", Player.Scenes.Built.Last());
+        }
+        finally
+        {
+            Components.Clojure.ClojureHelper.StopREPL();
+            sceneLoader.SetValue(null, null);
+            typeof(AppController).GetField("_gs", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;
+            Debug.WriteToConsole = true;
+        }
+    }
+}
