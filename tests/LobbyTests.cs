@@ -150,4 +150,38 @@ public class LobbyTests
         EngineLoop.RunSeconds(3.5f);
         Assert.True(toast == null);   // destroyed three seconds after it hid
     }
+
+    [Fact]
+    public void SceneLoaderSwapsHomeForTheGamesRoomSceneAndDefersALoadAskedMeanwhile()
+    {
+        var events = new List<string>();
+        try
+        {
+            Player.Scenes.Install();
+            Player.Scenes.Start();
+            EngineLoop.RunFrames(600);
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+
+            var loader = SceneLoader.Instance;
+            using var a = loader.OnSceneUnload.Subscribe(s => events.Add("unload " + s));
+            using var b = loader.OnSceneLoad.Subscribe(s => events.Add("load " + s));
+            using var c = loader.OnSceneLoadFinish.Subscribe(s => events.Add("finish " + s));
+            // the room scene is chosen by the game's type: DDZ's is RoomDDZ
+            typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "3DDDZ");
+            loader.Load(SceneType.RoomScene);
+            Assert.Null(loader.Load(SceneType.Home));   // asked while loading: waits for the room to finish
+            Assert.Equal(SceneType.RoomScene, loader.NowSceneName);
+            EngineLoop.RunFrames(3);
+            Assert.Equal(new[] { "unload Home", "load RoomScene", "finish RoomScene" }, events.GetRange(0, 3));
+            EngineLoop.RunFrames(5);
+            Assert.Equal(new[] { "unload RoomScene", "load Home", "finish Home" }, events.GetRange(3, 3));
+            Assert.Equal(SceneType.RoomScene, loader.LastSceneName);
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            Debug.unityLogger.logEnabled = true;
+            typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+    }
 }
