@@ -3,6 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Reflection;
 using Common.GameModel;
 using Common.GameModel.Flag;
@@ -182,6 +187,114 @@ public class LobbyTests
         {
             Debug.unityLogger.logEnabled = true;
             typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+    }
+
+    // A server on this machine: answers each request with what `answer` gives for "METHOD /path body".
+    static HttpListener Serve(Func<string, (int, string)> answer, out string address)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new HttpListener();
+        address = $"http://127.0.0.1:{port}";
+        server.Prefixes.Add(address + "/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                var (code, text) = answer(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath + " " +
+                                          new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                var bytes = Encoding.UTF8.GetBytes(text);
+                ctx.Response.StatusCode = code;
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        return server;
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            EngineLoop.RunFrames(1);
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    [Theory]
+    [InlineData(200, "{\"share\":{\"title\":\"T\",\"autoPopupTime\":0,\"titles\":[\"a\"],\"contents\":[\"b\"]},\"dislikes\":[{\"key\":\"ui\",\"text\":\"x\"}]}", "T", 1)]
+    [InlineData(404, "", Home.HomeConfig.csShareTitle, 4)]       // no config on the server: the built-in one
+    [InlineData(200, "not json", Home.HomeConfig.csShareTitle, 4)]
+    public void HomeControllerTakesTheLobbyConfigFromTheServerOrItsDefaults(int code, string body, string title, int dislikes)
+    {
+        string seen = null;
+        using var server = Serve(r => { seen = r; return (code, body); }, out var address);
+        var old = Home.HomeConfigComm.ConfigServer;
+        Home.HomeConfigComm.ConfigServer = address;
+        try
+        {
+            Home.HomeController updated = null;
+            var home = new GameObject("home").AddComponent<Home.HomeController>();
+            using var sub = Home.HomeController.OnConfigUpdate.Subscribe(h => updated = h);
+            RunUntil(() => updated == home);
+
+            Assert.Same(home, updated);
+            Assert.StartsWith("GET /androidApk/HomeConfig.json", seen);
+            Assert.Equal(title, home.GetShareTitle());
+            Assert.Equal(dislikes, home.DislikeOptions.Length);
+            Assert.Equal(code != 200 || body == "not json", home.ShareConfig.IsAutoPopup());
+        }
+        finally
+        {
+            Home.HomeConfigComm.ConfigServer = old;
+        }
+    }
+
+    [Fact]
+    public void GameRecordListIsReadFromTheRecordServerWithTheUsersToken()
+    {
+        var seen = new List<string>();
+        using var server = Serve(r =>
+        {
+            lock (seen) seen.Add(r);
+            if (r.StartsWith("POST /token"))
+                return (200, "{\"access_token\":\"tok-ann\"}");
+            return (200, "[{\"record/id\":\"r1\",\"record/label-count\":{\"label.type/star\":3},\"record/labels\":[\"label.type/star\"]}," +
+                         "{\"record/id\":\"r2\",\"record/labels\":[\"label.type/upload\"]}]");
+        }, out var address);
+        var oldAuth = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        var oldRecord = Home.GameRecordComm.RecordServer;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = address;
+        Home.GameRecordComm.RecordServer = address;
+        var oldProxy = Nornerio.Bamboo.Network.HttpProxy.CommDelegate;
+        Nornerio.Bamboo.Network.HttpProxy.CommDelegate = Components.Network.BestHttpProxy.RequestDelegate;   // as MainScene sets it
+        try
+        {
+            Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("ann-" + Guid.NewGuid().ToString("N"), "pw"));
+            Home.RecordData[] records = null;
+            Exception error = null;
+            Home.GameRecordComm.GetUploadedRecord("ann").Subscribe(r => records = r.ToArray(), e => error = e);
+            RunUntil(() => records != null || error != null);
+
+            Assert.Null(error);
+            Assert.Equal(new[] { "r1", "r2" }, records.Select(r => r.id));
+            Assert.Equal((3, true), (records[0].like_count, records[0].i_like_it));
+            Assert.Equal((0, false), (records[1].like_count, records[1].i_like_it));
+            Assert.Contains(seen, r => r.StartsWith("POST /token") && r.Contains("grant_type=password"));
+            Assert.Contains(seen, r => r.StartsWith("POST /") && r.Contains("record-list") && r.Contains("ann"));
+        }
+        finally
+        {
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldAuth;
+            Home.GameRecordComm.RecordServer = oldRecord;
+            Nornerio.Bamboo.Network.HttpProxy.CommDelegate = oldProxy;
         }
     }
 }
