@@ -297,4 +297,59 @@ public class LobbyTests
             Nornerio.Bamboo.Network.HttpProxy.CommDelegate = oldProxy;
         }
     }
+
+    [Fact]
+    public void MitedexRoundsBirdsAndScoresComeThroughTheRoomCommIntoTheRoom()
+    {
+        var comm = new MITEDEX.Comm.MITEDEXRoomComm();
+        comm.initComm(null, null, false);
+        var queue = new GameBase.EventQueue();
+        var got = new List<object>();
+        queue.AttachHandler(e => got.Add(e.Msg));
+        comm.setCommEventReceiver(queue);
+        foreach (var line in new[]
+        {
+            new[] { "<sg_Birds_Rule>", "1", "8" },
+            new[] { "<sg_Select_Action>", "r", "2", "9", "14", "1", "0", "14;1" },
+            new[] { "<sg_Jin_Pai>", "r", "1", "5;5" },
+            new[] { "<sg_Bird_Pai>", "r", "1;5;9", "5" },
+            new[] { "<sg_Win_Fan>", "r", "1", "9", "2", "3", "ZiMo", "4", "QingKou", "0", "4" },
+        })
+            comm.pushDataList(line.ToList(), 0);
+        comm.update(0);
+        queue.Update();
+
+        GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
+        var data = new MITEDEX.MITEDEXRoomData { m_SeatIdx = 0 };
+        var room = new MITEDEX.MITEDEXRoomController();
+        room.initCommData(data);
+        var pushed = new List<object>();
+        room.pushToView = vm => pushed.Add(vm.modelData);
+
+        var rule = Assert.IsType<MITEDEX.Comm.Resp.BirdRule>(got[0]);
+        room.recvBirdRule(rule, 0);
+        Assert.Equal((8, MITEDEX.Comm.BirdRuleType.Fan1Niao), (data.RemainTileCount, data.BirdData.ruleType));
+        Assert.Contains(pushed, m => m.GetType().Name == "GameRuleModel");
+
+        var offer = Assert.IsType<MITEDEX.Comm.Resp.SelectAction>(got[1]);
+        Assert.Equal((2, 9, 14, true, false), (offer.seatIndex, offer.actionKey, offer.tileCode, offer.canPeng, offer.canWin));
+        Assert.Equal(14, Assert.Single(offer.gangList).tileCode);
+
+        room.recvJinPai(Assert.IsType<MITEDEX.Comm.Resp.JinPai>(got[2]), 0);
+        var birds = Assert.IsType<MITEDEX.Comm.Resp.BirdPai>(got[3]);
+        room.recvBird(birds, 0);
+        room.recvBird(birds, 0);   // a repeat replaces the birds, it does not add to them
+        Assert.Equal(new[] { 1, 5, 9 }, data.BirdData.tiles);
+        Assert.Equal(new[] { 5 }, data.BirdData.hits);
+
+        var fan = Assert.IsType<MITEDEX.Comm.Resp.WinFan>(got[4]);
+        Assert.Equal(new[] { "ZiMo", "QingKou" }, fan.winTypes);
+        room.recvWinFan(fan, 0);
+        var balance = Assert.IsType<MITEDEX.MITEDEXBalanceData>(data.BalanceData);
+        var seat = data.SeatIndexToSeatType(1);
+        Assert.Equal((9, 2, 3, 4), (balance.totalScore[(int)seat], balance.jinScore[(int)seat], balance.birdScore[(int)seat], balance.paiScore[(int)seat]));
+        Assert.True(balance.IsZiMo(seat) && balance.IsShaGui(seat));
+        Assert.Equal(new[] { 5, 5 }, balance.jinCards[(int)data.SeatIndexToSeatType(1)]);
+        Assert.Equal(3, data.BirdData.birdScore);
+    }
 }
