@@ -352,4 +352,38 @@ public class LobbyTests
         Assert.Equal(new[] { 5, 5 }, balance.jinCards[(int)data.SeatIndexToSeatType(1)]);
         Assert.Equal(3, data.BirdData.birdScore);
     }
+
+    [Fact]
+    public void Nornerio2DLauncherGuidesToTheInstalledLobbyThreeTimesAUser()
+    {
+        // the 2D lobby sits one folder above the app's own folder
+        var root = Path.GetDirectoryName(Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]));
+        var loader = Path.Combine(root, "H_Loader.exe");
+        var needShow = typeof(Home2.NORNERIO2DLauncher).GetField("needShow", BindingFlags.Static | BindingFlags.NonPublic);
+        try
+        {
+            needShow.SetValue(null, null);
+            Assert.False(Home2.NORNERIO2DLauncher.NeedShowGuide());   // nothing installed: no guide
+            Player.Scenes.Install();
+            Player.Scenes.Start();
+            EngineLoop.RunFrames(600);
+            Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("guide-" + Guid.NewGuid().ToString("N"), "pw"));
+            File.WriteAllText(loader, "");
+
+            var shown = new List<bool>();
+            for (int i = 0; i < 4; i++)
+            {
+                shown.Add(Home2.NORNERIO2DLauncher.NeedShowGuide());
+                Assert.Equal(shown[i], Home2.NORNERIO2DLauncher.NeedShowGuide());   // asked again: the same answer
+                needShow.SetValue(null, null);   // as a change of user clears it
+            }
+            Assert.Equal(new[] { true, true, true, false }, shown);
+        }
+        finally
+        {
+            needShow.SetValue(null, null);
+            File.Delete(loader);
+            Debug.unityLogger.logEnabled = true;
+        }
+    }
 }
