@@ -36,6 +36,17 @@ public class LobbyTests
         f.SetValue(target, value);
     }
 
+    // Signs the user in on the app's database; the returned value signs them out again (a later start begins signed out).
+    static IDisposable SignIn(string user)
+    {
+        Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
+        return Disposable.Create(() => typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser")
+            .SetValue(Components.App.database, default(GameBase.TLoginInfo)));
+    }
+
+    static void FreshSceneLoader() =>
+        typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
     static Transform Seats(int count, params (string path, Type type)[] parts)
     {
         var seats = new GameObject("seats").transform;
@@ -162,12 +173,14 @@ public class LobbyTests
         var events = new List<string>();
         try
         {
+            FreshSceneLoader();
             Player.Scenes.Install();
-            Player.Scenes.Start();
-            EngineLoop.RunFrames(600);
+            Assert.NotNull(Common.AppController.Instance);   // made from its prefab; it tells when a scene is loaded
+            var loader = SceneLoader.Instance;
+            loader.Load(SceneType.Home);
+            EngineLoop.RunFrames(3);
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
 
-            var loader = SceneLoader.Instance;
             using var a = loader.OnSceneUnload.Subscribe(s => events.Add("unload " + s));
             using var b = loader.OnSceneLoad.Subscribe(s => events.Add("load " + s));
             using var c = loader.OnSceneLoadFinish.Subscribe(s => events.Add("finish " + s));
@@ -185,7 +198,8 @@ public class LobbyTests
         }
         finally
         {
-            Debug.unityLogger.logEnabled = true;
+            FreshSceneLoader();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
             typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
     }
@@ -277,7 +291,7 @@ public class LobbyTests
         Nornerio.Bamboo.Network.HttpProxy.CommDelegate = Components.Network.BestHttpProxy.RequestDelegate;   // as MainScene sets it
         try
         {
-            Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("ann-" + Guid.NewGuid().ToString("N"), "pw"));
+            using var signedIn = SignIn("ann-" + Guid.NewGuid().ToString("N"));
             Home.RecordData[] records = null;
             Exception error = null;
             Home.GameRecordComm.GetUploadedRecord("ann").Subscribe(r => records = r.ToArray(), e => error = e);
@@ -364,10 +378,7 @@ public class LobbyTests
         {
             needShow.SetValue(null, null);
             Assert.False(Home2.NORNERIO2DLauncher.NeedShowGuide());   // nothing installed: no guide
-            Player.Scenes.Install();
-            Player.Scenes.Start();
-            EngineLoop.RunFrames(600);
-            Components.App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd("guide-" + Guid.NewGuid().ToString("N"), "pw"));
+            using var signedIn = SignIn("guide-" + Guid.NewGuid().ToString("N"));
             File.WriteAllText(loader, "");
 
             var shown = new List<bool>();
@@ -383,7 +394,7 @@ public class LobbyTests
         {
             needShow.SetValue(null, null);
             File.Delete(loader);
-            Debug.unityLogger.logEnabled = true;
+            Debug.unityLogger.logEnabled = true;   // the app controller made on the way turns it off
         }
     }
 }
