@@ -149,9 +149,11 @@ public class ClojureTests
             listener.Start();
             Task.Run(async () =>
             {
-                for (int i = 0; i < 2; i++)
+                // every request is answered while the test runs (the app's own updater may ask for a token too)
+                while (listener.IsListening)
                 {
-                    var ctx = await listener.GetContextAsync();
+                    HttpListenerContext ctx;
+                    try { ctx = await listener.GetContextAsync(); } catch (Exception) { return; }
                     string answer = "{\"access_token\":\"t0\"}";
                     if (ctx.Request.Url.AbsolutePath != "/token")
                     {
