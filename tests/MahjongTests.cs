@@ -247,4 +247,99 @@ public class MahjongTests
         Assert.Equal((1, 12, 2, 10), (fan.seatIndex, fan.totalScore, fan.qishouhuScore, fan.normalScore));
         Assert.Equal(new[] { "PengPengHu", "QingYiSe" }, fan.winInfos.Select(w => w.type));
     }
+
+    // A CSMJ room joined from the hall's data (seat 0, a chip server) as RoomControllerAdapter joins it; the
+    // server's lines go through the room comm and its event queue to the controller, as the program wires them.
+    static (CSMJ.Logic.CSMJRoomController, List<object>) CsmjRoomAfter(params string[][] lines)
+    {
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        // The room reads App's parts (its hyperlink opener, user database) that App.Init sets up: the start runs it.
+        if (Components.App.GameHyperlinkOpener == null)
+        {
+            bool logWasOn = Debug.unityLogger.logEnabled;
+            Player.Scenes.Install();
+            Player.Scenes.Start();
+            EngineLoop.RunFrames(900);
+            Components.Clojure.ClojureHelper.StopREPL();
+            Debug.unityLogger.logEnabled = logWasOn;
+        }
+        // The app controller lives through the run; the game's table size is set once it is there.
+        Assert.NotNull(Common.AppController.Instance);
+        GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
+        var server = new GameBase.TGameServerBase();
+        server.reset();
+        server.m_MoneyType = GameBase.TMoneyType.mtChip;
+        var hall = new GameBase.HallCommDataBase();
+        hall.initWithEntranceDataBase(GameBase.TLoginInfo.BuildWithPwd("me", "pw"), server);
+        hall.m_JoinedRoom.seatIdx = 0;
+        hall.m_JoinedRoom.roomName = "r";
+        var data = new CSMJ.Logic.CSMJRoomData();
+        var room = new CSMJ.Logic.CSMJRoomController();
+        room.initCommData(data, hall);
+        var pushed = new List<object>();
+        room.pushToView = vm => pushed.Add(vm.modelData);
+        room.PushToComm = m => { };
+        room.restartGame();
+
+        var comm = new CSMJ.Logic.CSMJRoomComm();
+        comm.initComm(null, null, false);
+        var queue = new GameBase.EventQueue();
+        queue.Register(room);
+        comm.setCommEventReceiver(queue);
+        foreach (var line in lines)
+            comm.pushDataList(line.ToList(), 0);
+        comm.update(0);
+        queue.Update();
+        return (room, pushed);
+    }
+
+    [Fact]
+    public void CsmjSettlementTotalsComeFromTheRoundsResult()
+    {
+        // Seat 1 wins on seat 2's discard: 2 for an opening hand (qishou hu) and 6 for the hand (peng peng hu),
+        // 8 in all (a total with an opening hand stays within 10); seat 2 pays them. Chips: +800 and -800.
+        var (room, pushed) = CsmjRoomAfter(
+            new[] { "<sg_Win_Pai>", "r", "1", "2", "14" },
+            new[] { "<sg_Win_Fan>", "r", "1", "8", "2", "6", "PengPengHu", "6" },
+            new[] { "<sg_Win_Fan>", "r", "2", "-8", "0", "-8" },
+            new[] { "<sg_Win_Fan>", "r", "0", "0", "0", "0" },
+            new[] { "<sg_Win_Fan>", "r", "3", "0", "0", "0" },
+            new[] { "<sg_Win_MoneyChange>", "r", "0", "800", "-800", "0" },
+            new[] { "<sg_Win_Balance>", "r" });
+        // The bird view calls back when its (here no) birds have flown; then the settlement opens.
+        pushed.OfType<CSMJ.Messages.ZhaNiaoModel>().Single().onFinish();
+
+        var balance = pushed.OfType<Mahjong.Balance.BalanceModel>().Single();
+        // Highest score first: the winner, the two bystanders at 0, the payer.
+        Assert.Equal(new[] { 8, 0, 0, -8 }, balance.playerBalances.Select(b => b.gameScore));
+        var winner = Assert.IsType<CSMJ.Logic.CSMJPlayerBalance>(balance.playerBalances[0]);
+        Assert.True(winner.isWinner && !winner.isZimo && !winner.isPao);
+        // With an opening hand the base shown is the normal score alone.
+        Assert.True(winner.HasQiShouHu);
+        Assert.Equal((6, 2), (winner.baseScore, winner.qishouhuScore));
+        Assert.Equal(new[] { "PengPengHu 6" }, winner.winStyleInfos.Select(w => w.raw + " " + w.score));
+        Assert.Equal(800, winner.WonChip);
+        var payer = (CSMJ.Logic.CSMJPlayerBalance)balance.playerBalances[3];
+        Assert.True(payer.isPao && !payer.isWinner);
+        Assert.Equal((-8, -800L), (payer.baseScore, payer.WonChip));
+    }
+
+    [Fact]
+    public void CsmjDrawnRoundOpensNoSettlementAndGoesOnToTheNextRound()
+    {
+        var (room, pushed) = CsmjRoomAfter(
+            new[] { "<sg_Win_None>", "r" },
+            new[] { "<sg_Win_Balance>", "r" });
+        new GameObject("TileManager").AddComponent<TileManager>();   // the room scene's tiles, which the close clears
+        bool next = false;
+        room.OnBalanceFinish = () => next = true;
+
+        Assert.True(pushed.OfType<Mahjong.Model.GameOverModel>().Single().isDrawGame);
+        // No birds, no settlement: the balance closes after the delay and the next round is prepared.
+        Assert.Empty(pushed.OfType<CSMJ.Messages.ZhaNiaoModel>());
+        pushed.OfType<Common.GameModel.DelayTimeModel>().Last().onDelayEnd();
+        Assert.True(next);
+        Assert.Empty(pushed.OfType<Mahjong.Balance.BalanceModel>());
+    }
 }
