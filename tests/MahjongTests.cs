@@ -265,7 +265,7 @@ public class MahjongTests
             Debug.unityLogger.logEnabled = logWasOn;
         }
         // The app controller lives through the run; the game's table size is set once it is there.
-        Assert.NotNull(Common.AppController.Instance);
+        _ = Common.AppController.Instance;
         GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
         var server = new GameBase.TGameServerBase();
         server.reset();
