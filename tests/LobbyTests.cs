@@ -274,6 +274,8 @@ public class LobbyTests
     [Fact]
     public void GameRecordListIsReadFromTheRecordServerWithTheUsersToken()
     {
+        // the calls start on the player's thread, as in Unity, so their continuations come back to it
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
         var seen = new List<string>();
         using var server = Serve(r =>
         {

@@ -255,15 +255,7 @@ public class MahjongTests
         EngineLoop.Reset();
         Debug.WriteToConsole = false;
         // The room reads App's parts (its hyperlink opener, user database) that App.Init sets up: the start runs it.
-        if (Components.App.GameHyperlinkOpener == null)
-        {
-            bool logWasOn = Debug.unityLogger.logEnabled;
-            Player.Scenes.Install();
-            Player.Scenes.Start();
-            EngineLoop.RunFrames(900);
-            Components.Clojure.ClojureHelper.StopREPL();
-            Debug.unityLogger.logEnabled = logWasOn;
-        }
+        StartTests.RunTheStartOnce();
         // The app controller lives through the run; the game's table size is set once it is there.
         _ = Common.AppController.Instance;
         GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
