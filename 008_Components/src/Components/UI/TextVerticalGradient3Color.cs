@@ -20,24 +20,9 @@ namespace Components.UI
             {
                 return;
             }
-            var vertex = new UIVertex();
-            float top = float.MinValue, bottom = float.MaxValue;
-            for (int i = 0; i < vh.currentVertCount; i++)
-            {
-                vh.PopulateUIVertex(ref vertex, i);
-                top = Mathf.Max(top, vertex.position.y);
-                bottom = Mathf.Min(bottom, vertex.position.y);
-            }
-            float height = top - bottom;
-            for (int i = 0; i < vh.currentVertCount; i++)
-            {
-                vh.PopulateUIVertex(ref vertex, i);
-                var t = height > 0 ? (vertex.position.y - bottom) / height : 1f;
-                vertex.color = t < 0.5f
-                    ? Color.Lerp(colorBottom, colorCenter, t * 2f)
-                    : Color.Lerp(colorCenter, colorTop, (t - 0.5f) * 2f);
-                vh.SetUIVertex(vertex, i);
-            }
+            TextVerticalGradientColor.ColorByHeight(vh, t => t < 0.5f
+                ? Color.Lerp(colorBottom, colorCenter, t * 2f)
+                : Color.Lerp(colorCenter, colorTop, (t - 0.5f) * 2f));
         }
     }
 }

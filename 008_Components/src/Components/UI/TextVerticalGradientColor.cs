@@ -29,6 +29,15 @@ namespace Components.UI
             {
                 return;
             }
+            ColorByHeight(vh, t => Color.Lerp(colorBottom, colorTop, t));
+        }
+
+        /// <summary>
+        /// Gives each vertex the colour at its height: t is 0 at the bottom of the text and 1 at its top (1 for a
+        /// text with no height).
+        /// </summary>
+        internal static void ColorByHeight(VertexHelper vh, System.Func<float, Color> colorAt)
+        {
             var vertex = new UIVertex();
             float top = float.MinValue, bottom = float.MaxValue;
             for (int i = 0; i < vh.currentVertCount; i++)
@@ -41,8 +50,7 @@ namespace Components.UI
             for (int i = 0; i < vh.currentVertCount; i++)
             {
                 vh.PopulateUIVertex(ref vertex, i);
-                var t = height > 0 ? (vertex.position.y - bottom) / height : 1f;
-                vertex.color = Color.Lerp(colorBottom, colorTop, t);
+                vertex.color = colorAt(height > 0 ? (vertex.position.y - bottom) / height : 1f);
                 vh.SetUIVertex(vertex, i);
             }
         }
