@@ -102,7 +102,15 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+        // As Unity documents it: the object it is called on is searched whatever its active state.
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            var own = GetComponent(type);
+            if (own != null) return own;
+            var result = new List<Component>();
+            foreach (var child in transform.m_Children) Collect(child.gameObject, type, includeInactive, result);
+            return result.FirstOrDefault();
+        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>()); }

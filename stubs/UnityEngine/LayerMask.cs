@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.LayerMask, JsonUtility): layer bits, and JSON of an object's serialized
 // fields (read and written with LitJson's reader and writer).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -71,10 +72,25 @@ namespace UnityEngine
                 if (d.IsArray) for (int i = 0; i < d.Count; i++) list.Add(Read(d[i], type.GetGenericArguments()[0], null));
                 return list;
             }
-            if (typeof(Object).IsAssignableFrom(type)) return existing;
+            if (typeof(Object).IsAssignableFrom(type)) return d.IsObject && s_ObjectReader != null ? s_ObjectReader(d, type) : existing;
             var obj = existing ?? Activator.CreateInstance(type, true);
             Fill(obj, d);
             return obj;
+        }
+
+        // Set while Resources reads a shipped asset: resolves a field that points at an object (an asset, a blank
+        // placeholder, an object of the prefab). Unity's JsonUtility reads no object references.
+        [ThreadStatic] internal static Func<LitJson.JsonData, Type, object> s_ObjectReader;
+
+        // A serialized field, else a settable property (a placeholder prefab's values: a Text's text, ...).
+        internal static bool SetMember(object target, string name, LitJson.JsonData d)
+        {
+            var f = Fields(target.GetType()).FirstOrDefault(x => x.Name == name);
+            if (f != null) { f.SetValue(target, Read(d, f.FieldType, f.GetValue(target))); return true; }
+            var p = target.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+            if (p == null || !p.CanWrite) return false;
+            p.SetValue(target, Read(d, p.PropertyType, p.CanRead ? p.GetValue(target) : null));
+            return true;
         }
 
         static object Scalar(LitJson.JsonData d) =>

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): there are no built assets, so a
 // load answers null as Unity does for a missing one. Only what is shipped as a file under one of Resources.Roots
 // (default: a Resources folder beside the program) is found: a text asset (any file), a ScriptableObject asset
-// whose serialized fields are kept as JSON (`<path>.json`), or a blank placeholder prefab that names the components
-// its root object holds (`<path>.prefab.json`: {"components": ["Namespace.Type", ...]}); a prefab is an asset, not in
-// any scene, until it is instantiated.
+// whose serialized fields are kept as JSON (`<path>.json`), or a blank placeholder prefab (`<path>.prefab.json`): its
+// root object's components, each a type name or {"type": ..., "fields": {...}}, and its "children", each with a
+// "name", "active" (default true), components and children of its own. A field that points at an object is written
+// {"ref": "Child/Path"} (in the prefab; "" is the root), {"asset": "path"} (under Resources) or {"blank": "name"} (a
+// blank placeholder: no art is shipped). A prefab is an asset, not in any scene, until it is instantiated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,9 +35,15 @@ namespace UnityEngine
                 var file = files.FirstOrDefault(f => f != prefabFile);
                 if (file == null || !text && !asset) continue;
                 if (text) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-                var so = (ScriptableObject)JsonUtility.FromJson(File.ReadAllText(file), systemTypeInstance);
-                so.name = Path.GetFileName(path);
-                return so;
+                var saved = JsonUtility.s_ObjectReader;
+                JsonUtility.s_ObjectReader = AssetReference;
+                try
+                {
+                    var so = (ScriptableObject)JsonUtility.FromJson(File.ReadAllText(file), systemTypeInstance);
+                    so.name = Path.GetFileName(path);
+                    return so;
+                }
+                finally { JsonUtility.s_ObjectReader = saved; }
             }
             return null;
         }
@@ -43,14 +51,71 @@ namespace UnityEngine
         {
             var data = LitJson.JsonMapper.ToObject(File.ReadAllText(file));
             var go = new GameObject(name, true);
-            if (data.ContainsKey("components"))
-                foreach (LitJson.JsonData typeName in data["components"])
-                {
-                    var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)typeName)).FirstOrDefault(t => t != null);
-                    if (type == null) Debug.LogError($"prefab {name}: no component {typeName}");
-                    else go.AddComponent(type);
-                }
+            var fields = new List<(Component, LitJson.JsonData)>();
+            Build(go, data, fields);
+            var saved = JsonUtility.s_ObjectReader;
+            JsonUtility.s_ObjectReader = (d, type) => PrefabReference(go, d, type);
+            try
+            {
+                foreach (var (component, values) in fields)
+                    foreach (var key in values.Keys)
+                        if (!JsonUtility.SetMember(component, key, values[key]))
+                            Debug.LogError($"prefab {name}: {component.GetType().Name} has no field {key}");
+            }
+            finally { JsonUtility.s_ObjectReader = saved; }
             return go;
+        }
+
+        // An object of the prefab: {"name", "active", "components": ["Type" | {"type", "fields"}], "children": [...]}
+        static void Build(GameObject go, LitJson.JsonData data, List<(Component, LitJson.JsonData)> fields)
+        {
+            if (data.ContainsKey("active") && !(bool)data["active"]) go.m_ActiveSelf = false;
+            if (data.ContainsKey("components"))
+                foreach (LitJson.JsonData entry in data["components"])
+                {
+                    string typeName = entry.IsString ? (string)entry : (string)entry["type"];
+                    var type = FindType(typeName);
+                    if (type == null) { Debug.LogError($"prefab {go.name}: no component {typeName}"); continue; }
+                    var component = go.GetComponent(type) ?? go.AddComponent(type);
+                    if (entry.IsObject && entry.ContainsKey("fields")) fields.Add((component, entry["fields"]));
+                }
+            if (data.ContainsKey("children"))
+                foreach (LitJson.JsonData childData in data["children"])
+                {
+                    var child = new GameObject((string)childData["name"], true);
+                    child.transform.SetParent(go.transform, false);
+                    Build(child, childData, fields);
+                }
+        }
+
+        static Type FindType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+
+        // A field that points at an object: {"ref": "Child/Path"} in the prefab ("" is its root), {"asset": "path"}
+        // under Resources, or {"blank": "name"}, a blank placeholder of the field's type (no art is shipped).
+        static object PrefabReference(GameObject root, LitJson.JsonData d, Type type)
+        {
+            if (d.ContainsKey("ref"))
+            {
+                var path = (string)d["ref"];
+                var t = path.Length == 0 ? root.transform : root.transform.Find(path);
+                if (t == null) { Debug.LogError($"prefab {root.name}: no object {path}"); return null; }
+                if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
+                return t.gameObject.GetComponent(type);
+            }
+            return AssetReference(d, type);
+        }
+
+        static object AssetReference(LitJson.JsonData d, Type type)
+        {
+            if (d.ContainsKey("asset")) return Load((string)d["asset"], type);
+            if (d.ContainsKey("blank"))
+            {
+                var blank = (Object)Activator.CreateInstance(type, true);
+                blank.name = (string)d["blank"];
+                return blank;
+            }
+            return null;
         }
 
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
