@@ -1,6 +1,8 @@
-// Tests for the match-three view layer (007_ComponentsGameMatchThreeView) over its model.
+// Tests for the match-three view layer (007_ComponentsGameMatchThreeView) over its model, and the match-three scene
+// (issue 20).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Components.EventHubSystem;
@@ -98,5 +100,47 @@ public class MatchThreeTests
 
         button.onClick.Invoke();
         Assert.IsType<ClickRestartEvent>(Assert.Single(hub.Published));
+    }
+
+    [Fact]
+    public void TheMatchThreeSceneStartsTheFirstLevelAndStartsItAgainOnARestart()
+    {
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        StartTests.RunTheStartOnce();
+        var starts = 0;
+        using var watch = new EventHub(Components.App.viewModelPubsub);
+        watch.Subscribe<GameStart>(e => { starts++; return Task.CompletedTask; });
+        try
+        {
+            Player.Scenes.Install();
+            _ = Common.AppController.Instance;   // it tells the scene loader when a scene is loaded
+            // As GameLoader.EnterLocalGame loads it once its cut scene (a popup, not shipped yet) has faded in.
+            SceneLoader.Instance.Load(SceneType.XiaoXiaoLe, true);
+            EngineLoop.RunFrames(3);
+            Assert.Equal("XiaoXiaoLe", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            // The first shipped level: a 3x3 board, every cell holding a block.
+            Assert.Equal(1, starts);
+            var blocks = UnityEngine.Object.FindObjectsOfType<BlockView>();
+            Assert.Equal(9, blocks.Length);
+            Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<FloorView>().Length);
+
+            int restarts() => GameAnalyticsSDK.GameAnalytics.Events.Count(e => e.Text == "match3:restart");
+            int restartsBefore = restarts();
+            UnityEngine.Object.FindObjectOfType<RestartView>().GetComponent<Button>().onClick.Invoke();
+            EngineLoop.RunFrames(1);
+
+            Assert.Equal(2, starts);
+            Assert.Equal(restartsBefore + 1, restarts());   // the scene's views have the scene hub once
+            Assert.All(blocks, b => Assert.True(b == null));   // the board is built anew
+            Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<BlockView>().Length);
+        }
+        finally
+        {
+            EngineLoop.Reset();
+            typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+        }
     }
 }

@@ -15,6 +15,7 @@ namespace Player
         static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>
         {
             { "ApplicationEntryScenes", WireLoadingScreen },
+            { "XiaoXiaoLe", WireMatchThree },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -41,6 +42,29 @@ namespace Player
             Set(entry, "versionTxt", Child(root, "Version").AddComponent<Text>());
 
             root.AddComponent<LoadingScreenPrinter>().Watch(status, fill.rectTransform);
+        }
+
+        // The match-three board: the level map view (its cell layout config, the block and floor prefabs, the roots
+        // their views go under) and the restart button's view.
+        static void WireMatchThree(GameObject root)
+        {
+            var mapObject = Child(root, "LevelMap");
+            var map = mapObject.AddComponent(Scenes.FindType("Components.Game.MatchThree.View.LevelMapView"));
+            Set(map, "LevelMapViewConfig", ScriptableObject.CreateInstance(Scenes.FindType("Components.Game.MatchThree.View.Config.LevelMapViewConfig")));
+            Set(map, "BlockViewPrefab", Prefab("MatchThree/BlockView", "Components.Game.MatchThree.View.BlockView"));
+            Set(map, "FloorViewPrefab", Prefab("MatchThree/FloorView", "Components.Game.MatchThree.View.FloorView"));
+            Set(map, "BlockRoot", Child(mapObject, "Blocks").transform);
+            Set(map, "FloorRoot", Child(mapObject, "Floors").transform);
+
+            var restartObject = Child(root, "Restart");
+            var button = restartObject.AddComponent<Button>();
+            Set(restartObject.AddComponent(Scenes.FindType("Components.Game.MatchThree.View.RestartView")), "ButtonRestart", button);
+        }
+
+        // A shipped placeholder prefab's component (008_Components/Resources/<path>.prefab.json).
+        static Component Prefab(string path, string component)
+        {
+            return Resources.Load<GameObject>(path).GetComponent(Scenes.FindType(component));
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -23,10 +23,13 @@ namespace Player
             { "RoomSDH", new[] { "Components.ViewsManager" } },
             { "RoomNCGZ", new[] { "Components.ViewsManager" } },
             { "RoomDDZ", new[] { "Components.ViewsManager" } },
+            // the local games (GameLoader.EnterLocalGame): match-three and the pedometer
+            { "XiaoXiaoLe", new[] { "Game.MatchThreeAppInitView" } },
+            { "JiBuQi", new[] { "DefaultNamespace.PedometerAppInitView" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
-        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault" };
+        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault", "XiaoXiaoLe", "JiBuQi" };
 
         public static void Install()
         {

@@ -16,6 +16,7 @@ namespace Components.EventHubSystem
     {
         private readonly PubSub _pubSub;
         private readonly List<ISubscriber> _subscribers = new List<ISubscriber>();
+        private readonly HashSet<IEventListenerInScene> _listeners = new HashSet<IEventListenerInScene>();
         private bool _sceneEventRegistered;
 
         public EventHub(PubSub pubSub)
@@ -43,7 +44,8 @@ namespace Components.EventHubSystem
 
         /// <summary>
         /// Hands this hub to every IEventListenerInScene in the loaded scenes, now and in each
-        /// scene loaded later, until Dispose.
+        /// scene loaded later, until Dispose; once to each (a hub made while its scene loads finds
+        /// that scene's listeners now and again when the load ends).
         /// </summary>
         public void RegisterUnitySceneEvent()
         {
@@ -65,7 +67,10 @@ namespace Components.EventHubSystem
         {
             foreach (var behaviour in behaviours)
             {
-                (behaviour as IEventListenerInScene)?.RegisterEventHub(this);
+                if (behaviour is IEventListenerInScene listener && _listeners.Add(listener))
+                {
+                    listener.RegisterEventHub(this);
+                }
             }
         }
 
