@@ -208,5 +208,10 @@ public class GameBaseTests
         Assert.Equal("0", back.readValue("Generic", "Sound", "1"));
         Assert.Equal("linebreak", back.readValue("Generic", "Music"));
         Assert.Equal("1", back.readValue("Generic", "Vibration", "1"));
+
+        // An encrypted file opened with another key is a read failure and reads as empty.
+        var wrongKey = new IniFile(path, "other", isCrypto);
+        Assert.Equal(!isCrypto, wrongKey.readFile());
+        Assert.Equal(isCrypto ? 0 : 2, wrongKey.sectionCount);
     }
 }

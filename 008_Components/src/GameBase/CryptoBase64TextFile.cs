@@ -1,11 +1,13 @@
 using System;
+using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace GameBase
 {
     /// <summary>
-    /// The player's archive files kept as Base64 text over TextFile. The first commit holds no
-    /// cipher for this format, so the key is taken and not applied: the text is only Base64-encoded.
+    /// The player's archive files kept as encrypted text over TextFile: the text is encrypted with AES under the
+    /// SHA-256 of the key, then Base64-encoded. A file that the key does not decrypt is a read failure.
     /// </summary>
     public static class CryptoBase64TextFile
     {
@@ -19,10 +21,15 @@ namespace GameBase
             }
             try
             {
-                txt = Encoding.UTF8.GetString(Convert.FromBase64String(raw.Trim()));
+                byte[] cipherText = Convert.FromBase64String(raw.Trim());
+                using (var aes = CreateAes(key))
+                using (var decryptor = aes.CreateDecryptor())
+                {
+                    txt = new UTF8Encoding(false, true).GetString(decryptor.TransformFinalBlock(cipherText, 0, cipherText.Length));
+                }
                 return true;
             }
-            catch (FormatException e)
+            catch (Exception e)
             {
                 strErr = string.Format("read file {0} failed: {1}", fileName, e.Message);
                 return false;
@@ -31,7 +38,22 @@ namespace GameBase
 
         public static bool writeFile(string fileName, string key, string txt, bool isAppend, out string strErr)
         {
-            return TextFile.writeFile(fileName, Convert.ToBase64String(Encoding.UTF8.GetBytes(txt ?? "")), isAppend, out strErr);
+            byte[] plainText = Encoding.UTF8.GetBytes(txt ?? "");
+            using (var aes = CreateAes(key))
+            using (var encryptor = aes.CreateEncryptor())
+            {
+                return TextFile.writeFile(fileName, Convert.ToBase64String(encryptor.TransformFinalBlock(plainText, 0, plainText.Length)), isAppend, out strErr);
+            }
+        }
+
+        static Aes CreateAes(string key)
+        {
+            var aes = Aes.Create();
+            aes.Mode = CipherMode.ECB;
+            aes.Padding = PaddingMode.PKCS7;
+            aes.KeySize = 256;
+            aes.Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(key ?? "")).Take(32).ToArray();
+            return aes;
         }
     }
 }
