@@ -46,13 +46,20 @@ public class ClojureTests
                 Assert.Equal("user=> ", ReadPrompt(reader));
                 writer.WriteLine("(+ 1 2)");
                 Assert.Contains("cannot read or evaluate", reader.ReadLine());
+
+                // The stop closes the port and the open connection at once: a new connection is refused right
+                // after it, and this one's input ends (reset) well before the read timeout.
+                ClojureHelper.StopREPL();
+                Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", ReplPort));
+                stream.ReadTimeout = 2000;
+                var end = Record.Exception(() => { while (reader.Read() >= 0) { } });
+                Assert.True(end == null || (end.InnerException as SocketException)?.SocketErrorCode == SocketError.ConnectionReset, end?.ToString());
             }
         }
         finally
         {
             ClojureHelper.StopREPL();
         }
-        Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", ReplPort));
     }
 
     static string ReadPrompt(StreamReader reader)

@@ -14,7 +14,7 @@ namespace clojure.lang
 {
     public static class Server
     {
-        sealed class Running { public TcpListener Listener; public readonly List<TcpClient> Clients = new List<TcpClient>(); }
+        sealed class Running { public TcpListener Listener; public bool Stopped; public readonly List<TcpClient> Clients = new List<TcpClient>(); }
         static readonly ConcurrentDictionary<string, Running> Servers = new ConcurrentDictionary<string, Running>();
         public static readonly Keyword RequestPrompt = Keyword.intern(null, "repl/request-prompt");
         public static readonly Keyword RequestExit = Keyword.intern(null, "repl/request-exit");
@@ -74,7 +74,12 @@ namespace clojure.lang
                     TcpClient client;
                     try { client = running.Listener.AcceptTcpClient(); }
                     catch (Exception) { return; }
-                    lock (running.Clients) running.Clients.Add(client);
+                    lock (running.Clients)
+                    {
+                        // A connection accepted while the server stops is closed, not served.
+                        if (running.Stopped) { client.Client.Close(0); return; }
+                        running.Clients.Add(client);
+                    }
                     new Thread(() => Serve(client, accept, args)) { IsBackground = true, Name = "Clojure Connection " + name }.Start();
                 }
             }) { IsBackground = true, Name = "Clojure Server " + name };
@@ -86,7 +91,9 @@ namespace clojure.lang
         {
             using (client)
             {
-                var stream = client.GetStream();
+                NetworkStream stream;
+                try { stream = client.GetStream(); }
+                catch (Exception) { return; } // closed by a stop before it was served
                 var input = new StreamReader(stream, new UTF8Encoding(false));
                 var output = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true };
                 Var.pushThreadBindings(RT.mapUniqueKeys(RT.InVar, input, RT.OutVar, output, RT.CurrentNSVar, RT.CurrentNSVar.deref()));
@@ -96,13 +103,18 @@ namespace clojure.lang
             }
         }
 
-        /// <summary>Closes the named server and its connections; true when it was running.</summary>
+        /// <summary>Closes the named server's listening socket and its connections at once (a reset, also where a
+        /// thread is blocked on them), so the port refuses connections when it returns; true when it was running.</summary>
         static object StopServer(string name)
         {
             Running r;
             if (name == null || !Servers.TryRemove(name, out r)) return null;
-            r.Listener.Stop();
-            lock (r.Clients) foreach (var c in r.Clients) c.Close();
+            lock (r.Clients)
+            {
+                r.Stopped = true;
+                r.Listener.Stop();
+                foreach (var c in r.Clients) c.Client?.Close(0);
+            }
             return true;
         }
 
