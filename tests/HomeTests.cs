@@ -58,12 +58,14 @@ public class HomeTests : IDisposable
     /// Records a game whose messages the hall's dispatcher reads from the network, saves it and
     /// loads it back from the Temp folder.
     /// </summary>
-    private GameRecord RecordGame(params string[][] msgs)
+    private GameRecord RecordGame(params string[][] msgs) => RecordGame("3DCSMJ", msgs);
+
+    private GameRecord RecordGame(string gameSign, params string[][] msgs)
     {
         var net = new QueuedNetIO();
         var dispatcher = new DispatchMessage();
         dispatcher.setNetIO(new CardNetClient(net));
-        var recorder = GameRecorder.Create(user, "3DCSMJ", RoomType.NORMAL, "S1", 100, dispatcher);
+        var recorder = GameRecorder.Create(user, gameSign, RoomType.NORMAL, "S1", 100, dispatcher);
         recorder.AutoSave = false;
         recorder.Start();
         Assert.Same(recorder, GameRecorder.Current);
@@ -164,6 +166,65 @@ public class HomeTests : IDisposable
         Assert.Equal(new[] { "<sr_Start>", "<sr_End>" }, heads);
         Assert.False(player.Running);
         Assert.Equal(1f, player.Progress);
+    }
+
+    /// <summary>The lobby's record views on the view PubSub: keep what they are given.</summary>
+    sealed class RecordViews : Nornerio.Bamboo.PubSub.ISubscriber
+    {
+        public readonly List<object> Got = new List<object>();
+        public System.Threading.Tasks.Task HandleTopic(object topic) { Got.Add(topic); return System.Threading.Tasks.Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics()
+        {
+            yield return typeof(Home.GameRecordWidget.Model);
+            yield return typeof(Home.GameRecordManageView.Model);
+        }
+    }
+
+    [Fact]
+    public void ARecordPickedInTheLobbysListReplaysInItsRoom()
+    {
+        StartTests.RunTheStartOnce();
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        Components.App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));
+        var views = new RecordViews();
+        var sceneLoader = typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        try
+        {
+            Player.Scenes.Install();
+            sceneLoader.SetValue(null, null);
+            RecordGame(GameSigns.PDK, new[] { "<sr_Start>", "0" }, new[] { "<sr_Card>", "5", "6" });
+
+            // The home's record button, its list of this user's games and an item's replay button, as the lobby
+            // (the global scene's record controller) wires them; the player view comes from Resources.
+            Components.App.viewModelPubsub.Subscribe(views);
+            var global = (Components.GlobalScene.GlobalSceneController)Components.App.controllerHub.GetOrCreateSceneController(SceneType.GlobalDefault);
+            global.ViewLoadFinish();
+            global.GameRecordCtrler.InitGameRecord();
+            views.Got.OfType<Home.GameRecordWidget.Model>().Single().callback();
+            var list = views.Got.OfType<Home.GameRecordManageView.Model>().Single();
+            List<GameRecordHeader> records = null;
+            list.getDataCallback(Home.GameRecordManageView.GameRecordType.NotCollected, (type, r) => records = r);
+            list.replayCallback(Home.GameRecordManageView.GameRecordType.NotCollected, records.Single());
+            EngineLoop.RunFrames(300);
+
+            // The room scene was entered as a replay and the record played into it to its end.
+            Assert.True(AppController.Instance.IsReplay);
+            Assert.Contains("RoomPDK", Player.Scenes.Built);
+            var player = GameRecordPlayer.Instance;
+            Assert.Equal(GameSigns.PDK, player.Record.Header.GameSign);
+            Assert.Equal(1f, player.Progress);
+        }
+        finally
+        {
+            Components.App.viewModelPubsub.UnSubscribe(views);
+            Components.App.controllerHub.DestroySceneController(SceneType.RoomScene);
+            Components.App.controllerHub.DestroySceneController(SceneType.GlobalDefault);
+            sceneLoader.SetValue(null, null);
+            typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(Components.App.database, default(TLoginInfo));
+            Debug.unityLogger.logEnabled = true;
+            Debug.WriteToConsole = true;
+        }
     }
 
     static (T value, Exception error) Await<T>(IObservable<T> stream)

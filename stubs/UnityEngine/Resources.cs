@@ -23,7 +23,8 @@ namespace UnityEngine
         {
             bool text = systemTypeInstance.IsAssignableFrom(typeof(TextAsset));
             bool asset = typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract;
-            bool prefab = systemTypeInstance.IsAssignableFrom(typeof(GameObject));
+            bool component = typeof(Component).IsAssignableFrom(systemTypeInstance);
+            bool prefab = component || systemTypeInstance.IsAssignableFrom(typeof(GameObject));
             if (!text && !asset && !prefab) return null;
             foreach (var root in Roots)
             {
@@ -31,7 +32,11 @@ namespace UnityEngine
                 if (!Directory.Exists(dir)) continue;
                 var files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
                 var prefabFile = files.FirstOrDefault(f => f.EndsWith(".prefab.json", StringComparison.Ordinal));
-                if (prefab && prefabFile != null) return LoadPrefab(prefabFile, Path.GetFileName(path));
+                if (prefab && prefabFile != null)
+                {
+                    var go = LoadPrefab(prefabFile, Path.GetFileName(path));
+                    return component ? go.GetComponent(systemTypeInstance) : go; // a prefab loaded as its root's component
+                }
                 var file = files.FirstOrDefault(f => f != prefabFile);
                 if (file == null || !text && !asset) continue;
                 if (text) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
