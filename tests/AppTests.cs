@@ -114,4 +114,38 @@ public class AppTests
         Assert.True(list.CanMovePrev());
         Assert.Same(users[1], list.GetAllSelections().Single());
     }
+
+    [Fact]
+    public void AnAudioLinkOpenedInTheLobbyPlaysTheClipItsTagsName()
+    {
+        StartTests.RunTheStartOnce();
+        // The lobby as the player builds it again (the start's objects may be gone with an earlier test's reset).
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        var sceneLoader = typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic);
+        try
+        {
+            Player.Scenes.Install();
+            sceneLoader.SetValue(null, null);
+            SceneLoader.Instance.Load(SceneType.Home);
+            EngineLoop.RunFrames(10);
+            var sounds = GameObject.Find("SystemAudio").GetComponent<AudioSource>();
+
+            var link = new Nornerio.Bamboo.Hyperlink.Types.AudioHyperlink
+            {
+                audio = "voice/welcome", regionId = "00", gender = Nornerio.Bamboo.Prop.Data.Stored.StoredAvatarGenderType.Male,
+            };
+            var opened = App.openerHub.OpenAsync(link);
+            Assert.True(opened.Wait(5000));
+            Assert.Same(link, opened.Result);
+            Assert.Equal("welcome_male", sounds.LastOneShot.name);
+        }
+        finally
+        {
+            sceneLoader.SetValue(null, null);
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;
+            Debug.WriteToConsole = true;
+        }
+    }
 }

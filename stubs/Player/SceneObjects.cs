@@ -16,6 +16,7 @@ namespace Player
         {
             { "ApplicationEntryScenes", WireLoadingScreen },
             { "XiaoXiaoLe", WireMatchThree },
+            { "Home", WireHomeAudio },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -65,6 +66,15 @@ namespace Player
         static Component Prefab(string path, string component)
         {
             return Resources.Load<GameObject>(path).GetComponent(Scenes.FindType(component));
+        }
+
+        // The lobby's audio manager: its system (sounds) and background (music) sources.
+        static void WireHomeAudio(GameObject root)
+        {
+            var audio = root.GetComponent(Scenes.FindType("Common.ServerAudioSourceMgr"));
+            if (audio == null) return;
+            Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
+            Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
         }
 
         static GameObject Child(GameObject parent, string name)

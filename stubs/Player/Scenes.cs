@@ -17,7 +17,7 @@ namespace Player
         {
             { "MainScene", new[] { "Common.MainScene" } },
             { "ApplicationEntryScenes", new[] { "Common.ApplicationEntryScenes" } },
-            { "Home", new[] { "Home.HomeController" } },
+            { "Home", new[] { "Home.HomeController", "Common.ServerAudioSourceMgr" } },
             // the poker rooms (RoomScene, chosen by game type): the views manager that starts the room's controller
             { "RoomPDK", new[] { "Components.ViewsManager" } },
             { "RoomSDH", new[] { "Components.ViewsManager" } },

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's audio (AudioSource, AudioClip, AudioListener, AudioSettings; UnityEngine.Audio's
 // AudioMixer and AudioMixerGroup): they hold their state; no sound is played. A playing source counts its time by the
-// player's frames and stops at the end of a clip that does not loop.
+// player's frames and stops at the end of a clip that does not loop; a source keeps the last one-shot (LastOneShot).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -94,8 +94,10 @@ namespace UnityEngine
         public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; }
         public void Pause() { if (m_Playing && !m_Paused) { m_Time = time; m_Paused = true; } }
         public void UnPause() { if (m_Paused) { m_Paused = false; m_StartedAt = Time.time - m_Time; } }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        // No sound: the stand-in keeps the last clip played as a one-shot (not Unity's API; a test reads it).
+        public AudioClip LastOneShot { get; private set; }
+        public void PlayOneShot(AudioClip clip) { LastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);

@@ -73,7 +73,9 @@ namespace UnityEngine
                 return list;
             }
             if (typeof(Object).IsAssignableFrom(type)) return d.IsObject && s_ObjectReader != null ? s_ObjectReader(d, type) : existing;
-            var obj = existing ?? Activator.CreateInstance(type, true);
+            // As Unity's serializer: a class with no parameterless constructor is made without one.
+            var obj = existing ?? (type.IsValueType || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             Fill(obj, d);
             return obj;
         }
