@@ -100,14 +100,7 @@ public class ComponentsCTests
     [Fact]
     public void ApplePayWithTheStoreKitAnsweringUnpaidGrantsNothing()
     {
-        EngineLoop.Reset();
-        // The waiting popup's prefab (no art is shipped): a blank placeholder with its text and backing.
-        var waiting = new GameObject("Waiting").AddComponent<Components.Waiting>();
-        waiting.TextMessage = new GameObject("text").AddComponent<UnityEngine.UI.Text>();
-        waiting.TextBack = new GameObject("back").AddComponent<UnityEngine.UI.Image>();
-        waiting.TextMessage.transform.SetParent(waiting.transform);
-        waiting.TextBack.transform.SetParent(waiting.transform);
-        GameBase.PopupConfig.Instance.PopupPrefabList = new[] { waiting.gameObject };
+        EngineLoop.Reset();   // the waiting popup is the shipped one (GlobalPopup)
         var pay = new ApplePayCtrler();
         pay.Init();
         var granted = new List<string>();
@@ -118,7 +111,6 @@ public class ComponentsCTests
         Assert.Empty(granted);
         Assert.Empty(StoreKitBinding.FinishedTransactions);
         pay.Dispose();
-        GameBase.PopupConfig.Instance.PopupPrefabList = new GameObject[0];
     }
 
     [Theory]

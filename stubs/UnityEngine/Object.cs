@@ -143,30 +143,54 @@ namespace UnityEngine
         static void RemapFields(Object target, Dictionary<Object, Object> map)
         {
             if (target is GameObject) return;
-            for (var type = target.GetType(); type != null && type != typeof(Component) && type != typeof(Object); type = type.BaseType)
+            RemapMembers(target, map, 0);
+        }
+
+        static void RemapMembers(object target, Dictionary<Object, Object> map, int depth)
+        {
+            for (var type = target.GetType(); type != null && type != typeof(Component) && type != typeof(Object) && type != typeof(object); type = type.BaseType)
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
                     var v = f.GetValue(target);
-                    if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(target, n); }
-                    else if (v is Events.UnityEventBase ev) f.SetValue(target, ev.CopyForInstantiate());
-                    else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
-                    {
-                        var copy = (Array)arr.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                            if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var n)) copy.SetValue(n, i);
-                        f.SetValue(target, copy);
-                    }
-                    else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        var copy = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e);
-                        f.SetValue(target, copy);
-                    }
+                    bool serialized = !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+                    var n = Remap(v, map, serialized ? depth : -1);
+                    if (!ReferenceEquals(n, v)) f.SetValue(target, n);
                 }
             }
         }
+
+        // A serialized [Serializable] class is held by value, as Unity's serialization copies it: each clone gets its own
+        // copy (to Unity's depth of 10), with the references inside it remapped. depth -1: a field that is not serialized.
+        static object Remap(object v, Dictionary<Object, Object> map, int depth)
+        {
+            if (v is Object o) return map.TryGetValue(o, out var n) ? n : v;
+            if (v is Events.UnityEventBase ev) return ev.CopyForInstantiate();
+            if (v is Array arr && (typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()) || depth >= 0 && HeldByValue(arr.GetType().GetElementType())))
+            {
+                var copy = (Array)arr.Clone();
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map, depth), i);
+                return copy;
+            }
+            if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var copy = (IList)Activator.CreateInstance(v.GetType());
+                foreach (var e in list) copy.Add(e is Object || depth >= 0 ? Remap(e, map, depth) : e);
+                return copy;
+            }
+            if (v != null && depth >= 0 && depth < 10 && HeldByValue(v.GetType()))
+            {
+                var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+                RemapMembers(copy, map, depth + 1);
+                return copy;
+            }
+            return v;
+        }
+
+        static bool HeldByValue(Type t) =>
+            t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string) &&
+            !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
