@@ -131,6 +131,67 @@ public class ComponentsDTests
         Assert.Empty(announced);
     }
 
+    // The login view as the lobby shows it (the shipped "Login" popup; the lobby's own scene objects are the player's),
+    // driven by the login controller through the view-model pubsub while the user types and clicks.
+    [Fact]
+    public void TheLoginViewRefusesAnEmptyNameShowsTheRefusalBoxForAWrongPasswordAndSignsInWithTheRightOne()
+    {
+        StartTests.RunTheStartOnce();
+        using var server = StartLogin();
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);   // the player's thread
+        var archive = Path.Combine(Application.persistentDataPath, "GameArchive.dat");
+        var archived = File.Exists(archive) ? File.ReadAllBytes(archive) : null;
+        var view = PopupConfig.Instance.InstantiatePopup<Components.Login.LoginView>(PopupConfig.GetPopupPrefabName(SystemPopup.LoginBox));
+        App.viewModelPubsub.Subscribe(view);
+        void Until(Func<bool> done) { for (int i = 0; i < 2000 && !done(); i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(1); } }
+        UnityEngine.UI.InputField Field(string name) => view.transform.Find(name).GetComponent<UnityEngine.UI.InputField>();
+        void ClickLogin() => view.transform.Find("BtnLogin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        try
+        {
+            var views = new QueuedModelingViewController(App.viewModelPubsub);
+            views.ViewLoadFinish();
+            new Components.Login.LoginCtrler { parent = views, UserReportCtrler = new Components.UserReport.UserReportCtrler { parent = views } }
+                .ShowLogin();
+            EngineLoop.RunFrames(3);
+            Assert.True(view.gameObject.activeSelf);
+
+            ClickLogin();   // no name: the view refuses it, nothing is sent
+            Assert.Equal(GameMsgBase.csRegEmptyUser, view.transform.Find("TextResult").GetComponent<UnityEngine.UI.Text>().text);
+
+            var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Field("UserName").text = user;
+            EngineLoop.RunFrames(3);
+            Field("Password").text = "wrong";
+            server.Status = 401;
+            server.Answer = "{\"error\":\"invalid-credential\"}";
+            ClickLogin();
+            Until(() => UnityEngine.Object.FindObjectOfType<ConfirmationBox>() != null);
+            var box = UnityEngine.Object.FindObjectOfType<ConfirmationBox>();
+            Assert.Equal("用户名或密码错误，请重试！", box.TextMessage.text);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<Waiting>());
+            box.BtnOK.onClick.Invoke();
+
+            server.Status = 200;
+            server.Answer = "{\"access_token\":\"tok-1\"}";
+            Field("Password").text = "right";
+            ClickLogin();
+            Until(() => App.database.LoginUser.userName == user);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(new[] { "/token", "/token" }, server.Seen.Select(r => r.Split(' ')[0]).Take(2));
+            Assert.NotEqual(server.Seen[0], server.Seen[1]);   // the two passwords
+            Until(() => UnityEngine.Object.FindObjectOfType<Waiting>() == null);   // the data sync after it ends
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(view);
+            typeof(GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(TLoginInfo));
+            // the archive as it was (the login keeps the user as the last one)
+            if (archived != null) File.WriteAllBytes(archive, archived); else File.Delete(archive);
+            typeof(GameArchive).GetMethod("readDatas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(App.gameArchive, null);
+        }
+    }
+
     [Fact]
     public void UpdaterStoresAUsersInfoAndAnnouncesIt()
     {
