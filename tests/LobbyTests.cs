@@ -148,16 +148,12 @@ public class LobbyTests
     [Fact]
     public void ToastShowsItsTextHidesAfterItsTimeAndThenGoes()
     {
-        var toast = new GameObject("toast").AddComponent<Toast>();
-        Set(toast, "m_text", toast.gameObject.AddComponent<Text>());
-        var anim = toast.gameObject.AddComponent<Animator>();
-        Set(toast, "m_anim", anim);
-
-        toast.Show("first", 2f);
+        var toast = Toast.New(new GameObject("canvas").transform, "first", 2f);   // the shipped popup
+        var anim = toast.GetComponent<Animator>();
         EngineLoop.RunSeconds(1f);
         // showing again restarts the time with the new text
         toast.Show("second", 2f);
-        Assert.Equal("second", toast.GetComponent<Text>().text);
+        Assert.Equal("second", toast.GetComponentInChildren<Text>().text);
         EngineLoop.RunSeconds(1.5f);
         Assert.True(anim.GetBool("Show"));
         EngineLoop.RunSeconds(1f);

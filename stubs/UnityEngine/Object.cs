@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Object): identity, Unity's `== null` for destroyed objects,
-// Instantiate (a clone of the hierarchy with references inside it remapped, its serialized [Serializable] classes copied), Destroy and the Find calls.
+// Instantiate (a clone of the hierarchy with references inside it remapped and its serialized [Serializable] classes
+// copied), Destroy and the Find calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
