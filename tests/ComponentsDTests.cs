@@ -1,5 +1,6 @@
 // Tests for 008_Components/src/Components folders Activity..Login and the Components root files (issue 10):
-// login through the data center, the data base updater, honor levels.
+// login through the data center, the data base updater, honor levels; the login box with its register and third-party
+// login (issue 21).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,31 +132,50 @@ public class ComponentsDTests
         Assert.Empty(announced);
     }
 
-    // The login view as the lobby shows it (the shipped "Login" popup; the lobby's own scene objects are the player's),
-    // driven by the login controller through the view-model pubsub while the user types and clicks.
+    // The lobby's login box (the shipped "Login" popup; the lobby's own scene objects are the player's) under the login
+    // controller, which drives it through the view-model pubsub, as the lobby shows it; the calls start on the player's
+    // thread.
+    static Components.Login.LoginView ShowLoginBox()
+    {
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        var view = PopupConfig.Instance.InstantiatePopup<Components.Login.LoginView>(PopupConfig.GetPopupPrefabName(SystemPopup.LoginBox));
+        App.viewModelPubsub.Subscribe(view);
+        var views = new QueuedModelingViewController(App.viewModelPubsub);
+        views.ViewLoadFinish();
+        var reports = new Components.UserReport.UserReportCtrler { parent = views };
+        var reset = new Components.ResetPassword.ResetPasswrodCtrler { parent = views, UserReportCtrler = reports };
+        var login = new Components.Login.LoginCtrler { parent = views, resetPasswrodCtrler = reset, UserReportCtrler = reports };
+        reset.loginCtrler = login;
+        login.ShowLogin();
+        EngineLoop.RunFrames(3);
+        Assert.True(view.gameObject.activeSelf);
+        return view;
+    }
+
+    static void Click(Component popup, string button) =>
+        popup.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 2000 && !done(); i++)
+        {
+            EngineLoop.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
     [Fact]
-    public void TheLoginViewRefusesAnEmptyNameShowsTheRefusalBoxForAWrongPasswordAndSignsInWithTheRightOne()
+    public void TheLoginBoxRefusesAnEmptyNameShowsTheRefusalBoxForAWrongPasswordAndSignsInWithTheRightOne()
     {
         StartTests.RunTheStartOnce();
         using var server = StartLogin();
-        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);   // the player's thread
         var archive = Path.Combine(Application.persistentDataPath, "GameArchive.dat");
         var archived = File.Exists(archive) ? File.ReadAllBytes(archive) : null;
-        var view = PopupConfig.Instance.InstantiatePopup<Components.Login.LoginView>(PopupConfig.GetPopupPrefabName(SystemPopup.LoginBox));
-        App.viewModelPubsub.Subscribe(view);
-        void Until(Func<bool> done) { for (int i = 0; i < 2000 && !done(); i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(1); } }
+        var view = ShowLoginBox();
         UnityEngine.UI.InputField Field(string name) => view.transform.Find(name).GetComponent<UnityEngine.UI.InputField>();
-        void ClickLogin() => view.transform.Find("BtnLogin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         try
         {
-            var views = new QueuedModelingViewController(App.viewModelPubsub);
-            views.ViewLoadFinish();
-            new Components.Login.LoginCtrler { parent = views, UserReportCtrler = new Components.UserReport.UserReportCtrler { parent = views } }
-                .ShowLogin();
-            EngineLoop.RunFrames(3);
-            Assert.True(view.gameObject.activeSelf);
-
-            ClickLogin();   // no name: the view refuses it, nothing is sent
+            Click(view, "BtnLogin");   // no name: the box refuses it, nothing is sent
             Assert.Equal(GameMsgBase.csRegEmptyUser, view.transform.Find("TextResult").GetComponent<UnityEngine.UI.Text>().text);
 
             var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -164,7 +184,7 @@ public class ComponentsDTests
             Field("Password").text = "wrong";
             server.Status = 401;
             server.Answer = "{\"error\":\"invalid-credential\"}";
-            ClickLogin();
+            Click(view, "BtnLogin");
             Until(() => UnityEngine.Object.FindObjectOfType<ConfirmationBox>() != null);
             var box = UnityEngine.Object.FindObjectOfType<ConfirmationBox>();
             Assert.Equal("用户名或密码错误，请重试！", box.TextMessage.text);
@@ -174,7 +194,7 @@ public class ComponentsDTests
             server.Status = 200;
             server.Answer = "{\"access_token\":\"tok-1\"}";
             Field("Password").text = "right";
-            ClickLogin();
+            Click(view, "BtnLogin");
             Until(() => App.database.LoginUser.userName == user);
             Assert.False(view.gameObject.activeSelf);
             Assert.Equal(new[] { "/token", "/token" }, server.Seen.Select(r => r.Split(' ')[0]).Take(2));
@@ -189,6 +209,65 @@ public class ComponentsDTests
             if (archived != null) File.WriteAllBytes(archive, archived); else File.Delete(archive);
             typeof(GameArchive).GetMethod("readDatas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(App.gameArchive, null);
+        }
+    }
+
+    [Fact]
+    public void TheLoginBoxsRegisterOpensTheRegisterPopupWhichFetchesItsCheckCodeAndClosesBackToTheLoginBox()
+    {
+        StartTests.RunTheStartOnce();
+        using var server = StartLogin();
+        var account = Components.ResetPassword.ResetPasswordComm.AccountServer;
+        Components.ResetPassword.ResetPasswordComm.AccountServer = TokenManager.ServerAddress;
+        PopupConfig.LoadScene(SceneType.Home);   // the lobby's popups, as loading the lobby loads them
+        var view = ShowLoginBox();
+        try
+        {
+            Click(view, "BtnRegister");
+            var register = UnityEngine.Object.FindObjectOfType<Components.Register.NewRegisterScenes>();
+            Until(() => server.Seen.Exists(r => r.StartsWith("/vcode/fetch-yzm")));
+            Assert.Contains(server.Seen, r => r.StartsWith("/vcode/fetch-yzm"));
+            Assert.False(view.gameObject.activeSelf);
+
+            register.BtnClose.onClick.Invoke();
+            EngineLoop.RunFrames(3);
+            Assert.True(register == null);
+            Assert.True(view.gameObject.activeSelf);
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(view);
+            Components.ResetPassword.ResetPasswordComm.AccountServer = account;
+        }
+    }
+
+    [Fact]
+    public void ThirdPartyLoginOpensItsQrPageInTheAppsBrowserAndLeavingItEndsCancelledInAMessageBox()
+    {
+        StartTests.RunTheStartOnce();
+        using var server = StartLogin();
+        var oauth = Components.Login.ThirdLoginComm.OAuthServer;
+        Components.Login.ThirdLoginComm.OAuthServer = TokenManager.ServerAddress;
+        server.Answer = "{\"url\":\"http://127.0.0.1/qr?redirect_uri=http%3A%2F%2F127.0.0.1%2Fback\"}";
+        var view = ShowLoginBox();
+        try
+        {
+            Click(view, "BtnRegisterWithWechat");
+            var browser = Components.Browser.InnerBrowser.Instance;
+            Until(() => browser.Title != null);
+            Assert.Equal("http://127.0.0.1/qr?redirect_uri=http%3A%2F%2F127.0.0.1%2Fback", browser.Browser.Url);
+            Assert.StartsWith("/oauth/third-login-url", server.Seen[0]);
+
+            browser.OnClickBack();
+            Until(() => UnityEngine.Object.FindObjectOfType<MessageBox>() != null);
+            Assert.Equal("取消了微信授权操作", UnityEngine.Object.FindObjectOfType<MessageBox>().TextMessage.text);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<Waiting>());
+            Assert.True(view.gameObject.activeSelf);
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(view);
+            Components.Login.ThirdLoginComm.OAuthServer = oauth;
         }
     }
 
