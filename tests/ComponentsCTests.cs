@@ -1,5 +1,5 @@
 // Tests for issue 11's jobs not covered by ComponentsBTests: notification, Apple Pay, startup parameters,
-// register, server event, share, time limit, user guide, world input.
+// register, server event, share, time limit, user guide, world input; the update's install prompt (issue 21).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +48,8 @@ public class ComponentsCTests
                                          new StreamReader(ctx.Request.InputStream).ReadToEnd());
                     var bytes = Encoding.UTF8.GetBytes(answer(path));
                     ctx.Response.ContentType = path.StartsWith("/sse") ? "text/event-stream" : "application/json";
-                    try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); } catch { }
+                    ctx.Response.ContentLength64 = bytes.Length;   // a HEAD learns the size
+                    try { if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); } catch { }
                 }
             });
         }
@@ -407,5 +408,34 @@ public class ComponentsCTests
 
         Assert.StartsWith("GET /androidApk/pc_nornerioUpdateConfigs.txt", server.Seen[0]);
         Assert.Equal(fetched, server.Seen.Exists(s => s.StartsWith("HEAD /pkg/game.zip")));
+    }
+
+    [Fact]
+    public void APackageFetchedInTheLobbyIsOfferedForInstallingAtTheNextCheck()
+    {
+        EngineLoop.Reset();
+        string pkg = null;
+        using var server = new LocalServer(path => path.EndsWith("UpdateConfigs.txt")
+            ? "{\"version\":\"1.0.2\",\"url\":\"" + pkg + "\"}" : "PACKAGE");
+        pkg = server.Address + "/pkg/game.zip";
+        typeof(Components.Update.UpdateController).Assembly.GetType("Components.Update.UpdateConfig")
+            .GetField("UpdateServer").SetValue(null, server.Address);
+        Application.version = "1.0.0";
+        Player.Scenes.Install();
+        SceneLoader.Instance.Load(SceneType.Home);   // the lobby, where the update shows its prompts
+        try
+        {
+            var update = new Components.Update.UpdateController();
+            update.Check();
+            FramesUntil(() => File.Exists(Components.Update.UpdateFolderHelper.GetPkgFilePath("1.0.2")));
+            update.Check();
+            FramesUntil(() => UnityEngine.Object.FindObjectOfType<Components.ConfirmationBox>() != null);
+            Assert.StartsWith("已为您准备好新版本（1.0.2），是否立即安装？",
+                UnityEngine.Object.FindObjectOfType<Components.ConfirmationBox>().TextMessage.text);
+        }
+        finally
+        {
+            Components.Update.UpdateFolderHelper.Clear();
+        }
     }
 }
