@@ -413,6 +413,7 @@ public class ComponentsCTests
     [Fact]
     public void APackageFetchedInTheLobbyIsOfferedForInstallingAtTheNextCheck()
     {
+        StartTests.RunTheStartOnce();
         EngineLoop.Reset();
         string pkg = null;
         using var server = new LocalServer(path => path.EndsWith("UpdateConfigs.txt")
