@@ -135,8 +135,9 @@ public class GameRulesTests
     public void ZiPaiRoomCountsTheLocalSeatsMeldHuXi(string meld, int card, int type, int huXi)
     {
         var infos = GameBase.TOnlineGameInfos.instance();
-        var oldPlayerCount = infos.minPlayerCount;
-        infos.minPlayerCount = 3;
+        var oldSign = infos.gameSign;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.PHZ);
         try
         {
             var ctrl = new Common.ZiPaiRoomController();
@@ -155,7 +156,7 @@ public class GameRulesTests
         }
         finally
         {
-            infos.minPlayerCount = oldPlayerCount;
+            Configs.syncOnlineGameInfos(oldSign);
         }
     }
 }

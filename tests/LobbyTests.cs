@@ -331,7 +331,8 @@ public class LobbyTests
         comm.update(0);
         queue.Update();
 
-        GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.MITEDEX);   // as joining the game does
         var data = new MITEDEX.MITEDEXRoomData { m_SeatIdx = 0 };
         var room = new MITEDEX.MITEDEXRoomController();
         room.initCommData(data);

@@ -187,7 +187,8 @@ public class MahjongTests
     [Fact]
     public void NcmjRoomTurnsTheWildcardMessagesIntoItsViews()
     {
-        GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.NCMJ);   // as joining the game does
         var data = new NCMJ.NCMJRoomData { m_SeatIdx = 0 };
         var room = new NCMJ.NCMJRoomController();
         room.initCommData(data);
@@ -256,9 +257,9 @@ public class MahjongTests
         Debug.WriteToConsole = false;
         // The room reads App's parts (its hyperlink opener, user database) that App.Init sets up: the start runs it.
         StartTests.RunTheStartOnce();
-        // The app controller lives through the run; the game's table size is set once it is there.
+        // The app controller lives through the run; the game's table size comes with its sign once it is there.
         _ = Common.AppController.Instance;
-        GameBase.TOnlineGameInfos.instance().minPlayerCount = 4;
+        Configs.syncOnlineGameInfos(Common.GameSigns.CSMJ);
         var server = new GameBase.TGameServerBase();
         server.reset();
         server.m_MoneyType = GameBase.TMoneyType.mtChip;

@@ -59,7 +59,8 @@ public class PokerRoomTests
             new[] { "<sg_Fa_Pai>", "r", "0", "13", "26" },
             new[] { "<sg_Da_Pai_Select>", "r", "0", "1", "KK|S35" },
             new[] { "<sg_Da_Pai>", "r", "0", "13;26", "2", "0", "-1" },
-            new[] { "<sg_Win_Fan>", "r", "0", "1", "3", "1", "2", "2", "-6", "0", "12", "1", "-6" });
+            new[] { "<sg_Win_Fan>", "r", "0", "1", "3", "1", "2", "2", "-6", "0", "12", "1", "-6" },
+            new[] { "<sg_JiaoFen>", "r", "1", "2" });
 
         var select = Assert.IsType<DDZ.Comm.Resp.DaPaiSelect>(got[1]);
         Assert.True(select.CanPlay);
@@ -68,6 +69,17 @@ public class PokerRoomTests
         var fan = Assert.IsType<DDZ.Comm.Resp.WinFan>(got[3]);
         Assert.True(fan.isDealerWin);
         Assert.Equal(new[] { 12, -6, -6 }, fan.playerScores);     // each score at its seat's slot
+
+        // Seat 1 bids 2: the room keeps the bid at that seat's place on this table (seat 0's view).
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.DDZ);   // as joining the game does
+        var data = new DDZ.DDZRoomData { m_SeatIdx = 0 };
+        var room = new DDZ.DDZRoomController();
+        room.initCommData(data);
+        room.pushToView = v => { };
+        room.PushToComm = m => { };
+        room.didReceiveJiaoFen(Assert.IsType<DDZ.Comm.Resp.JiaoFen>(got[4]), 0);
+        Assert.Equal(new[] { -1, -1, 2 }, data.AskScoreModel.askScores);
     }
 
     [Fact]

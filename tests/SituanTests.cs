@@ -57,7 +57,8 @@ public class SituanTests
     [Fact]
     public void WinFanShowsTheTeamsScoresWithTheLocalPlayersTeamFirst()
     {
-        TOnlineGameInfos.instance().minPlayerCount = 4;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.SITUAN);   // as joining the game does
         var data = new SITUANRoomData { m_SeatIdx = 1, m_IsInGameHistroy = true };
         data.teamIDs = new[] { 0, 1, 0, 1 };
         var room = new SITUANRoomController();

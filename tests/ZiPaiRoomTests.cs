@@ -57,8 +57,9 @@ public class ZiPaiRoomTests
     public void PhzWeiGoesToTheMeldAreaCountsTheSeatsHuXiAndAPaoTakesItFromThere()
     {
         var infos = GameBase.TOnlineGameInfos.instance();
-        var oldPlayerCount = infos.minPlayerCount;
-        infos.minPlayerCount = 3;   // a zipai table
+        var oldSign = infos.gameSign;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.PHZ);   // as joining a game does: a zipai table of the shipped GameConfig
         try
         {
             var ctrl = new Common.ZiPaiRoomController();
@@ -86,7 +87,7 @@ public class ZiPaiRoomTests
         }
         finally
         {
-            infos.minPlayerCount = oldPlayerCount;
+            Configs.syncOnlineGameInfos(oldSign);
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Player
             { "ApplicationEntryScenes", WireLoadingScreen },
             { "XiaoXiaoLe", WireMatchThree },
             { "Home", WireHomeAudio },
+            { "MJSchool", WireMJSchoolAudio },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -72,6 +73,15 @@ namespace Player
         static void WireHomeAudio(GameObject root)
         {
             var audio = root.GetComponent(Scenes.FindType("Common.ServerAudioSourceMgr"));
+            if (audio == null) return;
+            Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
+            Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
+        }
+
+        // The mahjong school's audio manager (the scene's Awake starts its music): its system and background sources.
+        static void WireMJSchoolAudio(GameObject root)
+        {
+            var audio = root.GetComponent(Scenes.FindType("MJSchool.World.MJSchoolAudioSourceManager"));
             if (audio == null) return;
             Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
             Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());

@@ -26,10 +26,13 @@ namespace Player
             // the local games (GameLoader.EnterLocalGame): match-three and the pedometer
             { "XiaoXiaoLe", new[] { "Game.MatchThreeAppInitView" } },
             { "JiBuQi", new[] { "DefaultNamespace.PedometerAppInitView" } },
+            // the mahjong school (AppController.GoToMJSchool): its audio manager, the quiz room's scene and views manager
+            { "MJSchool", new[] { "MJSchool.World.MJSchoolAudioSourceManager", "Components.ViewsManager", "MJSchool.World.MJSchoolRoomScene" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
-        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault", "XiaoXiaoLe", "JiBuQi" };
+        static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault", "XiaoXiaoLe", "JiBuQi",
+            "MJSchool" };
 
         public static void Install()
         {

@@ -1,0 +1,83 @@
+// Tests for the mahjong school (MJSchool): the quiz room that AppController.GoToMJSchool opens, from the scene load on.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MJSchool;
+using MJSchool.View;
+using Nornerio.Bamboo.PubSub;
+using UnityEngine;
+using Xunit;
+
+public class MJSchoolTests
+{
+    /// <summary>The school's views' place on the view PubSub: keeps the models they are given.</summary>
+    sealed class SchoolViews : ISubscriber
+    {
+        public readonly List<object> Models = new List<object>();
+        public Task HandleTopic(object topic) { Models.Add(topic); return Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(object); }
+        public T Last<T>() => Models.OfType<T>().Last();
+    }
+
+    [Fact]
+    public void TheSchoolAsksAQuestionAndJudgesARightAndAWrongAnswer()
+    {
+        StartTests.RunTheStartOnce();
+        Debug.WriteToConsole = false;
+        var views = new SchoolViews();
+        Components.App.viewModelPubsub.Subscribe(views);
+        try
+        {
+            // as GoToMJSchool does once its cut scene is shown
+            MJSchoolData.GameType = GameType.CSMJ;
+            MJSchoolData.GameMode = Mode.Normal;
+            SceneLoader.Instance.Load(SceneType.MJSchoolScene, false);
+            EngineLoop.RunFrames(10);
+            Assert.Equal("MJSchool", Player.Scenes.Built.Last());
+
+            // the begin screen: five questions of 30 s; its start button starts the game
+            var begin = views.Last<BeginModel>();
+            Assert.Equal((5, 30), (begin.TotalQuestionCount, begin.QuestionCountDownTime));
+            begin.startGameCallback();
+            EngineLoop.RunFrames(5);
+
+            // the first question: 13 tiles; its answering begins after the first-question wait
+            var level = views.Last<PrepareLevelModel>();
+            Assert.Equal((1, 13), (level.level, level.handCodes.Length));
+            views.Last<FirstQuestionWaitModel>().beginLevelCallback();
+            EngineLoop.RunFrames(5);
+            views.Last<AnswerCountDownModel>().onStartCountDown();
+            var answers = views.Last<NewbieHelpModel>().answers;   // a first player is shown the winning tiles
+            Assert.True(answers.Length >= 2);
+            foreach (var code in answers) level.onTileSelected(code, true);
+            EngineLoop.RunFrames(5);
+            views.Last<SubmitAnswerModel>().submitAnswerCallback();
+            EngineLoop.RunFrames(5);
+            var right = views.Last<LevelResultModel>();
+            Assert.Equal((answers.Length, 0, 0), (right.correctNum, right.wrongNum, right.missNum));
+            Assert.True(right.levelScore > 0);
+
+            // the second question, answered with a tile that does not win
+            right.onContinue();
+            EngineLoop.RunFrames(5);
+            level = views.Last<PrepareLevelModel>();
+            Assert.Equal(2, level.level);
+            views.Last<AnswerCountDownModel>().onStartCountDown();
+            answers = views.Last<NewbieHelpModel>().answers;
+            var wrongCode = Enumerable.Range(level.poolStartCode, level.poolEndCode - level.poolStartCode + 1).First(c => !answers.Contains(c));
+            level.onTileSelected(wrongCode, true);
+            EngineLoop.RunFrames(5);
+            views.Last<SubmitAnswerModel>().submitAnswerCallback();
+            EngineLoop.RunFrames(5);
+            var wrong = views.Last<LevelResultModel>();
+            Assert.Equal((0, 1, answers.Length, 0), (wrong.correctNum, wrong.wrongNum, wrong.missNum, wrong.levelScore));
+            Assert.Equal(right.levelScore, wrong.totalScore);
+        }
+        finally
+        {
+            Components.App.viewModelPubsub.UnSubscribe(views);
+            Debug.WriteToConsole = true;
+        }
+    }
+}
