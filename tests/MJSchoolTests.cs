@@ -20,11 +20,26 @@ public class MJSchoolTests
         public T Last<T>() => Models.OfType<T>().Last();
     }
 
+    /// <summary>The tiles that complete the question's hand by the game's rule (the pool's tiles, none of which the
+    /// hand holds four of).</summary>
+    static int[] WinningTiles(PrepareLevelModel level) =>
+        Enumerable.Range(level.poolStartCode, level.poolEndCode - level.poolStartCode + 1)
+            .Where(c => level.handCodes.Count(h => h == c) < 4
+                        && new Mahjong.AI.MahjongCombo(new Mahjong.AI.CSMJRule(), level.handCodes.Append(c)).winHands.Length > 0)
+            .ToArray();
+
     [Fact]
     public void TheSchoolAsksAQuestionAndJudgesARightAndAWrongAnswer()
     {
-        StartTests.RunTheStartOnce();
+        EngineLoop.Reset();
         Debug.WriteToConsole = false;
+        StartTests.RunTheStartOnce();
+        // A new player's scene loader and app controller (other tests leave theirs mid-way); the controller runs the
+        // app's event queue that the school's room sends its views' models on.
+        var sceneLoader = typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        sceneLoader.SetValue(null, null);
+        Player.Scenes.Install();
+        _ = Common.AppController.Instance;
         var views = new SchoolViews();
         Components.App.viewModelPubsub.Subscribe(views);
         try
@@ -34,7 +49,7 @@ public class MJSchoolTests
             MJSchoolData.GameMode = Mode.Normal;
             SceneLoader.Instance.Load(SceneType.MJSchoolScene, false);
             EngineLoop.RunFrames(10);
-            Assert.Equal("MJSchool", Player.Scenes.Built.Last());
+            Assert.Contains("MJSchool", Player.Scenes.Built);
 
             // the begin screen: five questions of 30 s; its start button starts the game
             var begin = views.Last<BeginModel>();
@@ -48,7 +63,7 @@ public class MJSchoolTests
             views.Last<FirstQuestionWaitModel>().beginLevelCallback();
             EngineLoop.RunFrames(5);
             views.Last<AnswerCountDownModel>().onStartCountDown();
-            var answers = views.Last<NewbieHelpModel>().answers;   // a first player is shown the winning tiles
+            var answers = WinningTiles(level);
             Assert.True(answers.Length >= 2);
             foreach (var code in answers) level.onTileSelected(code, true);
             EngineLoop.RunFrames(5);
@@ -57,6 +72,7 @@ public class MJSchoolTests
             var right = views.Last<LevelResultModel>();
             Assert.Equal((answers.Length, 0, 0), (right.correctNum, right.wrongNum, right.missNum));
             Assert.True(right.levelScore > 0);
+            Assert.Equal(answers, right.answers);
 
             // the second question, answered with a tile that does not win
             right.onContinue();
@@ -64,8 +80,9 @@ public class MJSchoolTests
             level = views.Last<PrepareLevelModel>();
             Assert.Equal(2, level.level);
             views.Last<AnswerCountDownModel>().onStartCountDown();
-            answers = views.Last<NewbieHelpModel>().answers;
-            var wrongCode = Enumerable.Range(level.poolStartCode, level.poolEndCode - level.poolStartCode + 1).First(c => !answers.Contains(c));
+            answers = WinningTiles(level);
+            var wrongCode = Enumerable.Range(level.poolStartCode, level.poolEndCode - level.poolStartCode + 1)
+                .First(c => !answers.Contains(c));
             level.onTileSelected(wrongCode, true);
             EngineLoop.RunFrames(5);
             views.Last<SubmitAnswerModel>().submitAnswerCallback();
@@ -73,10 +90,14 @@ public class MJSchoolTests
             var wrong = views.Last<LevelResultModel>();
             Assert.Equal((0, 1, answers.Length, 0), (wrong.correctNum, wrong.wrongNum, wrong.missNum, wrong.levelScore));
             Assert.Equal(right.levelScore, wrong.totalScore);
+            Assert.Equal(answers, wrong.answers);
         }
         finally
         {
             Components.App.viewModelPubsub.UnSubscribe(views);
+            sceneLoader.SetValue(null, null);
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
             Debug.WriteToConsole = true;
         }
     }
