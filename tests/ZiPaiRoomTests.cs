@@ -90,4 +90,54 @@ public class ZiPaiRoomTests
             Configs.syncOnlineGameInfos(oldSign);
         }
     }
+
+    [Fact]
+    public void PhzSettlementHasARowForEachSeatOfTheTable()
+    {
+        UnityEngine.EngineLoop.Reset();
+        UnityEngine.Debug.WriteToConsole = false;
+        StartTests.RunTheStartOnce();
+        _ = Common.AppController.Instance;
+        Configs.syncOnlineGameInfos(Common.GameSigns.PHZ);   // as joining the game does: a table of the shipped GameConfig
+        var server = new GameBase.TGameServerBase();
+        server.reset();
+        server.m_MoneyType = GameBase.TMoneyType.mtChip;
+        var hall = new GameBase.HallCommDataBase();
+        hall.initWithEntranceDataBase(GameBase.TLoginInfo.BuildWithPwd("me", "pw"), server);
+        hall.m_JoinedRoom.seatIdx = 0;
+        hall.m_JoinedRoom.roomName = "r";
+        var room = new Common.ZiPaiRoomController();
+        room.initCommData(new PHZRoomCommData(), hall);
+        var pushed = new List<object>();
+        room.pushToView = vm => pushed.Add(vm.modelData);
+        room.PushToComm = m => { };
+        room.restartGame();
+
+        // Seat 1 wins on seat 2's discard; the chips move and the round is balanced.
+        var comm = new PHZRoomComm();
+        comm.initComm(null, null, false);
+        var queue = new GameBase.EventQueue();
+        queue.Register(room);
+        comm.setCommEventReceiver(queue);
+        foreach (var line in new[]
+        {
+            new[] { "<sg_Qiju_Join>", "r", "me", "0", "1" },
+            new[] { "<sg_Qiju_Join>", "r", "bob", "1", "1" },
+            new[] { "<sg_Qiju_Join>", "r", "cat", "2", "1" },
+            new[] { "<sg_Win_Pai>", "r", "1", "5", "2", "0" },
+            new[] { "<sg_Win_PaiXing>", "r", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
+            new[] { "<sg_Win_MoneyChange>", "r", "0", "300", "-300" },
+            new[] { "<sg_Win_Balance>", "r" },
+        })
+            comm.pushDataList(line.ToList(), 0);
+        comm.update(0);
+        queue.Update();
+        pushed.OfType<ZiPaiGameOverModel>().Single().onDone();
+        pushed.OfType<ZiPaiWinBalanceModel>().Single(m => m.show).onFinish();
+
+        var balance = pushed.OfType<Components.PerspectiveBalance.BalanceSecondModel>().Single(m => m.isShow);
+        Assert.Equal(3, balance.seatModel.playerCount);
+        // a row by view seat, each with its server seat's chips: the own seat, then seat 2, then seat 1
+        Assert.Equal(new[] { 0L, -300L, 300L }, balance.playerBalanceSecondModels.Select(r => r.playerInfoChangesModel.moneyChange));
+    }
 }
