@@ -1,4 +1,4 @@
-// Tests for the mahjong school (MJSchool): the quiz room that AppController.GoToMJSchool opens, from the scene load on.
+// Tests for the mahjong school (MJSchool): the quiz room that AppController.GoToMJSchool opens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,12 +44,11 @@ public class MJSchoolTests
         Components.App.viewModelPubsub.Subscribe(views);
         try
         {
-            // as GoToMJSchool does once its cut scene is shown
-            MJSchoolData.GameType = GameType.CSMJ;
-            MJSchoolData.GameMode = Mode.Normal;
-            SceneLoader.Instance.Load(SceneType.MJSchoolScene, false);
-            EngineLoop.RunFrames(10);
+            // the school's normal mode of the CSMJ rules: the cut scene fades in, then the school's scene loads
+            Common.AppController.Instance.GoToMJSchool(GameType.CSMJ, Mode.Normal);
+            for (int i = 0; i < 600 && !views.Models.OfType<BeginModel>().Any(); i++) EngineLoop.RunFrames(1);
             Assert.Contains("MJSchool", Player.Scenes.Built);
+            Assert.Equal(Common.GameSigns.MJSchool, Common.AppController.GameSign);
 
             // the begin screen: five questions of 30 s; its start button starts the game
             var begin = views.Last<BeginModel>();
@@ -97,6 +96,8 @@ public class MJSchoolTests
             Components.App.viewModelPubsub.UnSubscribe(views);
             sceneLoader.SetValue(null, null);
             EngineLoop.Reset();
+            typeof(Common.AppController).GetField("_gs", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            Configs.initOnlineGameInfos();
             Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
             Debug.WriteToConsole = true;
         }

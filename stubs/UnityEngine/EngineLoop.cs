@@ -148,7 +148,10 @@ namespace UnityEngine
         /// <summary>Destroys every object and sets the clock back: a new run of the player (used between tests).</summary>
         public static void Reset()
         {
-            foreach (var go in AllGameObjects().Where(g => g.transform.parent == null)) go.DestroyNow();
+            // An object made while the others go (an OnDestroy that asks for a singleton) goes too: kept out of the
+            // list it would live on without its Start or Update.
+            for (int pass = 0; pass < 10 && AllGameObjects().Length > 0; pass++)
+                foreach (var go in AllGameObjects().Where(g => g.transform.parent == null)) go.DestroyNow();
             lock (s_GameObjects) s_GameObjects.Clear();
             s_PendingStart.Clear();
             s_Coroutines.Clear();
