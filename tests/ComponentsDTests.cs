@@ -398,7 +398,9 @@ public class ComponentsDTests
 
             Assert.Equal(GameSigns.DDZ, AppController.GameSign);
             Assert.Equal("ddz-high", AppController.Instance.JoinServerInfo.m_ServerName);
-            Assert.Equal("RoomDDZ", Player.Scenes.Built.Last());
+            // The room is the first scene the click loads; the new app controller's Start then loads the global scene,
+            // and the room's refused connection to the game server may load the room again, as the frames fall.
+            Assert.Equal("RoomDDZ", Player.Scenes.Built.First());
         }
         finally
         {

@@ -246,6 +246,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void TeamServiceOnThisMachineGivesTheOwnTeamAndRefusesACreateWithItsMessage()
     {
+        EngineLoop.Reset();
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;

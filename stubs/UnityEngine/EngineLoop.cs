@@ -145,9 +145,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and sets the clock back: a new run of the player (used between tests).</summary>
+        /// <summary>Destroys every object and sets the clock back: a new run of the player (used between tests), on this
+        /// thread, which holds the main thread's SynchronizationContext from here on, as Unity's main thread does.</summary>
         public static void Reset()
         {
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             // An object made while the others go (an OnDestroy that asks for a singleton) goes too: kept out of the
             // list it would live on without its Start or Update.
             for (int pass = 0; pass < 10 && AllGameObjects().Length > 0; pass++)

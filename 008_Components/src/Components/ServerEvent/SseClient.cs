@@ -94,10 +94,11 @@ namespace Components.ServerEvent
             es.OnRetry += s => false;
             es.OnError += (s, error) =>
             {
-                // Waits the server-given reconnection time before reopening; the token stops both
-                // the delay and the continuation after dispose.
+                // Waits the server-given reconnection time before reopening on the main thread (the
+                // header function reads the shared token cache); the token stops both the delay and
+                // the continuation after dispose.
                 Task.Delay(s.ReconnectionTime, cts.Token).ContinueWith(t => { reopen(es); },
-                    cts.Token);
+                    cts.Token, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
             };
             return es;
         }
