@@ -167,10 +167,17 @@ public class LobbyTests
     public void SceneLoaderSwapsHomeForTheGamesRoomSceneAndDefersALoadAskedMeanwhile()
     {
         var events = new List<string>();
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
         try
         {
             FreshSceneLoader();
             Player.Scenes.Install();
+            // A room is entered signed in, on a game server (the room's controller signs in to it as the room starts).
+            var user = "lee-" + Guid.NewGuid().ToString("N");
+            using var signedIn = SignIn(user);
+            using var gameServer = new StartTests.GameServer(user);
+            using var tokenServer = Serve(r => (200, "{\"access_token\":\"tok\"}"), out var tokenAddress);
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
             Assert.NotNull(Common.AppController.Instance);   // made from its prefab; it tells when a scene is loaded
             var loader = SceneLoader.Instance;
             loader.Load(SceneType.Home);
@@ -181,8 +188,8 @@ public class LobbyTests
             using var b = loader.OnSceneLoad.Subscribe(s => events.Add("load " + s));
             using var c = loader.OnSceneLoadFinish.Subscribe(s => events.Add("finish " + s));
             // the room scene is chosen by the game's type: DDZ's is RoomDDZ
-            typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "3DDDZ");
-            loader.Load(SceneType.RoomScene);
+            Components.App.GameLoader.EnterSererGame(new Nornerio.Bamboo.Prop.Data.GameServerCommData
+                { type = Nornerio.Bamboo.Prop.Data.ServerGameType.DDZ, name = "ddz", port = gameServer.Port });
             Assert.Null(loader.Load(SceneType.Home));   // asked while loading: waits for the room to finish
             Assert.Equal(SceneType.RoomScene, loader.NowSceneName);
             EngineLoop.RunFrames(3);
@@ -195,6 +202,7 @@ public class LobbyTests
         finally
         {
             FreshSceneLoader();
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;
             Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
             typeof(Common.AppController).GetField("_gs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }

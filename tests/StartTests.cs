@@ -1,11 +1,29 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using Components;
+using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.Prop.Data.Stored;
+using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
+using Nornerio.Bamboo.PubSub;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// The start's tests run first: the scenes that the start builds live until another test resets the engine.
+[assembly: TestCollectionOrderer("StartTests+StartFirst", "Tests")]
 
 // The start (issue 3): the player builds MainScene and runs frames; the start-up path runs through App.Init to the
 // load of the server scene. The game switches Unity's log off on the way (AppController.Awake), so the player's own
 // record is read: the scenes it loaded and what its loading screen showed.
+// Issue 19: the lobby, the global scene and each game's room run from the start, on the player's scene table.
 public class StartTests
 {
     static List<string> s_Built, s_Printed;
@@ -35,6 +53,13 @@ public class StartTests
         s_Printed = Player.Scenes.Printed.ToList();
     }
 
+    /// <summary>Puts this class's collection ahead of the others, which keep xunit's own order.</summary>
+    public class StartFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) =>
+            new DefaultTestCollectionOrderer().OrderTestCollections(collections).OrderBy(c => c.DisplayName.EndsWith(nameof(StartTests)) ? 0 : 1);
+    }
+
     [Fact]
     public void TheStartRunsAppInitAndAsksForTheServerScene()
     {
@@ -50,5 +75,202 @@ public class StartTests
         Assert.Contains("[Player] progress: 85%", s_Printed);
         // App.Init registered its openers: the url opener is there to remove.
         Assert.True(Components.App.openerHub.UnregisterOpener(new Components.HyperlinkOpeners.UrlLinkOpener()));
+    }
+
+    /// <summary>A view on the view-model PubSub: keeps the models of type T that reach it.</summary>
+    sealed class View<T> : ISubscriber<T>
+    {
+        public readonly List<T> Got = new List<T>();
+        public Task HandleTopic(T topic) { lock (Got) Got.Add(topic); return Task.CompletedTask; }
+        public Task HandleTopic(object topic) => HandleTopic((T) topic);
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(T); }
+    }
+
+    sealed class Probe { public string Scene; }
+
+    [Fact]
+    public void TheLobbyAndTheGlobalSceneRunTheirControllersWithTheirViewQueuesOn()
+    {
+        RunTheStartOnce();
+
+        var home = Assert.IsType<Components.HomeScene.HomeSceneController>(App.controllerHub.GetSceneController(SceneType.Home));
+        var global = Assert.IsType<Components.GlobalScene.GlobalSceneController>(App.controllerHub.GetSceneController(SceneType.GlobalDefault));
+        Assert.NotNull(global.gameEntranceCtrler);
+        // The lobby's start looked through its camera preset, from the objects of the player's Home scene.
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3D, Components.Cam.CameraManager.FindInstance.CurrentCameraPreset);
+
+        // Each scene's views are ready: what its controller queues reaches the views.
+        var view = new View<Probe>();
+        App.viewModelPubsub.Subscribe(view);
+        try
+        {
+            home.Push(new Probe { Scene = "Home" });
+            global.Push(new Probe { Scene = "GlobalDefault" });
+            EngineLoop.RunFrames(2);
+            Assert.Equal(new[] { "Home", "GlobalDefault" }, view.Got.Select(p => p.Scene));
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(view);
+        }
+    }
+
+    /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue.</summary>
+    internal sealed class GameServer : IDisposable
+    {
+        readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+        public readonly List<string> Seen = new List<string>();
+        public int Port => ((IPEndPoint) _listener.LocalEndpoint).Port;
+
+        public GameServer(string user)
+        {
+            _listener.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try { client = await _listener.AcceptTcpClientAsync(); } catch { return; }
+                    _ = Task.Run(() => Serve(client.GetStream(), user));
+                }
+            });
+        }
+
+        void Serve(Stream stream, string user)
+        {
+            void Send(params string[] fields)
+            {
+                var frame = GameBase.CardNetClient.encode(Encoding.UTF8, fields.ToList());
+                stream.Write(frame, 0, frame.Length);
+            }
+            try
+            {
+                var length = new byte[4];
+                while (Read(stream, length))
+                {
+                    var frame = new byte[(length[0] << 24) | (length[1] << 16) | (length[2] << 8) | length[3]];
+                    if (!Read(stream, frame)) return;
+                    var fields = GameBase.CardNetClient.decodeFields(Encoding.UTF8, frame);
+                    lock (Seen) Seen.Add(string.Join("|", fields));
+                    if (fields[0] == "<ch_Logon>")
+                    {
+                        Send("<sh_Logon>", "success");
+                        Send("<sh_Init_Finish>");
+                    }
+                    if (fields[0] == "<ch_Queue>" && fields[1] == "1")
+                    {
+                        Send("<sh_Qiju_Join_Self>", "table-1", user, "0", "0");
+                        Send("<sg_Swap_Room>", "r", "table-2", "0");   // a room's message: only the seated room reads it
+                    }
+                }
+            }
+            catch (IOException) { }
+        }
+
+        static bool Read(Stream stream, byte[] buffer)
+        {
+            for (int at = 0, n; at < buffer.Length; at += n)
+                if ((n = stream.Read(buffer, at, buffer.Length - at)) <= 0) return false;
+            return true;
+        }
+
+        public void Dispose() => _listener.Stop();
+    }
+
+    // The sign-in service on this machine: hands out a token.
+    static HttpListener TokenServer(out string address)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        address = $"http://127.0.0.1:{((IPEndPoint) probe.LocalEndpoint).Port}";
+        probe.Stop();
+        var server = new HttpListener();
+        server.Prefixes.Add(address + "/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                var bytes = Encoding.UTF8.GetBytes("{\"access_token\":\"tok\"}");
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        return server;
+    }
+
+    [Theory]
+    [InlineData(ServerGameType.DDZ, "RoomDDZ")]
+    [InlineData(ServerGameType.CSMJ, "RoomCSMJ")]
+    [InlineData(ServerGameType.PHZ, "RoomPHZ")]
+    [InlineData(ServerGameType.SITUAN, "RoomSITUAN")]
+    public void TheLobbysGameLoaderOpensTheGamesRoomWhoseControllerStartsAndSeatsThePlayer(ServerGameType game, string scene)
+    {
+        RunTheStartOnce();
+        var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        using var gameServer = new GameServer(user);
+        using var tokenServer = TokenServer(out var tokenAddress);
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
+        var oldSign = Common.AppController.GameSign;
+        var server = new GameServerCommData { type = game, name = game + "-low", host = "game.example", port = gameServer.Port, betCount = 5 };
+        // Signed in, with the right to the game's server, as the prop server tells it.
+        App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
+        App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
+        {
+            userName = user,
+            items = new[] { new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server.name }, CreatedMs = long.MinValue } },
+        });
+        App.database.GameServers.Assoc(game, new List<GameServerCommData> { server });
+        var entered = new View<Home2.HomePlayerEnterRoomView.Model>();
+        var roomInfo = new View<Common.RoomInfoViewModel>();
+        // The log is on while the room opens (the game switched it off), so that no exception goes unseen.
+        var exceptions = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
+        Application.logMessageReceived += onLog;
+        Debug.WriteToConsole = false;
+        Debug.unityLogger.logEnabled = true;
+        try
+        {
+            App.GameLoader.EnterSererGame(server);
+            // The room's views (unloading the lobby dropped every handler that is not a scene's own view).
+            App.viewModelPubsub.Subscribe(entered);
+            App.viewModelPubsub.Subscribe(roomInfo);
+            for (int i = 0; i < 1000 && !roomInfo.Got.Any(m => m.roomId == "table-2"); i++)
+            {
+                EngineLoop.RunFrames(1);
+                System.Threading.Thread.Sleep(2);
+            }
+
+            Assert.Equal(scene, Player.Scenes.Built.Last());
+            var room = App.controllerHub.GetSceneController(SceneType.RoomScene);
+            Assert.Equal(typeof(Common.RoomControllerAdapter<,,>), room.GetType().GetGenericTypeDefinition());
+            // Init ran to its end and ViewLoadFinish let its views have what it queued.
+            Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
+            // The room signed in to the game's server and, once started, asked for a seat.
+            Assert.Contains(gameServer.Seen, m => m.StartsWith("<ch_Logon>|") && m.Contains("|" + Common.GameSigns.GetGameSign(game) + "|"));
+            Assert.Contains("<ch_Queue>|1", gameServer.Seen);
+            // Seated: the room's own comm took over from the hall's and passed on the room's message.
+            Assert.Contains(roomInfo.Got, m => m.roomId == "table-2" && m.serverName == server.name);
+            Assert.Empty(exceptions);
+        }
+        finally
+        {
+            // Back to the lobby, as the room's return does.
+            Common.AppController.Instance.LoadServerScene();
+            EngineLoop.RunFrames(10);
+            Application.logMessageReceived -= onLog;
+            Debug.unityLogger.logEnabled = false;
+            Debug.WriteToConsole = true;
+            App.viewModelPubsub.UnSubscribe(entered);
+            App.viewModelPubsub.UnSubscribe(roomInfo);
+            App.database.GameServers.Dissoc(game);
+            Common.AppController.SetGameSignForTest(oldSign);
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;
+            typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(GameBase.TLoginInfo));
+        }
     }
 }

@@ -3,6 +3,7 @@
 // changes on it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +17,7 @@ namespace Player
         {
             { "ApplicationEntryScenes", WireLoadingScreen },
             { "XiaoXiaoLe", WireMatchThree },
-            { "Home", WireHomeAudio },
+            { "Home", WireHome },
             { "MJSchool", WireMJSchoolAudio },
         };
 
@@ -86,6 +87,39 @@ namespace Player
             Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
             Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
         }
+
+        // The lobby: its audio manager's sources, its background music (a blank clip) and the camera rig (UI and main
+        // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
+        static void WireHome(GameObject root)
+        {
+            WireHomeAudio(root);
+            var audio = Child(root, "Home3DAudio").AddComponent<Home3D.Home3DAudioMgr>();
+            Set(audio, "backgroundMusic", AudioClip.Create("backgroundMusic", 1, 1, 44100, false));
+
+            var rig = Child(root, "Cameras");
+            var cameras = Child(rig, "CameraManager").AddComponent<Components.Cam.CameraManager>();
+            Set(cameras, "uiCam", Child(rig, "UICamera").AddComponent<Camera>());
+            var main = Child(rig, "MainCamera");
+            Set(cameras, "mainCam", main.AddComponent<Camera>());
+            main.AddComponent<Cinemachine.CinemachineBrain>();
+            var mix = Child(rig, "MainMix").AddComponent<Cinemachine.CinemachineMixingCamera>();
+            Set(cameras, "mainMixAdapter", mix);
+            Set(cameras, "adapterConfigs", new[]
+            {
+                new Components.Cam.AspectRatioConfig { aspectRatio = 16f / 9f, camera = VirtualCamera(mix.gameObject, "Wide") },
+                new Components.Cam.AspectRatioConfig { aspectRatio = 4f / 3f, camera = VirtualCamera(mix.gameObject, "Narrow") },
+            });
+            Set(cameras, "mainVirtualShadow", VirtualCamera(rig, "Shadow"));
+            var presets = Child(rig, "Presets").AddComponent<Components.Cam.CameraPresets>();
+            Set(presets, "cams", new[] { Components.Cam.CameraPresetHelper.Home3D, Components.Cam.CameraPresetHelper.Home3DAvatarCloseup,
+                    Components.Cam.CameraPresetHelper.HomeEnterRoom }
+                .Select(p => new Components.Cam.CameraPresets.Item { preset = p, camera = VirtualCamera(presets.gameObject, p.ToString()) })
+                .ToArray());
+            Set(cameras, "presets", presets);
+        }
+
+        static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name) =>
+            Child(parent, name).AddComponent<Cinemachine.CinemachineVirtualCamera>();
 
         static GameObject Child(GameObject parent, string name)
         {

@@ -17,8 +17,10 @@ namespace Player
         {
             { "MainScene", new[] { "Common.MainScene" } },
             { "ApplicationEntryScenes", new[] { "Common.ApplicationEntryScenes" } },
-            { "Home", new[] { "Home.HomeController", "Common.ServerAudioSourceMgr" } },
-            // the poker rooms (RoomScene, chosen by game type): the views manager that starts the room's controller
+            // the lobby and the global scene: the views manager that starts the scene's controller
+            { "Home", new[] { "Home.HomeController", "Common.ServerAudioSourceMgr", "Components.ViewsManager" } },
+            { "GlobalDefault", new[] { "Components.ViewsManager" } },
+            // each game's room (RoomScene, chosen by game type): the views manager that starts the room's controller
             { "RoomPDK", new[] { "Components.ViewsManager" } },
             { "RoomSDH", new[] { "Components.ViewsManager" } },
             { "RoomNCGZ", new[] { "Components.ViewsManager" } },
@@ -28,11 +30,17 @@ namespace Player
             { "JiBuQi", new[] { "DefaultNamespace.PedometerAppInitView" } },
             // the mahjong school (AppController.GoToMJSchool): its audio manager, the quiz room's scene and views manager
             { "MJSchool", new[] { "MJSchool.World.MJSchoolAudioSourceManager", "Components.ViewsManager", "MJSchool.World.MJSchoolRoomScene" } },
+            // the other games' rooms
+            { "RoomPHZ", new[] { "Components.ViewsManager" } },
+            { "RoomCSMJ", new[] { "Components.ViewsManager" } },
+            { "RoomNCMJ", new[] { "Components.ViewsManager" } },
+            { "RoomMITEDEX", new[] { "Components.ViewsManager" } },
+            { "RoomSITUAN", new[] { "Components.ViewsManager" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
         static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault", "XiaoXiaoLe", "JiBuQi",
-            "MJSchool" };
+            "MJSchool", "RoomPHZ", "RoomCSMJ", "RoomNCMJ", "RoomMITEDEX", "RoomSITUAN" };
 
         public static void Install()
         {
