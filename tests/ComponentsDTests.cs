@@ -368,7 +368,7 @@ public class ComponentsDTests
             Player.Scenes.Install(); // the player's scene table; the app controller is made on first use, as the code does
 
             App.dataUpdater.Init(App.database);
-            // as HomeSceneController does (the player's Home scene holds no ViewsManager that would start it)
+            // as HomeSceneController does when the lobby starts (this test starts no lobby)
             App.dataUpdater.UpdateNowSceneData(new UserScene { SceneType = SceneType.Home });
             var user = "eve-" + Guid.NewGuid().ToString("N").Substring(0, 6);
             App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));

@@ -174,6 +174,7 @@ public class LobbyTests
             Player.Scenes.Install();
             // A room is entered signed in, on a game server (the room's controller signs in to it as the room starts).
             var user = "lee-" + Guid.NewGuid().ToString("N");
+            System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);   // on the player's thread, as in Unity
             using var signedIn = SignIn(user);
             using var gameServer = new StartTests.GameServer(user);
             using var tokenServer = Serve(r => (200, "{\"access_token\":\"tok\"}"), out var tokenAddress);

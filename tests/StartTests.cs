@@ -210,6 +210,8 @@ public class StartTests
     public void TheLobbysGameLoaderOpensTheGamesRoomWhoseControllerStartsAndSeatsThePlayer(ServerGameType game, string scene)
     {
         RunTheStartOnce();
+        // The calls start on the player's thread, as in Unity, so their continuations come back to it.
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
         var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
         using var gameServer = new GameServer(user);
         using var tokenServer = TokenServer(out var tokenAddress);
