@@ -198,8 +198,7 @@ public class HomeTests : IDisposable
             // The home's record button, its list of this user's games and an item's replay button, as the lobby
             // (the global scene's record controller) wires them; the player view comes from Resources.
             Components.App.viewModelPubsub.Subscribe(views);
-            var global = (Components.GlobalScene.GlobalSceneController)Components.App.controllerHub.GetOrCreateSceneController(SceneType.GlobalDefault);
-            global.ViewLoadFinish();
+            var global = StartTests.TheGlobalScene();
             global.GameRecordCtrler.InitGameRecord();
             views.Got.OfType<Home.GameRecordWidget.Model>().Single().callback();
             var list = views.Got.OfType<Home.GameRecordManageView.Model>().Single();
@@ -219,7 +218,6 @@ public class HomeTests : IDisposable
         {
             Components.App.viewModelPubsub.UnSubscribe(views);
             Components.App.controllerHub.DestroySceneController(SceneType.RoomScene);
-            Components.App.controllerHub.DestroySceneController(SceneType.GlobalDefault);
             sceneLoader.SetValue(null, null);
             typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(Components.App.database, default(TLoginInfo));
             Debug.unityLogger.logEnabled = true;

@@ -27,6 +27,7 @@ using Xunit.Sdk;
 public class StartTests
 {
     static List<string> s_Built, s_Printed;
+    static Components.GlobalScene.GlobalSceneController s_Global;
 
     /// <summary>Runs the start once in the test run (the app's statics keep it: a second start stops early); tests
     /// that need App's parts call it too, and this test reads the player's record of that one run.</summary>
@@ -51,6 +52,23 @@ public class StartTests
         }
         s_Built = Player.Scenes.Built.ToList();
         s_Printed = Player.Scenes.Printed.ToList();
+        s_Global = (Components.GlobalScene.GlobalSceneController) App.controllerHub.GetSceneController(SceneType.GlobalDefault);
+    }
+
+    /// <summary>The global scene's controller that the start made, its views ready. The game never unloads the global
+    /// scene, but a test's EngineLoop.Reset ends its object and the hub lets the controller go while the app's statics
+    /// stay (a second one could not register its openers again): the start's controller goes back to the hub.</summary>
+    internal static Components.GlobalScene.GlobalSceneController TheGlobalScene()
+    {
+        RunTheStartOnce();
+        if (App.controllerHub.GetSceneController(SceneType.GlobalDefault) == null)
+        {
+            var controllers = (Dictionary<string, IModelingViewController>) typeof(ControllerHub)
+                .GetField("mViewControllers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(App.controllerHub);
+            controllers[nameof(SceneType.GlobalDefault)] = s_Global;
+        }
+        s_Global.ViewLoadFinish();
+        return s_Global;
     }
 
     /// <summary>Puts this class's collection ahead of the others, which keep xunit's own order.</summary>
