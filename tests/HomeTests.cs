@@ -218,6 +218,7 @@ public class HomeTests : IDisposable
         {
             Components.App.viewModelPubsub.UnSubscribe(views);
             Components.App.controllerHub.DestroySceneController(SceneType.RoomScene);
+            Components.App.controllerHub.DestroySceneController(SceneType.GlobalDefault);
             sceneLoader.SetValue(null, null);
             typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(Components.App.database, default(TLoginInfo));
             Debug.unityLogger.logEnabled = true;
