@@ -252,6 +252,7 @@ public class StartTests
         Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
         Application.logMessageReceived += onLog;
         Debug.WriteToConsole = false;
+        bool logWasOn = Debug.unityLogger.logEnabled;
         Debug.unityLogger.logEnabled = true;
         try
         {
@@ -271,8 +272,10 @@ public class StartTests
             // Init ran to its end and ViewLoadFinish let its views have what it queued.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
             // The room signed in to the game's server and, once started, asked for a seat.
-            Assert.Contains(gameServer.Seen, m => m.StartsWith("<ch_Logon>|") && m.Contains("|" + Common.GameSigns.GetGameSign(game) + "|"));
-            Assert.Contains("<ch_Queue>|1", gameServer.Seen);
+            string[] seen;
+            lock (gameServer.Seen) seen = gameServer.Seen.ToArray();
+            Assert.Contains(seen, m => m.StartsWith("<ch_Logon>|") && m.Contains("|" + Common.GameSigns.GetGameSign(game) + "|"));
+            Assert.Contains("<ch_Queue>|1", seen);
             // Seated: the room's own comm took over from the hall's and passed on the room's message.
             Assert.Contains(roomInfo.Got, m => m.roomId == "table-2" && m.serverName == server.name);
             Assert.Empty(exceptions);
@@ -283,7 +286,7 @@ public class StartTests
             Common.AppController.Instance.LoadServerScene();
             EngineLoop.RunFrames(10);
             Application.logMessageReceived -= onLog;
-            Debug.unityLogger.logEnabled = false;
+            Debug.unityLogger.logEnabled = logWasOn;
             Debug.WriteToConsole = true;
             App.viewModelPubsub.UnSubscribe(entered);
             App.viewModelPubsub.UnSubscribe(roomInfo);
