@@ -225,6 +225,7 @@ public class StartTests
     [InlineData(ServerGameType.CSMJ, "RoomCSMJ")]
     [InlineData(ServerGameType.PHZ, "RoomPHZ")]
     [InlineData(ServerGameType.SITUAN, "RoomSITUAN")]
+    [InlineData(ServerGameType.MITEDEX, "RoomMITEDEX")]
     public void TheLobbysGameLoaderOpensTheGamesRoomWhoseControllerStartsAndSeatsThePlayer(ServerGameType game, string scene)
     {
         RunTheStartOnce();

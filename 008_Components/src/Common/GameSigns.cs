@@ -94,7 +94,7 @@ namespace Common
         /// <summary>
         /// 转转麻将的游戏标识
         /// </summary>
-        public const string MITEDEX = "3DZZMJ";
+        public const string MITEDEX = "3DMITEDEX";
 
         /// <summary>
         /// 红中转转麻将的游戏标识

@@ -143,7 +143,7 @@ namespace Components
 	                    case "3DCSMJ":
 							return new Common.RoomControllerAdapter<CSMJ.Logic.CSMJRoomController, CSMJ.Logic.CSMJRoomComm, CSMJ.Logic.CSMJRoomData>(
 								vmPubsub, gameModels);
-	                    case "3DZZMJ":
+	                    case "3DMITEDEX":
 	                    case "3DHZZZMJ":
 		                    return new Common.RoomControllerAdapter<MITEDEX.MITEDEXRoomController, MITEDEX.Comm.MITEDEXRoomComm, MITEDEX.MITEDEXRoomData>(
 			                    vmPubsub, gameModels);

@@ -26,7 +26,7 @@ namespace MITEDEX
     public class MITEDEXRoomController : NewMahjongRoomController<MITEDEXRoomData>
     {
         private bool IsHZMJ { get { return Common.AppController.GameSign == "3DHZZZMJ"; } }
-		private bool IsMITEDEX {get {return Common.AppController.GameSign == "3DZZMJ";}}
+		private bool IsMITEDEX {get {return Common.AppController.GameSign == "3DMITEDEX";}}
 
 		#region 抓喜/采喜
 		public void recvDiceDrop(MITEDEX.Comm.Resp.DiceDrop msg, long ticks)

@@ -24,7 +24,7 @@ namespace Common.Card {
 				case "3DBYZP":
                 case "3DCSMJ":
                 case "3DNCMJ":
-                case "3DZZMJ":
+                case "3DMITEDEX":
                 case "3DHZZZMJ":
                 case "MJSCHOOL":
                 case "3DHJD":

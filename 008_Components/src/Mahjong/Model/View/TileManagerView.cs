@@ -787,7 +787,7 @@ namespace Mahjong.Model.View
             {
                 Tile tile = null;
                 //3D找回中有可能一炮多响，热返的时候选的牌不一定是桌面最新的牌
-                if (AppController.GameSign == "3DZZMJ")
+                if (AppController.GameSign == "3DMITEDEX")
                 {
                     tile = TileManager.Instance.GetRecentDiscardedTile();
                     if (tile != null && tile.Code != winTileDataList[i].code)
@@ -831,7 +831,7 @@ namespace Mahjong.Model.View
             {
                 var winTileArray = hand.FindInDrawnTiles(winTileDataList.TileCodes);
                 var notNullTiles = winTileArray.Where(t => t != null).ToArray();
-                if (AppController.GameSign != "3DZZMJ" && winTileArray.Length != notNullTiles.Length)
+                if (AppController.GameSign != "3DMITEDEX" && winTileArray.Length != notNullTiles.Length)
                 {
                     DebugWrapper.LogErrorFormat("FindInDrawnTiles [{0}] but [{1}]",
                         SysImport.printArray(winTileDataList.TileCodes), SysImport.printArray(winTileArray));
