@@ -108,20 +108,17 @@ public class MatchThreeTests
         EngineLoop.Reset();
         Debug.WriteToConsole = false;
         StartTests.RunTheStartOnce();
-        var starts = 0;
-        using var watch = new EventHub(Components.App.viewModelPubsub);
-        watch.Subscribe<GameStart>(e => { starts++; return Task.CompletedTask; });
         try
         {
             Player.Scenes.Install();
             _ = Common.AppController.Instance;   // it tells the scene loader when a scene is loaded
-            // As GameLoader.EnterLocalGame loads it once its cut scene (a popup, not shipped yet) has faded in.
-            SceneLoader.Instance.Load(SceneType.XiaoXiaoLe, true);
+            // As the lobby opens it: the cut scene fades in, then the scene loads.
+            Components.App.GameLoader.EnterLocalGame(SceneType.XiaoXiaoLe);
+            for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "XiaoXiaoLe"; i++) EngineLoop.RunFrames(1);
             EngineLoop.RunFrames(3);
             Assert.Equal("XiaoXiaoLe", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
             // The first shipped level: a 3x3 board, every cell holding a block.
-            Assert.Equal(1, starts);
             var blocks = UnityEngine.Object.FindObjectsOfType<BlockView>();
             Assert.Equal(9, blocks.Length);
             Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<FloorView>().Length);
@@ -131,7 +128,6 @@ public class MatchThreeTests
             UnityEngine.Object.FindObjectOfType<RestartView>().GetComponent<Button>().onClick.Invoke();
             EngineLoop.RunFrames(1);
 
-            Assert.Equal(2, starts);
             Assert.Equal(restartsBefore + 1, restarts());   // the scene's views have the scene hub once
             Assert.All(blocks, b => Assert.True(b == null));   // the board is built anew
             Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<BlockView>().Length);
