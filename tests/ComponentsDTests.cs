@@ -132,21 +132,35 @@ public class ComponentsDTests
         Assert.Empty(announced);
     }
 
-    // The lobby's login box (the shipped "Login" popup; the lobby's own scene objects are the player's) under the login
-    // controller, which drives it through the view-model pubsub, as the lobby shows it; the calls start on the player's
-    // thread.
+    // The lobby's login box: the login view of the player's Home scene, shown by the lobby's own login controller as its
+    // switch-user button shows it (through the view-model pubsub); the calls start on the player's thread. Where an
+    // earlier test's reset ended the start's lobby, the lobby is built again as the player builds it.
     static Components.Login.LoginView ShowLoginBox()
     {
+        var view = UnityEngine.Object.FindObjectOfType<Components.Login.LoginView>(true);
+        if (view == null || App.controllerHub.GetSceneController(SceneType.Home) == null)
+        {
+            EngineLoop.Reset();
+            StartTests.TheGlobalScene();
+            bool logWasOn = Debug.unityLogger.logEnabled;
+            Debug.WriteToConsole = false;
+            try
+            {
+                Player.Scenes.Install();
+                typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+                SceneLoader.Instance.Load(SceneType.Home);
+                EngineLoop.RunFrames(10);
+            }
+            finally
+            {
+                Debug.unityLogger.logEnabled = logWasOn;
+                Debug.WriteToConsole = true;
+            }
+            view = UnityEngine.Object.FindObjectOfType<Components.Login.LoginView>(true);
+        }
         System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
-        var view = PopupConfig.Instance.InstantiatePopup<Components.Login.LoginView>(PopupConfig.GetPopupPrefabName(SystemPopup.LoginBox));
-        App.viewModelPubsub.Subscribe(view);
-        var views = new QueuedModelingViewController(App.viewModelPubsub);
-        views.ViewLoadFinish();
-        var reports = new Components.UserReport.UserReportCtrler { parent = views };
-        var reset = new Components.ResetPassword.ResetPasswrodCtrler { parent = views, UserReportCtrler = reports };
-        var login = new Components.Login.LoginCtrler { parent = views, resetPasswrodCtrler = reset, UserReportCtrler = reports };
-        reset.loginCtrler = login;
-        login.ShowLogin();
+        var home = Assert.IsType<Components.HomeScene.HomeSceneController>(App.controllerHub.GetSceneController(SceneType.Home));
+        home.loginCtrler.ShowLogin();
         EngineLoop.RunFrames(3);
         Assert.True(view.gameObject.activeSelf);
         return view;
@@ -203,7 +217,6 @@ public class ComponentsDTests
         }
         finally
         {
-            App.viewModelPubsub.UnSubscribe(view);
             typeof(GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(TLoginInfo));
             // the archive as it was (the login keeps the user as the last one)
             if (archived != null) File.WriteAllBytes(archive, archived); else File.Delete(archive);
@@ -236,7 +249,6 @@ public class ComponentsDTests
         }
         finally
         {
-            App.viewModelPubsub.UnSubscribe(view);
             Components.ResetPassword.ResetPasswordComm.AccountServer = account;
         }
     }
@@ -266,7 +278,6 @@ public class ComponentsDTests
         }
         finally
         {
-            App.viewModelPubsub.UnSubscribe(view);
             Components.Login.ThirdLoginComm.OAuthServer = oauth;
         }
     }

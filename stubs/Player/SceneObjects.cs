@@ -88,11 +88,15 @@ namespace Player
             Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
         }
 
-        // The lobby: its audio manager's sources, its background music (a blank clip) and the camera rig (UI and main
+        // The lobby: its audio manager's sources, its background music (a blank clip), the login box (the shipped "Login"
+        // placeholder, under a view holder that subscribes its views as it wakes) and the camera rig (UI and main
         // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
         static void WireHome(GameObject root)
         {
             WireHomeAudio(root);
+            var views = Child(root, "Views");
+            Set(views.AddComponent<Components.ModelingViewRegHelper>(), "autoRegister", true);
+            GameObject.Instantiate(Resources.Load<GameObject>("Popups/Login"), views.transform).name = "Login";
             var audio = Child(root, "Home3DAudio").AddComponent<Home3D.Home3DAudioMgr>();
             Set(audio, "backgroundMusic", AudioClip.Create("backgroundMusic", 1, 1, 44100, false));
 
