@@ -254,6 +254,38 @@ public class ComponentsDTests
     }
 
     [Fact]
+    public void TheLoginBoxsResetPasswordOpensTheLobbysUserNameStepWhichAsksTheAccountServerForTheBoundPhone()
+    {
+        StartTests.RunTheStartOnce();
+        using var server = StartLogin();
+        var account = Components.ResetPassword.ResetPasswordComm.AccountServer;
+        Components.ResetPassword.ResetPasswordComm.AccountServer = TokenManager.ServerAddress;
+        var view = ShowLoginBox();
+        var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        try
+        {
+            view.transform.Find("UserName").GetComponent<UnityEngine.UI.InputField>().text = user;
+            Click(view, "BtnResetPassword");
+            EngineLoop.RunFrames(3);
+            var step = UnityEngine.Object.FindObjectOfType<Components.ResetPassword.ResetPasswordInputUserName>();
+            Assert.NotNull(step);   // the lobby's own, shown
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(user, step.transform.Find("UserName").GetComponent<UnityEngine.UI.InputField>().text);
+
+            step.transform.Find("VerifyCode").GetComponent<UnityEngine.UI.InputField>().text = "c0de";
+            Click(step, "BtnNext");
+            Until(() => server.Seen.Count > 0);
+            Assert.StartsWith("/user-inter/password/" + user + " {", server.Seen[0]);
+            Assert.Contains("c0de", server.Seen[0]);
+            Until(() => UnityEngine.Object.FindObjectOfType<Waiting>() == null);
+        }
+        finally
+        {
+            Components.ResetPassword.ResetPasswordComm.AccountServer = account;
+        }
+    }
+
+    [Fact]
     public void ThirdPartyLoginOpensItsQrPageInTheAppsBrowserAndLeavingItEndsCancelledInAMessageBox()
     {
         StartTests.RunTheStartOnce();

@@ -89,7 +89,8 @@ namespace Player
         }
 
         // The lobby: its audio manager's sources, its background music (a blank clip), the login box (the shipped "Login"
-        // placeholder, under a view holder that subscribes its views as it wakes) and the camera rig (UI and main
+        // placeholder) and the reset-password steps (the shipped "Views/ResetPassword*", hidden), under a view holder that
+        // subscribes its views as it wakes, and the camera rig (UI and main
         // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
         static void WireHome(GameObject root)
         {
@@ -97,6 +98,9 @@ namespace Player
             var views = Child(root, "Views");
             Set(views.AddComponent<Components.ModelingViewRegHelper>(), "autoRegister", true);
             GameObject.Instantiate(Resources.Load<GameObject>("Popups/Login"), views.transform).name = "Login";
+            foreach (var reset in new[] { "ResetPasswordInputUserName", "ResetPasswordInputSMSVerifyCode", "ResetPasswordNewPassword",
+                         "ResetPasswordSuccByPhoneWindow", "ResetPasswordInputMail", "ResetPasswordOpenMailTip" })
+                GameObject.Instantiate(Resources.Load<GameObject>("Views/" + reset), views.transform).name = reset;
             var audio = Child(root, "Home3DAudio").AddComponent<Home3D.Home3DAudioMgr>();
             Set(audio, "backgroundMusic", AudioClip.Create("backgroundMusic", 1, 1, 44100, false));
 
