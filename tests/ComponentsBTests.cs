@@ -78,7 +78,7 @@ public class ComponentsBTests
     }
 
     // Runs the player's frames until the stream answers (BestHTTP and ObserveOnMainThread post to them).
-    static (T value, Exception error) Await<T>(IObservable<T> stream)
+    internal static (T value, Exception error) Await<T>(IObservable<T> stream)
     {
         T value = default;
         Exception error = null;

@@ -11,23 +11,6 @@ using Xunit;
 
 public class GameRulesTests
 {
-    static List<object> ReceivePhz(params string[][] lines)
-    {
-        var comm = new PHZRoomComm();
-        comm.initComm(null, null, false);
-        var queue = new GameBase.EventQueue();
-        var got = new List<object>();
-        queue.AttachHandler(e => got.Add(e.Msg));
-        comm.setCommEventReceiver(queue);
-        foreach (var line in lines)
-        {
-            comm.pushDataList(line.ToList(), 1);
-        }
-        comm.update(0);
-        queue.Update();
-        return got;
-    }
-
     static T Add<T>(GameObject parent, string name = "x") where T : Component
     {
         var go = new GameObject(name);
@@ -38,7 +21,7 @@ public class GameRulesTests
     [Fact]
     public void PhzWinSettlementShowsItsCardGroupsAndMingTangThenTheTotal()
     {
-        var got = ReceivePhz(
+        var got = RoomCommFeed.Receive(new PHZRoomComm(), 1,
             new[] { "<sg_Win_PaiXing>", "r", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
             new[] { "<sg_Win_HuaYang>", "r", "4", "3", "12", "120", "HongHu", "2;13;1", "ZiMo", "1;0;0", "Nothing", "1;0;0" });
         var paiXing = Assert.IsType<TWinPaiXing>(got[0]);

@@ -226,22 +226,6 @@ public class HomeTests : IDisposable
         }
     }
 
-    static (T value, Exception error) Await<T>(IObservable<T> stream)
-    {
-        T value = default;
-        Exception error = null;
-        bool done = false;
-        stream.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
-        var until = DateTime.UtcNow.AddSeconds(10);
-        while (!done && DateTime.UtcNow < until)
-        {
-            EngineLoop.Frame();
-            System.Threading.Thread.Sleep(1);
-        }
-        Assert.True(done, "no answer");
-        return (value, error);
-    }
-
     [Fact]
     public void TeamServiceOnThisMachineGivesTheOwnTeamAndRefusesACreateWithItsMessage()
     {
@@ -281,7 +265,7 @@ public class HomeTests : IDisposable
             Components.App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));
 
             answer = "{\"team/team-info\":{\"team-name\":\"Reds\",\"team-leader\":\"" + user + "\",\"member-count\":3}}";
-            var (team, error) = Await(TeamComm.GetTeamInfo());
+            var (team, error) = ComponentsBTests.Await(TeamComm.GetTeamInfo());
             Assert.Null(error);
             Assert.Equal("Reds", team.TeamInfo.TeamName);
             Assert.Equal(3, team.TeamInfo.MemberCount);
@@ -289,7 +273,7 @@ public class HomeTests : IDisposable
             Assert.Contains(seen, s => s.StartsWith("/api/ Bearer t1 "));
 
             answer = "{\"succ?\":false,\"error-msg\":\"name taken\"}";
-            var (resp, err2) = Await(TeamComm.CreateTeam("Reds", "hi"));
+            var (resp, err2) = ComponentsBTests.Await(TeamComm.CreateTeam("Reds", "hi"));
             Assert.Null(err2);
             Assert.False(resp.Succ);
             Assert.Equal("name taken", resp.ErrMsg);

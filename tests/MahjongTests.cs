@@ -214,25 +214,10 @@ public class MahjongTests
         Assert.Equal(new[] { 8, 8 }, fan.XiaJingBalanceModel.playerXiaJingCodes[(int)WindDirection.North]);
     }
 
-    // The server's lines through a room comm without a network; returns what it hands on.
-    static List<object> Receive(GameBase.RoomCommBase comm, params string[][] lines)
-    {
-        comm.initComm(null, null, false);
-        var queue = new GameBase.EventQueue();
-        var got = new List<object>();
-        queue.AttachHandler(e => got.Add(e.Msg));
-        comm.setCommEventReceiver(queue);
-        foreach (var line in lines)
-            comm.pushDataList(line.ToList(), 0);
-        comm.update(0);
-        queue.Update();
-        return got;
-    }
-
     [Fact]
     public void CsmjRoundComesThroughTheRoomComm()
     {
-        var got = Receive(new CSMJ.Logic.CSMJRoomComm(),
+        var got = RoomCommFeed.Receive(new CSMJ.Logic.CSMJRoomComm(), 0,
             new[] { "<sg_Fa_Pai>", "r", "0", "1;2;3;14" },
             new[] { "<sg_Da_Pai>", "r", "0", "14" },
             new[] { "<sg_Select_Action>", "r", "1", "7", "14", "1", "0" },

@@ -9,27 +9,10 @@ public class PokerRoomTests
     // Club 1..13, Diamond 14..26, Heart 27..39, Spade 40..52 (A..K).
     const int S3 = 42, H3 = 29, C4 = 4;
 
-    // Feeds the server's lines to a room comm without a network and collects what it hands on.
-    static List<object> Receive(GameBase.RoomCommBase comm, params string[][] lines)
-    {
-        comm.initComm(null, null, false);
-        var queue = new GameBase.EventQueue();
-        var got = new List<object>();
-        queue.AttachHandler(e => got.Add(e.Msg));
-        comm.setCommEventReceiver(queue);
-        foreach (var line in lines)
-        {
-            comm.pushDataList(line.ToList(), 0);
-        }
-        comm.update(0);
-        queue.Update();
-        return got;
-    }
-
     [Fact]
     public void PdkRoundFromTheServersMessages()
     {
-        var got = Receive(new PDK.PDKRoomComm(),
+        var got = RoomCommFeed.Receive(new PDK.PDKRoomComm(), 0,
             new[] { "<sg_Fa_Pai>", "r", "1", "42", "29", "4" },
             new[] { "<sg_Da_Pai_Select>", "r", "1", "1", "3|33", "42" },
             new[] { "<sg_Da_Pai>", "r", "1", "42;29", "1", "0", "-1" },
@@ -55,7 +38,7 @@ public class PokerRoomTests
     [Fact]
     public void DdzRoundFromTheServersMessages()
     {
-        var got = Receive(new DDZ.DDZRoomComm(),
+        var got = RoomCommFeed.Receive(new DDZ.DDZRoomComm(), 0,
             new[] { "<sg_Fa_Pai>", "r", "0", "13", "26" },
             new[] { "<sg_Da_Pai_Select>", "r", "0", "1", "KK|S35" },
             new[] { "<sg_Da_Pai>", "r", "0", "13;26", "2", "0", "-1" },

@@ -11,27 +11,10 @@ using Xunit;
 
 public class SituanTests
 {
-    // Feeds the server's lines to a room comm without a network and collects what it hands on.
-    static List<object> Receive(RoomCommBase comm, params string[][] lines)
-    {
-        comm.initComm(null, null, false);
-        var queue = new EventQueue();
-        var got = new List<object>();
-        queue.AttachHandler(e => got.Add(e.Msg));
-        comm.setCommEventReceiver(queue);
-        foreach (var line in lines)
-        {
-            comm.pushDataList(line.ToList(), 0);
-        }
-        comm.update(0);
-        queue.Update();
-        return got;
-    }
-
     [Fact]
     public void RoomCommTurnsARoundsLinesIntoItsMessages()
     {
-        var got = Receive(new SITUANRoomComm(),
+        var got = RoomCommFeed.Receive(new SITUANRoomComm(), 0,
             new[] { "<sg_Fa_Pai>", "r", "2", "3", "16", "29" },
             new[] { "<sg_Da_Pai_Select>", "r", "0", "2", "7", "0", "3;2|17;4" },
             new[] { "<sg_Da_Pai_Select>", "r", "0", "0", "8", "0" },

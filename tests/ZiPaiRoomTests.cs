@@ -8,29 +8,11 @@ using Xunit;
 
 public class ZiPaiRoomTests
 {
-    // Feeds the server's lines to the PHZ room comm without a network and collects what it hands on.
-    static List<object> Receive(params string[][] lines)
-    {
-        var comm = new PHZRoomComm();
-        comm.initComm(null, null, false);
-        var queue = new GameBase.EventQueue();
-        var got = new List<object>();
-        queue.AttachHandler(e => got.Add(e.Msg));
-        comm.setCommEventReceiver(queue);
-        foreach (var line in lines)
-        {
-            comm.pushDataList(line.ToList(), 123);
-        }
-        comm.update(0);
-        queue.Update();
-        return got;
-    }
-
     [Fact]
     public void PhzRoundFromTheServersMessages()
     {
         var noEats = string.Concat(Enumerable.Repeat("00", 43));
-        var got = Receive(
+        var got = RoomCommFeed.Receive(new PHZRoomComm(), 123,
             new[] { "<sg_Begin_Play>", "r", "x", "1", "15000" },
             new[] { "<sg_Fa_Pai>", "r", "0", "1", "1", "11" },
             new[] { "<sg_Select_Action>", "r", "0", "3", "1", "0", "0", noEats, "7" },
