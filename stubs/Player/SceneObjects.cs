@@ -18,7 +18,7 @@ namespace Player
             { "ApplicationEntryScenes", WireLoadingScreen },
             { "XiaoXiaoLe", WireMatchThree },
             { "Home", WireHome },
-            { "MJSchool", WireMJSchoolAudio },
+            { "MJSchool", root => WireAudioSources(root, "MJSchool.World.MJSchoolAudioSourceManager") },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -70,19 +70,11 @@ namespace Player
             return Resources.Load<GameObject>(path).GetComponent(Scenes.FindType(component));
         }
 
-        // The lobby's audio manager: its system (sounds) and background (music) sources.
-        static void WireHomeAudio(GameObject root)
+        // An audio manager's system (sounds) and background (music) sources: the lobby's, and the mahjong school's (the
+        // scene's Awake starts its music).
+        static void WireAudioSources(GameObject root, string manager)
         {
-            var audio = root.GetComponent(Scenes.FindType("Common.ServerAudioSourceMgr"));
-            if (audio == null) return;
-            Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
-            Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
-        }
-
-        // The mahjong school's audio manager (the scene's Awake starts its music): its system and background sources.
-        static void WireMJSchoolAudio(GameObject root)
-        {
-            var audio = root.GetComponent(Scenes.FindType("MJSchool.World.MJSchoolAudioSourceManager"));
+            var audio = root.GetComponent(Scenes.FindType(manager));
             if (audio == null) return;
             Set(audio, "m_SystemAudio", Child(root, "SystemAudio").AddComponent<AudioSource>());
             Set(audio, "m_BackgroundAudio", Child(root, "BackgroundAudio").AddComponent<AudioSource>());
@@ -94,7 +86,7 @@ namespace Player
         // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
         static void WireHome(GameObject root)
         {
-            WireHomeAudio(root);
+            WireAudioSources(root, "Common.ServerAudioSourceMgr");
             var views = Child(root, "Views");
             Set(views.AddComponent<Components.ModelingViewRegHelper>(), "autoRegister", true);
             GameObject.Instantiate(Resources.Load<GameObject>("Popups/Login"), views.transform).name = "Login";
