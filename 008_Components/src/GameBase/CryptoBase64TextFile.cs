@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 
 namespace GameBase
@@ -22,7 +20,7 @@ namespace GameBase
             try
             {
                 byte[] cipherText = Convert.FromBase64String(raw.Trim());
-                using (var aes = CreateAes(key))
+                using (var aes = Components.ProcessComm.StartupParameter.CreateAes(key ?? ""))
                 using (var decryptor = aes.CreateDecryptor())
                 {
                     txt = new UTF8Encoding(false, true).GetString(decryptor.TransformFinalBlock(cipherText, 0, cipherText.Length));
@@ -39,21 +37,11 @@ namespace GameBase
         public static bool writeFile(string fileName, string key, string txt, bool isAppend, out string strErr)
         {
             byte[] plainText = Encoding.UTF8.GetBytes(txt ?? "");
-            using (var aes = CreateAes(key))
+            using (var aes = Components.ProcessComm.StartupParameter.CreateAes(key ?? ""))
             using (var encryptor = aes.CreateEncryptor())
             {
                 return TextFile.writeFile(fileName, Convert.ToBase64String(encryptor.TransformFinalBlock(plainText, 0, plainText.Length)), isAppend, out strErr);
             }
-        }
-
-        static Aes CreateAes(string key)
-        {
-            var aes = Aes.Create();
-            aes.Mode = CipherMode.ECB;
-            aes.Padding = PaddingMode.PKCS7;
-            aes.KeySize = 256;
-            aes.Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(key ?? "")).Take(32).ToArray();
-            return aes;
         }
     }
 }

@@ -195,7 +195,7 @@ namespace Components.ProcessComm
 			}
 		}
 
-		static Aes CreateAes(string key)
+		internal static Aes CreateAes(string key)
 		{
 			var bits = 256;
 			var saltKey = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(key)).Take(bits / 8).ToArray();
