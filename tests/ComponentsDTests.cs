@@ -38,6 +38,8 @@ public class ComponentsDTests
         public readonly List<string> Seen = new List<string>();
         public int Status = 200;
         public string Answer = "{}";
+        /// <summary>Where set, the answer to each request by what was seen of it (its path and body), else Answer.</summary>
+        public Func<string, string> Answers;
 
         public SignInServer()
         {
@@ -54,11 +56,12 @@ public class ComponentsDTests
                 {
                     HttpListenerContext ctx;
                     try { ctx = await _listener.GetContextAsync(); } catch { return; }
+                    var seen = ctx.Request.Url.AbsolutePath + " " + new StreamReader(ctx.Request.InputStream).ReadToEnd();
                     lock (Seen)
                     {
-                        Seen.Add(ctx.Request.Url.AbsolutePath + " " + new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                        Seen.Add(seen);
                     }
-                    var bytes = Encoding.UTF8.GetBytes(Answer);
+                    var bytes = Encoding.UTF8.GetBytes(Answers?.Invoke(seen) ?? Answer);
                     ctx.Response.StatusCode = Status;
                     ctx.Response.ContentType = "application/json";
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -183,8 +186,7 @@ public class ComponentsDTests
     {
         StartTests.RunTheStartOnce();
         using var server = StartLogin();
-        var archive = Path.Combine(Application.persistentDataPath, "GameArchive.dat");
-        var archived = File.Exists(archive) ? File.ReadAllBytes(archive) : null;
+        var restore = KeepTheLogin();
         var view = ShowLoginBox();
         UnityEngine.UI.InputField Field(string name) => view.transform.Find(name).GetComponent<UnityEngine.UI.InputField>();
         try
@@ -217,12 +219,22 @@ public class ComponentsDTests
         }
         finally
         {
+            restore();
+        }
+    }
+
+    // What a login changes, put back as it was: no user signed in, and the archive (the login keeps the user as the last one).
+    static Action KeepTheLogin()
+    {
+        var archive = Path.Combine(Application.persistentDataPath, "GameArchive.dat");
+        var archived = File.Exists(archive) ? File.ReadAllBytes(archive) : null;
+        return () =>
+        {
             typeof(GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(TLoginInfo));
-            // the archive as it was (the login keeps the user as the last one)
             if (archived != null) File.WriteAllBytes(archive, archived); else File.Delete(archive);
             typeof(GameArchive).GetMethod("readDatas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(App.gameArchive, null);
-        }
+        };
     }
 
     [Fact]
@@ -254,34 +266,85 @@ public class ComponentsDTests
     }
 
     [Fact]
-    public void TheLoginBoxsResetPasswordOpensTheLobbysUserNameStepWhichAsksTheAccountServerForTheBoundPhone()
+    public void TheLoginBoxsResetPasswordShowsTheMailTipAndGoesFromTheUserNameThroughTheSmsCodeAndANewPasswordToTheLogin()
     {
         StartTests.RunTheStartOnce();
         using var server = StartLogin();
         var account = Components.ResetPassword.ResetPasswordComm.AccountServer;
         Components.ResetPassword.ResetPasswordComm.AccountServer = TokenManager.ServerAddress;
-        var view = ShowLoginBox();
+        var restore = KeepTheLogin();
         var user = "ann-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        server.Answers = seen =>   // the account server: by path and what the body asks
+            seen.StartsWith("/token ") ? "{\"access_token\":\"tok-1\"}"
+            : seen.Contains("check-vercode") ? "{\"valid?\":true}"
+            : seen.Contains("find-password") ? "{\"message\":\"success\",\"active-time-out\":\"24h\"}"
+            : !seen.Contains("/mobile-reset-pwd ") ? (seen.Contains("\"password\"") ? "{}" : "{\"mobile\":\"138****0000\"}")
+            : !seen.Contains("\"vercode\"") ? "{\"active-time-out\":60000}"
+            : seen.Contains("123456") ? "{}" : "{\"msg\":\"wrong code\"}";
+        T Shown<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+        UnityEngine.UI.InputField Field(Component step, string name) => step.transform.Find(name).GetComponent<UnityEngine.UI.InputField>();
+        string Text(Component step, string name) => step.transform.Find(name).GetComponent<UnityEngine.UI.Text>().text;
         try
         {
-            view.transform.Find("UserName").GetComponent<UnityEngine.UI.InputField>().text = user;
+            var view = ShowLoginBox();
+            Field(view, "UserName").text = user;
             Click(view, "BtnResetPassword");
             EngineLoop.RunFrames(3);
-            var step = UnityEngine.Object.FindObjectOfType<Components.ResetPassword.ResetPasswordInputUserName>();
-            Assert.NotNull(step);   // the lobby's own, shown
             Assert.False(view.gameObject.activeSelf);
-            Assert.Equal(user, step.transform.Find("UserName").GetComponent<UnityEngine.UI.InputField>().text);
+            Click(Shown<Components.ResetPassword.ResetPasswordInputUserName>(), "BtnResetByMail");
+            EngineLoop.RunFrames(3);
+            var mail = Shown<Components.ResetPassword.ResetPasswordInputMail>();
+            Field(mail, "Mail").text = user + "@163.com";
+            Field(mail, "VerifyCode").text = "m41l";
+            Click(mail, "BtnNext");
+            Until(() => Shown<Components.ResetPassword.ResetPasswordOpenMailTip>() != null);
+            var tip = Shown<Components.ResetPassword.ResetPasswordOpenMailTip>();
+            Assert.Equal(user + "@163.com", Text(tip, "MailAddr"));
+            Assert.Equal("24h", Text(tip, "EffectTime"));
+            Click(tip, "BtnClose");
 
-            step.transform.Find("VerifyCode").GetComponent<UnityEngine.UI.InputField>().text = "c0de";
+            view = ShowLoginBox();
+            Field(view, "UserName").text = user;
+            Click(view, "BtnResetPassword");
+            EngineLoop.RunFrames(3);
+            var step = Shown<Components.ResetPassword.ResetPasswordInputUserName>();
+            Assert.Equal(user, Field(step, "UserName").text);
+            Field(step, "VerifyCode").text = "c0de";
             Click(step, "BtnNext");
-            Until(() => server.Seen.Count > 0);
-            Assert.StartsWith("/user-inter/password/" + user + " {", server.Seen[0]);
-            Assert.Contains("c0de", server.Seen[0]);
-            Until(() => UnityEngine.Object.FindObjectOfType<Waiting>() == null);
+            Until(() => Shown<Components.ResetPassword.ResetPasswordInputSMSVerifyCode>() != null);
+            Assert.Contains(server.Seen, r => r.StartsWith("/user-inter/password/" + user + " {") && r.Contains("c0de"));
+            var sms = Shown<Components.ResetPassword.ResetPasswordInputSMSVerifyCode>();
+            Assert.Equal("138****0000", Text(sms, "PhoneNum"));
+            Click(sms, "BtnGetVerifyCode");
+            Until(() => Text(sms, "BtnGetVerifyCode/Cooldown") != "");
+            Assert.Equal("60s", Text(sms, "BtnGetVerifyCode/Cooldown"));
+
+            Field(sms, "VerifyCode").text = "654321";
+            Click(sms, "BtnNext");
+            Until(() => Text(sms, "ErrorTip") != "");
+            Assert.Equal("wrong code", Text(sms, "ErrorTip"));   // refused: the step stays
+            Field(sms, "VerifyCode").text = "123456";
+            Click(sms, "BtnNext");
+            Until(() => Shown<Components.ResetPassword.ResetPasswordNewPassword>() != null);
+            Assert.False(sms.gameObject.activeSelf);
+            var password = Shown<Components.ResetPassword.ResetPasswordNewPassword>();
+            Assert.Equal(user, Text(password, "UserName"));
+            Field(password, "Password").text = "n3w";
+            Click(password, "BtnNext");
+            Until(() => Shown<Components.ResetPassword.ResetPasswordSuccByPhoneWindow>() != null);
+            Assert.Contains(server.Seen, r => r.StartsWith("/user-inter/password/" + user + " {") && r.Contains("n3w") && r.Contains("123456"));
+            var done = Shown<Components.ResetPassword.ResetPasswordSuccByPhoneWindow>();
+            Assert.Equal(user, Text(done, "UserName"));
+            Click(done, "BtnLogin");
+            Until(() => App.database.LoginUser.userName == user);
+            Assert.False(done.gameObject.activeSelf);
+            Assert.Contains(server.Seen, r => r.StartsWith("/token ") && r.Contains("username=" + user + "&password=" + TLoginInfo.BuildWithPwd(user, "n3w").PasswordMD5));
+            Until(() => UnityEngine.Object.FindObjectOfType<Waiting>() == null);   // the data sync after it ends
         }
         finally
         {
             Components.ResetPassword.ResetPasswordComm.AccountServer = account;
+            restore();
         }
     }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Components.ResetPassword
 {
@@ -8,9 +10,27 @@ namespace Components.ResetPassword
     /// </summary>
     public class ResetPasswordNewPassword : ModelingView<ResetPasswordNewPassword.Model>
     {
+        [SerializeField] private Text titleText = null;
+        [SerializeField] private Text userNameText = null;
+        [SerializeField] private InputField passwordInput = null;
+        [SerializeField] private Text errorTipText = null;
+        [SerializeField] private Button nextButton = null;
+        [SerializeField] private Button closeButton = null;
+
         public override Task UpdateView(Model model)
         {
             gameObject.SetActive(model.isShow);
+            if (!model.isShow)
+            {
+                return Task.CompletedTask;
+            }
+
+            titleText.text = model.Title ?? string.Empty;
+            userNameText.text = model.UserName ?? string.Empty;
+            passwordInput.text = string.Empty;
+            errorTipText.text = model.ErrorTip ?? string.Empty;
+            nextButton.onClick.SetEvent(() => model.OnNext(passwordInput.text));
+            closeButton.onClick.SetEvent(() => model.OnClose());
             return Task.CompletedTask;
         }
 

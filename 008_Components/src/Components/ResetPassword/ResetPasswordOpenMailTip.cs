@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Components.ResetPassword
 {
@@ -8,9 +10,23 @@ namespace Components.ResetPassword
     /// </summary>
     public class ResetPasswordOpenMailTip : ModelingView<ResetPasswordOpenMailTip.Model>
     {
+        [SerializeField] private Text mailAddrText = null;
+        [SerializeField] private Text effectTimeText = null;
+        [SerializeField] private Button gotoMailButton = null;
+        [SerializeField] private Button closeButton = null;
+
         public override Task UpdateView(Model model)
         {
             gameObject.SetActive(model.isShow);
+            if (!model.isShow)
+            {
+                return Task.CompletedTask;
+            }
+
+            mailAddrText.text = model.MailAddr ?? string.Empty;
+            effectTimeText.text = model.EffectTime ?? string.Empty;
+            gotoMailButton.onClick.SetEvent(() => model.OnGotoMail());
+            closeButton.onClick.SetEvent(() => model.OnClose());
             return Task.CompletedTask;
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Components.ResetPassword
 {
@@ -8,9 +10,21 @@ namespace Components.ResetPassword
     /// </summary>
     public class ResetPasswordSuccByPhoneWindow : ModelingView<ResetPasswordSuccByPhoneWindow.Model>
     {
+        [SerializeField] private Text userNameText = null;
+        [SerializeField] private Button loginButton = null;
+        [SerializeField] private Button closeButton = null;
+
         public override Task UpdateView(Model model)
         {
             gameObject.SetActive(model.isShow);
+            if (!model.isShow)
+            {
+                return Task.CompletedTask;
+            }
+
+            userNameText.text = model.UserName ?? string.Empty;
+            loginButton.onClick.SetEvent(() => model.OnLogin());
+            closeButton.onClick.SetEvent(() => model.OnClose());
             return Task.CompletedTask;
         }
 
