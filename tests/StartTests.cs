@@ -133,11 +133,13 @@ public class StartTests
         }
     }
 
-    /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue.</summary>
+    /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue (or, with
+    /// Seats off, tells them they are queueing).</summary>
     internal sealed class GameServer : IDisposable
     {
         readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
         public readonly List<string> Seen = new List<string>();
+        public bool Seats = true;
         public int Port => ((IPEndPoint) _listener.LocalEndpoint).Port;
 
         public GameServer(string user)
@@ -175,7 +177,11 @@ public class StartTests
                         Send("<sh_Logon>", "success");
                         Send("<sh_Init_Finish>");
                     }
-                    if (fields[0] == "<ch_Queue>" && fields[1] == "1")
+                    if (fields[0] == "<ch_Queue>" && fields[1] == "1" && !Seats)
+                    {
+                        Send("<sh_Queue_Self>", "1");
+                    }
+                    else if (fields[0] == "<ch_Queue>" && fields[1] == "1")
                     {
                         Send("<sh_Qiju_Join_Self>", "table-1", user, "0", "0");
                         Send("<sg_Swap_Room>", "r", "table-2", "0");   // a room's message: only the seated room reads it
@@ -233,19 +239,8 @@ public class StartTests
         System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
         var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
         using var gameServer = new GameServer(user);
-        using var tokenServer = TokenServer(out var tokenAddress);
-        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
-        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
-        var oldSign = Common.AppController.GameSign;
         var server = new GameServerCommData { type = game, name = game + "-low", host = "game.example", port = gameServer.Port, betCount = 5 };
-        // Signed in, with the right to the game's server, as the prop server tells it.
-        App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
-        App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
-        {
-            userName = user,
-            items = new[] { new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server.name }, CreatedMs = long.MinValue } },
-        });
-        App.database.GameServers.Assoc(game, new List<GameServerCommData> { server });
+        var signOut = SignInWithTheRightTo(server, user);
         var entered = new View<Home2.HomePlayerEnterRoomView.Model>();
         var roomInfo = new View<Common.RoomInfoViewModel>();
         // The log is on while the room opens (the game switched it off), so that no exception goes unseen.
@@ -283,18 +278,75 @@ public class StartTests
         }
         finally
         {
-            // Back to the lobby, as the room's return does.
-            Common.AppController.Instance.LoadServerScene();
-            EngineLoop.RunFrames(10);
+            signOut();
             Application.logMessageReceived -= onLog;
             Debug.unityLogger.logEnabled = logWasOn;
             Debug.WriteToConsole = true;
             App.viewModelPubsub.UnSubscribe(entered);
             App.viewModelPubsub.UnSubscribe(roomInfo);
-            App.database.GameServers.Dissoc(game);
+        }
+    }
+
+    [Fact]
+    public void TheQueuePopupsCancelButtonSendsTheCancelToTheGameServer()
+    {
+        RunTheStartOnce();
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        using var gameServer = new GameServer(user) { Seats = false };
+        var server = new GameServerCommData { type = ServerGameType.DDZ, name = "DDZ-low", host = "game.example", port = gameServer.Port, betCount = 5 };
+        var signOut = SignInWithTheRightTo(server, user);
+        bool Sent(string line) { lock (gameServer.Seen) return gameServer.Seen.Contains(line); }
+        try
+        {
+            App.GameLoader.EnterSererGame(server);
+            for (int i = 0; i < 1000 && UnityEngine.Object.FindObjectOfType<Components.Queue.QueueSprite>() == null; i++)
+            {
+                EngineLoop.RunFrames(1);
+                System.Threading.Thread.Sleep(2);
+            }
+            var popup = UnityEngine.Object.FindObjectOfType<Components.Queue.QueueSprite>();
+            Assert.True(Sent("<ch_Queue>|1"));   // queueing, as the server answered
+            Assert.False(Sent("<ch_Queue>|0"));
+
+            popup.transform.Find("View/BtnCancel").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 1000 && !Sent("<ch_Queue>|0"); i++)
+            {
+                EngineLoop.RunFrames(1);
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(Sent("<ch_Queue>|0"));
+        }
+        finally
+        {
+            signOut();
+        }
+    }
+
+    /// <summary>Signed in as the user, with the right to the game's server (as the prop server tells it) and the sign-in
+    /// service on this machine; what it returns goes back to the lobby, as the room's return does, and puts these back.</summary>
+    static Action SignInWithTheRightTo(GameServerCommData server, string user)
+    {
+        var tokenServer = TokenServer(out var tokenAddress);
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
+        var oldSign = Common.AppController.GameSign;
+        App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
+        App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
+        {
+            userName = user,
+            items = new[] { new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = server.type, ServerName = server.name }, CreatedMs = long.MinValue } },
+        });
+        App.database.GameServers.Assoc(server.type, new List<GameServerCommData> { server });
+        return () =>
+        {
+            Common.AppController.Instance.LoadServerScene();
+            EngineLoop.RunFrames(10);
+            App.database.GameServers.Dissoc(server.type);
             Common.AppController.SetGameSignForTest(oldSign);
             Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;
             typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(GameBase.TLoginInfo));
-        }
+            tokenServer.Close();
+        };
     }
 }

@@ -167,7 +167,7 @@ namespace UnityEngine
         static object Remap(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v is Object o) return map.TryGetValue(o, out var n) ? n : v;
-            if (v is Events.UnityEventBase ev) return ev.CopyForInstantiate();
+            if (v is Events.UnityEventBase ev) return ev.CopyForInstantiate(t => Object.IsNull(t) || !map.TryGetValue(t, out var n) ? t : n);
             if (v is Array arr && (typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()) || depth >= 0 && HeldByValue(arr.GetType().GetElementType())))
             {
                 var copy = (Array)arr.Clone();

@@ -5,11 +5,14 @@
 // root object's components, each a type name or {"type": ..., "fields": {...}}, and its "children", each with a
 // "name", "active" (default true), components and children of its own. A field that points at an object is written
 // {"ref": "Child/Path"} (in the prefab; "" is the root), {"asset": "path"} (under Resources) or {"blank": "name"} (a
-// blank placeholder: no art is shipped). A prefab is an asset, not in any scene, until it is instantiated.
+// blank placeholder: no art is shipped). A control's persistent listeners, as Unity's prefab data holds them, are its
+// event field written {"listeners": [{"target", "component", "method", "argument"}]} (WirePersistentListeners).
+// A prefab is an asset, not in any scene, until it is instantiated.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,7 +71,48 @@ namespace UnityEngine
                             Debug.LogError($"prefab {name}: {component.GetType().Name} has no field {key}");
             }
             finally { JsonUtility.s_ObjectReader = saved; }
+            WirePersistentListeners(go, fields);
             return go;
+        }
+
+        // A control's persistent listeners, as Unity's prefab data holds them: an event field or property of a component
+        // written {"listeners": [{"target": "Child/Path", "component": "Type", "method": "Name", "argument": value}]}; the
+        // target is the object at the path ("" is the root) or its component of that type, and "argument" is set only
+        // where the method is called with a fixed one (else it gets the event's own arguments, or none).
+        static void WirePersistentListeners(GameObject root, List<(Component, LitJson.JsonData)> fields)
+        {
+            foreach (var (component, values) in fields)
+                foreach (var key in values.Keys)
+                {
+                    var data = values[key];
+                    if (!data.IsObject || !data.ContainsKey("listeners")) continue;
+                    var member = component.GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public)?.GetValue(component)
+                        ?? FieldOf(component.GetType(), key)?.GetValue(component);
+                    foreach (LitJson.JsonData listener in data["listeners"])
+                    {
+                        var path = (string)listener["target"];
+                        var method = (string)listener["method"];
+                        var t = path.Length == 0 ? root.transform : root.transform.Find(path);
+                        Object target = t == null ? null : listener.ContainsKey("component")
+                            ? t.gameObject.GetComponent(FindType((string)listener["component"])) : t.gameObject;
+                        var argument = listener.ContainsKey("argument") ? listener["argument"] : null;
+                        if (!(member is Events.UnityEventBase ev) || target == null ||
+                            !ev.AddPersistentListener(target, method, argument != null, argument == null ? null :
+                                argument.IsBoolean ? (bool)argument : argument.IsInt ? (int)argument : argument.IsLong ? (long)argument :
+                                argument.IsDouble ? (double)argument : (object)(string)argument))
+                            Debug.LogError($"prefab {root.name}: {component.GetType().Name}.{key} has no listener {path} {method}");
+                    }
+                }
+        }
+
+        static FieldInfo FieldOf(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
         }
 
         // An object of the prefab: {"name", "active", "components": ["Type" | {"type", "fields"}], "children": [...]}
