@@ -138,6 +138,8 @@ public class StartTests
     {
         readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
         public readonly List<string> Seen = new List<string>();
+        /// <summary>The lines the server answers a message with (a round's, for a room test), if any.</summary>
+        public Func<string[], IEnumerable<string[]>> Reply;
         public int Port => ((IPEndPoint) _listener.LocalEndpoint).Port;
 
         public GameServer(string user)
@@ -180,6 +182,7 @@ public class StartTests
                         Send("<sh_Qiju_Join_Self>", "table-1", user, "0", "0");
                         Send("<sg_Swap_Room>", "r", "table-2", "0");   // a room's message: only the seated room reads it
                     }
+                    foreach (var line in Reply?.Invoke(fields.ToArray()) ?? Enumerable.Empty<string[]>()) Send(line);
                 }
             }
             catch (IOException) { }
@@ -228,44 +231,11 @@ public class StartTests
     [InlineData(ServerGameType.MITEDEX, "RoomMITEDEX")]
     public void TheLobbysGameLoaderOpensTheGamesRoomWhoseControllerStartsAndSeatsThePlayer(ServerGameType game, string scene)
     {
-        RunTheStartOnce();
-        // The calls start on the player's thread, as in Unity, so their continuations come back to it.
-        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
-        var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
-        using var gameServer = new GameServer(user);
-        using var tokenServer = TokenServer(out var tokenAddress);
-        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
-        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
-        var oldSign = Common.AppController.GameSign;
-        var server = new GameServerCommData { type = game, name = game + "-low", host = "game.example", port = gameServer.Port, betCount = 5 };
-        // Signed in, with the right to the game's server, as the prop server tells it.
-        App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
-        App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
-        {
-            userName = user,
-            items = new[] { new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server.name }, CreatedMs = long.MinValue } },
-        });
-        App.database.GameServers.Assoc(game, new List<GameServerCommData> { server });
         var entered = new View<Home2.HomePlayerEnterRoomView.Model>();
         var roomInfo = new View<Common.RoomInfoViewModel>();
-        // The log is on while the room opens (the game switched it off), so that no exception goes unseen.
-        var exceptions = new List<string>();
-        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
-        Application.logMessageReceived += onLog;
-        Debug.WriteToConsole = false;
-        bool logWasOn = Debug.unityLogger.logEnabled;
-        Debug.unityLogger.logEnabled = true;
-        try
+        InTheGamesRoom(game, null, new ISubscriber[] { entered, roomInfo }, (gameServer, server, exceptions) =>
         {
-            App.GameLoader.EnterSererGame(server);
-            // The room's views (unloading the lobby dropped every handler that is not a scene's own view).
-            App.viewModelPubsub.Subscribe(entered);
-            App.viewModelPubsub.Subscribe(roomInfo);
-            for (int i = 0; i < 1000 && !roomInfo.Got.Any(m => m.roomId == "table-2"); i++)
-            {
-                EngineLoop.RunFrames(1);
-                System.Threading.Thread.Sleep(2);
-            }
+            RunFramesUntil(() => roomInfo.Got.Any(m => m.roomId == "table-2"));
 
             Assert.Equal(scene, Player.Scenes.Built.Last());
             var room = App.controllerHub.GetSceneController(SceneType.RoomScene);
@@ -280,6 +250,124 @@ public class StartTests
             // Seated: the room's own comm took over from the hall's and passed on the room's message.
             Assert.Contains(roomInfo.Got, m => m.roomId == "table-2" && m.serverName == server.name);
             Assert.Empty(exceptions);
+        });
+    }
+
+    /// <summary>A view of every model the room pushes.</summary>
+    sealed class Models : ISubscriber
+    {
+        readonly List<object> _got = new List<object>();
+        public IEnumerable<T> Got<T>() { lock (_got) return _got.OfType<T>().ToList(); }
+        public Task HandleTopic(object topic) { lock (_got) _got.Add(topic); return Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics() { yield return typeof(object); }
+    }
+
+    // Issue 25: the rooms' rounds run on the managers of the player's room scenes (the game's audio manager, PDK's
+    // RoomCoord, the mahjong tile managers): each round the server deals (seat 0 is the player's) runs to its balance,
+    // whose next game queues again and the server deals a second round. The test clicks as the balance views do.
+    [Fact]
+    public void PdkAndMahjongRoundsRunToTheirBalanceWhoseNextGameStartsASecondRound()
+    {
+        static string[] L(params string[] fields) => fields;
+        void TwoRounds(ServerGameType game, string[][] round, Action<Models> nextGame, Func<Models, int> roundsEnded)
+        {
+            var models = new Models();
+            InTheGamesRoom(game, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
+            {
+                RunFramesUntil(() => roundsEnded(models) == 1);
+                nextGame(models);
+                RunFramesUntil(() => roundsEnded(models) == 2);
+
+                lock (gameServer.Seen) Assert.Equal(2, gameServer.Seen.Count(m => m == "<ch_Queue>|1"));
+                Assert.Equal(2, roundsEnded(models));
+                // (The balance's refresh of the player's items asks the prop service, which is not run here.)
+                Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
+            });
+        }
+
+        // PDK: seat 0 plays its one card and wins; the game-over page, the winner's page, then the balance's next game.
+        TwoRounds(ServerGameType.PDK, new[]
+        {
+            L("<sg_Qiju_Join>", "table-2", "bob", "1", "1"), L("<sg_Qiju_Join>", "table-2", "cat", "2", "1"),
+            L("<sg_Begin_Play>", "table-2", "0", "15000", "15000", "15000"),
+            L("<sg_Fa_Pai>", "table-2", "0", "42"), L("<sg_Fa_Pai>", "table-2", "1", "1", "2", "3"), L("<sg_Fa_Pai>", "table-2", "2", "14", "15", "16"),
+            L("<sg_Da_Pai_Select>", "table-2", "0", "1", "", ""), L("<sg_Da_Pai>", "table-2", "0", "42", "1", "0", "-1"),
+            L("<sg_Win_Fan>", "table-2", "0", "0", "0", "1", "0", "6", "1", "3", "1", "0", "3", "2", "3", "1", "0", "3"),
+            L("<sg_Game_Over>", "table-2"), L("<sg_Win_MoneyChange>", "table-2", "600", "-300", "-300"), L("<sg_Win_Balance>", "table-2"),
+        }, models =>
+        {
+            models.Got<PDK.GameOverModel>().Last().OnFinish(false);
+            RunFramesUntil(() => models.Got<PDK.View.PDKBalanceModel1>().Any(m => m.show));
+            models.Got<PDK.View.PDKBalanceModel1>().Last(m => m.show).onFinish();
+            RunFramesUntil(() => models.Got<Components.PerspectiveBalance.BalanceSecondModel>().Any(m => m.isShow));
+            models.Got<Components.PerspectiveBalance.BalanceSecondModel>().Last(m => m.isShow).nextGameModel.onClick();
+        }, models => models.Got<PDK.GameOverModel>().Count());
+
+        // CSMJ: seat 1 wins on the player's discard; the birds fly, the balance opens, and its next game.
+        TwoRounds(ServerGameType.CSMJ, new[]
+        {
+            L("<sg_Qiju_Join>", "table-2", "bob", "1", "1"), L("<sg_Qiju_Join>", "table-2", "cat", "2", "1"), L("<sg_Qiju_Join>", "table-2", "dan", "3", "1"),
+            L("<sg_Begin_Play>", "table-2", "0", "15000", "15000", "15000"),
+            L("<sg_Fa_Pai>", "table-2", "0", "1;2;3;4;5;6;7;8;9;10;10;10;14"), L("<sg_Da_Pai>", "table-2", "0", "14"),
+            L("<sg_Win_Pai>", "table-2", "1", "0", "14"),
+            L("<sg_Win_Fan>", "table-2", "1", "8", "2", "6", "PengPengHu", "6"), L("<sg_Win_Fan>", "table-2", "0", "-8", "0", "-8"),
+            L("<sg_Win_Fan>", "table-2", "2", "0", "0", "0"), L("<sg_Win_Fan>", "table-2", "3", "0", "0", "0"),
+            L("<sg_Win_MoneyChange>", "table-2", "-800", "800", "0", "0"), L("<sg_Win_Balance>", "table-2"),
+        }, models =>
+        {
+            models.Got<CSMJ.Messages.ZhaNiaoModel>().Last(m => m.onFinish != null).onFinish();
+            RunFramesUntil(() => models.Got<Mahjong.Balance.BalanceModel>().Any());
+            models.Got<Mahjong.Balance.BalanceModel>().Last().callback(Mahjong.Balance.BalanceAction.Queue);
+        }, models => models.Got<CSMJ.Messages.ZhaNiaoModel>().Count(m => m.onFinish != null));
+    }
+
+    /// <summary>Runs frames (at most 1000) until done, the game server's lines arriving in between.</summary>
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
+        {
+            EngineLoop.RunFrames(1);
+            System.Threading.Thread.Sleep(2);
+        }
+    }
+
+    /// <summary>Signed in with the right to the game's server (a game server on this machine that also answers with
+    /// reply's lines), clicks it in the lobby's game loader, subscribes the views in the room and runs inRoom with the
+    /// exceptions logged so far; then back to the lobby.</summary>
+    static void InTheGamesRoom(ServerGameType game, Func<string[], IEnumerable<string[]>> reply, ISubscriber[] views,
+        Action<GameServer, GameServerCommData, List<string>> inRoom)
+    {
+        RunTheStartOnce();
+        // The calls start on the player's thread, as in Unity, so their continuations come back to it.
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        var user = "rae-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        using var gameServer = new GameServer(user) { Reply = reply };
+        using var tokenServer = TokenServer(out var tokenAddress);
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
+        var oldSign = Common.AppController.GameSign;
+        var server = new GameServerCommData { type = game, name = game + "-low", host = "game.example", port = gameServer.Port, betCount = 5 };
+        // Signed in, with the right to the game's server, as the prop server tells it.
+        App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));
+        App.dataUpdater.UpdateUserPropInfo(new UserPropInfo
+        {
+            userName = user,
+            items = new[] { new UserItem { Seed = new UserGameRightItemSeed { RawType = StoredItemType.GameRight, GameType = game, ServerName = server.name }, CreatedMs = long.MinValue } },
+        });
+        App.database.GameServers.Assoc(game, new List<GameServerCommData> { server });
+        // The log is on while the room opens (the game switched it off), so that no exception goes unseen.
+        var exceptions = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
+        Application.logMessageReceived += onLog;
+        Debug.WriteToConsole = false;
+        bool logWasOn = Debug.unityLogger.logEnabled;
+        Debug.unityLogger.logEnabled = true;
+        try
+        {
+            App.GameLoader.EnterSererGame(server);
+            // The room's views (unloading the lobby dropped every handler that is not a scene's own view).
+            foreach (var view in views) App.viewModelPubsub.Subscribe(view);
+            inRoom(gameServer, server, exceptions);
         }
         finally
         {
@@ -289,8 +377,7 @@ public class StartTests
             Application.logMessageReceived -= onLog;
             Debug.unityLogger.logEnabled = logWasOn;
             Debug.WriteToConsole = true;
-            App.viewModelPubsub.UnSubscribe(entered);
-            App.viewModelPubsub.UnSubscribe(roomInfo);
+            foreach (var view in views) App.viewModelPubsub.UnSubscribe(view);
             App.database.GameServers.Dissoc(game);
             Common.AppController.SetGameSignForTest(oldSign);
             Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;

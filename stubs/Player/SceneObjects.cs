@@ -19,6 +19,8 @@ namespace Player
             { "XiaoXiaoLe", WireMatchThree },
             { "Home", WireHome },
             { "MJSchool", root => WireAudioSources(root, "MJSchool.World.MJSchoolAudioSourceManager") },
+            { "RoomPDK", WireRoom }, { "RoomSDH", WireRoom }, { "RoomNCGZ", WireRoom }, { "RoomDDZ", WireRoom }, { "RoomPHZ", WireRoom },
+            { "RoomCSMJ", WireRoom }, { "RoomNCMJ", WireRoom }, { "RoomMITEDEX", WireRoom }, { "RoomSITUAN", WireRoom },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -116,6 +118,46 @@ namespace Player
                 .Select(p => new Components.Cam.CameraPresets.Item { preset = p, camera = VirtualCamera(presets.gameObject, p.ToString()) })
                 .ToArray());
             Set(cameras, "presets", presets);
+        }
+
+        // A game's room: its audio manager's sources (system, music, the players' voices) and clips, all blank; PDK's card
+        // coordinates (the hands' default margins and scales); the mahjong tile manager's four hands (south's is the
+        // player's own), which the room clears and resets between rounds.
+        static void WireRoom(GameObject root)
+        {
+            var audio = root.GetComponent(Scenes.FindType("AudioSourceMgr"));
+            if (audio != null) WireBlankAudio(root, audio);
+            var coord = root.GetComponent<RoomCoord>();
+            if (coord != null)
+            {
+                coord.HandCardCoord = new RoomCoord.CardCoord();
+                coord.BottomHandCardCoord = new RoomCoord.CardCoord();
+            }
+            var tiles = root.GetComponent<Mahjong.TileManager>();
+            if (tiles != null)
+            {
+                var hands = Child(root, "Hands").AddComponent<Mahjong.Hands>();
+                var seats = new[] { "South", "East", "North", "West" }.Select(w => Child(hands.gameObject, w).AddComponent<Mahjong.TileHand>()).ToArray();
+                seats[0].isSelf = true;
+                Set(hands, "_hands", seats);
+                tiles.Hands = hands;
+            }
+        }
+
+        // Each audio source field of an audio manager gets a source of its own, each clip a blank clip, each list of clips
+        // three blank clips (the code picks one by a level or a sex, 0 to 2).
+        static void WireBlankAudio(GameObject root, Component audio)
+        {
+            for (var t = audio.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.FieldType == typeof(AudioSource))
+                        f.SetValue(audio, Child(root, f.Name).AddComponent<AudioSource>());
+                    else if (f.FieldType == typeof(AudioClip))
+                        f.SetValue(audio, AudioClip.Create(f.Name, 1, 1, 44100, false));
+                    else if (f.FieldType == typeof(AudioClip[]))
+                        f.SetValue(audio, Enumerable.Range(0, 3).Select(i => AudioClip.Create(f.Name + i, 1, 1, 44100, false)).ToArray());
+                }
         }
 
         static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name) =>

@@ -20,22 +20,24 @@ namespace Player
             // the lobby and the global scene: the views manager that starts the scene's controller
             { "Home", new[] { "Home.HomeController", "Common.ServerAudioSourceMgr", "Components.ViewsManager" } },
             { "GlobalDefault", new[] { "Components.ViewsManager" } },
-            // each game's room (RoomScene, chosen by game type): the views manager that starts the room's controller
-            { "RoomPDK", new[] { "Components.ViewsManager" } },
-            { "RoomSDH", new[] { "Components.ViewsManager" } },
-            { "RoomNCGZ", new[] { "Components.ViewsManager" } },
-            { "RoomDDZ", new[] { "Components.ViewsManager" } },
+            // each game's room (RoomScene, chosen by game type): the scene managers its room code reaches through their Instance
+            // (the game's audio manager; PDK's RoomCoord; the mahjong tile managers), and the views manager that starts the
+            // room's controller
+            { "RoomPDK", new[] { "PDKAudioSourceMgr", "RoomCoord", "Components.ViewsManager" } },
+            { "RoomSDH", new[] { "SDH.SDHAudioSourceMgr", "Components.ViewsManager" } },
+            { "RoomNCGZ", new[] { "NCGZ.NCGZAudioManager", "Components.ViewsManager" } },
+            { "RoomDDZ", new[] { "DDZ.View.DDZAudioSourceMgr", "Components.ViewsManager" } },
             // the local games (GameLoader.EnterLocalGame): match-three and the pedometer
             { "XiaoXiaoLe", new[] { "Game.MatchThreeAppInitView" } },
             { "JiBuQi", new[] { "DefaultNamespace.PedometerAppInitView" } },
             // the mahjong school (AppController.GoToMJSchool): its audio manager, the quiz room's scene and views manager
             { "MJSchool", new[] { "MJSchool.World.MJSchoolAudioSourceManager", "Components.ViewsManager", "MJSchool.World.MJSchoolRoomScene" } },
             // the other games' rooms
-            { "RoomPHZ", new[] { "Components.ViewsManager" } },
-            { "RoomCSMJ", new[] { "Components.ViewsManager" } },
-            { "RoomNCMJ", new[] { "Components.ViewsManager" } },
-            { "RoomMITEDEX", new[] { "Components.ViewsManager" } },
-            { "RoomSITUAN", new[] { "Components.ViewsManager" } },
+            { "RoomPHZ", new[] { "PHZAudioSourceMgr", "Components.ViewsManager" } },
+            { "RoomCSMJ", new[] { "CSMJ.Room.CSMJAudioSourceManager", "Mahjong.TileManager", "Mahjong.TileInputManager", "Components.ViewsManager" } },
+            { "RoomNCMJ", new[] { "NCMJ.Audio.NCMJAudioSourceManager", "Mahjong.TileManager", "Mahjong.TileInputManager", "Components.ViewsManager" } },
+            { "RoomMITEDEX", new[] { "MITEDEX.MITEDEXAudioSourceManager", "Mahjong.TileManager", "Mahjong.TileInputManager", "Components.ViewsManager" } },
+            { "RoomSITUAN", new[] { "SITUAN.SITUANAudioManager", "Components.ViewsManager" } },
         };
 
         // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
