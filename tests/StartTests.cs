@@ -13,6 +13,7 @@ using Nornerio.Bamboo.Prop.Data.Stored;
 using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using Nornerio.Bamboo.PubSub;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -249,6 +250,7 @@ public class StartTests
         var entered = new View<Home2.HomePlayerEnterRoomView.Model>();
         var roomInfo = new View<Common.RoomInfoViewModel>();
         // The log is on while the room opens (the game switched it off), so that no exception goes unseen.
+        void RoomViews(UnityEngine.SceneManagement.Scene _) { App.viewModelPubsub.Subscribe(entered); App.viewModelPubsub.Subscribe(roomInfo); }
         var exceptions = new List<string>();
         Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
         Application.logMessageReceived += onLog;
@@ -257,10 +259,10 @@ public class StartTests
         Debug.unityLogger.logEnabled = true;
         try
         {
-            App.GameLoader.EnterSererGame(server);
-            // The room's views (unloading the lobby dropped every handler that is not a scene's own view).
+            // The lobby's views, and the room's as the lobby goes (its unload drops every handler that is not a scene's own view).
             App.viewModelPubsub.Subscribe(entered);
-            App.viewModelPubsub.Subscribe(roomInfo);
+            SceneManager.sceneUnloaded += RoomViews;
+            App.GameLoader.EnterSererGame(server);
             for (int i = 0; i < 1000 && !roomInfo.Got.Any(m => m.roomId == "table-2"); i++)
             {
                 EngineLoop.RunFrames(1);
@@ -272,6 +274,8 @@ public class StartTests
             Assert.Equal(typeof(Common.RoomControllerAdapter<,,>), room.GetType().GetGenericTypeDefinition());
             // Init ran to its end and ViewLoadFinish let its views have what it queued.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
+            // The lobby's controller heard the room's load announced before the lobby unloaded (issue 28).
+            Assert.Equal(Home2.HomePlayerEnterRoomView.Model.Status.EnteringRoom, entered.Got[0].status);
             // The room signed in to the game's server and, once started, asked for a seat.
             string[] seen;
             lock (gameServer.Seen) seen = gameServer.Seen.ToArray();
@@ -283,6 +287,7 @@ public class StartTests
         }
         finally
         {
+            SceneManager.sceneUnloaded -= RoomViews;
             // Back to the lobby, as the room's return does.
             Common.AppController.Instance.LoadServerScene();
             EngineLoop.RunFrames(10);

@@ -33,6 +33,11 @@ namespace UnityEngine.SceneManagement
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) => UnloadScene(GetSceneByName(sceneName));
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(Scene scene) => scene.IsValid() && UnloadSceneAsync(scene) != null;
+        public static bool UnloadScene(Scene scene)
+        {
+            if (!scene.IsValid()) return false;
+            Unload(scene);   // at once, unlike UnloadSceneAsync
+            return true;
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes by name, loaded at the next frame. Building a
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes by name, loaded (and unloaded asynchronously) at
+// the next frame. Building a
 // scene's start objects is the player's part: it sets SceneManager.SceneBuilder (stubs/Player holds the table).
 using System;
 using System.Collections.Generic;
@@ -37,6 +38,7 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
         static readonly HashSet<int> s_Loaded = new HashSet<int>();
         static readonly List<Pending> s_Pending = new List<Pending>();
+        static readonly List<(Scene Scene, AsyncOperation Op)> s_PendingUnloads = new List<(Scene, AsyncOperation)>();
         static int s_NextHandle = 1;
         static int s_Active;
 
@@ -100,11 +102,11 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
+        // The scene's objects go during the operation (at the next frame), not inside the call, as in Unity.
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var op = new AsyncOperation();
-            Unload(scene);
-            op.Complete();
+            s_PendingUnloads.Add((scene, op));
             return op;
         }
 
@@ -119,6 +121,12 @@ namespace UnityEngine.SceneManagement
         // At the start of a frame: the loads asked for in the last one, as Unity does.
         internal static void ProcessPending()
         {
+            foreach (var u in s_PendingUnloads.ToArray())
+            {
+                s_PendingUnloads.Remove(u);
+                Unload(u.Scene);
+                u.Op.Complete();
+            }
             foreach (var p in s_Pending.ToArray())
             {
                 if (!p.Op.allowSceneActivation) { p.Op.progress = 0.9f; continue; }
@@ -149,6 +157,7 @@ namespace UnityEngine.SceneManagement
             s_Names.Clear();
             s_Loaded.Clear();
             s_Pending.Clear();
+            s_PendingUnloads.Clear();
             s_Active = 0;
         }
     }
