@@ -196,8 +196,7 @@ public class StartTests
         public void Dispose() => _listener.Stop();
     }
 
-    // The sign-in service on this machine: hands out a token.
-    static HttpListener TokenServer(out string address)
+    static HttpListener Listen(out string address)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -206,6 +205,13 @@ public class StartTests
         var server = new HttpListener();
         server.Prefixes.Add(address + "/");
         server.Start();
+        return server;
+    }
+
+    // The sign-in service on this machine: hands out a token.
+    static HttpListener TokenServer(out string address)
+    {
+        var server = Listen(out address);
         Task.Run(async () =>
         {
             while (server.IsListening)
@@ -219,6 +225,69 @@ public class StartTests
             }
         });
         return server;
+    }
+
+    // The user event server on this machine: keeps each stream open, a comment (a ping) on it every half second.
+    static HttpListener EventServer(out string address, List<string> opened)
+    {
+        var server = Listen(out address);
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                lock (opened) opened.Add(ctx.Request.Url.AbsolutePath);
+                _ = Task.Run(async () =>
+                {
+                    ctx.Response.ContentType = "text/event-stream";
+                    ctx.Response.SendChunked = true;
+                    var ping = Encoding.UTF8.GetBytes(": ping\n\n");
+                    try
+                    {
+                        while (server.IsListening)
+                        {
+                            await ctx.Response.OutputStream.WriteAsync(ping, 0, ping.Length);
+                            await ctx.Response.OutputStream.FlushAsync();
+                            await Task.Delay(500);
+                        }
+                    }
+                    catch { }
+                });
+            }
+        });
+        return server;
+    }
+
+    [Fact]
+    public void TheUsersEventStreamHoldsOnTheServersPingsAfterASignInLateInTheRun()
+    {
+        RunTheStartOnce();
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        EngineLoop.RunSeconds(20f);   // the lobby waits a while at its login box: past the stream's heartbeat span
+        var opened = new List<string>();
+        using var tokenServer = TokenServer(out var tokenAddress);
+        using var eventServer = EventServer(out var eventAddress, opened);
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        var oldEventServer = Components.ServerEvent.ServerEventCommNew.EventServer;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
+        Components.ServerEvent.ServerEventCommNew.EventServer = eventAddress;
+        try
+        {
+            var user = "kay-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));   // the stream opens for the new user
+            for (var until = DateTime.UtcNow.AddSeconds(2); DateTime.UtcNow < until; System.Threading.Thread.Sleep(15))
+                EngineLoop.RunFrames(1);
+
+            // One stream, held on the pings: no reconnect on a heartbeat timeout.
+            lock (opened) Assert.Equal(new[] { "/" + user }, opened.Select(p => p.Substring(p.LastIndexOf('/'))));
+        }
+        finally
+        {
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;
+            Components.ServerEvent.ServerEventCommNew.EventServer = oldEventServer;
+            typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(GameBase.TLoginInfo));
+        }
     }
 
     [Theory]

@@ -1,7 +1,8 @@
 // Stand-in for UniRx's main-thread scheduler (Scheduler.MainThread): the System.Reactive scheduler that UniRx's
 // time-based operators (Timer, Interval, Delay, Timeout, TimeInterval) run on. Its clock is the player's Time.time: a
 // virtual-time scheduler advanced once a frame on EngineLoop.Updated, so due work runs inside the player's frames.
-// A new run of the player (EngineLoop.Reset sets the clock back) starts a fresh queue.
+// Its clock starts at the game's time when it is first used (a relative due time counts from then), and a new run of
+// the player (EngineLoop.Reset sets the clock back) starts a fresh queue at that run's time.
 using System;
 using System.Reactive.Concurrency;
 using UnityEngine;
@@ -13,8 +14,8 @@ namespace UniRx
         static readonly DateTimeOffset Origin = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
         public static readonly FrameScheduler Instance = new FrameScheduler();
         readonly object gate = new object();
-        HistoricalScheduler inner = new HistoricalScheduler(Origin);
-        float lastTime;
+        HistoricalScheduler inner = new HistoricalScheduler(Origin + TimeSpan.FromSeconds(Time.time));
+        float lastTime = Time.time;
 
         FrameScheduler() { EngineLoop.Updated += Advance; }
 
@@ -22,7 +23,7 @@ namespace UniRx
         {
             get
             {
-                if (Time.time < lastTime) { inner = new HistoricalScheduler(Origin); lastTime = 0f; }
+                if (Time.time < lastTime) { inner = new HistoricalScheduler(Origin + TimeSpan.FromSeconds(Time.time)); lastTime = Time.time; }
                 return inner;
             }
         }
