@@ -134,6 +134,19 @@ public class StartTests
         }
     }
 
+    [Fact]
+    public void TwoToastsInTheLobbyHideEachAtItsOwnTime()
+    {
+        RunTheStartOnce();
+        var first = Toast.New("one second", 1f);   // in the middle of the lobby's main camera's view
+        var second = Toast.New("two seconds", 2f);
+        EngineLoop.RunSeconds(1.5f);
+        Assert.False(first.GetComponent<Animator>().GetBool("Show"));
+        Assert.True(second.GetComponent<Animator>().GetBool("Show"));
+        EngineLoop.RunSeconds(1f);
+        Assert.False(second.GetComponent<Animator>().GetBool("Show"));
+    }
+
     /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue.</summary>
     internal sealed class GameServer : IDisposable
     {

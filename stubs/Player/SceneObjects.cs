@@ -100,6 +100,7 @@ namespace Player
             var cameras = Child(rig, "CameraManager").AddComponent<Components.Cam.CameraManager>();
             Set(cameras, "uiCam", Child(rig, "UICamera").AddComponent<Camera>());
             var main = Child(rig, "MainCamera");
+            main.tag = "MainCamera";   // Camera.main
             Set(cameras, "mainCam", main.AddComponent<Camera>());
             main.AddComponent<Cinemachine.CinemachineBrain>();
             var mix = Child(rig, "MainMix").AddComponent<Cinemachine.CinemachineMixingCamera>();

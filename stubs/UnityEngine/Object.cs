@@ -125,6 +125,7 @@ namespace UnityEngine
                 cc.m_GameObject = go;
                 cc.m_Awoken = false; cc.m_Started = false; cc.m_EnabledCalled = false;
                 if (cc is MonoBehaviour mb) mb.ResetRuntimeState();
+                OwnCollections(cc);
                 go.m_Components.Add(cc);
                 map[c] = cc;
             }
@@ -139,6 +140,17 @@ namespace UnityEngine
             }
             EngineLoop.Register(go);
             return go;
+        }
+
+        // The engine's own collections in a component (an Animator's parameters and states, a renderer's blend weights,
+        // ...) are its runtime state: a clone gets its own, as Unity builds a clone's afresh, not the original's.
+        static void OwnCollections(Component clone)
+        {
+            for (var type = clone.GetType(); type != null; type = type.BaseType)
+                if (type.Assembly == typeof(Object).Assembly)
+                    foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.IsInitOnly && f.GetValue(clone) is ICollection c && !(c is Array))
+                            f.SetValue(clone, Activator.CreateInstance(c.GetType(), c));
         }
 
         static void RemapFields(Object target, Dictionary<Object, Object> map)
