@@ -147,6 +147,20 @@ public class StartTests
         Assert.False(second.GetComponent<Animator>().GetBool("Show"));
     }
 
+    [Fact]
+    public void ADoubleClickOnTheLobbysAvatarLooksThroughItsCloseUpAndASecondOneBack()
+    {
+        RunTheStartOnce();
+        var avatar = UnityEngine.Object.FindObjectOfType<Home3D.ThemeAvatarTouchUIView>();
+        var brain = UnityEngine.Object.FindObjectOfType<Cinemachine.CinemachineBrain>();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
+
+        avatar.OnDoubleClickHandle();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3DAvatarCloseup.ToString(), brain.ActiveVirtualCamera.Name);
+        avatar.OnDoubleClickHandle();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
+    }
+
     /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue.</summary>
     internal sealed class GameServer : IDisposable
     {

@@ -82,7 +82,7 @@ namespace Player
 
         // The lobby: its audio manager's sources, its background music (a blank clip), the login box (the shipped "Login"
         // placeholder) and the reset-password steps (the shipped "Views/ResetPassword*", hidden), under a view holder that
-        // subscribes its views as it wakes, and the camera rig (UI and main
+        // subscribes its views as it wakes, with the avatar's touch view, and the camera rig (UI and main
         // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
         static void WireHome(GameObject root)
         {
@@ -117,10 +117,18 @@ namespace Player
                 .Select(p => new Components.Cam.CameraPresets.Item { preset = p, camera = VirtualCamera(presets.gameObject, p.ToString()) })
                 .ToArray());
             Set(cameras, "presets", presets);
+
+            // The avatar's touch view (double click: the camera close-up and back).
+            Child(views, "ThemeAvatarTouch").AddComponent<Home3D.ThemeAvatarTouchUIView>();
         }
 
-        static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name) =>
-            Child(parent, name).AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        // A virtual camera at priority 0, as the scene sets them: the camera manager gives the one it looks through 10.
+        static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name)
+        {
+            var vcam = Child(parent, name).AddComponent<Cinemachine.CinemachineVirtualCamera>();
+            vcam.Priority = 0;
+            return vcam;
+        }
 
         static GameObject Child(GameObject parent, string name)
         {
