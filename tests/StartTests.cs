@@ -21,6 +21,20 @@ using Xunit.Sdk;
 // The start's tests run first: the scenes that the start builds live until another test resets the engine.
 [assembly: TestCollectionOrderer("StartTests+StartFirst", "Tests")]
 
+// The test run keeps its data (Application.persistentDataPath) in a folder of its own, made empty as the run starts:
+// not in the one that the player's runs on this machine share, where a sign-in leaves its user in the archive.
+static class TestDataFolder
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void MakeEmpty()
+    {
+        var folder = Path.Combine(AppContext.BaseDirectory, "persistent");
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+    }
+}
+
 // The start (issue 3): the player builds MainScene and runs frames; the start-up path runs through App.Init to the
 // load of the server scene. The game switches Unity's log off on the way (AppController.Awake), so the player's own
 // record is read: the scenes it loaded and what its loading screen showed.
