@@ -39,6 +39,7 @@ static class TestDataFolder
 // load of the server scene. The game switches Unity's log off on the way (AppController.Awake), so the player's own
 // record is read: the scenes it loaded and what its loading screen showed.
 // Issue 19: the lobby, the global scene and each game's room run from the start, on the player's scene table.
+// Issue 28: the lobby hears a room's load before it unloads; its event stream, toasts and avatar camera.
 public class StartTests
 {
     static List<string> s_Built, s_Printed;
@@ -317,11 +318,12 @@ public class StartTests
         {
             var user = "kay-" + Guid.NewGuid().ToString("N").Substring(0, 6);
             App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));   // the stream opens for the new user
-            for (var until = DateTime.UtcNow.AddSeconds(2); DateTime.UtcNow < until; System.Threading.Thread.Sleep(15))
+            for (int i = 0; i < 1000 && opened.Count == 0; i++, System.Threading.Thread.Sleep(10)) EngineLoop.RunFrames(1);
+            for (var until = DateTime.UtcNow.AddSeconds(1.5); DateTime.UtcNow < until; System.Threading.Thread.Sleep(15))
                 EngineLoop.RunFrames(1);
 
             // One stream, held on the pings: no reconnect on a heartbeat timeout.
-            lock (opened) Assert.Equal(new[] { "/" + user }, opened.Select(p => p.Substring(p.LastIndexOf('/'))));
+            lock (opened) Assert.EndsWith("/" + user, Assert.Single(opened));
         }
         finally
         {
