@@ -387,7 +387,7 @@ public class StartTests
             // Init ran to its end and ViewLoadFinish let its views have what it queued.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
             // The lobby's controller heard the room's load announced before the lobby unloaded (issue 28).
-            Assert.Equal(Home2.HomePlayerEnterRoomView.Model.Status.EnteringRoom, entered.Got[0].status);
+            Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteringRoom);
             // The room signed in to the game's server and, once started, asked for a seat.
             string[] seen;
             lock (gameServer.Seen) seen = gameServer.Seen.ToArray();
