@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes by name, loaded (and unloaded asynchronously) at
-// the next frame. Building a
-// scene's start objects is the player's part: it sets SceneManager.SceneBuilder (stubs/Player holds the table).
+// the next frame. Building a scene's start objects is the player's part: it sets SceneManager.SceneBuilder
+// (stubs/Player holds the table).
 using System;
 using System.Collections.Generic;
 using System.Linq;
