@@ -13,6 +13,7 @@ using Nornerio.Bamboo.Prop.Data.Stored;
 using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using Nornerio.Bamboo.PubSub;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -20,10 +21,25 @@ using Xunit.Sdk;
 // The start's tests run first: the scenes that the start builds live until another test resets the engine.
 [assembly: TestCollectionOrderer("StartTests+StartFirst", "Tests")]
 
+// The test run keeps its data (Application.persistentDataPath) in a folder of its own, made empty as the run starts:
+// not in the one that the player's runs on this machine share, where a sign-in leaves its user in the archive.
+static class TestDataFolder
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void MakeEmpty()
+    {
+        var folder = Path.Combine(AppContext.BaseDirectory, "persistent");
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+    }
+}
+
 // The start (issue 3): the player builds MainScene and runs frames; the start-up path runs through App.Init to the
 // load of the server scene. The game switches Unity's log off on the way (AppController.Awake), so the player's own
 // record is read: the scenes it loaded and what its loading screen showed.
 // Issue 19: the lobby, the global scene and each game's room run from the start, on the player's scene table.
+// Issue 28: the lobby hears a room's load before it unloads; its event stream, toasts and avatar camera.
 public class StartTests
 {
     static List<string> s_Built, s_Printed;
@@ -133,6 +149,33 @@ public class StartTests
         }
     }
 
+    [Fact]
+    public void TwoToastsInTheLobbyHideEachAtItsOwnTime()
+    {
+        RunTheStartOnce();
+        var first = Toast.New("one second", 1f);   // in the middle of the lobby's main camera's view
+        var second = Toast.New("two seconds", 2f);
+        EngineLoop.RunSeconds(1.5f);
+        Assert.False(first.GetComponent<Animator>().GetBool("Show"));
+        Assert.True(second.GetComponent<Animator>().GetBool("Show"));
+        EngineLoop.RunSeconds(1f);
+        Assert.False(second.GetComponent<Animator>().GetBool("Show"));
+    }
+
+    [Fact]
+    public void ADoubleClickOnTheLobbysAvatarLooksThroughItsCloseUpAndASecondOneBack()
+    {
+        RunTheStartOnce();
+        var avatar = UnityEngine.Object.FindObjectOfType<Home3D.ThemeAvatarTouchUIView>();
+        var brain = UnityEngine.Object.FindObjectOfType<Cinemachine.CinemachineBrain>();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
+
+        avatar.OnDoubleClickHandle();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3DAvatarCloseup.ToString(), brain.ActiveVirtualCamera.Name);
+        avatar.OnDoubleClickHandle();
+        Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
+    }
+
     /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue (or, with
     /// Seats off, tells them they are queueing).</summary>
     internal sealed class GameServer : IDisposable
@@ -204,8 +247,7 @@ public class StartTests
         public void Dispose() => _listener.Stop();
     }
 
-    // The sign-in service on this machine: hands out a token.
-    static HttpListener TokenServer(out string address)
+    static HttpListener Listen(out string address)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -214,6 +256,13 @@ public class StartTests
         var server = new HttpListener();
         server.Prefixes.Add(address + "/");
         server.Start();
+        return server;
+    }
+
+    // The sign-in service on this machine: hands out a token.
+    static HttpListener TokenServer(out string address)
+    {
+        var server = Listen(out address);
         Task.Run(async () =>
         {
             while (server.IsListening)
@@ -227,6 +276,70 @@ public class StartTests
             }
         });
         return server;
+    }
+
+    // The user event server on this machine: keeps each stream open, a comment (a ping) on it every half second.
+    static HttpListener EventServer(out string address, List<string> opened)
+    {
+        var server = Listen(out address);
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                lock (opened) opened.Add(ctx.Request.Url.AbsolutePath);
+                _ = Task.Run(async () =>
+                {
+                    ctx.Response.ContentType = "text/event-stream";
+                    ctx.Response.SendChunked = true;
+                    var ping = Encoding.UTF8.GetBytes(": ping\n\n");
+                    try
+                    {
+                        while (server.IsListening)
+                        {
+                            await ctx.Response.OutputStream.WriteAsync(ping, 0, ping.Length);
+                            await ctx.Response.OutputStream.FlushAsync();
+                            await Task.Delay(500);
+                        }
+                    }
+                    catch { }
+                });
+            }
+        });
+        return server;
+    }
+
+    [Fact]
+    public void TheUsersEventStreamHoldsOnTheServersPingsAfterASignInLateInTheRun()
+    {
+        RunTheStartOnce();
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        EngineLoop.RunSeconds(20f);   // the lobby waits a while at its login box: past the stream's heartbeat span
+        var opened = new List<string>();
+        using var tokenServer = TokenServer(out var tokenAddress);
+        using var eventServer = EventServer(out var eventAddress, opened);
+        var oldTokenServer = Nornerio.Bamboo.Authorization.TokenManager.ServerAddress;
+        var oldEventServer = Components.ServerEvent.ServerEventCommNew.EventServer;
+        Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = tokenAddress;
+        Components.ServerEvent.ServerEventCommNew.EventServer = eventAddress;
+        try
+        {
+            var user = "kay-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            App.database.OnUserLogin(GameBase.TLoginInfo.BuildWithPwd(user, "pw"));   // the stream opens for the new user
+            for (int i = 0; i < 1000 && opened.Count == 0; i++, System.Threading.Thread.Sleep(10)) EngineLoop.RunFrames(1);
+            for (var until = DateTime.UtcNow.AddSeconds(1.5); DateTime.UtcNow < until; System.Threading.Thread.Sleep(15))
+                EngineLoop.RunFrames(1);
+
+            // One stream, held on the pings: no reconnect on a heartbeat timeout.
+            lock (opened) Assert.EndsWith("/" + user, Assert.Single(opened));
+        }
+        finally
+        {
+            Nornerio.Bamboo.Authorization.TokenManager.ServerAddress = oldTokenServer;
+            Components.ServerEvent.ServerEventCommNew.EventServer = oldEventServer;
+            typeof(Components.DataCenter.GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(GameBase.TLoginInfo));
+        }
     }
 
     [Theory]
@@ -248,6 +361,8 @@ public class StartTests
             Assert.Equal(typeof(Common.RoomControllerAdapter<,,>), room.GetType().GetGenericTypeDefinition());
             // Init ran to its end and ViewLoadFinish let its views have what it queued.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
+            // The lobby's controller heard the room's load announced before the lobby unloaded (issue 28).
+            Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteringRoom);
             // The room signed in to the game's server and, once started, asked for a seat.
             string[] seen;
             lock (gameServer.Seen) seen = gameServer.Seen.ToArray();
@@ -357,15 +472,22 @@ public class StartTests
         Debug.WriteToConsole = false;
         bool logWasOn = Debug.unityLogger.logEnabled;
         Debug.unityLogger.logEnabled = true;
+        // The views see the lobby's models, and the room's as the lobby goes (its unload drops every handler that is not a
+        // scene's own view).
+        void Views(UnityEngine.SceneManagement.Scene _)
+        {
+            foreach (var view in views) { App.viewModelPubsub.UnSubscribe(view); App.viewModelPubsub.Subscribe(view); }
+        }
         try
         {
+            Views(default);
+            UnityEngine.SceneManagement.SceneManager.sceneUnloaded += Views;
             App.GameLoader.EnterSererGame(server);
-            // The room's views (unloading the lobby dropped every handler that is not a scene's own view).
-            foreach (var view in views) App.viewModelPubsub.Subscribe(view);
             inRoom(gameServer, server, exceptions);
         }
         finally
         {
+            UnityEngine.SceneManagement.SceneManager.sceneUnloaded -= Views;
             signOut();
             Application.logMessageReceived -= onLog;
             Debug.unityLogger.logEnabled = logWasOn;

@@ -84,7 +84,7 @@ namespace Player
 
         // The lobby: its audio manager's sources, its background music (a blank clip), the login box (the shipped "Login"
         // placeholder) and the reset-password steps (the shipped "Views/ResetPassword*", hidden), under a view holder that
-        // subscribes its views as it wakes, and the camera rig (UI and main
+        // subscribes its views as it wakes, with the avatar's touch view, and the camera rig (UI and main
         // camera, the main mix camera that blends a camera for each screen shape, the shadow camera, the lobby's presets).
         static void WireHome(GameObject root)
         {
@@ -102,6 +102,7 @@ namespace Player
             var cameras = Child(rig, "CameraManager").AddComponent<Components.Cam.CameraManager>();
             Set(cameras, "uiCam", Child(rig, "UICamera").AddComponent<Camera>());
             var main = Child(rig, "MainCamera");
+            main.tag = "MainCamera";   // Camera.main
             Set(cameras, "mainCam", main.AddComponent<Camera>());
             main.AddComponent<Cinemachine.CinemachineBrain>();
             var mix = Child(rig, "MainMix").AddComponent<Cinemachine.CinemachineMixingCamera>();
@@ -118,6 +119,17 @@ namespace Player
                 .Select(p => new Components.Cam.CameraPresets.Item { preset = p, camera = VirtualCamera(presets.gameObject, p.ToString()) })
                 .ToArray());
             Set(cameras, "presets", presets);
+
+            // The avatar's touch view (double click: the camera close-up and back).
+            Child(views, "ThemeAvatarTouch").AddComponent<Home3D.ThemeAvatarTouchUIView>();
+        }
+
+        // A virtual camera at priority 0, as the scene sets them: the camera manager gives the one it looks through 10.
+        static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name)
+        {
+            var vcam = Child(parent, name).AddComponent<Cinemachine.CinemachineVirtualCamera>();
+            vcam.Priority = 0;
+            return vcam;
         }
 
         // A game's room: its audio manager's sources (system, music, the players' voices) and clips, all blank; PDK's card
@@ -159,9 +171,6 @@ namespace Player
                         f.SetValue(audio, Enumerable.Range(0, 3).Select(i => AudioClip.Create(f.Name + i, 1, 1, 44100, false)).ToArray());
                 }
         }
-
-        static Cinemachine.CinemachineVirtualCamera VirtualCamera(GameObject parent, string name) =>
-            Child(parent, name).AddComponent<Cinemachine.CinemachineVirtualCamera>();
 
         static GameObject Child(GameObject parent, string name)
         {
