@@ -183,16 +183,13 @@ public class HomeTests : IDisposable
     [Fact]
     public void ARecordPickedInTheLobbysListReplaysInItsRoom()
     {
-        StartTests.RunTheStartOnce();
-        EngineLoop.Reset();
         Debug.WriteToConsole = false;
+        StartTests.TheLobby();
         Components.App.database.OnUserLogin(TLoginInfo.BuildWithPwd(user, "pw"));
         var views = new RecordViews();
         var sceneLoader = typeof(SceneLoader).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
         try
         {
-            Player.Scenes.Install();
-            sceneLoader.SetValue(null, null);
             RecordGame(GameSigns.PDK, new[] { "<sr_Start>", "0" }, new[] { "<sr_Card>", "5", "6" });
 
             // The home's record button, its list of this user's games and an item's replay button, as the lobby
@@ -213,6 +210,12 @@ public class HomeTests : IDisposable
             var player = GameRecordPlayer.Instance;
             Assert.Equal(GameSigns.PDK, player.Record.Header.GameSign);
             Assert.Equal(1f, player.Progress);
+
+            // The player view's exit goes back to the lobby.
+            UnityEngine.Object.FindObjectOfType<GameRecordPlayerView>().Exit();
+            EngineLoop.RunFrames(30);
+            Assert.False(AppController.Instance.IsReplay);
+            Assert.Equal("Home", Player.Scenes.Built.Last());
         }
         finally
         {

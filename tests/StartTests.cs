@@ -87,6 +87,20 @@ public class StartTests
         return s_Global;
     }
 
+    /// <summary>The lobby where the player's start leaves it, for a test that goes on from there: an earlier test's
+    /// reset may have ended the start's objects, so the app controller loads the lobby again (with the global scene and
+    /// the start's controller of it) on the player's scene table.</summary>
+    internal static void TheLobby()
+    {
+        RunTheStartOnce();
+        EngineLoop.Reset();
+        TheGlobalScene();
+        Player.Scenes.Install();
+        typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Common.AppController.Instance.LoadServerScene();
+        EngineLoop.RunFrames(10);
+    }
+
     /// <summary>Puts this class's collection ahead of the others, which keep xunit's own order.</summary>
     public class StartFirst : ITestCollectionOrderer
     {

@@ -51,7 +51,7 @@ namespace UnityEngine
         {
             if (IsNull(target)) return;
             var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+            if (go != null) { go.transform.root.gameObject.m_DontDestroyOnLoad = true; SceneManagement.SceneManager.MoveToDontDestroyOnLoad(go.transform.root.gameObject); }
             else target.m_DontDestroyOnLoad = true;
         }
 

@@ -9,7 +9,8 @@ namespace Components.GameRecord
     /// Plays a record into a replay's dispatcher: each message is pushed when the played time
     /// reaches its offset from the first message. The played time runs on Time.deltaTime, so the
     /// speed is the engine's time scale (0 pauses). Messages whose head is in IgnoreHeaders are
-    /// skipped.
+    /// skipped. The player outlives the scene switch that the replay starts (the room it plays into
+    /// finds it there), so it is kept across scene loads.
     /// </summary>
     public class GameRecordPlayer : MonoBehaviour
     {
@@ -74,6 +75,7 @@ namespace Components.GameRecord
         private void Awake()
         {
             Instance = this;
+            DontDestroyOnLoad(gameObject);
         }
 
         private void OnDestroy()
