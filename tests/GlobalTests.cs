@@ -130,4 +130,38 @@ public class GlobalTests
         await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() =>
             new GameSkillHyperlinkOpener(views).OpenAsync(new GameSkillHyperlink { Type = GameSkillType.Unknown }));
     }
+
+    // The event banner's links to the two local games (no game server to look up), opened from the lobby through the app's
+    // opener hub: each enters its game's scene as the lobby's game loader does (the match-three board at its first level,
+    // 3x3; no board in the pedometer's).
+    [Theory]
+    [InlineData(ServerGameType.XiaoXiaoLe, "XiaoXiaoLe", 9)]
+    [InlineData(ServerGameType.JiBuQi, "JiBuQi", 0)]
+    public void TheLobbysLinkToALocalGameOpensItsScene(ServerGameType game, string scene, int blocks)
+    {
+        Debug.WriteToConsole = false;
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        try
+        {
+            StartTests.TheLobby();
+            var link = new GameHyperlink { gameType = game };
+            var opened = App.openerHub.OpenAsync(link);
+            for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene; i++)
+                EngineLoop.RunFrames(1);
+            EngineLoop.RunFrames(3);
+
+            Assert.True(opened.IsCompleted);
+            Assert.Same(link, opened.Result);
+            Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(blocks, UnityEngine.Object.FindObjectsOfType<Components.Game.MatchThree.View.BlockView>().Length);
+        }
+        finally
+        {
+            // A local game holds game links back while it runs (until it ends); they go through again for the other tests.
+            App.Topics.Publish(new EndLocalGameTopic());
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+            Debug.WriteToConsole = true;
+        }
+    }
 }

@@ -34,9 +34,7 @@ namespace Nornerio.Bamboo.Prop.Data
         [CommField(Kw.ServerGame.JiBuQi)] JiBuQi = 20,
         [CommField(Kw.ServerGame.Hall)] Hall = 21,
 
-        // Games the server knows that have no keyword here: they take the next free values.
-        SixCard = 22,
-        YuLe = 23,
+        // Games the server knows that have no keyword here: they take free values after it.
         AnPai = 24,
         GamePK = 25,
         NCWD = 26,

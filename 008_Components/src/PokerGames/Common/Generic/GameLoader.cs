@@ -65,12 +65,13 @@ namespace PokerGames.Common.Generic
         }
 
         /// <summary>
-        /// SixCard and YuLe are not server games. Every other type counts as one.
+        /// The local games (match-three and the pedometer) are not server games. Every other type
+        /// counts as one.
         /// </summary>
         public static bool IsServerGame(ServerGameType gameType)
         {
-            if (gameType == ServerGameType.SixCard) return false;
-            if (gameType == ServerGameType.YuLe) return false;
+            if (gameType == ServerGameType.XiaoXiaoLe) return false;
+            if (gameType == ServerGameType.JiBuQi) return false;
             return true;
         }
 
