@@ -13,6 +13,8 @@ using Components.Prop;
 using Components.UI.Showcase;
 using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.Prop.Data.Stored;
+using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using Nornerio.Bamboo.PubSub;
 using UnityEngine;
 using Xunit;
@@ -159,6 +161,61 @@ public class GlobalTests
         {
             // A local game holds game links back while it runs (until it ends); they go through again for the other tests.
             App.Topics.Publish(new EndLocalGameTopic());
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+            Debug.WriteToConsole = true;
+        }
+    }
+
+    /// <summary>The global scene's prop views: keep the package list, the prop panel and the reward preview they are given.</summary>
+    sealed class PropViews : ISubscriber
+    {
+        public readonly List<object> Got = new List<object>();
+        public Task HandleTopic(object topic) { Got.Add(topic); return Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics()
+        {
+            yield return typeof(Components.Prop.View.PropRewardListModel);
+            yield return typeof(Components.Prop.View.PropPanel.Model);
+            yield return typeof(Components.RewardPreview.RewardPreviewView.Model);
+        }
+    }
+
+    // In the lobby's prop package, a prop's panel and its reward's click: a table top is previewable (the global scene
+    // loads the preview's config), so the preview's model goes to its view.
+    [Fact]
+    public void ARewardClickInTheLobbysPropPanelPushesThePreviewOfAPreviewableReward()
+    {
+        Debug.WriteToConsole = false;
+        var reward = new PropertyReward
+        {
+            type = PropertyRewardType.USER_ITEM,
+            itemSeeds = new IUserItemSeed[] { new UserSimpleItemSeed { RawType = StoredItemType.tableTopMat, Name = "green" } },
+        };
+        var prop = new Property { propId = "preview-" + Guid.NewGuid().ToString("N"), validTo = long.MaxValue, _rewards = new[] { reward } };
+        var views = new PropViews();
+        try
+        {
+            StartTests.TheLobby();
+            App.viewModelPubsub.Subscribe(views);
+            App.database.Props.Assoc(prop.propId, prop);
+            var package = StartTests.TheGlobalScene().packageCtrler;
+            package.RefreshFastPropPackage();
+            EngineLoop.RunFrames(2);
+            var list = views.Got.OfType<Components.Prop.View.PropRewardListModel>().Last();
+            list.clickItemCall(list.datas.Single(i => ((PropItem) i).prop == prop));
+            EngineLoop.RunFrames(2);
+            views.Got.OfType<Components.Prop.View.PropPanel.Model>().Last(m => m.Prop == prop).onClickReward(new[] { reward });
+            EngineLoop.RunFrames(2);
+
+            var preview = views.Got.OfType<Components.RewardPreview.RewardPreviewView.Model>().Last();
+            Assert.True(preview.isShow);
+            Assert.Same(reward, preview.reward);
+            Assert.Same(prop, preview.prop);
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(views);
+            App.database.Props.Dissoc(prop.propId);
             EngineLoop.Reset();
             Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
             Debug.WriteToConsole = true;

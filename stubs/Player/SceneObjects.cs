@@ -21,6 +21,7 @@ namespace Player
             { "MJSchool", root => WireAudioSources(root, "MJSchool.World.MJSchoolAudioSourceManager") },
             { "RoomPDK", WireRoom }, { "RoomSDH", WireRoom }, { "RoomNCGZ", WireRoom }, { "RoomDDZ", WireRoom }, { "RoomPHZ", WireRoom },
             { "RoomCSMJ", WireRoom }, { "RoomNCMJ", WireRoom }, { "RoomMITEDEX", WireRoom }, { "RoomSITUAN", WireRoom },
+            { "GlobalDefault", WireGlobalScene },
         };
 
         public static void Wire(string scene, GameObject root)
@@ -170,6 +171,13 @@ namespace Player
                     else if (f.FieldType == typeof(AudioClip[]))
                         f.SetValue(audio, Enumerable.Range(0, 3).Select(i => AudioClip.Create(f.Name + i, 1, 1, 44100, false)).ToArray());
                 }
+        }
+
+        // The global scene: its reward preview view holds the preview's config (the shipped "RewardPreviewConfig": a blank
+        // model for each stored-item type that a preview builder shows), which is loaded with the scene.
+        static void WireGlobalScene(GameObject root)
+        {
+            Resources.Load<Components.RewardPreview.RewardPreviewConfig>("RewardPreviewConfig");
         }
 
         static GameObject Child(GameObject parent, string name)
