@@ -146,6 +146,8 @@ public class GlobalTests
         try
         {
             StartTests.TheLobby();
+            // No game runs in the lobby: one that an earlier test left mid-round (holding game links back) has ended.
+            App.Topics.Publish(new EndLocalGameTopic());
             var link = new GameHyperlink { gameType = game };
             var opened = App.openerHub.OpenAsync(link);
             for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene; i++)
