@@ -211,8 +211,9 @@ public class HomeTests : IDisposable
             Assert.Equal(GameSigns.PDK, player.Record.Header.GameSign);
             Assert.Equal(1f, player.Progress);
 
-            // The player view's exit goes back to the lobby.
-            UnityEngine.Object.FindObjectOfType<GameRecordPlayerView>().Exit();
+            // The player's exit button goes back to the lobby.
+            UnityEngine.Object.FindObjectOfType<GameRecordPlayerView>().transform.Find("Content/ControlView/Exit")
+                .GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrames(30);
             Assert.False(AppController.Instance.IsReplay);
             Assert.Equal("Home", Player.Scenes.Built.Last());
