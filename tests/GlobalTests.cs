@@ -13,6 +13,8 @@ using Components.Prop;
 using Components.UI.Showcase;
 using Nornerio.Bamboo.Hyperlink.Types;
 using Nornerio.Bamboo.Prop.Data;
+using Nornerio.Bamboo.Prop.Data.Stored;
+using Nornerio.Bamboo.Prop.Data.Stored.UserItemSeed;
 using Nornerio.Bamboo.PubSub;
 using UnityEngine;
 using Xunit;
@@ -129,5 +131,96 @@ public class GlobalTests
         Assert.Equal(15, data.ReduceTime);
         await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() =>
             new GameSkillHyperlinkOpener(views).OpenAsync(new GameSkillHyperlink { Type = GameSkillType.Unknown }));
+    }
+
+    // The event banner's links to the two local games (no game server to look up), opened from the lobby through the app's
+    // opener hub: each enters its game's scene as the lobby's game loader does (the match-three board at its first level,
+    // 3x3; no board in the pedometer's).
+    [Theory]
+    [InlineData(ServerGameType.XiaoXiaoLe, "XiaoXiaoLe", 9)]
+    [InlineData(ServerGameType.JiBuQi, "JiBuQi", 0)]
+    public void TheLobbysLinkToALocalGameOpensItsScene(ServerGameType game, string scene, int blocks)
+    {
+        Debug.WriteToConsole = false;
+        System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.Context);
+        try
+        {
+            StartTests.TheLobby();
+            // No game runs in the lobby: one that an earlier test left mid-round (holding game links back) has ended.
+            App.Topics.Publish(new EndLocalGameTopic());
+            var link = new GameHyperlink { gameType = game };
+            var opened = App.openerHub.OpenAsync(link);
+            for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene; i++)
+                EngineLoop.RunFrames(1);
+            EngineLoop.RunFrames(3);
+
+            Assert.True(opened.IsCompleted);
+            Assert.Same(link, opened.Result);
+            Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(blocks, UnityEngine.Object.FindObjectsOfType<Components.Game.MatchThree.View.BlockView>().Length);
+        }
+        finally
+        {
+            // A local game holds game links back while it runs (until it ends); they go through again for the other tests.
+            App.Topics.Publish(new EndLocalGameTopic());
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+            Debug.WriteToConsole = true;
+        }
+    }
+
+    /// <summary>The global scene's prop views: keep the package list, the prop panel and the reward preview they are given.</summary>
+    sealed class PropViews : ISubscriber
+    {
+        public readonly List<object> Got = new List<object>();
+        public Task HandleTopic(object topic) { Got.Add(topic); return Task.CompletedTask; }
+        public IEnumerable<Type> GetSupportTopics()
+        {
+            yield return typeof(Components.Prop.View.PropRewardListModel);
+            yield return typeof(Components.Prop.View.PropPanel.Model);
+            yield return typeof(Components.RewardPreview.RewardPreviewView.Model);
+        }
+    }
+
+    // In the lobby's prop package, a prop's panel and its reward's click: a table top is previewable (the global scene
+    // loads the preview's config), so the preview's model goes to its view.
+    [Fact]
+    public void ARewardClickInTheLobbysPropPanelPushesThePreviewOfAPreviewableReward()
+    {
+        Debug.WriteToConsole = false;
+        var reward = new PropertyReward
+        {
+            type = PropertyRewardType.USER_ITEM,
+            itemSeeds = new IUserItemSeed[] { new UserSimpleItemSeed { RawType = StoredItemType.tableTopMat, Name = "green" } },
+        };
+        var prop = new Property { propId = "preview-" + Guid.NewGuid().ToString("N"), validTo = long.MaxValue, _rewards = new[] { reward } };
+        var views = new PropViews();
+        try
+        {
+            StartTests.TheLobby();
+            App.viewModelPubsub.Subscribe(views);
+            App.database.Props.Assoc(prop.propId, prop);
+            var package = StartTests.TheGlobalScene().packageCtrler;
+            package.RefreshFastPropPackage();
+            EngineLoop.RunFrames(2);
+            var list = views.Got.OfType<Components.Prop.View.PropRewardListModel>().Last();
+            list.clickItemCall(list.datas.Single(i => ((PropItem) i).prop == prop));
+            EngineLoop.RunFrames(2);
+            views.Got.OfType<Components.Prop.View.PropPanel.Model>().Last(m => m.Prop == prop).onClickReward(new[] { reward });
+            EngineLoop.RunFrames(2);
+
+            var preview = views.Got.OfType<Components.RewardPreview.RewardPreviewView.Model>().Last();
+            Assert.True(preview.isShow);
+            Assert.Same(reward, preview.reward);
+            Assert.Same(prop, preview.prop);
+        }
+        finally
+        {
+            App.viewModelPubsub.UnSubscribe(views);
+            App.database.Props.Dissoc(prop.propId);
+            EngineLoop.Reset();
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+            Debug.WriteToConsole = true;
+        }
     }
 }
