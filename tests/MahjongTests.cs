@@ -302,22 +302,4 @@ public class MahjongTests
         Assert.True(payer.isPao && !payer.isWinner);
         Assert.Equal((-8, -800L), (payer.baseScore, payer.WonChip));
     }
-
-    [Fact]
-    public void CsmjDrawnRoundOpensNoSettlementAndGoesOnToTheNextRound()
-    {
-        var (room, pushed) = CsmjRoomAfter(
-            new[] { "<sg_Win_None>", "r" },
-            new[] { "<sg_Win_Balance>", "r" });
-        new GameObject("TileManager").AddComponent<TileManager>();   // the room scene's tiles, which the close clears
-        bool next = false;
-        room.OnBalanceFinish = () => next = true;
-
-        Assert.True(pushed.OfType<Mahjong.Model.GameOverModel>().Single().isDrawGame);
-        // No birds, no settlement: the balance closes after the delay and the next round is prepared.
-        Assert.Empty(pushed.OfType<CSMJ.Messages.ZhaNiaoModel>());
-        pushed.OfType<Common.GameModel.DelayTimeModel>().Last().onDelayEnd();
-        Assert.True(next);
-        Assert.Empty(pushed.OfType<Mahjong.Balance.BalanceModel>());
-    }
 }

@@ -456,6 +456,37 @@ public class StartTests
         }, models => models.Got<CSMJ.Messages.ZhaNiaoModel>().Count(m => m.onFinish != null));
     }
 
+    // A drawn CSMJ round (moved from MahjongTests, which added the tile manager that the room scene holds): no birds and
+    // no settlement; the balance closes after its delay as the view runs it, clearing the scene's tiles, the room is back
+    // at its start, and the start's click queues a second round.
+    [Fact]
+    public void ACsmjDrawnRoundOpensNoSettlementAndTheRoomsStartQueuesTheNextRound()
+    {
+        var models = new Models();
+        var round = new[]
+        {
+            new[] { "<sg_Qiju_Join>", "table-2", "bob", "1", "1" }, new[] { "<sg_Qiju_Join>", "table-2", "cat", "2", "1" },
+            new[] { "<sg_Qiju_Join>", "table-2", "dan", "3", "1" }, new[] { "<sg_Begin_Play>", "table-2", "0", "15000", "15000", "15000" },
+            new[] { "<sg_Fa_Pai>", "table-2", "0", "1;2;3;4;5;6;7;8;9;10;10;10;14" }, new[] { "<sg_Win_None>", "table-2" }, new[] { "<sg_Win_Balance>", "table-2" },
+        };
+        InTheGamesRoom(ServerGameType.CSMJ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
+        {
+            RunFramesUntil(() => models.Got<Common.GameModel.DelayTimeModel>().Any(m => m.onDelayEnd != null));
+            Assert.True(models.Got<Mahjong.Model.GameOverModel>().Single().isDrawGame);
+            int starts = models.Got<Common.GameModel.StartModel>().Count(m => m.canStart);
+            models.Got<Common.GameModel.DelayTimeModel>().Last(m => m.onDelayEnd != null).onDelayEnd();
+            RunFramesUntil(() => models.Got<Common.GameModel.StartModel>().Count(m => m.canStart) > starts);
+            models.Got<Common.GameModel.StartModel>().Last(m => m.canStart).onStart();
+            RunFramesUntil(() => models.Got<Mahjong.Model.GameOverModel>().Count() == 2);
+
+            Assert.Equal(2, models.Got<Mahjong.Model.GameOverModel>().Count(m => m.isDrawGame));
+            lock (gameServer.Seen) Assert.Equal(2, gameServer.Seen.Count(m => m == "<ch_Queue>|1"));
+            Assert.Empty(models.Got<CSMJ.Messages.ZhaNiaoModel>());
+            Assert.Empty(models.Got<Mahjong.Balance.BalanceModel>());
+            Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
+        });
+    }
+
     /// <summary>Runs frames (at most 1000) until done, the game server's lines arriving in between.</summary>
     static void RunFramesUntil(Func<bool> done)
     {
