@@ -1,5 +1,5 @@
-// Tests for the game rules of issues 13 and 14 not covered elsewhere: the PHZ settlement (a win's card groups and
-// bonus patterns from the server, the ming-tang list and the all-players balance screen) and the hu-xi that the
+// Tests for the game rules of issues 13 and 14 not covered elsewhere: the PHZ settlement (the all-players balance
+// screen; a win's card groups and ming-tang list run in the player's room, StartTests) and the hu-xi that the
 // zipai room counts for the local seat's eat, peng, ti and pao.
 using System.Collections.Generic;
 using System.Linq;
@@ -16,50 +16,6 @@ public class GameRulesTests
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform);
         return go.AddComponent<T>();
-    }
-
-    [Fact]
-    public void PhzWinSettlementShowsItsCardGroupsAndMingTangThenTheTotal()
-    {
-        var got = RoomCommFeed.Receive(new PHZRoomComm(), 1,
-            new[] { "<sg_Win_PaiXing>", "r", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
-            new[] { "<sg_Win_HuaYang>", "r", "4", "3", "12", "120", "HongHu", "2;13;1", "ZiMo", "1;0;0", "Nothing", "1;0;0" });
-        var paiXing = Assert.IsType<TWinPaiXing>(got[0]);
-        Assert.Equal((21, 3, 2), (paiXing.HuXiTotalCount, paiXing.TunCount, paiXing.SinglePaiXing.Length));
-        Assert.Equal(new[] { 6, 0 }, paiXing.SinglePaiXing.Select(p => p.HuXiCount));
-        var mingTang = Assert.IsType<TWinMingTang>(got[1]);
-        // self-drawn is shown beside the tun count, so it is dropped from the list
-        Assert.Equal(new[] { "HongHu", "Nothing" }, mingTang.MingTangInfos.Select(m => m.MingTangType));
-        Assert.Equal((4, 12, 120), (mingTang.TotalFanCount, mingTang.TotalTunCount, mingTang.TotalBetCount));
-
-        EngineLoop.Reset();
-        new GameObject("audio").AddComponent<PHZAudioSourceMgr>();
-        var root = new GameObject("mingtang");
-        var list = root.AddComponent<MingTangListManager>();
-        list.MingTangList = new List<SingleMingTangInfo>();
-        for (int i = 0; i < 2; i++)
-        {
-            var slot = Add<SingleMingTangInfo>(root, "slot" + i);
-            slot.MingTang = Add<Image>(slot.gameObject);
-            slot.MingTangZiList = Enumerable.Range(0, 13).Select(n => (Sprite)null).ToList();
-            slot.MingTangTypeName = Add<Text>(slot.gameObject);
-            slot.Count = Add<Text>(slot.gameObject);
-            slot.gameObject.SetActive(false);
-            list.MingTangList.Add(slot);
-        }
-        list.TotalCount = Add<Text>(root);
-        list.TotalCount.gameObject.SetActive(false);
-        list.FenDing = new GameObject("fending");
-        list.FenDing.SetActive(false);
-
-        list.UpdateMingTang(mingTang, true, 12, "囤");
-        EngineLoop.RunFrames(120);
-        // red hu shows its name and base plus added count; an unknown pattern leaves its slot hidden
-        Assert.Equal(("红胡", "3"), (list.MingTangList[0].MingTangTypeName.text, list.MingTangList[0].Count.text));
-        Assert.True(list.MingTangList[0].gameObject.activeSelf);
-        Assert.False(list.MingTangList[1].gameObject.activeSelf);
-        Assert.Equal("12", list.TotalCount.text);
-        Assert.True(list.TotalCount.gameObject.activeSelf && list.FenDing.activeSelf);
     }
 
     [Fact]

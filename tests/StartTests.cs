@@ -487,6 +487,60 @@ public class StartTests
         });
     }
 
+    // A PHZ win in the room (moved from GameRulesTests, which added the PHZ audio manager that RoomPHZ holds): the win's
+    // card groups and ming-tang from the server reach the room's win balance, whose ming-tang list (the balance view's, a
+    // scene file's object: built here) shows them on the room's audio manager, then the total.
+    [Fact]
+    public void APhzWinShowsItsCardGroupsAndMingTangThenTheTotal()
+    {
+        var models = new Models();
+        var round = new[]
+        {
+            new[] { "<sg_Qiju_Join>", "table-2", "bob", "1", "1" }, new[] { "<sg_Qiju_Join>", "table-2", "cat", "2", "1" },
+            new[] { "<sg_Win_Pai>", "table-2", "1", "5", "2", "0" },
+            new[] { "<sg_Win_PaiXing>", "table-2", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
+            new[] { "<sg_Win_HuaYang>", "table-2", "4", "3", "12", "120", "HongHu", "2;13;1", "ZiMo", "1;0;0", "Nothing", "1;0;0" },
+            new[] { "<sg_Win_MoneyChange>", "table-2", "-300", "300", "0" }, new[] { "<sg_Win_Balance>", "table-2" },
+        };
+        InTheGamesRoom(ServerGameType.PHZ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
+        {
+            RunFramesUntil(() => models.Got<PHZ.ZiPaiGameOverModel>().Any());
+            models.Got<PHZ.ZiPaiGameOverModel>().Single().onDone();
+            RunFramesUntil(() => models.Got<PHZ.ZiPaiWinBalanceModel>().Any(m => m.show));
+            var win = models.Got<PHZ.ZiPaiWinBalanceModel>().Single(m => m.show).balanceMsg.GameData;
+            Assert.Equal((21, 3, 2), (win.WinPaiXing.HuXiTotalCount, win.WinPaiXing.TunCount, win.WinPaiXing.SinglePaiXing.Length));
+            Assert.Equal(new[] { 6, 0 }, win.WinPaiXing.SinglePaiXing.Select(p => p.HuXiCount));
+            // self-drawn is shown beside the tun count, so it is dropped from the list
+            Assert.Equal(new[] { "HongHu", "Nothing" }, win.WinMingTang.MingTangInfos.Select(m => m.MingTangType));
+            Assert.Equal((4, 12, 120), (win.WinMingTang.TotalFanCount, win.WinMingTang.TotalTunCount, win.WinMingTang.TotalBetCount));
+
+            var list = new GameObject("mingtang").AddComponent<PHZ.MingTangListManager>();
+            list.MingTangList = Enumerable.Range(0, 2).Select(i =>
+            {
+                var slot = new GameObject("slot" + i).AddComponent<PHZ.SingleMingTangInfo>();
+                slot.MingTang = slot.gameObject.AddComponent<UnityEngine.UI.Image>();
+                slot.MingTangZiList = Enumerable.Repeat((Sprite) null, 13).ToList();
+                slot.MingTangTypeName = new GameObject("name").AddComponent<UnityEngine.UI.Text>();
+                slot.Count = new GameObject("count").AddComponent<UnityEngine.UI.Text>();
+                slot.gameObject.SetActive(false);
+                return slot;
+            }).ToList();
+            list.TotalCount = new GameObject("total").AddComponent<UnityEngine.UI.Text>();
+            list.TotalCount.gameObject.SetActive(false);
+            list.FenDing = new GameObject("fending");
+            list.FenDing.SetActive(false);
+            list.UpdateMingTang(win.WinMingTang, true, 12, "囤");
+            EngineLoop.RunFrames(120);
+            // red hu shows its name and base plus added count; an unknown pattern leaves its slot hidden
+            Assert.Equal(("红胡", "3"), (list.MingTangList[0].MingTangTypeName.text, list.MingTangList[0].Count.text));
+            Assert.True(list.MingTangList[0].gameObject.activeSelf);
+            Assert.False(list.MingTangList[1].gameObject.activeSelf);
+            Assert.Equal("12", list.TotalCount.text);
+            Assert.True(list.TotalCount.gameObject.activeSelf && list.FenDing.activeSelf);
+            Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
+        });
+    }
+
     /// <summary>Runs frames (at most 1000) until done, the game server's lines arriving in between.</summary>
     static void RunFramesUntil(Func<bool> done)
     {
