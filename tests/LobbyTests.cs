@@ -260,7 +260,8 @@ public class LobbyTests
         try
         {
             Home.HomeController updated = null;
-            var home = new GameObject("home").AddComponent<Home.HomeController>();
+            StartTests.TheLobby();   // the lobby's scene holds the home controller, which asks as it starts
+            var home = UnityEngine.Object.FindObjectOfType<Home.HomeController>();
             using var sub = Home.HomeController.OnConfigUpdate.Subscribe(h => updated = h);
             RunUntil(() => updated == home);
 
