@@ -1,5 +1,6 @@
 // Tests for issue 11's jobs not covered by ComponentsBTests: notification, Apple Pay, startup parameters,
-// register, server event, share, time limit, user guide, world input; the update's install prompt (issue 21).
+// register, server event, share, time limit, user guide (world input: StartTests, in the lobby); the update's install
+// prompt (issue 21).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,6 @@ using Components.ProcessComm;
 using Components.Register;
 using Components.TimeLimit.Script;
 using Components.UserGuide;
-using Components.WorldInput;
 using Components.ResetPassword;
 using Prime31;
 using UnityEngine;
@@ -231,47 +231,6 @@ public class ComponentsCTests
 
         view.UpdateView(new GuildListModel { show = true, page = 3 }).Wait();
         Assert.False(go.activeSelf);   // past the last page the guide ends
-    }
-
-    class ClickRecorder : IClickListener
-    {
-        public readonly List<string> Clicks = new List<string>();
-        public bool OnClick(bool hitted, RaycastHit hit, bool isOverUI)
-        {
-            Clicks.Add(hitted ? hit.collider.gameObject.name : "-");
-            return hitted;
-        }
-    }
-
-    [Fact]
-    public void WorldSelectorHandsAClickToItsLayersListenerWithTheObjectUnderIt()
-    {
-        EngineLoop.Reset();
-        var cam = new GameObject("cam").AddComponent<Camera>();
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 0, -10);
-        var box = new GameObject("table");
-        box.AddComponent<BoxCollider>();
-        var selector = new WorldSelector();
-        selector.Init();
-        var listener = new ClickRecorder();
-        selector.RegisterLayer("Default", listener);
-        try
-        {
-            Input.MouseButtonsUp.Add(0);
-            foreach (var pos in new[] { new Vector3(Screen.width / 2f, Screen.height / 2f), new Vector3(5, 5) })
-            {
-                Input.mousePosition = pos;
-                selector.UpdateLoop();
-            }
-            Input.mousePosition = new Vector3(-5, 5);   // off the screen: ignored
-            selector.UpdateLoop();
-        }
-        finally
-        {
-            Input.MouseButtonsUp.Clear();
-        }
-        Assert.Equal(new[] { "table", "-" }, listener.Clicks);
     }
 
     [Fact]

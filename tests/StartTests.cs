@@ -190,6 +190,47 @@ public class StartTests
         Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
     }
 
+    sealed class ClickRecorder : Components.WorldInput.IClickListener
+    {
+        public readonly List<string> Clicks = new List<string>();
+        public bool OnClick(bool hitted, RaycastHit hit, bool isOverUI)
+        {
+            Clicks.Add(hitted ? hit.collider.gameObject.name : "-");
+            return hitted;
+        }
+    }
+
+    // A click on the world goes through App's selector, which the start's app controller runs each frame, and the lobby
+    // camera manager's main camera (moved from ComponentsCTests, which added a camera and ran a selector of its own): a
+    // table in front of the camera is under the middle of the screen, nothing under a corner; off the screen is ignored.
+    [Fact]
+    public void AClickInTheLobbyHandsItsLayersListenerTheObjectUnderIt()
+    {
+        RunTheStartOnce();
+        var cam = Components.Cam.CameraManager.main.transform;
+        var box = new GameObject("table");
+        box.AddComponent<BoxCollider>();
+        box.transform.position = cam.position + cam.forward * 10;
+        var listener = new ClickRecorder();
+        App.worldSelector.RegisterLayer("Default", listener);
+        try
+        {
+            Input.MouseButtonsUp.Add(0);
+            foreach (var pos in new[] { new Vector3(Screen.width / 2f, Screen.height / 2f), new Vector3(5, 5), new Vector3(-5, 5) })
+            {
+                Input.mousePosition = pos;
+                EngineLoop.RunFrames(1);
+            }
+        }
+        finally
+        {
+            Input.MouseButtonsUp.Clear();
+            App.worldSelector.UnregisterLayer("Default", listener);
+            UnityEngine.Object.Destroy(box);
+        }
+        Assert.Equal(new[] { "table", "-" }, listener.Clicks);
+    }
+
     /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue (or, with
     /// Seats off, tells them they are queueing).</summary>
     internal sealed class GameServer : IDisposable
