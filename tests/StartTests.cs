@@ -190,6 +190,47 @@ public class StartTests
         Assert.Equal(Components.Cam.CameraPresetHelper.Home3D.ToString(), brain.ActiveVirtualCamera.Name);
     }
 
+    sealed class ClickRecorder : Components.WorldInput.IClickListener
+    {
+        public readonly List<string> Clicks = new List<string>();
+        public bool OnClick(bool hitted, RaycastHit hit, bool isOverUI)
+        {
+            Clicks.Add(hitted ? hit.collider.gameObject.name : "-");
+            return hitted;
+        }
+    }
+
+    // A click on the world goes through App's selector, which the start's app controller runs each frame, and the lobby
+    // camera manager's main camera (moved from ComponentsCTests, which added a camera and ran a selector of its own): a
+    // table in front of the camera is under the middle of the screen, nothing under a corner; off the screen is ignored.
+    [Fact]
+    public void AClickInTheLobbyHandsItsLayersListenerTheObjectUnderIt()
+    {
+        RunTheStartOnce();
+        var cam = Components.Cam.CameraManager.main.transform;
+        var box = new GameObject("table");
+        box.AddComponent<BoxCollider>();
+        box.transform.position = cam.position + cam.forward * 10;
+        var listener = new ClickRecorder();
+        App.worldSelector.RegisterLayer("Default", listener);
+        try
+        {
+            Input.MouseButtonsUp.Add(0);
+            foreach (var pos in new[] { new Vector3(Screen.width / 2f, Screen.height / 2f), new Vector3(5, 5), new Vector3(-5, 5) })
+            {
+                Input.mousePosition = pos;
+                EngineLoop.RunFrames(1);
+            }
+        }
+        finally
+        {
+            Input.MouseButtonsUp.Clear();
+            App.worldSelector.UnregisterLayer("Default", listener);
+            UnityEngine.Object.Destroy(box);
+        }
+        Assert.Equal(new[] { "table", "-" }, listener.Clicks);
+    }
+
     /// <summary>A game server on this machine: answers the hall's sign-in, and seats whoever asks to queue (or, with
     /// Seats off, tells them they are queueing).</summary>
     internal sealed class GameServer : IDisposable
@@ -454,6 +495,91 @@ public class StartTests
             RunFramesUntil(() => models.Got<Mahjong.Balance.BalanceModel>().Any());
             models.Got<Mahjong.Balance.BalanceModel>().Last().callback(Mahjong.Balance.BalanceAction.Queue);
         }, models => models.Got<CSMJ.Messages.ZhaNiaoModel>().Count(m => m.onFinish != null));
+    }
+
+    // A drawn CSMJ round (moved from MahjongTests, which added the tile manager that the room scene holds): no birds and
+    // no settlement; the balance closes after its delay as the view runs it, clearing the scene's tiles, the room is back
+    // at its start, and the start's click queues a second round.
+    [Fact]
+    public void ACsmjDrawnRoundOpensNoSettlementAndTheRoomsStartQueuesTheNextRound()
+    {
+        var models = new Models();
+        var round = new[]
+        {
+            new[] { "<sg_Qiju_Join>", "table-2", "bob", "1", "1" }, new[] { "<sg_Qiju_Join>", "table-2", "cat", "2", "1" },
+            new[] { "<sg_Qiju_Join>", "table-2", "dan", "3", "1" }, new[] { "<sg_Begin_Play>", "table-2", "0", "15000", "15000", "15000" },
+            new[] { "<sg_Fa_Pai>", "table-2", "0", "1;2;3;4;5;6;7;8;9;10;10;10;14" }, new[] { "<sg_Win_None>", "table-2" }, new[] { "<sg_Win_Balance>", "table-2" },
+        };
+        InTheGamesRoom(ServerGameType.CSMJ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
+        {
+            RunFramesUntil(() => models.Got<Common.GameModel.DelayTimeModel>().Any(m => m.onDelayEnd != null));
+            Assert.True(models.Got<Mahjong.Model.GameOverModel>().Single().isDrawGame);
+            int starts = models.Got<Common.GameModel.StartModel>().Count(m => m.canStart);
+            models.Got<Common.GameModel.DelayTimeModel>().Last(m => m.onDelayEnd != null).onDelayEnd();
+            RunFramesUntil(() => models.Got<Common.GameModel.StartModel>().Count(m => m.canStart) > starts);
+            models.Got<Common.GameModel.StartModel>().Last(m => m.canStart).onStart();
+            RunFramesUntil(() => models.Got<Mahjong.Model.GameOverModel>().Count() == 2);
+
+            Assert.Equal(2, models.Got<Mahjong.Model.GameOverModel>().Count(m => m.isDrawGame));
+            lock (gameServer.Seen) Assert.Equal(2, gameServer.Seen.Count(m => m == "<ch_Queue>|1"));
+            Assert.Empty(models.Got<CSMJ.Messages.ZhaNiaoModel>());
+            Assert.Empty(models.Got<Mahjong.Balance.BalanceModel>());
+            Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
+        });
+    }
+
+    // A PHZ win in the room (moved from GameRulesTests, which added the PHZ audio manager that RoomPHZ holds): the win's
+    // card groups and ming-tang from the server reach the room's win balance, whose ming-tang list (the balance view's, a
+    // scene file's object: built here) shows them on the room's audio manager, then the total.
+    [Fact]
+    public void APhzWinShowsItsCardGroupsAndMingTangThenTheTotal()
+    {
+        var models = new Models();
+        var round = new[]
+        {
+            new[] { "<sg_Qiju_Join>", "table-2", "bob", "1", "1" }, new[] { "<sg_Qiju_Join>", "table-2", "cat", "2", "1" },
+            new[] { "<sg_Win_Pai>", "table-2", "1", "5", "2", "0" },
+            new[] { "<sg_Win_PaiXing>", "table-2", "21", "3", "11;11;11", "Wei", "6", "1;2;3", "Chi", "0" },
+            new[] { "<sg_Win_HuaYang>", "table-2", "4", "3", "12", "120", "HongHu", "2;13;1", "ZiMo", "1;0;0", "Nothing", "1;0;0" },
+            new[] { "<sg_Win_MoneyChange>", "table-2", "-300", "300", "0" }, new[] { "<sg_Win_Balance>", "table-2" },
+        };
+        InTheGamesRoom(ServerGameType.PHZ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
+        {
+            RunFramesUntil(() => models.Got<PHZ.ZiPaiGameOverModel>().Any());
+            models.Got<PHZ.ZiPaiGameOverModel>().Single().onDone();
+            RunFramesUntil(() => models.Got<PHZ.ZiPaiWinBalanceModel>().Any(m => m.show));
+            var win = models.Got<PHZ.ZiPaiWinBalanceModel>().Single(m => m.show).balanceMsg.GameData;
+            Assert.Equal((21, 3, 2), (win.WinPaiXing.HuXiTotalCount, win.WinPaiXing.TunCount, win.WinPaiXing.SinglePaiXing.Length));
+            Assert.Equal(new[] { 6, 0 }, win.WinPaiXing.SinglePaiXing.Select(p => p.HuXiCount));
+            // self-drawn is shown beside the tun count, so it is dropped from the list
+            Assert.Equal(new[] { "HongHu", "Nothing" }, win.WinMingTang.MingTangInfos.Select(m => m.MingTangType));
+            Assert.Equal((4, 12, 120), (win.WinMingTang.TotalFanCount, win.WinMingTang.TotalTunCount, win.WinMingTang.TotalBetCount));
+
+            var list = new GameObject("mingtang").AddComponent<PHZ.MingTangListManager>();
+            list.MingTangList = Enumerable.Range(0, 2).Select(i =>
+            {
+                var slot = new GameObject("slot" + i).AddComponent<PHZ.SingleMingTangInfo>();
+                slot.MingTang = slot.gameObject.AddComponent<UnityEngine.UI.Image>();
+                slot.MingTangZiList = Enumerable.Repeat((Sprite) null, 13).ToList();
+                slot.MingTangTypeName = new GameObject("name").AddComponent<UnityEngine.UI.Text>();
+                slot.Count = new GameObject("count").AddComponent<UnityEngine.UI.Text>();
+                slot.gameObject.SetActive(false);
+                return slot;
+            }).ToList();
+            list.TotalCount = new GameObject("total").AddComponent<UnityEngine.UI.Text>();
+            list.TotalCount.gameObject.SetActive(false);
+            list.FenDing = new GameObject("fending");
+            list.FenDing.SetActive(false);
+            list.UpdateMingTang(win.WinMingTang, true, 12, "囤");
+            EngineLoop.RunFrames(120);
+            // red hu shows its name and base plus added count; an unknown pattern leaves its slot hidden
+            Assert.Equal(("红胡", "3"), (list.MingTangList[0].MingTangTypeName.text, list.MingTangList[0].Count.text));
+            Assert.True(list.MingTangList[0].gameObject.activeSelf);
+            Assert.False(list.MingTangList[1].gameObject.activeSelf);
+            Assert.Equal("12", list.TotalCount.text);
+            Assert.True(list.TotalCount.gameObject.activeSelf && list.FenDing.activeSelf);
+            Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
+        });
     }
 
     /// <summary>Runs frames (at most 1000) until done, the game server's lines arriving in between.</summary>
