@@ -511,6 +511,9 @@ public class ComponentsDTests
         finally
         {
             Components.Clojure.ClojureHelper.StopREPL();
+            // Signed out again: the lobby's broadcast stream, which the global scene keeps, asks for a token for whoever
+            // is signed in each time it reconnects (every 2 s), at the sign-in server of whichever test runs then.
+            typeof(GlobalDataCenter).GetProperty("LoginUser").SetValue(App.database, default(TLoginInfo));
             sceneLoader.SetValue(null, null);
             typeof(AppController).GetField("_gs", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             EngineLoop.Reset();
