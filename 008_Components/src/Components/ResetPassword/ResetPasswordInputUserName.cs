@@ -32,23 +32,17 @@ namespace Components.ResetPassword
             userNameInput.text = model.UserName ?? string.Empty;
             verifyCodeInput.text = string.Empty;
             errorTipText.text = model.ErrorTipStr ?? string.Empty;
-            Listen(nextButton, () => model.OnNext(userNameInput.text, verifyCodeInput.text));
-            Listen(refreshVerifyCodeButton, () => model.OnRefreshVerifyCode(verifyCodeImage));
-            Listen(closeButton, model.OnClose);
-            Listen(goBackButton, model.OnGoBack);
-            Listen(resetByMailButton, model.OnResetByMail);
-            Listen(resetByWechatButton, model.OnResetByWechat);
+            nextButton.onClick.SetEvent(() => model.OnNext(userNameInput.text, verifyCodeInput.text));
+            refreshVerifyCodeButton.onClick.SetEvent(() => model.OnRefreshVerifyCode(verifyCodeImage));
+            closeButton.onClick.SetEvent(() => model.OnClose());
+            goBackButton.onClick.SetEvent(() => model.OnGoBack());
+            resetByMailButton.onClick.SetEvent(() => model.OnResetByMail());
+            resetByWechatButton.onClick.SetEvent(() => model.OnResetByWechat());
             if (model.isRefresh)
             {
                 model.OnRefreshVerifyCode(verifyCodeImage);
             }
             return Task.CompletedTask;
-        }
-
-        private static void Listen(Button button, Action action)
-        {
-            button.onClick.RemoveAllListeners();
-            button.onClick.AddListener(() => action());
         }
 
         public class Model
