@@ -95,7 +95,15 @@ namespace UnityEngine
             return true;
         }
 
-        static object Scalar(LitJson.JsonData d) =>
+        // The value of the member that SetMember sets: a serialized field, else a public property.
+        internal static object GetMember(object target, string name)
+        {
+            var f = Fields(target.GetType()).FirstOrDefault(x => x.Name == name);
+            return f != null ? f.GetValue(target)
+                : target.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)?.GetValue(target);
+        }
+
+        internal static object Scalar(LitJson.JsonData d) =>
             d.IsBoolean ? (object)(bool)d : d.IsInt ? (int)d : d.IsLong ? (long)d : d.IsDouble ? (double)d : d.IsString ? (object)(string)d : 0;
 
         static void Write(object value, LitJson.JsonWriter w)

@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -86,8 +85,7 @@ namespace UnityEngine
                 {
                     var data = values[key];
                     if (!data.IsObject || !data.ContainsKey("listeners")) continue;
-                    var member = component.GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public)?.GetValue(component)
-                        ?? FieldOf(component.GetType(), key)?.GetValue(component);
+                    var member = JsonUtility.GetMember(component, key);
                     foreach (LitJson.JsonData listener in data["listeners"])
                     {
                         var path = (string)listener["target"];
@@ -97,22 +95,10 @@ namespace UnityEngine
                             ? t.gameObject.GetComponent(FindType((string)listener["component"])) : t.gameObject;
                         var argument = listener.ContainsKey("argument") ? listener["argument"] : null;
                         if (!(member is Events.UnityEventBase ev) || target == null ||
-                            !ev.AddPersistentListener(target, method, argument != null, argument == null ? null :
-                                argument.IsBoolean ? (bool)argument : argument.IsInt ? (int)argument : argument.IsLong ? (long)argument :
-                                argument.IsDouble ? (double)argument : (object)(string)argument))
+                            !ev.AddPersistentListener(target, method, argument != null, argument == null ? null : JsonUtility.Scalar(argument)))
                             Debug.LogError($"prefab {root.name}: {component.GetType().Name}.{key} has no listener {path} {method}");
                     }
                 }
-        }
-
-        static FieldInfo FieldOf(Type type, string name)
-        {
-            for (var t = type; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            return null;
         }
 
         // An object of the prefab: {"name", "active", "components": ["Type" | {"type", "fields"}], "children": [...]}
