@@ -172,7 +172,7 @@ public class ComponentsDTests
     static void Click(Component popup, string button) =>
         popup.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
-    static void Until(Func<bool> done)
+    internal static void Until(Func<bool> done)
     {
         for (int i = 0; i < 2000 && !done(); i++)
         {

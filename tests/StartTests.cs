@@ -409,7 +409,7 @@ public class StartTests
         var roomInfo = new View<Common.RoomInfoViewModel>();
         InTheGamesRoom(game, null, new ISubscriber[] { entered, roomInfo }, (gameServer, server, exceptions) =>
         {
-            RunFramesUntil(() => roomInfo.Got.Any(m => m.roomId == "table-2"));
+            ComponentsDTests.Until(() => roomInfo.Got.Any(m => m.roomId == "table-2"));
 
             Assert.Equal(scene, Player.Scenes.Built.Last());
             var room = App.controllerHub.GetSceneController(SceneType.RoomScene);
@@ -450,9 +450,9 @@ public class StartTests
             var models = new Models();
             InTheGamesRoom(game, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
             {
-                RunFramesUntil(() => roundsEnded(models) == 1);
+                ComponentsDTests.Until(() => roundsEnded(models) == 1);
                 nextGame(models);
-                RunFramesUntil(() => roundsEnded(models) == 2);
+                ComponentsDTests.Until(() => roundsEnded(models) == 2);
 
                 lock (gameServer.Seen) Assert.Equal(2, gameServer.Seen.Count(m => m == "<ch_Queue>|1"));
                 Assert.Equal(2, roundsEnded(models));
@@ -473,9 +473,9 @@ public class StartTests
         }, models =>
         {
             models.Got<PDK.GameOverModel>().Last().OnFinish(false);
-            RunFramesUntil(() => models.Got<PDK.View.PDKBalanceModel1>().Any(m => m.show));
+            ComponentsDTests.Until(() => models.Got<PDK.View.PDKBalanceModel1>().Any(m => m.show));
             models.Got<PDK.View.PDKBalanceModel1>().Last(m => m.show).onFinish();
-            RunFramesUntil(() => models.Got<Components.PerspectiveBalance.BalanceSecondModel>().Any(m => m.isShow));
+            ComponentsDTests.Until(() => models.Got<Components.PerspectiveBalance.BalanceSecondModel>().Any(m => m.isShow));
             models.Got<Components.PerspectiveBalance.BalanceSecondModel>().Last(m => m.isShow).nextGameModel.onClick();
         }, models => models.Got<PDK.GameOverModel>().Count());
 
@@ -492,7 +492,7 @@ public class StartTests
         }, models =>
         {
             models.Got<CSMJ.Messages.ZhaNiaoModel>().Last(m => m.onFinish != null).onFinish();
-            RunFramesUntil(() => models.Got<Mahjong.Balance.BalanceModel>().Any());
+            ComponentsDTests.Until(() => models.Got<Mahjong.Balance.BalanceModel>().Any());
             models.Got<Mahjong.Balance.BalanceModel>().Last().callback(Mahjong.Balance.BalanceAction.Queue);
         }, models => models.Got<CSMJ.Messages.ZhaNiaoModel>().Count(m => m.onFinish != null));
     }
@@ -512,13 +512,13 @@ public class StartTests
         };
         InTheGamesRoom(ServerGameType.CSMJ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
         {
-            RunFramesUntil(() => models.Got<Common.GameModel.DelayTimeModel>().Any(m => m.onDelayEnd != null));
+            ComponentsDTests.Until(() => models.Got<Common.GameModel.DelayTimeModel>().Any(m => m.onDelayEnd != null));
             Assert.True(models.Got<Mahjong.Model.GameOverModel>().Single().isDrawGame);
             int starts = models.Got<Common.GameModel.StartModel>().Count(m => m.canStart);
             models.Got<Common.GameModel.DelayTimeModel>().Last(m => m.onDelayEnd != null).onDelayEnd();
-            RunFramesUntil(() => models.Got<Common.GameModel.StartModel>().Count(m => m.canStart) > starts);
+            ComponentsDTests.Until(() => models.Got<Common.GameModel.StartModel>().Count(m => m.canStart) > starts);
             models.Got<Common.GameModel.StartModel>().Last(m => m.canStart).onStart();
-            RunFramesUntil(() => models.Got<Mahjong.Model.GameOverModel>().Count() == 2);
+            ComponentsDTests.Until(() => models.Got<Mahjong.Model.GameOverModel>().Count() == 2);
 
             Assert.Equal(2, models.Got<Mahjong.Model.GameOverModel>().Count(m => m.isDrawGame));
             lock (gameServer.Seen) Assert.Equal(2, gameServer.Seen.Count(m => m == "<ch_Queue>|1"));
@@ -545,9 +545,9 @@ public class StartTests
         };
         InTheGamesRoom(ServerGameType.PHZ, m => m[0] == "<ch_Queue>" ? round : null, new ISubscriber[] { models }, (gameServer, server, exceptions) =>
         {
-            RunFramesUntil(() => models.Got<PHZ.ZiPaiGameOverModel>().Any());
+            ComponentsDTests.Until(() => models.Got<PHZ.ZiPaiGameOverModel>().Any());
             models.Got<PHZ.ZiPaiGameOverModel>().Single().onDone();
-            RunFramesUntil(() => models.Got<PHZ.ZiPaiWinBalanceModel>().Any(m => m.show));
+            ComponentsDTests.Until(() => models.Got<PHZ.ZiPaiWinBalanceModel>().Any(m => m.show));
             var win = models.Got<PHZ.ZiPaiWinBalanceModel>().Single(m => m.show).balanceMsg.GameData;
             Assert.Equal((21, 3, 2), (win.WinPaiXing.HuXiTotalCount, win.WinPaiXing.TunCount, win.WinPaiXing.SinglePaiXing.Length));
             Assert.Equal(new[] { 6, 0 }, win.WinPaiXing.SinglePaiXing.Select(p => p.HuXiCount));
@@ -580,16 +580,6 @@ public class StartTests
             Assert.True(list.TotalCount.gameObject.activeSelf && list.FenDing.activeSelf);
             Assert.DoesNotContain(exceptions, e => !e.StartsWith("HttpRequestException"));
         });
-    }
-
-    /// <summary>Runs frames (at most 1000) until done, the game server's lines arriving in between.</summary>
-    static void RunFramesUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            EngineLoop.RunFrames(1);
-            System.Threading.Thread.Sleep(2);
-        }
     }
 
     /// <summary>Signed in with the right to the game's server (a game server on this machine that also answers with
@@ -642,13 +632,13 @@ public class StartTests
         InTheGamesRoom(ServerGameType.DDZ, null, new ISubscriber[0], (gameServer, server, exceptions) =>
         {
             bool Sent(string line) { lock (gameServer.Seen) return gameServer.Seen.Contains(line); }
-            RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<Components.Queue.QueueSprite>() != null);
+            ComponentsDTests.Until(() => UnityEngine.Object.FindObjectOfType<Components.Queue.QueueSprite>() != null);
             var popup = UnityEngine.Object.FindObjectOfType<Components.Queue.QueueSprite>();
             Assert.True(Sent("<ch_Queue>|1"));   // queueing, as the server answered
             Assert.False(Sent("<ch_Queue>|0"));
 
             popup.transform.Find("View/BtnCancel").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            RunFramesUntil(() => Sent("<ch_Queue>|0"));
+            ComponentsDTests.Until(() => Sent("<ch_Queue>|0"));
             Assert.True(Sent("<ch_Queue>|0"));
         }, seats: false);
     }
