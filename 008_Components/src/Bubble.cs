@@ -22,6 +22,12 @@ public class Bubble : ResizeableTextBackground
         base.Awake();
     }
 
+    private void OnDisable()
+    {
+        // Deactivation stops the Close coroutine, so the next Popup must start it again.
+        IsShowing = false;
+    }
+
     public void Popup(string words, float duration)
     {
         // An inactive bubble is switched on first. If a parent is still inactive, it is switched
