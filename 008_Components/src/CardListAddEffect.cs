@@ -20,6 +20,10 @@ public class CardListAddEffect : MonoBehaviour
 			m_CurrentEffect.SetActive(false);
 		}
 		m_CurrentEffect = effect;
+		if (isShowing && delayTime <= 0)
+		{
+			delayTime = TargetList.CardFlyTime;
+		}
 	}
 
 	public void ToggleGetCardEffect()
