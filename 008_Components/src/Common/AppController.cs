@@ -636,7 +636,7 @@ namespace Common
                     SystemAPI.setClipBoard(string.Empty);
                     // "#NORNERIO#A.B.C#Msg" gives parts ["A.B.C", "Msg"]. Empty pieces are dropped, so
                     // "#NORNERIO##Msg" makes "Msg" the task config.
-                    var parts = clipboard.Substring(5).Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
+                    var parts = clipboard.Substring("#NORNERIO#".Length).Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                     if (parts.Length > 0)
                     {
                         var task_config = parts[0].Split('.');
