@@ -142,8 +142,8 @@ namespace Common
         {
             instance = PopupConfig.Instance.Show<CutScene>();
             instance.canvasGroup.alpha = 1;
-            // The instant path does not reset countDown, so the remaining time is whatever was
-            // left before; a value already below zero hides on the next frame.
+            // The instant path restarts countDown from the full timeout.
+            instance.countDown = instance.timeOut;
             instance.isCountingDown = hasTimeOut;
         }
 
