@@ -25,6 +25,8 @@ namespace Common.GameModel.View
 
         [AllowNone] public Text txtMoney;
 
+        private int runningAnims;
+
 
 
         protected override void UpdateModel(MoneyChangeAnimModel model, ref float timeTaken)
@@ -39,8 +41,15 @@ namespace Common.GameModel.View
 
         }
 
+        // Deactivation stops the running animations, so none of them is counted any more.
+        void OnDisable()
+        {
+            runningAnims = 0;
+        }
+
 	    IEnumerator RunAnim(MoneyChangeAnimModel model)
 	    {
+		    runningAnims++;
 		    var heart = Instantiate(prefFlyAnim);
 		    heart.transform.SetParent(prefSrc);
 		    heart.transform.localPosition = Vector3.zero;
@@ -56,7 +65,11 @@ namespace Common.GameModel.View
 			yield return new WaitForSeconds(tAnim);
 			
 			Destroy(heart);
-			gameObject.SetActive(false);
+			runningAnims--;
+			if (runningAnims <= 0)
+			{
+				gameObject.SetActive(false);
+			}
 			if (txtMoney != null)
 			{
 				var change = model.changes[0];
