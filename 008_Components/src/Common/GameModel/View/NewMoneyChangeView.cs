@@ -94,6 +94,7 @@ namespace Common.GameModel.View
             // interrupted run still leaves the final values.
             seq.OnKill(() =>
             {
+                flyObjs.ForEach(f => { if (f != null) Destroy(f); });
                 for (int i = 0; i < changes.Length; i++)
                 {
                     var index = changes[i].index;
