@@ -60,7 +60,10 @@ namespace Common.GameModel.View
             }
             else
             {
-                bubbles.HideAll();
+                if (bubbles != null)
+                {
+                    bubbles.HideAll();
+                }
                 portraits.ForEach(
                     p =>
                     {
