@@ -32,8 +32,11 @@ namespace Common.GameModel.View
                 return;
             }
 
-            this.btnReturn.gameObject.SetActive(model.canStart);
-            this.btnReturn.SetSingleListener(() => model.onStart());
+            if (this.btnReturn != null)
+            {
+                this.btnReturn.gameObject.SetActive(model.canStart);
+                this.btnReturn.SetSingleListener(() => model.onStart());
+            }
 
             // Plays the start sounds only when the audio manager exists.
             if (model.useStartAudio && AudioSourceMgr.instance() != null)
