@@ -53,10 +53,10 @@ namespace Common
                 if(prevPanel != null) {
                     if(autoLayout == AutoLayoutOrientation.Horizontal) {
                         // Each stop after the first is offset one own width from its anchor;
-                        // offsets are not summed.
-                        rt.anchoredPosition = Vector3.right * rt.rect.width;
+                        // offsets are summed from the previous stop.
+                        rt.anchoredPosition = prevPanel.anchoredPosition + Vector2.right * rt.rect.width;
                     } else if(autoLayout == AutoLayoutOrientation.Vertical) {
-                        rt.anchoredPosition = Vector3.down * rt.rect.height;
+                        rt.anchoredPosition = prevPanel.anchoredPosition + Vector2.down * rt.rect.height;
                     }
                 }
                 prevPanel = rt;
