@@ -125,15 +125,16 @@ namespace Common
         /// </summary>
         public void SetFeedbackGuideFinished(string playerName, bool isFinished)
         {
-            // Unlike the server methods, the name is not trimmed and is used as the map key as
-            // passed, while lookup lowercases it; a mixed-case name gets a new item each time.
+            // Unlike the server methods, the name is not trimmed; it is lowercased for the map key
+            // as lookup does.
             TPlayerArchiveItem archiveItem = this.getPlayerArchive(playerName);
             if (null == archiveItem)
             {
                 archiveItem = new TPlayerArchiveItem();
+                archiveItem.playerName = playerName;
             }
             archiveItem.isFeedbackGuideFinished = isFinished;
-            m_ItemsMap[playerName] = archiveItem;
+            m_ItemsMap[playerName.ToLower()] = archiveItem;
         }
         
         /// <summary>
@@ -158,6 +159,7 @@ namespace Common
             if (null == archiveItem)
             {
                 archiveItem = new TPlayerArchiveItem();
+                archiveItem.playerName = playerName;
             }
             if (archiveItem.shareStats == null)
             {
@@ -165,7 +167,7 @@ namespace Common
             }
             // Persisted immediately, unlike the guide flag setters.
             archiveItem.shareStats.SharedOnce();
-            m_ItemsMap[playerName] = archiveItem;
+            m_ItemsMap[playerName.ToLower()] = archiveItem;
             save();
         }
         
@@ -183,13 +185,15 @@ namespace Common
             user = user.Trim().ToLower();
 
             TPlayerArchiveItem archiveItem = this.getPlayerArchive(user);
-            // A new item created here is never added to the map, so the selection is lost for
-            // unknown users.
+            // A new item is created and stored for unknown users.
             if (null == archiveItem)
             {
                 archiveItem = new TPlayerArchiveItem();
+                archiveItem.playerName = user;
+                m_ItemsMap.Add(user, archiveItem);
             }
             archiveItem.LastSelectedGame = game;
+            save();
         }
 
         private TPlayerArchiveItem getPlayerArchive(string playerName)
@@ -241,7 +245,7 @@ namespace Common
                 TPlayerArchiveItem[] pals = JsonMapper.ToObject<TPlayerArchiveItem[]>(txt);
                 for (int i = 0; i < pals.Length; i++)
                 {
-                    this.setPlayerArchive(pals[i].playerName, pals[i]);
+                    this.setPlayerArchive(pals[i].playerName.ToLower(), pals[i]);
                 }
             }
 
@@ -295,11 +299,12 @@ namespace Common
             user = user.Trim().ToLower();
 
             TPlayerArchiveItem archiveItem = this.getPlayerArchive(user);
-            // As with setLastSelectedGame, a freshly created item is not stored, so the index is
-            // kept only for existing users.
+            // As with setLastSelectedGame, a freshly created item is stored for unknown users.
             if (null == archiveItem)
             {
                 archiveItem = new TPlayerArchiveItem();
+                archiveItem.playerName = user;
+                m_ItemsMap.Add(user, archiveItem);
             }
             archiveItem.mapGameThemeIndex[gameSign] = index;
             save();
@@ -591,9 +596,10 @@ namespace Common
                 {            
                     try
                     {
-                        // The raw stored type must match T exactly; for example an int read back
-                        // as long fails the cast and returns defaultValue.
-                        resValue = (T)kvdata.GetRawData();      
+                        // The raw stored value is converted to T when its type differs, for
+                        // example an int read back as long; a failed conversion returns defaultValue.
+                        object raw = kvdata.GetRawData();
+                        resValue = raw is T ? (T)raw : (T)Convert.ChangeType(raw, typeof(T));
                     }
                     catch 
                     {
