@@ -966,7 +966,7 @@ namespace Common
                     RoomName = roomData.m_RoomName,
                     UserName = roomData.selfName,
                     SeatIndex = roomData.m_SeatIdx,
-                    Action = ExitHallAction.ToRoom
+                    Action = ExitHallAction.ToHome
                 });
             }
         }
