@@ -18,7 +18,7 @@ public class RoomPlayerInfoManager : MonoBehaviour
     /// <summary>
     /// Falls back to the shared avatar instance, creating it if needed, when none is assigned.
     /// </summary>
-    protected virtual RoomPlayerAvatar avatars { get { return avatarMgr ?? RoomPlayerAvatar.Instance; } }
+    protected virtual RoomPlayerAvatar avatars { get { return avatarMgr != null ? avatarMgr : RoomPlayerAvatar.Instance; } }
 
 	public RoomPlayerInfoSprite[] PlayerInfos;
     public VersusInfo[] VersusInfos;

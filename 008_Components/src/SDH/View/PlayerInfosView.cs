@@ -33,7 +33,7 @@ namespace SDH.View
         /// <summary>
         /// Falls back to the shared instance when no avatar manager is assigned in the scene.
         /// </summary>
-        protected virtual RoomPlayerAvatar avatars => _avatarMgr ?? RoomPlayerAvatar.Instance;
+        protected virtual RoomPlayerAvatar avatars => _avatarMgr != null ? _avatarMgr : RoomPlayerAvatar.Instance;
 
         [SerializeField]
         [AllowNone]
