@@ -6,7 +6,8 @@ public static class ComponentExtensions {
   public static void DestroyChildren(this Transform component) {
     // Destroy is deferred in play mode, so the child count does not change until the end of the
     // frame.
-    foreach(Transform child in component) {
+    for(int i = component.childCount - 1; i >= 0; i--) {
+      var child = component.GetChild(i);
       if(Application.isPlaying) {
         UnityEngine.Object.Destroy(child.gameObject);
       } else {
