@@ -88,35 +88,38 @@ namespace Components.AddressBookManager
 
             if (!model.isShow) { return; }
 
-            invalidInputTipUIAnim.PlayOut();
+            if (invalidInputTipUIAnim != null) { invalidInputTipUIAnim.PlayOut(); }
 
             if (model.isAddNewAddress)
             {
                 title.text = addNewAddressTitle;
-                nameInputField.text = string.Empty;
+                if (nameInputField != null) { nameInputField.text = string.Empty; }
                 phoneNumberInputField.text = string.Empty;
-                placeInputField.text = string.Empty;
-                isDefaultToggle.isOn = false;
+                if (placeInputField != null) { placeInputField.text = string.Empty; }
+                if (isDefaultToggle != null) { isDefaultToggle.isOn = false; }
             }
             else
             {
                 title.text = editAddressTitle;
-                nameInputField.text = model.address.name;
+                if (nameInputField != null) { nameInputField.text = model.address.name; }
                 phoneNumberInputField.text = model.address.phoneNumber;
-                placeInputField.text = model.address.place;
-                isDefaultToggle.isOn = model.isDefaultAddress;
+                if (placeInputField != null) { placeInputField.text = model.address.place; }
+                if (isDefaultToggle != null) { isDefaultToggle.isOn = model.isDefaultAddress; }
             }
 
-            deleteButton.gameObject.SetActive(!model.hideDeleteButton);
-            // Listeners are cleared each time so that earlier models' callbacks do not fire too.
-            deleteButton.onClick.RemoveAllListeners();
-            deleteButton.onClick.AddListener(() => { model.OnDelete(model.address); });
+            if (deleteButton != null)
+            {
+                deleteButton.gameObject.SetActive(!model.hideDeleteButton);
+                // Listeners are cleared each time so that earlier models' callbacks do not fire too.
+                deleteButton.onClick.RemoveAllListeners();
+                deleteButton.onClick.AddListener(() => { model.OnDelete(model.address); });
+            }
 
             // The default toggle is hidden for an address that is already the default, so it
             // cannot be unset here.
-            defaultSetting.SetActive(!model.isDefaultAddress);
+            if (defaultSetting != null) { defaultSetting.SetActive(!model.isDefaultAddress); }
 
-            saveButtonText.text = model.isUseAddressDirectly ? useAddressDirectlyTitle : saveAddressTitle;
+            if (saveButtonText != null) { saveButtonText.text = model.isUseAddressDirectly ? useAddressDirectlyTitle : saveAddressTitle; }
 
             saveButton.onClick.RemoveAllListeners();
             saveButton.onClick.AddListener(() => { OnSave(model); });
@@ -132,12 +135,13 @@ namespace Components.AddressBookManager
         {
             foreach (var input in new[] { nameInputField, phoneNumberInputField, placeInputField })
             {
+                if (input == null) { continue; }
                 input.onValueChanged.RemoveAllListeners();
                 input.onValueChanged.AddListener(OnValueChanged);
             }
         }
 
-        private void OnValueChanged(string text) { invalidInputTipUIAnim.PlayOut(); }
+        private void OnValueChanged(string text) { if (invalidInputTipUIAnim != null) { invalidInputTipUIAnim.PlayOut(); } }
 
         /// <summary>
         /// Checks run in order and only the first failure is shown. The phone number must be
@@ -145,24 +149,24 @@ namespace Components.AddressBookManager
         /// </summary>
         private bool ValidateInput()
         {
-            if (nameInputField.text.Equals(string.Empty))
+            if (nameInputField != null && nameInputField.text.Equals(string.Empty))
             {
-                invalidInputTip.text = "收货人不能为空！";
+                if (invalidInputTip != null) { invalidInputTip.text = "收货人不能为空！"; }
                 return false;
             }
             if (phoneNumberInputField.text.Equals(string.Empty))
             {
-                invalidInputTip.text = "手机号码不能为空！";
+                if (invalidInputTip != null) { invalidInputTip.text = "手机号码不能为空！"; }
                 return false;
             }
             if (phoneNumberInputField.text.Length != 11)
             {
-                invalidInputTip.text = "手机号码必须为11位！";
+                if (invalidInputTip != null) { invalidInputTip.text = "手机号码必须为11位！"; }
                 return false;
             }
-            if (placeInputField.text.Equals(string.Empty))
+            if (placeInputField != null && placeInputField.text.Equals(string.Empty))
             {
-                invalidInputTip.text = "详细地址不能为空！";
+                if (invalidInputTip != null) { invalidInputTip.text = "详细地址不能为空！"; }
                 return false;
             }
             return true;
@@ -172,18 +176,18 @@ namespace Components.AddressBookManager
         {
             if (ValidateInput())
             {
-                invalidInputTipUIAnim.PlayOut();
+                if (invalidInputTipUIAnim != null) { invalidInputTipUIAnim.PlayOut(); }
 
                 // Edit mode changes the passed address in place, so the book's entry changes even
                 // before OnSave runs.
                 var addr = model.isAddNewAddress ? new ShippingAddress() : model.address;
-                addr.name = nameInputField.text;
+                if (nameInputField != null) { addr.name = nameInputField.text; }
                 addr.phoneNumber = phoneNumberInputField.text;
-                addr.place = placeInputField.text;
+                if (placeInputField != null) { addr.place = placeInputField.text; }
 
-                model.OnSave(addr, isDefaultToggle.isOn);
+                model.OnSave(addr, isDefaultToggle != null ? isDefaultToggle.isOn : model.isDefaultAddress);
             }
-            else { invalidInputTipUIAnim.PlayIn(); }
+            else if (invalidInputTipUIAnim != null) { invalidInputTipUIAnim.PlayIn(); }
         }
     }
 }
