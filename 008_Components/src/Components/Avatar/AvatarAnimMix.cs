@@ -174,9 +174,12 @@ namespace Components.Avatar
 			{
 				if (this.events[i].Key == eventKey)
 				{
-					// onFire is called without a null check, so a null handler passed to
-					// AddEventCallback throws here.
-					this.events[i].onFire();
+					// onFire may be null when no handler was passed to AddEventCallback,
+					// so it is only called when set.
+					if (this.events[i].onFire != null)
+					{
+						this.events[i].onFire();
+					}
 					this.events.RemoveAt(i);
 				}
 			}
@@ -190,7 +193,10 @@ namespace Components.Avatar
 		{
 			foreach (AnimEvent e in this.events)
 			{
-				e.onSkip();
+				if (e.onSkip != null)
+				{
+					e.onSkip();
+				}
 			}
 
 			this.events.Clear();
