@@ -572,6 +572,7 @@ namespace Components.Avatar
                     seq.InvokeCallback(AnimCallbacks.Phase.OnComplete);
                     seq.InvokeCallback(AnimCallbacks.Phase.OnKill);
                 });
+            _playingSeqs.Clear();
 
             // Cleared last so the next Play call starts a fresh master coroutine instead of
             // appending to a finished one.
@@ -589,7 +590,10 @@ namespace Components.Avatar
 
             if (stanceReq != null)
             {
-                _poseAnim.speed = mix.speed;
+                if (_poseAnim != null)
+                {
+                    _poseAnim.speed = mix.speed;
+                }
                 this.PlayClip(stanceReq, PlayStanceCo, ref _stanceCoroutine);
                 maxTimes.Add(stanceReq.time);
             }
@@ -637,7 +641,10 @@ namespace Components.Avatar
             }
 
             // 如果PlayStance的时候速度修改过，恢复速度
-            _poseAnim.speed = 1.0f;
+            if (_poseAnim != null)
+            {
+                _poseAnim.speed = 1.0f;
+            }
         }
 
         private void PlayClip<T>(
