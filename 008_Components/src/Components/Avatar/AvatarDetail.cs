@@ -25,6 +25,7 @@ namespace Components.Avatar
         DG.Tweening.Tween _infoTween;
         DG.Tweening.Sequence _hideObjTween;
         Coroutine _cAvatarRndAnim;
+        Coroutine _cHide;
 
         public PlayerInfo.PlayerInfoViewModel testModel;
         private Common.RoomPlayerAvatar avatars
@@ -49,6 +50,10 @@ namespace Components.Avatar
         /// </summary>
         private void OnDisable()
         {
+            if (_cHide != null)
+            {
+                ResetLookAndHide();
+            }
             Hide(0);
         }
 
@@ -89,6 +94,11 @@ namespace Components.Avatar
             }
 
             _isShowing = true;
+            if (_cHide != null)
+            {
+                StopCoroutine(_cHide);
+                _cHide = null;
+            }
             gameObject.SetActive(true);
 
             // Cameras are turned off only after the fade-out ends. This avoids a hard cut while
@@ -129,7 +139,7 @@ namespace Components.Avatar
 
         /// <summary>
         /// The state flag flips at once, but the camera reset and fade wait for the delay. A Show
-        /// inside that window is still undone by the pending DoHide.
+        /// inside that window cancels the pending DoHide.
         /// </summary>
         public void Hide(float delay, System.Action callback)
         {
@@ -138,12 +148,12 @@ namespace Components.Avatar
 
             _isShowing = false;
 
-            StartCoroutine(GameBase.EngineImport.PureCoroutine.Delay(() => {
-                Cam.CameraManager cm = Components.Cam.CameraManager.FindInstance;
-                cm.ResetLook();
-
-                DoHide();
-            }, delay));
+            if (isActiveAndEnabled)
+                _cHide = StartCoroutine(GameBase.EngineImport.PureCoroutine.Delay(() => {
+                    ResetLookAndHide();
+                }, delay));
+            else
+                ResetLookAndHide();
 
             if (_cAvatarRndAnim != null)
             {
@@ -159,6 +169,15 @@ namespace Components.Avatar
                     c.anim.PlayGesture(AvatarGesture.Idle);
                 });
             }
+        }
+
+        private void ResetLookAndHide()
+        {
+            _cHide = null;
+            Cam.CameraManager cm = Components.Cam.CameraManager.FindInstance;
+            cm.ResetLook();
+
+            DoHide();
         }
 
         private void DoHide() {
