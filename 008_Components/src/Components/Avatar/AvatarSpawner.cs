@@ -21,6 +21,7 @@ namespace Components.Avatar
         }
         public GameObject avatarGo { get; private set; }
         private Dictionary<string, Transform> _mapBoneTranforms = new Dictionary<string, Transform>();
+        private Mesh _combinedMesh;
 
         public AvatarSpawner(AvatarPlayer player)
         {
@@ -131,7 +132,12 @@ namespace Components.Avatar
                 {
                     item = AvatarItemSet.DefaultCategoryItem(category, runtime);
                 }
+                string boundMeshId = item.meshId;
                 item = CorrectionItemUsingLocalBind(runtime, skinId, item);
+                if (item.meshId != boundMeshId)
+                {
+                    mat = null;
+                }
                 // Load Prefab
                 GameObject elementPrefabGo = runtime.prefabs.FindPrefabByCategory(category, item.meshId);
 
@@ -249,6 +255,11 @@ namespace Components.Avatar
 
             CombineBlendShapes(newMesh, blendShapes);
 
+            if (_combinedMesh != null)
+            {
+                UnityEngine.Object.Destroy(_combinedMesh);
+            }
+            _combinedMesh = newMesh;
             toMesh.sharedMesh = newMesh;
             // If no element named a root bone that exists, the set is empty and the result is
             // null.
@@ -324,22 +335,30 @@ namespace Components.Avatar
             Vector3[] deltaNormalsMap = new Vector3[vertCount];
             Vector3[] deltaTangentsMap = new Vector3[vertCount];
 
-            for (int s = 0; s < subBlendShapes.Count; s++)
+            foreach (var group in subBlendShapes.GroupBy(x => x.name))
             {
-                var shapeInfo = subBlendShapes[s];
-                for (int f = 0; f < shapeInfo.frames.Count; f++)
+                var shapeInfo = group.First();
+                foreach (float weight in group.SelectMany(x => x.frames).Select(x => x.weight).Distinct().OrderBy(x => x).ToList())
                 {
-                    var frame = shapeInfo.frames[f];
-                    Vector3[] deltaVerts = GetBlendDeltaVectors(frame.deltaVerts, shapeInfo.startVertIndex, ref deltaVertsMap);
-                    Vector3[] deltaNormals = GetBlendDeltaVectors(frame.deltaNormals, shapeInfo.startVertIndex, ref deltaNormalsMap);
-                    Vector3[] deltaTangents = GetBlendDeltaVectors(frame.deltaTangents, shapeInfo.startVertIndex, ref deltaTangentsMap);
+                    Array.Clear(deltaVertsMap, 0, vertCount);
+                    Array.Clear(deltaNormalsMap, 0, vertCount);
+                    Array.Clear(deltaTangentsMap, 0, vertCount);
+                    foreach (var part in group)
+                    {
+                        foreach (var frame in part.frames.Where(x => x.weight == weight))
+                        {
+                            Array.Copy(frame.deltaVerts, 0, deltaVertsMap, part.startVertIndex, frame.deltaVerts.Length);
+                            Array.Copy(frame.deltaNormals, 0, deltaNormalsMap, part.startVertIndex, frame.deltaNormals.Length);
+                            Array.Copy(frame.deltaTangents, 0, deltaTangentsMap, part.startVertIndex, frame.deltaTangents.Length);
+                        }
+                    }
 
                     try
                     {
                         // Unity throws ArgumentException for a duplicate shape name or for frames
                         // whose weights are not increasing. The shape is logged and skipped rather
                         // than aborting the build.
-                        combMesh.AddBlendShapeFrame(shapeInfo.name, frame.weight, deltaVerts, deltaNormals, deltaTangents);
+                        combMesh.AddBlendShapeFrame(shapeInfo.name, weight, deltaVertsMap, deltaNormalsMap, deltaTangentsMap);
                     }
                     catch (ArgumentException ex)
                     {
