@@ -108,10 +108,9 @@ namespace Components.Avatar
         public IEnumerable<string> GetMeshMaterial(string meshId)
         {
             var config = GetConfigByMesh(meshId);
-            if (config == null)
+            if (config == null || config.materials == null)
                 yield break;
 
-            // Assumes materials is set for any mesh that has a config.
             foreach (var matId in config.materials)
             {
                 yield return matId;
@@ -163,7 +162,7 @@ namespace Components.Avatar
                 return false;
             }
 
-            var r = config.materials.Contains(matId);
+            var r = config.materials != null && config.materials.Contains(matId);
             if (r == false)
             {
                 PrettyLog.Warn("Cannot find material '{0}' for mesh {1}", matId, meshId);
