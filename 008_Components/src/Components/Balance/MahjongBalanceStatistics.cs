@@ -199,6 +199,7 @@ namespace Components.Balance
         private void Close(BalanceAction action)
         {
             CancelInvoke();
+            m_nextCallback = () => { };
             if (m_ContinueCallback != null)
             {
                 m_ContinueCallback(action);
