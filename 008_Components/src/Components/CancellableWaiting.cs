@@ -14,6 +14,7 @@ namespace Components
 
 		private static CancellableWaiting g_Instance;
 		private static Action cancelCallback;
+		private static Sequence pendingSequence;
 
 		private void OnDestroy()
 		{
@@ -39,7 +40,11 @@ namespace Components
 			g_Instance.backgroundBtn.onClick.RemoveAllListeners();
 			// The latest call replaces any earlier cancel action.
 			cancelCallback = cancelAction;
-			DOTween.Sequence().AppendInterval(cancellableDelayInSeconds).AppendCallback(() =>
+			if (pendingSequence != null)
+			{
+				pendingSequence.Kill();
+			}
+			pendingSequence = DOTween.Sequence().AppendInterval(cancellableDelayInSeconds).AppendCallback(() =>
 			{
 				// The popup may have been cleared before the delay runs out.
 				if (g_Instance == null)
