@@ -285,6 +285,9 @@ namespace Components.Card
                     }
                 }
             }
+            // With only one other group, the new group is placed beside the nearest card.
+            if (secondClosedCard == null)
+                secondClosedCard = closedCard;
         }
 
         /// <summary>
