@@ -211,11 +211,11 @@ public class CardFlexHelper : MonoBehaviour, ICardMeshHelper
         }
         else
         {
-            // Cache key is card id plus color, and the new material copies whatever sits in that
-            // slot when it is first created.
+            // Cache key is card id, slot index and color, and the new material copies whatever sits
+            // in that slot when it is first created.
             ChangeSharedMat(mUsingRenderer, index, MaterialCacheMgr
                 .Get("poker")
-                .GetCachedMat(string.Format("{0}_{1}", cardId, color), () =>
+                .GetCachedMat(string.Format("{0}_{1}_{2}", cardId, index, color), () =>
             {
                 var newMat = new Material(mUsingRenderer.sharedMaterials[index]);
                 newMat.SetColor(colorAttr, color);
@@ -250,9 +250,11 @@ public class CardFlexHelper : MonoBehaviour, ICardMeshHelper
             HasFlexProperties() ? (Renderer)mSkinnedRenderer : mSimpleRenderer;
         // If mUsingRenderer is unset it counts as the skinned renderer, so nothing changes while
         // the skinned one is the target.
-        if ((mUsingRenderer ?? mSkinnedRenderer) == dstRenderer)
+        Renderer current = mUsingRenderer != null ? mUsingRenderer : mSkinnedRenderer;
+        if (current == dstRenderer)
             return;
-        mUsingRenderer.enabled = false;
+        if (current != null)
+            current.enabled = false;
         mUsingRenderer = dstRenderer;
         mUsingRenderer.enabled = true;
     }

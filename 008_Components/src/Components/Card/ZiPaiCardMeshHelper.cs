@@ -53,7 +53,7 @@ public class ZiPaiCardMeshHelper : MonoBehaviour, ICardMeshHelper
     {
         ChangeSharedMat(meshRenderer, materialIdx, MaterialCacheMgr
                 .Get("poker")
-                .GetCachedMat(string.Format("{0}_{1}", scripCardSprite.Value, color), () =>
+                .GetCachedMat(string.Format("{0}_{1}_{2}", scripCardSprite.Value, color, materialIdx), () =>
                               {
                 var newMat = new Material(meshRenderer.sharedMaterials[materialIdx]);
                 newMat.SetColor(colorAttr, color);
