@@ -174,8 +174,11 @@ namespace Components.Card {
 			if (indexMapper != null)
 				index = indexMapper[index];
 			// An area type or index out of range gives null instead of throwing.
-			return areas.SafeGetWithDefault((int)areaType, null).Array
-				.SafeGetWithDefault(index, null);
+			var areaArr = areas.SafeGetWithDefault((int)areaType, null);
+			if (areaArr == null || areaArr.Array == null) {
+				return null;
+			}
+			return areaArr.Array.SafeGetWithDefault(index, null);
 		}
 
 		public void RebuildArea(CardArea area) {
