@@ -36,11 +36,10 @@ namespace Components.Card
         private Transform selfThrowErrorRoot;
 
         /// <summary>
-        /// These fields are static, so every instance shares the same raw positions and the last
-        /// Awake to run sets them.
+        /// Each instance keeps its own raw positions, set in its Awake.
         /// </summary>
-        private static Vector3 throwErrorRawPos;
-        private static Vector3 outCardRootRawPos;
+        private Vector3 throwErrorRawPos;
+        private Vector3 outCardRootRawPos;
 
         private void Awake()
         {
