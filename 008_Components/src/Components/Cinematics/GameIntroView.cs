@@ -200,6 +200,12 @@ namespace Components.Cinematics
                     playedCallback?.Invoke();
                 });
             }
+            else
+            {
+                onPlayComplete.Invoke();
+                playedCallback?.Invoke();
+                QuitIntro();
+            }
 
             return time;
         }
