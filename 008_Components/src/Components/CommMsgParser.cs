@@ -125,15 +125,15 @@ namespace Components {
 		private void initParsers () {
 			foreach (var method in GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				// Only static methods can be bound, because CreateDelegate gets no target
-				// instance; the first head match wins and later duplicates are skipped.
+				// Static methods are bound without a target and instance methods to this parser;
+				// the first head match wins and later duplicates are skipped.
 				if (method.ReturnType.IsClass && method.GetParameters ().Length > 0 && method.GetParameters () [0].ParameterType == MsgInParamType)
 				{
 					foreach (var attr in method.GetCustomAttributes (MsgParserType, false))
 					{
 						if (!m_parserDict.ContainsKey (((MsgParserFuncAttribute) attr).MsgHead))
 						{
-							m_parserDict.Add (((MsgParserFuncAttribute) attr).MsgHead, (ParseFunc) Delegate.CreateDelegate (MsgParseFuncType, method));
+							m_parserDict.Add (((MsgParserFuncAttribute) attr).MsgHead, (ParseFunc) (method.IsStatic ? Delegate.CreateDelegate (MsgParseFuncType, method) : Delegate.CreateDelegate (MsgParseFuncType, this, method)));
 						}
 					}
 				}
