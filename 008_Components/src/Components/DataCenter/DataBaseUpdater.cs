@@ -463,7 +463,7 @@ namespace Components.DataCenter {
                             reward.seed = seed;
                             observer.OnNext (reward);
                         }
-                    }, observer.OnCompleted);
+                    }, observer.OnError, observer.OnCompleted);
             });
         }
 
@@ -499,7 +499,7 @@ namespace Components.DataCenter {
         public IObservable< IEnumerable< TGameServerBase > > GetOrSyncGameServers (ServerGameType gameSign) {
             List <GameServerCommData> localServers = DB.GameServers [gameSign];
             // Falls back to a system-info fetch only when no server of this type is stored.
-            var y = (localServers == null || ! localServers.Any ()) ? SyncSystemInfo ().Select (info => info.gameServers) : Observable.Return<IEnumerable<GameServerCommData>> (localServers);
+            var y = (localServers == null || ! localServers.Any ()) ? SyncSystemInfo ().Select (info => info.gameServers.Where (g => g.type == gameSign)) : Observable.Return<IEnumerable<GameServerCommData>> (localServers);
             return y
                 .Select (s => s.Select (TGameServerBase.Convert));
         }
