@@ -60,6 +60,30 @@ namespace Home2
             _image.color = color;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_finalTex != null)
+            {
+                _finalTex.Release();
+                DestroyObject(_finalTex);
+                _finalTex = null;
+            }
+            if (_matBlur != null)
+            {
+                DestroyObject(_matBlur);
+                _matBlur = null;
+            }
+        }
+
+        private static void DestroyObject(Object obj)
+        {
+            if (Application.isPlaying)
+                Destroy(obj);
+            else
+                DestroyImmediate(obj);
+        }
+
         private RenderTexture GetBlurredTexture(Texture srcTexture)
         {
             float rtWRatio = 1.0f / (1.0f * (1 << DownSampleNum));
@@ -103,6 +127,7 @@ namespace Home2
             if (_finalTex != null)
             {
                 _finalTex.Release();
+                DestroyObject(_finalTex);
                 _finalTex = null;
             }
             _sw.Reset();

@@ -32,7 +32,7 @@ namespace Components.Effects
         /// </summary>
         private RenderTexture _capturedTex;
         /// <summary>
-        /// Created by each render and released before the next render replaces it.
+        /// Created by each render and destroyed before the next render replaces it.
         /// </summary>
         private RenderTexture _finalTex;
 
@@ -80,6 +80,30 @@ namespace Components.Effects
             var c = this._image.color;
             c.a = 0;
             this._image.color = c;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_finalTex != null)
+            {
+                _finalTex.Release();
+                DestroyObject(_finalTex);
+                _finalTex = null;
+            }
+            if (_matBlur != null)
+            {
+                DestroyObject(_matBlur);
+                _matBlur = null;
+            }
+        }
+
+        private static void DestroyObject(Object obj)
+        {
+            if (Application.isPlaying)
+                Destroy(obj);
+            else
+                DestroyImmediate(obj);
         }
 
         #endregion
@@ -197,6 +221,7 @@ namespace Components.Effects
             if (_finalTex != null)
             {
                 _finalTex.Release();
+                DestroyObject(_finalTex);
                 _finalTex = null;
             }
 
