@@ -175,6 +175,7 @@ namespace Components.Effects
             // its start alpha before the sequence updates. It runs again when the sequence starts,
             // but then the alpha reset only happens if the target was deactivated in the meantime.
             this.FadeInStart(tween);
+            this.ResetTween(tween);
 
             tween.OnStart(() => { this.FadeInStart(tween); })
                 .Join(
@@ -272,6 +273,7 @@ namespace Components.Effects
                 .Append(this.FadeIn())
                 .AppendInterval(interval)
                 .Append(this.FadeOut());
+            this.ResetTween(tween);
             return tween;
         }
 
@@ -292,8 +294,6 @@ namespace Components.Effects
                 tween?.Kill();
                 throw new UnityException(string.Format("Target is not set for {0}", this.GetType()));
             }
-
-            this.ResetTween(tween);
 
             if (showDebugInfo)
             {
@@ -354,11 +354,16 @@ namespace Components.Effects
         {
             if (this._tweenInfo == null)
             {
+                this._tweenInfo = new TweenInfo()
+                {
+                    target = this.target,
+                    tween = tween
+                };
                 return;
             }
 
             // kill previously issued tweens
-            if (this.target == this._tweenInfo.target && this._tweenInfo.tween != null &&
+            if (this.target == this._tweenInfo.target && this._tweenInfo.tween != null && this._tweenInfo.tween != tween &&
                 this._tweenInfo.tween.IsPlaying())
             {
                 this._tweenInfo.tween.Kill(false);
