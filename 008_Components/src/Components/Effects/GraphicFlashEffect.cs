@@ -55,6 +55,7 @@ namespace Components.Effects
             float onceTime = duration / _times / 2f;
             var mat = new Material(_fxShader);
             Material oldMat = null;
+            var prevTween = _tween;
             _tween = DOTween.Sequence().OnStart(() =>
             {
                 // If the graphic is gone by the time the sequence starts, the sequence ends at
@@ -64,8 +65,8 @@ namespace Components.Effects
                     _tween.Kill();
                     return;
                 }
-                if (_tween != null && _tween.IsPlaying())
-                    _tween.Kill();
+                if (prevTween != null && prevTween.IsPlaying())
+                    prevTween.Kill();
                 // The current material is captured here so the kill callback can put it back.
                 oldMat = g.material;
                 mat.SetFloat(_propName, _fxPropVal1);
