@@ -193,18 +193,19 @@ namespace Components.GameEntrance
             var now = App.database.NowMsInPropSvr;
             var servers = entrance.Servers.Where(s => ExtendUserItem.IsNotExpired(s.ExpiredAt, now)).ToArray();
             // When a server has expired, the filtered indices no longer match the Servers indices,
-            // so paging restarts at 0. The highlight index still refers to Servers.
+            // so the first index is kept within the filtered list. The highlight index still refers to Servers.
             if (entrance.Servers.Count != servers.Length)
             {
-                _currentFirstServerIndex = 0;
+                _currentFirstServerIndex = Math.Max(0, Math.Min(_currentFirstServerIndex, servers.Length - 1));
             }
             // Can be zero or negative if the first index is past the filtered count.
             var count = Math.Min(gameServerCountPerPage, servers.Length - _currentFirstServerIndex);
+            gameServerSelectedEffect.gameObject.SetActive(false);
             _serverList.Update((v, i) =>
             {
                 var index = i + _currentFirstServerIndex;
                 var data = servers[index];
-                var isHighlight = index == highlightIndex;
+                var isHighlight = entrance.Servers.FindIndex(s => s == data) == highlightIndex;
                 v.UpdateServer(data, OnClickGameServer, isHighlight & isShake);
                 if (isHighlight)
                 {
