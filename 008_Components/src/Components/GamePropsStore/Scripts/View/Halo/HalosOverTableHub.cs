@@ -34,7 +34,14 @@ namespace Components.GamePropsStore.Scripts.View.Halo
 			// into both this table and _halos.
 			_angleIdxLookupTable = config.GetAngleSeats(model);
 			// Each seat layout rebuilds the array with fresh halo instances; the ones made earlier
-			// are not destroyed here.
+			// are destroyed first.
+			if (_halos != null)
+			{
+				foreach (var halo in _halos)
+				{
+					if (halo != null) Destroy(halo.gameObject);
+				}
+			}
 			_halos = new HaloMultiView[model.playerCount];
 			for (var i = 0; i < _halos.Length; i++)
 			{
