@@ -34,6 +34,11 @@ namespace Components.GlobalScene
             // updated from the thread that called this method.
             this.FriendsViewCtrler.GetAllFriends().ContinueWith(t =>
             {
+                if (t.Status != TaskStatus.RanToCompletion)
+                {
+                    ShowReceiveLetter(senderName, textContent, CloseReceiveLetter);
+                    return;
+                }
                 var friends = t.Result;
                 var friendsExist = friends.Any();
                 var senderFriend = friends.FirstOrDefault(friend => friend.Username == senderName);
@@ -150,6 +155,7 @@ namespace Components.GlobalScene
             .Subscribe(data =>
                 {
                     LetterPropReport.Send();
+                    var sent = false;
                     
                     ClientSendEventComm.SendLetterEvent(
                             toUserName: _sendEdit.receiver.userName,
@@ -157,6 +163,8 @@ namespace Components.GlobalScene
                             textContent: data.Treated)
                         .Subscribe(_ =>
                         {
+                            if (sent) return;
+                            sent = true;
                             CloseSendLetter(callback, true);
                         }, _ =>
                         {
@@ -165,7 +173,7 @@ namespace Components.GlobalScene
                             CloseSendLetter(callback, false);
                         }, () =>
                         {
-                            CloseSendLetter(callback, false);
+                            if (!sent) CloseSendLetter(callback, false);
                         });
                 },
                 e =>
