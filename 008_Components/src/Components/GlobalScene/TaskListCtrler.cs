@@ -275,8 +275,12 @@ namespace Components.GlobalScene
 
         private static ShowTags[] ShowTagsToOld(TaskShowTags[] newShowTags)
         {
-            // Any tag other than unknown or TimeLimited throws, which aborts converting that whole
-            // event. A null tag array also throws here.
+            // Any tag other than unknown or TimeLimited maps to unknown. A null tag array gives null.
+            if (newShowTags == null)
+            {
+                return null;
+            }
+
             return newShowTags.Select(nt =>
             {
                 switch (nt)
@@ -286,7 +290,7 @@ namespace Components.GlobalScene
                     case TaskShowTags.TimeLimited:
                         return ShowTags.TimeLimited;
                     default:
-                        throw new ArgumentOutOfRangeException(nameof(nt), nt, null);
+                        return ShowTags.unknown;
                 }
             }).ToArray();
         }
