@@ -67,16 +67,20 @@ namespace Components.HomeScene
 				// for the messages shown after acceptance.
 				App.dataUpdater.SyncProp(propId).Subscribe(delegate(Property prePropInfo)
 				{
-					// If sync returns null, nothing is accepted and status is never set to Done,
-					// so the coroutine keeps yielding Running.
+					// If sync returns null, nothing is accepted and the task is marked Done.
+					if (prePropInfo == null)
+					{
+						status = TaskPool.Status.Done;
+					}
 					if (prePropInfo != null)
 					{
 						App.dataUpdater.AcceptProp(propId).Subscribe(delegate(RespWithError<Property> resp)
 						{
-							// A server-side error shows a tip but leaves status Running, same as
+							// A server-side error shows a tip and marks the task Done, same as
 							// the null case above.
 							if (resp.HasError)
 							{
+								status = TaskPool.Status.Done;
 								GAImportProp.AcceptPropFinish(propId, false);
 								MessageBox.BadServerRespTips(resp.ErrorMsg);
 							}
