@@ -182,9 +182,10 @@ namespace Components.HomeScene
 			{
 				// On a user change, old subscriptions and team hall and chat state are dropped
 				// before the new user's consortia are set up. The OnSceneLoad subscription made in
-				// Init sits in the disposed set and is not re-added.
+				// Init sits in the disposed set and is added again to the new set.
 				this.disposables.Dispose();
 				this.disposables = new CompositeDisposable();
+				SceneLoader.Instance.OnSceneLoad.Subscribe(new Action<SceneType>(this.OnSceneLoad)).AddTo(this.disposables);
 				this._consortiaCtrler.DisconnectTeamHall(true);
 				base.PushToView(new ChatListModel
 				{
