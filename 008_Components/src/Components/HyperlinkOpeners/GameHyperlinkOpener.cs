@@ -37,9 +37,9 @@ namespace Components.HyperlinkOpeners
         public JumpGameEvent CurrentJumpGameEvent { get; private set; }
         public bool IsWaitingJump => _delayTaskSource != null;
         /// <summary>
-        /// Throws before any jump has been opened, because CurrentJumpGameEvent is still null.
+        /// False before any jump has been opened, because CurrentJumpGameEvent is still null.
         /// </summary>
-        public bool IsJumping => CurrentJumpGameEvent.Status == DoStatus.Todo;
+        public bool IsJumping => CurrentJumpGameEvent?.Status == DoStatus.Todo;
 
         public GameHyperlinkOpener(
             GameLoader gameLoader,
