@@ -58,8 +58,8 @@ namespace Components.HyperlinkOpeners
                 options.CustomTitle = "购买" + rewardFilter.GetRewardName() + "道具";
             }
 
-            // The link's own text becomes the store title.
-            options.CustomTitle = hyperlink.text;
+            // The link's own text, when present, becomes the store title.
+            options.CustomTitle = hyperlink.text ?? options.CustomTitle;
 
             var propStoreView = _propStoreCtrler.Show(options);
 
