@@ -36,6 +36,7 @@ namespace Components.IO
             texture2D.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             texture2D.Apply();
             byte[] bytes = texture2D.EncodeToJPG();
+            UnityEngine.Object.Destroy(texture2D);
 
             var file = model.screenshotFilePath;
 

@@ -180,7 +180,9 @@ namespace Components.UserReport
             // 960x540.
             rect.width /= 2;                    // 缩小屏幕截图的比例
             rect.height /= 2;
+            var fullTex = tex;
             tex = ZoomOutTex(tex, (int) rect.width, (int) rect.height);
+            UnityEngine.Object.Destroy(fullTex);
 
             tex.Apply();
             return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one*0.5f);

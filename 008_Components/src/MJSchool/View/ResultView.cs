@@ -346,6 +346,7 @@ namespace MJSchool.View
 
             texture.Apply();
             var jpg = texture.EncodeToJPG();
+            UnityEngine.Object.Destroy(texture);
 
             File.WriteAllBytes(CacheHelper.GetFullPath(ShareImgPath, "cache"), jpg);
             
