@@ -218,7 +218,7 @@ namespace Components.Layout.Responsive
 		
 		protected override void Awake()
 		{
-			// Non-main grids using Auto relayout when the main grid's cell size changes.
+			// Non-main grids using Inherit relayout when the main grid's cell size changes.
 			MainGridCellSizeNotifier += OnMainGridCellSizeChanged;
 			
 			if (!Application.isPlaying)
@@ -243,7 +243,7 @@ namespace Components.Layout.Responsive
 				return;
 			}
 
-			if (cellSizeStrategy != CellSizeStrategy.Auto)
+			if (cellSizeStrategy != CellSizeStrategy.Inherit)
 			{
 				return;
 			}
@@ -410,8 +410,9 @@ namespace Components.Layout.Responsive
 				}
 			}
 
-			//if dimensionStrategy == Flexible then the number of columns and rows should be calculated using the cell size and the contentRect
-			if (dimensionStrategy == DimensionStrategy.Flexible || Dimensions == GridDimensions.flexible)
+			//if dimensionStrategy == Flexible then the number of columns and rows should be calculated using the cell size and the contentRect (nested Auto grids keep their range)
+			if ((dimensionStrategy == DimensionStrategy.Flexible || Dimensions == GridDimensions.flexible)
+			    && !(cellSizeStrategy == CellSizeStrategy.Auto && dimensionStrategy == DimensionStrategy.Flexible && ParentGrid != null))
 			{
 				// Partial cells are dropped: width 500 with 128-pixel cells gives 3 columns.
 				var columns = Mathf.FloorToInt(ExpectedContentRect.width / finalCellSize.x);
