@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Components.Layout.Responsive
@@ -31,7 +32,7 @@ namespace Components.Layout.Responsive
 				var ratio = Width / Height;
 				// Any ratio other than the three listed, including a portrait one, is reported as
 				// 16:10.
-				var sRatio = ratio.ToString("F2").Substring(0, 4);
+				var sRatio = ratio.ToString("F2", CultureInfo.InvariantCulture).Substring(0, 4);
 
 				return sRatio switch
 				{
