@@ -24,9 +24,9 @@ namespace Components.Network
                     return BestHTTP.HTTPMethods.Get;
                 case HttpMethod.Post:
                     return BestHTTP.HTTPMethods.Post;
-                // HttpMethod.Option is sent as PUT.
+                // HttpMethod.Option is sent as OPTIONS.
                 case HttpMethod.Option:
-                    return HTTPMethods.Put;
+                    return HTTPMethods.Options;
                 default:
                     throw new NotSupportedException($"Not Support Method:{httpMethod}");
             }
