@@ -47,7 +47,7 @@ namespace Components.Network
             {
                 // A missing Content-Length header reports size 0, and a malformed one throws from
                 // long.Parse inside the callback.
-                string len = response.GetFirstHeaderValue("content-length");
+                string len = response == null ? null : response.GetFirstHeaderValue("content-length");
                 long size = string.IsNullOrEmpty(len) ? 0 : long.Parse(len);
                 onResult.Invoke(size);
             })
