@@ -30,7 +30,7 @@ namespace Components.Network.Http
                         case HTTPRequestStates.Processing:
                             return DownloadStatusType.Downloading;
                         case HTTPRequestStates.Finished:
-                            return DownloadStatusType.Success;
+                            return request.Response != null && request.Response.IsSuccess ? DownloadStatusType.Success : DownloadStatusType.Fail;
                         default:
                             return DownloadStatusType.Fail;
                     }
