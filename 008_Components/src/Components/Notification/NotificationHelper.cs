@@ -46,9 +46,11 @@ namespace Components.Notification
 
         private static long calcDelay(string time, Repeat interval)
         {
-            // Parses "HH:mm" onto today's date. A malformed time throws, and nothing here catches
-            // it.
-            var fireTime = DateTime.ParseExact(time, "HH:mm", CultureInfo.CurrentCulture);
+            // Parses "HH:mm" onto today's date. A missing or malformed time gives long.MaxValue,
+            // so it effectively never fires.
+            DateTime fireTime;
+            if (!DateTime.TryParseExact(time, "HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out fireTime))
+                return long.MaxValue;
 
             var delay = RepeatToDelayLong(DateTime.Now.ToLocalTime(), fireTime, interval);
             return delay;
