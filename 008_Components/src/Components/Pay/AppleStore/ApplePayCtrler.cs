@@ -98,11 +98,13 @@ namespace Components.Pay.AppleStore
 
         void OnApplePayCancel(string info)
         {
+            Waiting.ClearInstance();
             MessageBox.BadServerRespTips(info);
         }
 
         void OnApplePayError(string info)
         {
+            Waiting.ClearInstance();
             MessageBox.BadServerRespTips(info);
         }
 
