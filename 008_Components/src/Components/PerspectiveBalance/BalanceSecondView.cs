@@ -82,6 +82,7 @@ namespace Components.PerspectiveBalance
                 // sequence.
                 playerBalanceSecondViewItems.ForEach(item => item.view.Reset());
                 isLoopAvatarAnimSeq = false;
+                KillAutoContinueGameSeq();
                 return;
             }
             balanceSecondEvent.Invoke(true);
