@@ -177,9 +177,9 @@ namespace Components.PerspectiveBalance
 
             moneyChangeText.text = string.Empty;
             UIUtility.ToggleMoneyTickSfx(moneyChangeText, false);
-            if (moneyChangeTween != null)
+            if (moneyChangeSequence != null)
             {
-                DOTween.Kill(moneyChangeTween);
+                moneyChangeSequence.Kill();
             }
         }
     }
