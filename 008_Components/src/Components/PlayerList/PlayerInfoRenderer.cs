@@ -37,10 +37,10 @@ namespace Components.PlayerList
 
             var latestActivity = userInfoAdapter.LatestActivity;
             if (latestActivity != null
-                && (latestActivity.Type == User.UserActivityType.Online || latestActivity.Type == User.UserActivityType.InGame))
+                && (latestActivity.Type == User.UserActivityType.Online || latestActivity.Type == User.UserActivityType.InGame)
+                && latestActivity.Location is GameHyperlink)
             {
-                // This assumes the location is a game link; a different kind of link gives null
-                // here.
+                // The location is known to be a game link here.
                 var gameType = (latestActivity.Location as GameHyperlink);
                 // The status reads as the short game name followed by the server name.
                 gameStatus = Configs.GetGameConfig(Common.GameSigns.GetGameSign(gameType.gameType)).ShortGameName + gameType.serverName;

@@ -15,12 +15,13 @@ namespace Components.ServerEvent.View {
         private TextMesh winMoneyTxt;
         
         protected override void Init3DTarget(DirectEventViewModel model) {
-            // Assumes userOfFrom is set and its location is a GameHyperlink. Otherwise the cast
-            // yields null and the next line throws.
+            // Assumes userOfFrom is set; a location that is not a GameHyperlink shows no target.
             var gameLink = model.userOfFrom.LatestActivity.Location as GameHyperlink;
             
-            Init3DTargetName(gameLink.serverName);
-            Instantiate3DTarget(propConfig.GetApprPrefab(gameLink.gameType.ToString()).rewardItem.gameObject);
+            if (gameLink != null) {
+                Init3DTargetName(gameLink.serverName);
+                Instantiate3DTarget(propConfig.GetApprPrefab(gameLink.gameType.ToString()).rewardItem.gameObject);
+            }
 
             // Win money is only written for FriendRecharge, so other types keep the text's current
             // value.
