@@ -116,7 +116,7 @@ namespace Components.Portrait
         {
             StopFadingAnim();
 
-            if (_isShown)
+            if (_isShown || _seat >= 0)
             {
                 _fadeCor = StartCoroutine(HideCo());
             }
