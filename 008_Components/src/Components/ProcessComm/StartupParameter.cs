@@ -60,7 +60,7 @@ namespace Components.ProcessComm
 			var paramPairs = rawData.Split('&');
 			foreach (var v in paramPairs)
 			{
-				var key_val = v.Split('=');
+				var key_val = v.Split(new[] { '=' }, 2);
 				if (key_val.Length < 2)
 				{
 					continue;
