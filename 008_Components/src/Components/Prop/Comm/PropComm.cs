@@ -55,7 +55,7 @@ namespace Components.Prop.Comm
                     {
                         obs.OnError(e);
                     }
-                });
+                }, obs.OnError);
             });
         }
 
@@ -116,7 +116,9 @@ namespace Components.Prop.Comm
                 .SetPull(PropertySeed.AllKeysToPull());
             });
             // An empty seedIds array makes Batch return null, so no request can be built from it.
-            return Batch(allReqs)
+            var batch = Batch(allReqs);
+            if (batch == null) return Observable.Return(new PropertySeed[0]).ObserveOnMainThread();
+            return batch
             .SetTimeout(longTimeoutOption).ExecWithToken<PropertySeed[]>()
             .ObserveOnMainThread();
         }
@@ -351,7 +353,9 @@ namespace Components.Prop.Comm
             var allReqs = users.Select(u => _apiFactory.UserProperty(u).SetPull(BuildUserPropInfoPullContent(storedItemOnly)));
             // One batched request covers all users, and the result array keeps the order of the
             // users passed in.
-            return Batch(allReqs).SetTimeout(longTimeoutOption).ExecWithToken<UserPropInfo[]>();
+            var batch = Batch(allReqs);
+            if (batch == null) return Observable.Return(new UserPropInfo[0]);
+            return batch.SetTimeout(longTimeoutOption).ExecWithToken<UserPropInfo[]>();
         }
         #endregion
         public static IObservable<Address[]> UpdateAddress(string username, string contactName, string phone, string street, string addrId = null)
