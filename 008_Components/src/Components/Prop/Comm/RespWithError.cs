@@ -95,17 +95,26 @@ namespace Components.Prop.Comm
         }
 
         /// <summary>
-        /// Despite the name, ToObject runs outside the try block, so malformed JSON still throws
-        /// here.
+        /// Malformed JSON yields an instance whose error message is set instead of throwing.
         /// </summary>
         public static RespWithError<T> SafeParse(string respStr)
         {
-            return ParseJson(JsonSmartParser.Parser, LitJson.JsonMapper.ToObject(respStr));
+            JsonData jsonData;
+            try
+            {
+                jsonData = LitJson.JsonMapper.ToObject(respStr);
+            }
+            catch (Exception e)
+            {
+                DebugWrapper.LogErrorFormat("Parse error:{0}\n{1}", e.Message, e.StackTrace);
+                return new RespWithError<T> { errorMsg = e.Message };
+            }
+            return ParseJson(JsonSmartParser.Parser, jsonData);
         }
 
         /// <summary>
-        /// Returns a default instance with SERVER_ERROR and no message if parsing fails, so a
-        /// failed parse reads as no error.
+        /// Returns an instance with the exception message set if parsing fails, so a failed parse
+        /// reads as an error.
         /// </summary>
         public static RespWithError<T> ParseJson(Nornerio.Bamboo.Parsers.JsonParser.Parser parser, JsonData jsonData)
         {
@@ -121,6 +130,9 @@ namespace Components.Prop.Comm
             catch (Exception e)
             {
                 DebugWrapper.LogErrorFormat("Parse error:{0}\n{1}", e.Message, e.StackTrace);
+                if (result == null)
+                    result = new RespWithError<T>();
+                result.errorMsg = e.Message;
             }
 
             return result;
