@@ -16,7 +16,7 @@ namespace Components.Prop
 
         public IObservable<PropUseEffect> RecycleProperty(Property propToRecycle, bool showWaitingTip = false, int networkRetryTimes = 3){
             var preProcessData = new PropPreProcessData (){
-                prop = propToRecycle, rewards = propToRecycle.propRecycle.rewards, 
+                prop = propToRecycle, rewards = propToRecycle.propRecycle != null ? propToRecycle.propRecycle.rewards : null, 
                 showWaitingTip = showWaitingTip, networkRetryTimes = networkRetryTimes
             };
 
