@@ -100,6 +100,7 @@ namespace Components.Prop.View
         {
             _testModel.OnSelectReceiver = () => { };
             _testModel.OnSend = () => { };
+            _testModel.GetRemainTime = () => null;
             _testModel.OnClose = () =>
             {
                 Debug.Log("关闭");
