@@ -454,15 +454,15 @@ namespace Components.Prop.View
             // 轉移
             bool canTransfer = model.canTransfer?.Invoke() ?? true;
             vTransfer.btn.interactable = canTransfer;
-            // Unlike the optional fields guarded elsewhere, vTransferWinWin and vTransferAnimation
-            // are used without a null check.
-            vTransferWinWin.btn.interactable = canTransfer;
+            // vTransferWinWin and vTransferAnimation are optional, so each use is null checked.
+            if (vTransferWinWin != null)
+                vTransferWinWin.btn.interactable = canTransfer;
 
-            if (canTransfer)
+            if (vTransferAnimation != null && canTransfer)
             {
                 vTransferAnimation.Play("winwinbutton");
             }
-            else
+            else if (vTransferAnimation != null)
             {
                 vTransferAnimation.Stop();
             }
@@ -477,6 +477,7 @@ namespace Components.Prop.View
                     Close(() => { model.onShowStateClose?.Invoke(false); });
                 });
 
+            if (vTransferWinWin != null)
             vTransferWinWin.Show(canHandle && model.onTransfer != null && isWinWin)
                 .SetSingleListener(() =>
                 {
@@ -494,6 +495,7 @@ namespace Components.Prop.View
                 });
 
             // Accept ignores canHandle and shows only when an accept callback is given.
+            if (vAcceptTransfer != null)
             vAcceptTransfer.Show(model.onAcceptTransfer != null)
                 .Show("来自：" + model.ownerName, false)
                 .SetSingleListener(() =>
