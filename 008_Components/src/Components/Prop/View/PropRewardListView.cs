@@ -39,7 +39,18 @@ namespace Components.Prop.View
         /// <summary>
         /// Number of positions the scroll can move; zero or negative when all items fit.
         /// </summary>
-        protected int moveCount { get { return itemCount - itemShowCount; } }
+        protected int moveCount { get { return itemCount + padCount - itemShowCount; } }
+
+        private int padCount
+        {
+            get
+            {
+                if (!useEmptySlot)
+                    return 0;
+                int modCount = itemCount % itemShowCount;
+                return itemCount >= itemShowCount && modCount == 0 ? 0 : itemShowCount - modCount;
+            }
+        }
 
         private void Awake()
         {
@@ -69,15 +80,15 @@ namespace Components.Prop.View
             {
                 // Pads the last page with empty slots so every page is full; 7 items with 3 per
                 // page gives 2 pads, 6 items gives none, and 0 items gives 3.
-                int cycleCount = model.datas.Length / itemShowCount;
-                int modCount = model.datas.Length % itemShowCount;
+                int cycleCount = itemCount / itemShowCount;
+                int modCount = itemCount % itemShowCount;
                 int toPadCount = cycleCount > 0 && modCount == 0 ? 0 : (itemShowCount - modCount);
                 itemCount += toPadCount; 
             }
-            itemList.Update(UpdateView, itemCount, CreateView);
             // Without usePreIdx every new model scrolls back to the first page.
             if (!model.usePreIdx)
                 currentIdx = 0;
+            itemList.Update(UpdateView, itemCount, CreateView);
 
             if(selectedFXGO!= null)
                 selectedFXGO.SetActive(false);
@@ -169,7 +180,7 @@ namespace Components.Prop.View
         {
             view.Reset();
             // Padding slots past the data stay reset and empty.
-            if (idx >= model.datas.Length)
+            if (idx >= model.datas.SafeLength())
                 return;
             var item = model.datas[idx];
             view.vName.Show(true);
@@ -247,9 +258,9 @@ namespace Components.Prop.View
             var minIdx = 0;
             int cycleCount = model.datas.Length / itemShowCount;
             int modCount = model.datas.Length % itemShowCount;
-            // With 7 data items, 3 per page and 2 pads, itemCount is 9 and maxIdx is 9 − 1 = 8;
+            // With 7 data items, 3 per page and 2 pads, there are 9 slots and maxIdx is 9 − 3 = 6;
             // with 6 items maxIdx is 3.
-            var maxIdx = cycleCount > 0 && modCount == 0 ? itemCount - itemShowCount : itemCount - modCount;
+            var maxIdx = Math.Max(0, moveCount);
             if (currentIdx < minIdx)
             {
                 currentIdx = minIdx;

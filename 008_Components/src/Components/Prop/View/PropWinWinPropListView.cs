@@ -29,8 +29,8 @@ namespace Components.Prop.View
             if (useEmptySlot)
             {
                 //计算需要至少补足几个装饰位
-                var fullRowCount = model.datas.Length / itemShowCount;
-                var restCount = model.datas.Length % itemShowCount;
+                var fullRowCount = itemCount / itemShowCount;
+                var restCount = itemCount % itemShowCount;
                 // With no items, fullRowCount is 0 and restCount 0, so a full row of itemShowCount
                 // empty slots is still added.
                 var emptyCount = fullRowCount > 0 && restCount == 0 ? 0 : itemShowCount - restCount;
@@ -38,15 +38,15 @@ namespace Components.Prop.View
                 realItemCount += emptyCount;
             }
 
-            // Cells are created or updated for the padded count, so itemList can hold more entries
-            // than model.datas.
-            itemList.Update(UpdateView, realItemCount, CreateView);
-
             // Without usePreIdx the selection goes back to the first cell.
             if (!model.usePreIdx)
             {
                 currentIdx = 0;
             }
+
+            // Cells are created or updated for the padded count, so itemList can hold more entries
+            // than model.datas.
+            itemList.Update(UpdateView, realItemCount, CreateView);
 
             if (selectedFXGO != null)
             {
