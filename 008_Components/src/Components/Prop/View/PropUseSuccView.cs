@@ -134,13 +134,13 @@ namespace Components.Prop.View
 
         void ShowCloud(bool show, float time)
         {
-            // Killing by this id also kills any sequence still tagged with this id, including the
-            // reward sequence and its onKill, so order of calls matters.
-            DOTween.Kill(this);
+            // Only the pending cloud toggle is killed; it is tagged with the cloud object, so the
+            // reward sequence tagged with this id keeps running.
+            DOTween.Kill(goFxCloud);
             DOTween.Sequence().SetDelay(time).AppendCallback(() =>
             {
                 goFxCloud.SetActive(show);
-            }).SetId(this);
+            }).SetId(goFxCloud);
         }
 
         TweenCallback ShowWithRewardPop(PropertyReward[] rewards, int start, int step)
