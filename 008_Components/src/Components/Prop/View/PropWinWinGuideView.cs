@@ -68,7 +68,7 @@ namespace Components.Prop.View
 
         private void Close(Action onCloseComplete)
         {
-            var seq = DOTween.Sequence();
+            var seq = DOTween.Sequence().SetTarget(transform);
             // Close does not kill a running open tween first, so both can act on the scale at
             // once.
             seq.Append(transform.DOScale(Vector3.one * 1, 0))
