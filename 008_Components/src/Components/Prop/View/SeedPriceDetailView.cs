@@ -25,12 +25,13 @@ namespace Components.Prop.View
                 gameObject.SetActive(false);
                 return;
             }
-            // A zero price shows as free with no icon, and returns before the object is made
-            // active, so the object keeps whatever active state it had.
+            // A zero price shows as free with no icon, and the object is made active
+            // before returning.
             if (seed.seedPrice == 0)
             {
                 priceTypeImg.gameObject.SetActive(false);
                 priceAmountText.text = "免费";
+                gameObject.SetActive(true);
                 return;
             }
             else
