@@ -45,9 +45,9 @@ namespace Components.Prop.View
             {
                 // Setting the material only when it differs avoids reassigning it and making a new
                 // instance each update.
-                if (meshRenderer != null && meshRenderer.material != tmp)
+                if (meshRenderer != null && meshRenderer.sharedMaterial != tmp)
                 {
-                    meshRenderer.material = tmp;
+                    meshRenderer.sharedMaterial = tmp;
                 }
             }
         }
