@@ -60,7 +60,11 @@ namespace Components.Queue
                 // Reusing an instance that is fading out stops the pending destroy so it stays
                 // alive.
                 if (g_Instance.m_DelayDestroyCor != null)
+                {
                     g_Instance.StopCoroutine(g_Instance.m_DelayDestroyCor);
+                    g_Instance.m_DelayDestroyCor = null;
+                    g_Instance.m_ViewObj.SetActive(true);
+                }
                 // Old callbacks are dropped so only the latest caller's cancel action runs.
                 g_Instance.CancelEvents.RemoveAllListeners();
                 if (action != null)
@@ -103,8 +107,9 @@ namespace Components.Queue
             CancelEvents.RemoveAllListeners();
             CancelEvents.AddListener(() =>
             {
-                // Throws if onCancel is null, which is the constructor default.
-                model.onCancel();
+                // onCancel may be null, which is the constructor default.
+                if (model.onCancel != null)
+                    model.onCancel();
             });
         }
     }
