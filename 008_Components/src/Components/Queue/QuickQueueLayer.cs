@@ -20,7 +20,7 @@ namespace Components.Queue
         bool _prevFrameActive = false;
         bool _isLayoutDirty = false;
 
-        QueueMachineView[] Machines { get => GetComponentsInChildren<QueueMachineView>(); }
+        QueueMachineView[] Machines { get => GetComponentsInChildren<QueueMachineView>(true); }
         QuickQueueMenu ParentMenu { get => transform.parent == null ? null : transform.parent.GetComponent<QuickQueueMenu>(); }
 
         #region interface
@@ -145,7 +145,7 @@ namespace Components.Queue
             // Stays true unless the computed height comes out zero, which hides the layer.
             bool activeFlag = true;
 
-            var machines = Machines;
+            var machines = Machines.Where(m => m.gameObject.activeSelf).ToArray();
             if (machines != null && machines.Length > 0)
             {
                 float prevTotalHeight = 0;
