@@ -209,8 +209,8 @@ namespace Components.Queue
             // null, only the unlock clears the stored value.
             ActiveQueueMachine = interactable ? null : senderMachine;
 
-            // senderLayer is dereferenced here even though the loop below allows it to be null.
-            Log($"Changing other layers' interactability (from '{senderLayer.name}', {layers.Length - 1} other layers) (inter)");
+            // senderLayer may be null here, as the loop below allows.
+            Log($"Changing other layers' interactability (from '{(senderLayer != null ? senderLayer.name : "null")}', {layers.Length - 1} other layers) (inter)");
 
             foreach (var layer in layers)
             {
