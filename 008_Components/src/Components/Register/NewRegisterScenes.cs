@@ -589,6 +589,7 @@ namespace Components.Register
             wwwCommunication.GameSign = gameSign;
             wwwCommunication.UDID = udid;
             wwwCommunication.RegisterUrl = registerUrl;
+            wwwCommunication.AgreementUrl = agreementUrl;
             wwwCommunication.FetchCodeUrl = fetchCodeUrl;
 
             return register;
