@@ -141,6 +141,7 @@ namespace Components.ResetPassword
                         {
                             Waiting.CreateInstance("正在重置账号密码，请稍候...");
                             await ResetPasswordComm.ResetPasswordByToken(newPassword, token);
+                            Waiting.ClearInstance();
                             this.CloseNewPasswordView();
                             // The new password is emitted before completion so that awaiting the
                             // observable yields it. Awaiting completes with the last value
@@ -150,8 +151,8 @@ namespace Components.ResetPassword
                         }
                         catch(Exception exp)
                         {
-                            // The wait indicator is cleared only on failure. On success, line 126
-                            // leaves it running.
+                            // The wait indicator is cleared here on failure. On success, it is
+                            // cleared right after the request returns.
                             Waiting.ClearInstance();
                             this.CloseNewPasswordView();
                             obs.OnError(exp);
