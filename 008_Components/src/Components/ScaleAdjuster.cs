@@ -58,7 +58,8 @@ namespace Components
 			// The distance is stored every frame with two touches, so the first Moved frame
 			// compares against a fresh value instead of a stale one.
 			float newTwoFingerDistance = (touch1.position - touch2.position).magnitude;
-			if (touch1.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)
+			if ((touch1.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)
+				&& touch1.phase != TouchPhase.Began && touch2.phase != TouchPhase.Began)
 			{
 				// Change is in pixels times gestureSpeed: fingers spreading 20 px at speed 0.01
 				// adds 0.2 to the scale.
