@@ -86,6 +86,11 @@ namespace Components.ServerEvent
             yield return WaitForTeenFinish(uiAnim.PlayOut().tween);
             gameObject.SetActive(false);
             isRunning = false;
+
+            if (broadcastModelQueue.Count > 0)
+            {
+                Common.AppController.Instance.StartCoroutine(RunMargueeCo());
+            }
         }
 
         IEnumerator WaitForTeenFinish(Tween teen)
