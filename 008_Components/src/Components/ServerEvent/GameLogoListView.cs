@@ -117,6 +117,7 @@ namespace Components.ServerEvent
             var dataArray = model.AllData;
             var count = model.AllData.Length;
             _views = new ItemAndData[count];
+            _selectedIndex = 0;
             // 因为情况特殊, 为了展示的顺序为 wheel spin blacjack(seed) baccarat slots
             // Sorted 是记录了展示全部游戏类别时的下标
             // SortedDataIndex 获取展示当前游戏类别时的下标
