@@ -20,6 +20,7 @@ namespace Components.ServerEvent
         /// </summary>
         public void UpdateName()
         {
+            if (Name == null) return;
             var propertyItem = prop as PropItem;
             if (propertyItem != null)
             {

@@ -83,13 +83,13 @@ namespace Components.ServerEvent
             {
                 var property = propItem.prop;
                 _config.CreateProp(property, showcase.RewardRoot, false);
-                showcase.Name.Show(false, -1).Show(property.name);
+                if (showcase.Name != null) showcase.Name.Show(false, -1).Show(property.name);
             }
             else if (item is RewardItem propertyRewardItem)
             {
                 var reward = propertyRewardItem.reward;
                 _config.CreateReward(reward, showcase.RewardRoot, false);
-                showcase.Name.Show(false, -1).Show(reward.GetName());
+                if (showcase.Name != null) showcase.Name.Show(false, -1).Show(reward.GetName());
             }
             showcase.RewardRoot.localScale = Vector3.one * _propScale;
             var trans        = showcase.transform;
@@ -211,7 +211,7 @@ namespace Components.ServerEvent
             // An index past the child count is ignored, which covers an empty carousel.
             if (_rewardsParent.childCount <= index) return;
             var showcase = _rewardsParent.GetChild(index).GetComponent<PropItemSimpleShowcase>();
-            showcase.Name.Show(isShow);
+            if (showcase.Name != null) showcase.Name.Show(isShow);
             showcase.UpdateName();
         }
     }
