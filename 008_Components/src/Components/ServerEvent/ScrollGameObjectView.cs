@@ -162,6 +162,7 @@ namespace Components.ServerEvent
             ShowName(_previewIdx, false);
             var from = _previewIdx;
             _previewIdx = to;
+            ShowName(to, true);
             var dif = to - from;
             var count = _items.Length;
             var half = count / 2;
