@@ -130,7 +130,7 @@ namespace Components.ServerEvent
             _msgQueue.ForcePush(new BroadcastView.Model
             {
                 message = data.Message,
-                cycleCount = (int)data.Show.Times
+                cycleCount = (int)(data.Show?.Times ?? 0L)
             });
         }
 
