@@ -29,18 +29,37 @@ namespace Components.ServerEvent
 
                 string BuildLog(string logStr) => $"{Tag} url:{url} {postData ?? string.Empty} {logStr}";
 
+                async Task<KeyValuePair<string, string>[]> GetHeaders()
+                {
+                    try
+                    {
+                        return await getHeadersFunc();
+                    }
+                    catch (Exception e)
+                    {
+                        obs.OnError(e);
+                        throw;
+                    }
+                }
+
                 async void OnReconnect(EventSource es)
                 {
                     // Closes before reopening so the request is rebuilt; if closing has not
-                    // finished, waits 50 ms, and cancellation after dispose throws out of this
-                    // async void.
+                    // finished, waits 50 ms, and stops quietly if disposed meanwhile.
                     es.Close();
                     if (es.State != States.Closed)
                     {
-                        await Task.Delay(TimeSpan.FromMilliseconds(50), cts.Token);
+                        try
+                        {
+                            await Task.Delay(TimeSpan.FromMilliseconds(50), cts.Token);
+                        }
+                        catch (OperationCanceledException)
+                        {
+                            return;
+                        }
                     }
                     Logger?.LogError(BuildLog("Reconnect"));
-                    es.SetupRequestAndOpen(getHeadersFunc, postData);
+                    es.SetupRequestAndOpen(GetHeaders, postData);
                 }
                 
                 var sse = new EventSource(new Uri(url))
@@ -51,7 +70,7 @@ namespace Components.ServerEvent
 
                 // The first open goes through the same path as reconnects, so headers are fetched
                 // fresh every time.
-                sse.SetupRequestAndOpen(getHeadersFunc, postData);
+                sse.SetupRequestAndOpen(GetHeaders, postData);
 
                 return Disposable.Create(() =>
                 {
@@ -71,10 +90,15 @@ namespace Components.ServerEvent
             }
 
             // Open runs only after the header task completes, on whatever thread the continuation
-            // gets; a faulted header task makes Result throw, so the stream never opens.
+            // gets; a faulted header task is logged and the stream is not opened.
             getHeadersFunc()
                 .ContinueWith(t =>
                 {
+                    if (t.IsFaulted || t.IsCanceled)
+                    {
+                        Logger?.LogError($"{Tag} {t.Exception}");
+                        return;
+                    }
                     t.Result.ForEach(header => { es.InternalRequest.SetHeader(header.Key, header.Value); });
                     es.Open();
                 });
