@@ -40,8 +40,7 @@ namespace Components.ServerEvent
             {
                 _closeBtn.SetSingleListener(() => model.onClose());
 
-                // Height depends on the count; an empty list makes the index 0 and the lookup
-                // below throw.
+                // Height depends on the count; an empty list uses the first height.
                 SetWindowHeight(model.taskModels.Count);
                 listView.Update((view, i) =>
                     {
@@ -76,7 +75,7 @@ namespace Components.ServerEvent
         {
             // Count is capped at the number of heights, e.g. 7 tasks with 4 heights uses the 4th;
             // 1 task uses the first.
-            int windowHeightIndex = Math.Min(itemCount, _windowHeights.Length);
+            int windowHeightIndex = Math.Max(1, Math.Min(itemCount, _windowHeights.Length));
             RectTransform windowRectTran = transform as RectTransform;
             windowRectTran.sizeDelta = new Vector2(windowRectTran.sizeDelta.x, _windowHeights[windowHeightIndex - 1]);
         }
