@@ -67,6 +67,10 @@ namespace Components.ServerEvent.View {
                 return;
             }
             
+            if (model.Times <= 0) {
+                return;
+            }
+
             _runningModel = model;
             
             for (var i = 0; i < model.Times; i++) {
