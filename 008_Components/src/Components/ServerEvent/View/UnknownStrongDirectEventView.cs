@@ -31,6 +31,7 @@ namespace Components.ServerEvent.View
         [SerializeField] private Vector3 localRotToCam;
 
         private readonly ListView<FlagView> _buttons = new ListView<FlagView>();
+        private int _showVersion;
 
         public override async Task UpdateView(DirectEventViewModel model)
         {
@@ -40,6 +41,7 @@ namespace Components.ServerEvent.View
             )
             {
                 gameObject.SetActive(true);
+                var version = ++_showVersion;
                 vFrom.Show(model.From).SetSingleListener(() => { model.OnClickFrom(); });
                 vLocation.Show(model.Location).SetSingleListener(() => { model.OnClickLocation(); });
                 vMessage.Show(model.Message, false);
@@ -75,6 +77,8 @@ namespace Components.ServerEvent.View
                 // The duration is DurationMs in seconds when positive, otherwise defaultSeconds,
                 // scaled by Times. For example, 3000 ms with Times 2 waits 6 s.
                 await new WaitForSeconds((model.DurationMs > 0 ? model.DurationMs/1000f : defaultSeconds) * model.Times);
+                if (version != _showVersion)
+                    return;
 
                 // If a button or the close control already hid the view, this call returns at
                 // once.
