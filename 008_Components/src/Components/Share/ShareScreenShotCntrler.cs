@@ -16,6 +16,10 @@ namespace Components.Share {
 
 		const string REPROT_CANCEL = "cancel";
 
+		Texture2D _shotTex;
+
+		Sprite _shotSpr;
+
 		public ShareScreenShotCntrler Init () {
 			return this;
 		}
@@ -37,11 +41,20 @@ namespace Components.Share {
 		private void OnShowLogo(Canvas canvas) {
 			Rect rect = new Rect (0,0,Screen.width, Screen.height);
 
+			if (_shotSpr != null) {
+				UnityEngine.Object.Destroy (_shotSpr);
+			}
+			if (_shotTex != null) {
+				UnityEngine.Object.Destroy (_shotTex);
+			}
+
 			Texture2D shotTex = HandleTakeScreenShot (rect, canvas);
+			_shotTex = shotTex;
 
 			GameBase.CacheHelper.WriteCache (shotTex.EncodeToPNG(), _screenShotPath);
 
 			Sprite spr = Sprite.Create (shotTex, rect, Vector2.zero);
+			_shotSpr = spr;
 
 
 			ShowShare (spr);
