@@ -17,6 +17,7 @@ namespace Components.Share
 			{
 				if(i < model.SinglePaiXing.Length)
 				{
+					this.singlePaiXings[i].gameObject.SetActive(true);
 					this.singlePaiXings[i].AddCardNos(model.SinglePaiXing[i]);
 				}
 				else
