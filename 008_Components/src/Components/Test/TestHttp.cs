@@ -152,8 +152,7 @@ namespace Components.Test
         }
 
         /// <summary>
-        /// Seconds; Assert200 multiplies it by 1000, but WaitSSE reads it as milliseconds, so 5
-        /// gives the event wait only 5 ms.
+        /// Seconds; Assert200 and the event wait both multiply it by 1000 before use.
         /// </summary>
         public int timeout = 5;
 
@@ -183,7 +182,7 @@ namespace Components.Test
                                 return false;
                             }
                             return user.username == App.database.CurrentUsername && e.Message == msg;
-                        }, timeout);
+                        }, timeout * 1000L);
                         if (!b)
                         {
                             ++fail;
