@@ -106,10 +106,10 @@ namespace Components.TimeLimit.Script
             var wait = new WaitForSeconds(turnToNextTime);
 
             // Refreshes the shown countdown every second between page turns; disposed in Reset.
-            _timerDisposable = Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_ =>
+            _timerDisposable = Observable.Interval(TimeSpan.FromSeconds(1)).Where(_ => isActiveAndEnabled).Subscribe(_ =>
             {
                 UpdateInfo();
-            });
+            }).AddTo(this);
             while (true)
             {
                 if (_model == null || _model.Length == 0)
