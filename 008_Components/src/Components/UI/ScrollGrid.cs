@@ -335,13 +335,14 @@ namespace Components.UI
         private void ScrollPage(float percent)
         {
             if (isMoveHorizontal) scrollRect.normalizedPosition = scrollRect.normalizedPosition.WithNewX(percent);
-            else scrollRect.normalizedPosition = scrollRect.normalizedPosition.WithNewY(percent);
+            else scrollRect.normalizedPosition = scrollRect.normalizedPosition.WithNewY(1f - percent);
         }
 
         private bool IsVisible(int viewIdx)
         {
-            // Visible means within colCount columns starting at offsetInCell, each column holding
-            // rowCount items.
+            // Horizontally, visible means within colCount columns starting at offsetInCell, each column holding
+            // rowCount items. Vertically, rowCount rows starting at offsetInCell, each holding colCount items.
+            if (!isMoveHorizontal) return viewIdx >= offsetInCell * colCount && viewIdx < (offsetInCell + rowCount) * colCount;
             return viewIdx >= offsetInCell * rowCount && viewIdx < (offsetInCell + colCount) * rowCount;
         }
 
