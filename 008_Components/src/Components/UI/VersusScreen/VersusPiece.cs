@@ -156,6 +156,7 @@ namespace Components.UI.VersusScreen
             {
                 var vert = UIVertex.simpleVert;
                 vert.position = v;
+                vert.color = color;
                 vert.uv0 = Vector2.zero;
                 vh.AddVert(vert);
             }

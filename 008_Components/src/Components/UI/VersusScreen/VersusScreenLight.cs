@@ -88,10 +88,10 @@ namespace Components.UI.VersusScreen
 				Vector2 uv1 = new Vector2( normalizedTexRect.min.x, normalizedTexRect.max.y);
 				Vector2 uv2 = new Vector2( normalizedTexRect.max.x, normalizedTexRect.max.y);
 				Vector2 uv3 = new Vector2( normalizedTexRect.max.x, normalizedTexRect.min.y);
-				vh.AddVert( v0, Color.white, uv0);
-				vh.AddVert( v1, Color.white, uv1);
-				vh.AddVert( v2, Color.white, uv2);
-				vh.AddVert( v3, Color.white, uv3);
+				vh.AddVert( v0, color, uv0);
+				vh.AddVert( v1, color, uv1);
+				vh.AddVert( v2, color, uv2);
+				vh.AddVert( v3, color, uv3);
 
 				vh.AddTriangle( triCount, triCount + 1, triCount + 2);
 				vh.AddTriangle( triCount, triCount + 2, triCount + 3);
