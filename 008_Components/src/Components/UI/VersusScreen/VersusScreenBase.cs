@@ -154,6 +154,8 @@ namespace Components.UI.VersusScreen
                 var piObj = new GameObject($"screen{index}", typeof(VersusPiece), typeof(Mask));
                 piObj.transform.SetParent( transform, false);
                 piece = piObj.GetComponent<VersusPiece>();
+                Array.Resize( ref vsPieces, index + 1);
+                vsPieces[index] = piece;
             }
             else
             {
@@ -219,10 +221,13 @@ namespace Components.UI.VersusScreen
 
             // Info panels are hidden when the sequence starts and shown by the callback appended
             // after the slide-in.
+            CancelInvoke( "EnsureClose");
+            if (_cutSeq != null) _cutSeq.Kill();
             _cutSeq = DOTween.Sequence()
                              .OnStart(() => SetInfoAlpha( 0));
 
-            for (int i = 0; i < vsPieces.Length; i++)
+            int count = _pieceInPositions == null ? 0 : Mathf.Min( vsPieces.Length, _pieceInPositions.Length);
+            for (int i = 0; i < count; i++)
             {
                 RectTransform rectTrans = vsPieces[i].rectTransform;
                 // Each piece starts at its out position and is joined into the sequence, so all
