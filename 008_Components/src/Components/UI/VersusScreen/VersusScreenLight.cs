@@ -51,25 +51,30 @@ namespace Components.UI.VersusScreen
 			rectTransform.pivot = new Vector2( centerPos.x / size.x + 0.5f, centerPos.y / size.y + 0.5f);
 			rectTransform.sizeDelta = size;
 			rectTransform.anchoredPosition = centerPos;
+			SetVerticesDirty();
 		}
 
 		protected override void OnPopulateMesh( VertexHelper vh)
 		{
+			vh.Clear();
 			// Nothing is drawn until Rebuild has supplied endpoints.
 			if (_edgeVerts == null)
 			{
 				return;
 			}
 
-			vh.Clear();
 			int pointCount = _edgeVerts.Length;
-			Rect actualTexRect = lightSprite.textureRect;
-			// Adds the sprite offset so UVs cover only the sprite's area within its texture. The
-			// result is then normalized to 0..1.
-			actualTexRect.center += lightSprite.textureRectOffset;
-			Vector2 size = new Vector2( lightSprite.texture.width, lightSprite.texture.height);
-			Rect normalizedTexRect = new Rect( actualTexRect.min.x / size.x, actualTexRect.min.y / size.y,
+			Rect normalizedTexRect = new Rect( 0, 0, 1, 1);
+			if (lightSprite != null)
+			{
+				Rect actualTexRect = lightSprite.textureRect;
+				// Adds the sprite offset so UVs cover only the sprite's area within its texture. The
+				// result is then normalized to 0..1.
+				actualTexRect.center += lightSprite.textureRectOffset;
+				Vector2 size = new Vector2( lightSprite.texture.width, lightSprite.texture.height);
+				normalizedTexRect = new Rect( actualTexRect.min.x / size.x, actualTexRect.min.y / size.y,
 												actualTexRect.width / size.x, actualTexRect.height / size.y);
+			}
 
 			int vertCount = 0;
 			int triCount = 0;
