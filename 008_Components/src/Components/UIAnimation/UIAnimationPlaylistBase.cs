@@ -110,7 +110,7 @@ namespace Components.UIAnimation
             // This holds the longest duration in the current joined group. Example: A (1s,
             // joined), B (2s, joined), C (0.5s, appended) gives 2 when C arrives, then 0.5, for a
             // total of 2.5.
-            var lastJoinedDuration = float.MinValue;
+            var lastJoinedDuration = 0f;
             var playedTypes = new List<System.Type>();
             foreach (var animation in animations)
             {
@@ -119,7 +119,7 @@ namespace Components.UIAnimation
                     if (animation is UIAnimationInterval)
                     {
                         seq.AppendInterval(animation.duration);
-                        result.duration += animation.duration;
+                        result.duration += lastJoinedDuration;
                         lastJoinedDuration = animation.duration;
                     }
                     else
