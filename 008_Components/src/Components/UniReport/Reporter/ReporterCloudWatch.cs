@@ -225,6 +225,9 @@ namespace Components.UniReport.Reporter
                     DebugWrapper.LogException(e);
                     // The token is dropped so the retry fetches it again.
                     _token.Remove(stream);
+                    // The batch is dropped once a retry at the longest backoff has also failed.
+                    if (delayMs >= 60000)
+                        return;
                     // Backoff doubles within 1 to 60 seconds: 0 gives 1000, then 2000, 4000 and so
                     // on.
                     var nextDelayMs = Mathf.Clamp(delayMs * 2, 1000,60000);
