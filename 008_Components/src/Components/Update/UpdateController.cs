@@ -450,6 +450,7 @@ namespace Components.Update
             catch (Exception e)
             {
                 TextLog.writeLine(GameBase.TLogType.ltLog, "#UpdateController# try call patch error: " + e.Message + ".");
+                OnPatchFinish(-1, ui);
             }
         }
 
