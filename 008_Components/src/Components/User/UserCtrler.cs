@@ -61,9 +61,10 @@ namespace Components.User
                     // AllCoinToMoney.
                     App.dataUpdater.ExchangeCoins(-1, resp =>
                     {
-                        // On failure the waiting indicator is left up.
+                        // On failure the waiting indicator is cleared before the message is shown.
                         if (!resp.IsSuccess)
                         {
+                            Waiting.ClearInstance();
                             MessageBox.BadServerRespTips(resp.errorMsg);
                             return;
                         }
