@@ -67,9 +67,10 @@ namespace Components.WorldInput
             selectStatus.UpdateStatus();
             var selectPos = selectStatus.GetSelectPosition();
             // A pointer dragged off the screen reports coordinates far outside it, so that frame
-            // is ignored entirely.
-            if (selectPos.x < 0 || selectPos.x > Screen.width ||
-                selectPos.y < 0 || selectPos.y > Screen.height)
+            // is ignored, except that a release there still stops active drags.
+            var isOffScreen = selectPos.x < 0 || selectPos.x > Screen.width ||
+                selectPos.y < 0 || selectPos.y > Screen.height;
+            if (isOffScreen && selectStatus.GetSelectPhase() != SelectPhase.End)
             {    // 拖到了手机屏幕外移除的是手机上不存在的点，点参数的x  y非常大或者非常小。
                 return;
             }
@@ -123,6 +124,7 @@ namespace Components.WorldInput
                             clickCheck = clickCheck && !isDragStopped;
                         }
                     }
+                    if (isOffScreen) { return; }
                     break;
                 default:
                     return;
