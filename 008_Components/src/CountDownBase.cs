@@ -85,8 +85,8 @@ public class CountDownBase : MonoBehaviour
 
     protected virtual void OnWarnTime(bool firstWarn)
     {
-        // The Warning event fires on every warning tick except the first.
-        if (!firstWarn)
+        // The Warning event fires only on the first warning tick.
+        if (firstWarn)
             OnCountDownEvent.Invoke(EventType.Warning);
     }
 
