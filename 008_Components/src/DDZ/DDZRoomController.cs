@@ -425,7 +425,7 @@ namespace DDZ
                 show = true,
                 winerBalance = win,
                 playerModel = m_CommDataBase.GetPlayerModel(winSeatIndex),
-                cards = p.getAllCards(),
+                cards = p != null ? p.getAllCards() : new List<TCardNo>(),
                 onFinish = shareCtrler.WrapWaitShareDone(() =>
                 {
                     PushToView(new DDZBalanceModel1(false));
