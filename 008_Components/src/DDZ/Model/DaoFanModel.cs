@@ -72,7 +72,7 @@ namespace DDZ.Model
         public void SetPlayerDaoFan(TSeatType seat, DaoFanType type, int multiplier)
         {
             if(infos == null)
-                infos = new Info[] { new Info(), new Info() };
+                infos = new Info[] { new Info(), new Info(), new Info() };
             var info = FindInfo(seat);
             info.seat = seat;
             info.type = type;
