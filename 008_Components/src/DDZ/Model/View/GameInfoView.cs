@@ -51,9 +51,9 @@ namespace DDZ.Model.View
                 return;
             }
 
-            // History updates return before the cache is written, so they never change
-            // _cachedModel.
-            if (model.isHistory) {
+            // History updates at 0x return here so the entrance animation does not play;
+            // other history updates still refresh the values.
+            if (model.isHistory && model.askedScore == 0 && model.bombCount == 0) {
                 //历史数据不播动画
                 return;
             }
