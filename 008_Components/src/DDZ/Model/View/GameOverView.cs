@@ -46,10 +46,14 @@ namespace DDZ.Model.View
         [SerializeField]
         private NextGameView _nextGameView;
 
+        private IDisposable _timerTask;
+
         protected override void UpdateModel(Model model, ref float timeTaken)
         {
             if (model.isReset)
             {
+                if (_timerTask != null)
+                    _timerTask.Dispose();
                 gameObject.SetActive(false);
                 return;
             }
@@ -73,6 +77,7 @@ namespace DDZ.Model.View
                     if (model.onFinish != null)
                         model.onFinish(false);
                 });
+            _timerTask = task;
             //帐单的小房子
             _nextGameView.UpdateModel(model.nextGameModel.WrapOnClick(() =>
             {
