@@ -189,7 +189,7 @@ namespace DDZ.View
 
 		public void PlaySanZhang(TSeatType seat)
 		{
-			playOneShot(_playerAudioSrc, FindVoiceClip(seat, _sanzhang));
+			playOneShot(_playerAudioSrc, FindVoiceClip(seat, _sanZhang));
 		}
 
 		public void PlayDui(TSeatType seat)
@@ -322,7 +322,7 @@ namespace DDZ.View
             // region.
             var clip = m_DialectManager.getAudio(sex, regionID, "XianHua/" + talkId);
             playOneShot(_playerAudioSrc, clip);
-            return clip.length;
+            return (clip == null)? 0 : clip.length;
         }
 
         public override float getTrashTalkDuration(TSex sex, string regionId, string talkId)

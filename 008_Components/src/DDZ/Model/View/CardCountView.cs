@@ -36,7 +36,7 @@ namespace DDZ.Model.View
                             model.onUpdateBubble(i, information);
                             break;
                         case 3:
-                            DDZ.View.DDZAudioSourceMgr.Instance.PlaySanZhang((TSeatType)i);
+                            DDZ.View.DDZAudioSourceMgr.Instance.PlaySanzhang((TSeatType)i);
                             model.onUpdateBubble(i, information);
                             break;
                     }
