@@ -101,7 +101,7 @@ namespace GameBase
 
         public void RetainBlockCount(TChannel channel)
         {
-            m_ChannelType[channel] = m_ChannelType[channel] + 1;
+            m_ChannelType[channel] = (m_ChannelType.ContainsKey(channel) ? m_ChannelType[channel] : 0) + 1;
             TextLog.writeLineWithParams(TLogType.ltAssert, "RetainBlockCount: {0}, {1}", channel, m_ChannelType[channel]);
         }
 
