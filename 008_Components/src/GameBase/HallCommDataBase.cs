@@ -27,10 +27,11 @@ namespace GameBase
 
 		public virtual HallCommDataBase deepCopy()
 		{
-			// The server and login info are not copied, so the copy has a null curServer and
-			// curMoneyType throws on it.
+			// The server and login info are shared by reference with the copy.
 			var ret = new HallCommDataBase()
 			{
+				loginInfo = loginInfo,
+				curServer = curServer,
 				m_UserList = { m_List = m_UserList.deepCopyCharacters },
 				m_ChatList = { m_InfoList = m_ChatList.deepCopyInfos },
 				m_JoinedRoom = m_JoinedRoom,
