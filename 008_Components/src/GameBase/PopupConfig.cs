@@ -197,7 +197,7 @@ namespace GameBase
         private List<MonoBehaviour> m_Popups = new List<MonoBehaviour>();
 
         /// <summary>
-        /// Reuses a live tracked instance matching type and name prefix before instantiating, so
+        /// Reuses a live tracked instance matching type and name before instantiating, so
         /// repeated Show calls stack no duplicates.
         /// </summary>
         public T Show<T>(string prefName = null) where T : MonoBehaviour
@@ -250,7 +250,7 @@ namespace GameBase
         private static bool TryGetPopupPrefab<T>(string prefName, out T prefab)
             where T : MonoBehaviour
         {
-            foreach (var cfg in s_instance.Values)
+            foreach (var cfg in s_instance.Values.Where(c => c != null))
             {
                 foreach (GameObject go in cfg.PopupPrefabList)
                 {
@@ -258,8 +258,8 @@ namespace GameBase
                     if (tPref != null)
                     {
                         // Prefab lookup needs an exact name, while instance lookup in
-                        // TryGetPopupInstance only needs a prefix, since Unity names clones
-                        // "Name(Clone)".
+                        // TryGetPopupInstance also accepts the clone suffix, since Unity names
+                        // clones "Name(Clone)".
                         if (prefName == null || tPref.name == prefName)
                         {
                             prefab = tPref;
@@ -288,7 +288,7 @@ namespace GameBase
                 }
                 else if (popup is T)
                 {
-                    if (prefName == null || popup.name.StartsWith(prefName, System.StringComparison.Ordinal))
+                    if (prefName == null || popup.name == prefName || popup.name == prefName + "(Clone)")
                     {
                         instance = popup as T;
                         return true;
