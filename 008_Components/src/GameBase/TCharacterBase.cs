@@ -220,7 +220,7 @@ namespace GameBase
 
 		/// <summary>
 		/// Field positions are fixed: name at 1, value at 2, grade fields at 9 to 11, and region at
-		/// 13 and 14 when the list is longer than 13. A non-numeric field makes Parse throw.
+		/// 13 and 14 when the list is longer than 14. A non-numeric field makes Parse throw.
 		/// </summary>
 		public void Parse(List<string> strList,long ticks)
 		{
@@ -233,7 +233,7 @@ namespace GameBase
 				grade = int.Parse(strList[11])
 			};
 			Region = null;
-			if(strList.Count > 13)
+			if(strList.Count > 14)
 			{
 				Region = new TRegion()
 				{
