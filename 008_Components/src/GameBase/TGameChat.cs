@@ -106,14 +106,14 @@ namespace GameBase
 
 					var cnt = chatInfo.m_Content.ToLower();
 					bool isKKK = false;
-					// The check is > 0, so a keyword at the very start of the message does not
-					// count.
-					if(cnt.IndexOf(csKK) > 0)
+					// The check is >= 0, so a keyword anywhere in the message, including at the
+					// very start, counts.
+					if(cnt.IndexOf(csKK) >= 0)
 					{
 						isKKK = true;
 						ret = TKKKChatType.KK;
 					}
-					else if(cnt.IndexOf(csBomb) > 0)
+					else if(cnt.IndexOf(csBomb) >= 0)
 					{
 						isKKK = true;
 						ret = TKKKChatType.Bomb;
