@@ -98,7 +98,12 @@ namespace Home2.UI
 
         float lenToAngle(float len)
         {
-            return Mathf.Acos((Mathf.Cos(_curAngle.x * Mathf.Deg2Rad) * rotateRadius + len) / rotateRadius) * Mathf.Rad2Deg;
+            float cos = (Mathf.Cos(_curAngle.x * Mathf.Deg2Rad) * rotateRadius + len) / rotateRadius;
+            if (float.IsNaN(cos))
+            {
+                return _curAngle.x;
+            }
+            return Mathf.Acos(Mathf.Clamp(cos, -1f, 1f)) * Mathf.Rad2Deg;
         }
 
         void InvokeSwitchEvent()
