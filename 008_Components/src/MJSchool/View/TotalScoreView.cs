@@ -72,6 +72,7 @@ namespace MJSchool.View
         /// </summary>
         private void UpdateScore(int totalScore)
         {
+            m_TotalScoreText.text = totalScore.ToString();
             if (totalScore != m_OldScore)
             {
                 m_OldScore = totalScore;
