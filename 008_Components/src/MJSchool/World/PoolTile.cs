@@ -91,10 +91,14 @@ namespace MJSchool.World
         private void UpdateState(State state)
         {
             // Wrong is handled first and exits early, so a Wrong state never touches selection or
-            // correct effects and _state keeps its previous value.
+            // correct effects; it is still stored so that leaving it later is seen as a change.
             var isWrong = CompareState(state, State.Wrong);
             UpdateWrongState(isWrong);
-            if (isWrong) return;
+            if (isWrong)
+            {
+                _state = state;
+                return;
+            }
 
             // Clears any sink left from an earlier Wrong before the selected and correct visuals
             // are applied.
