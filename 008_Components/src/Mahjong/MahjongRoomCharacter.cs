@@ -108,8 +108,8 @@ namespace Mahjong
 
         void restoreInfo(MahjongRoomCharacter src)
         {
-            // Appends without clearing first, so assigning into a character that already has
-            // groups accumulates them. The group objects are shared, not cloned.
+            // Replaces the current groups with those of src. The group objects are shared, not cloned.
+            handGroups.Clear();
             handGroups.AddRange(src.handGroups);
             handTileCodes = Utils.CopyArray(src.handTileCodes);
             winInfos = Utils.CopyArray(src.winInfos);
