@@ -53,7 +53,7 @@ namespace Common
             int offlineTicks = (int)SysImport.ticksRoundToMilliseconds(System.DateTime.Now.Ticks - receiveTimeTicks);
             base.didReceiveUpdateAllPlayerCountdown(msg, receiveTimeTicks);
             CountdownModel countdown = new CountdownModel() {
-                expireTimeList = new float[msg.Countdowns.Length],
+                expireTimeList = new float[RoomData.PlayerCount],
                 gameType = AppController.GameType,
                 SeatModel = RoomCommDataBase.GetRoomSeatModel()
             };

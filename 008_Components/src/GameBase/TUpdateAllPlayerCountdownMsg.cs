@@ -19,7 +19,7 @@ namespace GameBase
         {
             var model = new Common.CountdownModel
             {
-                expireTimeList = new float[Countdowns.Length],
+                expireTimeList = new float[TOnlineGameInfos.instance().minPlayerCount],
                 tip = tip,
                 gameType = Common.AppController.GameType,
                 SeatModel = RoomCommDataBase.GetRoomSeatModel(),

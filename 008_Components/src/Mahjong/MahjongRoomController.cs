@@ -230,7 +230,7 @@ namespace Mahjong
 
             var model = new Common.CountdownModel
             {
-                expireTimeList = new float[msg.Countdowns.Length],
+                expireTimeList = new float[Data.PlayerCount],
                 peaceMode = !Data.hasDealedCards,
 
                 gameType = Common.AppController.GameType,
