@@ -360,6 +360,7 @@ namespace Mahjong
                         wind: Data.SeatIndex2Wind(commMsg.seatIndex),
                         target: TileData.Make(commMsg.tileCode, MakeMJTileContext)
                         ),
+                isHistory = isInGameHistroy,
             };
             PushToView(model);
         }
