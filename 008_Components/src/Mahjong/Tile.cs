@@ -220,6 +220,16 @@ namespace Mahjong
             SetFace();
         }
 
+        private Mesh _meshInstance = null;
+
+        private void OnDestroy()
+        {
+            if (_meshInstance != null)
+            {
+                Destroy(_meshInstance);
+            }
+        }
+
         /// <summary>
         /// 通过Code显示正面图案
         /// </summary>
@@ -229,6 +239,7 @@ namespace Mahjong
             // Reading MeshFilter.mesh gives this renderer its own mesh instance, so rewriting the
             // UVs changes only this tile.
             var mesh = MeshFilter.mesh;
+            _meshInstance = mesh;
             var uvlist = new List<Vector2>();
             mesh.GetUVs(0, uvlist); // 0是主贴图，对应store standard shader的albedo
 
