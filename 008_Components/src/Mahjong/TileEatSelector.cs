@@ -67,11 +67,12 @@ namespace Mahjong
                 {
                     // The callback uses the original plan codes, without the discarded tile. Each
                     // code maps to the first related tile with that code, or null if none matches.
-                    // Repeated codes map to the same tile.
+                    // Repeated codes map to distinct tiles.
                     var codes = planCodes[index];
+                    var usedTiles = new HashSet<Tile>();
 
                     // 吃碰杠相关的功能，需要剔除弃牌区顶部的牌，因为吃碰杠操作作用于弃牌区顶部的那张牌
-                    var tiles = codes.Select(code => relatedTiles.FirstOrDefault(tile => tile.Code == code));
+                    var tiles = codes.Select(code => relatedTiles.FirstOrDefault(tile => tile.Code == code && usedTiles.Add(tile))).ToList();
                     OnSelected?.Invoke(tiles);
                 });
             }
