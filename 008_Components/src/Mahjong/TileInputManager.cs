@@ -428,11 +428,11 @@ namespace Mahjong
       _isTouchingTileChanged = oldTouchingTile != _touchingTile;
       var handles = InteractingHandles(_touchingTile);
       var isPlayStep = false;
-      // Leave events go to the handlers of the new tile, not the old one, and carry each handler's
+      // Leave events go to the handlers of the old tile and carry each handler's
       // current attached tiles.
       if (_isTouchingTileChanged)
       {
-        ForeachHandler(handles, (h, e) => {
+        ForeachHandler(InteractingHandles(oldTouchingTile), (h, e) => {
           h.handler.OnMouseLeave(oldTouchingTile, h.attachedTiles, _touchingTile, e);
         });
       }
@@ -625,7 +625,7 @@ namespace Mahjong
         }
         else
         {
-          mergedTiles = mergedTiles.Union(h.attachedTiles);
+          mergedTiles = mergedTiles.Union(h.attachedTiles ?? new Tile[0]);
         }
       }
       if (mergedTiles == null)
