@@ -9,10 +9,10 @@ namespace Mahjong
     public static class Utils
     {
         /// <summary>
-        /// Inverse of SeatIdxServer2Client: client 0 maps to server 3, client 1 to server 0, and so
+        /// Inverse of SeatIdxServer2Client: client 0 maps to server 1, client 1 to server 2, and so
         /// on.
         /// </summary>
-        static readonly int[] mapServerSeatIdx = { 3, 0, 1, 2 };
+        static readonly int[] mapServerSeatIdx = { 1, 2, 3, 0 };
         /// <summary>
         /// 创建“无效向量”
         /// </summary>
