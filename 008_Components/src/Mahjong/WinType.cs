@@ -32,9 +32,9 @@ namespace Mahjong
             Group.alpha = 0;
             var region = Components.App.database.UserRegion.Id;
             var dura = MahjongAudioSourceManager.Instance.GetWinTypeVocalDuration(type, region);
-            // The ease is set on the whole sequence, so fade and scale share one InCubic curve
+            // The ease is set on each tween, so fade and scale share one InCubic curve
             // over showAnimDuration.
-            return DOTween.Sequence().Join(Group.DOFade(1, this.showAnimDuration)).Join(transform.DOScale(1, this.showAnimDuration)).SetEase(Ease.InCubic).OnStart(() => {
+            return DOTween.Sequence().Join(Group.DOFade(1, this.showAnimDuration).SetEase(Ease.InCubic)).Join(transform.DOScale(1, this.showAnimDuration).SetEase(Ease.InCubic)).OnStart(() => {
                 gameObject.SetActive(true);
                 MahjongAudioSourceManager.Instance.PlayWinTypeVocal(type, region);
             })
