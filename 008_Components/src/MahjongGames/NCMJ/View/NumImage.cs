@@ -15,9 +15,9 @@ namespace MahjongGames.NCMJ.View
 
         public void SetNum(int num)
         {
-            // Digits fill from the rightmost image. The loop stops at zero, so 0 sets nothing, and
-            // extra digits beyond the image count are dropped.
-            for (int temp = num, i = this.Images.Length - 1; temp != 0 && i >= 0; temp /= 10, i--)
+            // Digits fill from the rightmost image. The loop stops at zero after the first digit, so 0 shows
+            // a single zero, and extra digits beyond the image count are dropped.
+            for (int temp = num, i = this.Images.Length - 1; (temp != 0 || i == this.Images.Length - 1) && i >= 0; temp /= 10, i--)
             {
                 Images[i].sprite = GetImage(temp % 10);
                 Images[i].gameObject.SetActive(true);
