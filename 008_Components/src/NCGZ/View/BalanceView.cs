@@ -147,9 +147,11 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
       row.avatar.SetDecorations(VersusDecorations.None);
       // Seat is cast to an index, so seat values must lie within the avatar camera and avatar
       // lists.
-      _avatarRenderer.Avatars.SetCameraActive(true, (int)seat);
-      // A total above zero plays victory; zero and below play defeat.
-      PlayCharacterAnim(_avatarRenderer.Avatars.Avatars[(int)seat], players[index].gameData.totalScore > 0);
+      if (_avatarRenderer != null) {
+        _avatarRenderer.Avatars.SetCameraActive(true, (int)seat);
+        // A total above zero plays victory; zero and below play defeat.
+        PlayCharacterAnim(_avatarRenderer.Avatars.Avatars[(int)seat], players[index].gameData.totalScore > 0);
+      }
       row.info.UpdateModel(player.info);
       var data = player.gameData;
       var delta = DOTween.Sequence();
@@ -250,7 +252,9 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
 
   private void ResetAvatars() {
     // -1 applies the call to every avatar camera instead of a single seat.
-    _avatarRenderer.Avatars.SetCameraActive(false, -1);
+    if (_avatarRenderer != null) {
+      _avatarRenderer.Avatars.SetCameraActive(false, -1);
+    }
   }
 
   /* balance 2 */
@@ -329,7 +333,9 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
     if (_showTween != null) {
       // The tick sound is stopped explicitly because a killed tween does not run its OnComplete,
       // which is where the sound is normally turned off.
-      PokerAudioManager<NCGZAudioManager>.Instance.ToggleMoneyChangeSfx(_numTickSource, false);
+      if (PokerAudioManager<NCGZAudioManager>.Instance != null) {
+        PokerAudioManager<NCGZAudioManager>.Instance.ToggleMoneyChangeSfx(_numTickSource, false);
+      }
       _showTween.Kill(false);
       _showTween = null;
     }
