@@ -99,7 +99,7 @@ public class OperationBar : ModelingViewInTime<OperationBarModel>
             var remainTime = time - timeCost;
             // Warnings start once remaining time drops below WarnTime and then repeat every 1.5
             // seconds; with WarnTime 5 they fire near 5, 3.5, 2 and 0.5 seconds left.
-            if (nextWarnTime > remainTime )
+            if (nextWarnTime > remainTime && remainTime >= 0)
             {
                 PHZAudioSourceMgr.instance().playClockWarning(GameBase.TSeatType.stHost);
                 nextWarnTime -= 1.5f;
