@@ -50,6 +50,10 @@ namespace PDK
         private GameBase.TSeatType m_LastOutCardSeat;
         private GameObject m_LastHitActivePlayer;
         /// <summary>
+        /// 自己出牌区的原始位置
+        /// </summary>
+        private Vector2? m_CenterOutCardOrigin;
+        /// <summary>
         /// 手牌卡列表管理器缓存
         /// </summary>
         private HandCardManager m_HandCardManager;
@@ -114,6 +118,10 @@ namespace PDK
             foreach(var player in Players)
             {
                 player.gameObject.SetActive(true);
+            }
+            if (m_CenterOutCardOrigin.HasValue)
+            {
+                (this[TSeatType.CENTER].OutCardRoot.transform as RectTransform).anchoredPosition = m_CenterOutCardOrigin.Value;
             }
         }
         /// <summary>
@@ -235,7 +243,12 @@ namespace PDK
             else
             {
                 // 将自己的出牌区向下移动100 单位高度
-                (this[seat].OutCardRoot.transform as RectTransform).anchoredPosition += Vector2.down * 100;
+                RectTransform outRect = this[seat].OutCardRoot.transform as RectTransform;
+                if (!m_CenterOutCardOrigin.HasValue)
+                {
+                    m_CenterOutCardOrigin = outRect.anchoredPosition;
+                }
+                outRect.anchoredPosition = m_CenterOutCardOrigin.Value + Vector2.down * 100;
             }
             this[seat].OutCardRoot.AddRange(this[seat].HandCardRoot.Cards, false);
             this[seat].OutCardRoot.UpdateChildrenTransform(isAnim);
