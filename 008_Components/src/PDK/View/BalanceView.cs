@@ -234,6 +234,11 @@ namespace PDK.View
             // active.
             if (pbAction == PDKBalanceAction.Exit)
             {
+                if (_autoCloseCoroutine != null)
+                {
+                    StopCoroutine(_autoCloseCoroutine);
+                    _autoCloseCoroutine = null;
+                }
                 if (_afterCallback != null)
                 {
                     _afterCallback(pbAction);
