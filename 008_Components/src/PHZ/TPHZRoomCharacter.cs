@@ -11,7 +11,7 @@ namespace PHZ
         public List<ScripCardType.TScripCardNo> m_RemainCards = new List<ScripCardType.TScripCardNo>();
         /// <summary>
         /// When src is another room character, this copies the base fields and then the game fields
-        /// from it. A plain base character gets this object itself as the restore source, so the
+        /// from it. A plain base character gets a copy of this object as the restore source, so the
         /// game fields keep their current values. A null src or src equal to this leaves everything
         /// unchanged.
         /// </summary>
@@ -28,7 +28,9 @@ namespace PHZ
                     }
                     else
                     {
-                        tmpLandlordRoomChr = (TPHZRoomCharacter)deepCopy();
+                        // A copy, since base.assign resets this object (and its cards).
+                        tmpLandlordRoomChr = new TPHZRoomCharacter();
+                        tmpLandlordRoomChr.restoreInfo(this);
                     }
 
                     base.assign(src);
@@ -37,8 +39,7 @@ namespace PHZ
             }
         }
         /// <summary>
-        /// Returns this object itself and makes no copy. assign depends on this to keep its own
-        /// fields.
+        /// Returns this object itself and makes no copy.
         /// </summary>
         public override TCharacterBase deepCopy()
         {
@@ -65,8 +66,9 @@ namespace PHZ
         {
             WinFan = landlordChr.WinFan;
             ChangeMoney = landlordChr.ChangeMoney;
+            List<ScripCardType.TScripCardNo> tmpCards = new List<ScripCardType.TScripCardNo>(landlordChr.m_RemainCards);
             m_RemainCards.Clear();
-            m_RemainCards.AddRange(landlordChr.m_RemainCards);
+            m_RemainCards.AddRange(tmpCards);
         }
 
         
