@@ -61,6 +61,7 @@ namespace PHZ
                 .SetSingleListener(() =>
                 {
                     vNextGame.Show(false);
+                    StopAllCoroutines();
                     WinerPlayer.Close(model.balanceMsg.WinIdx);
                     PaiXingManager.Clear();
                     MingTangManager.Clear();
@@ -79,6 +80,7 @@ namespace PHZ
             btnContinue.onClick.RemoveAllListeners();
             btnContinue.onClick.AddListener(() =>
             {
+                StopAllCoroutines();
                 WinerPlayer.Close(model.balanceMsg.WinIdx);
                 PaiXingManager.Clear();
                 MingTangManager.Clear();
