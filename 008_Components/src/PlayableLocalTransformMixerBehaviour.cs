@@ -68,9 +68,10 @@ public class PlayableLocalTransformMixerBehaviour : PlayableBehaviour
 		m_TrackBinding.localScale = m_AssignedLocalScale;
 
 		m_AssignedLocalEulerAngles = addLocalEulerAngles + m_DefaultLocalEulerAngles * (1f - totalWeight);
-		// Unity may hand localEulerAngles back normalized, which can differ from the value written
-		// here and reset the base on the next frame.
+		// Unity may hand localEulerAngles back normalized, so the value read back is kept for the
+		// comparison on the next frame.
 		m_TrackBinding.localEulerAngles = m_AssignedLocalEulerAngles;
+		m_AssignedLocalEulerAngles = m_TrackBinding.localEulerAngles;
 
 	}
 }
