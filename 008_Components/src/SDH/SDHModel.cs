@@ -94,9 +94,9 @@ namespace SDH
             int rankValue;
             if (!int.TryParse(rankSizeArray[0], out rankValue))
                 throw new InvalidCastException(string.Format("Invalid rank value: {0}", rankSizeArray[0]));
-            int fontSize;
-            // The font size is optional and is checked when present, but the parsed value is not
-            // copied into the result, so it keeps the default of 84.
+            int fontSize = 84;
+            // The font size is optional and is checked when present; when absent it keeps the
+            // default of 84.
             if (rankSizeArray.Length > 1 && !int.TryParse(rankSizeArray[1], out fontSize))
                 throw new InvalidCastException(string.Format("Invalid font size: {0}", rankSizeArray[1]));
 
@@ -107,7 +107,7 @@ namespace SDH
             var color1 = ParseColor(colorStrArray, 0);
             var color2 = ParseColor(colorStrArray, 1);
             var color3 = ParseColor(colorStrArray, 2);
-            return new RankTextStyle { rank = (ScoreRank)rankValue, color1 = color1, color2 = color2, color3 = color3 };
+            return new RankTextStyle { rank = (ScoreRank)rankValue, fontSize = fontSize, color1 = color1, color2 = color2, color3 = color3 };
         }
 
         private static Color ParseColor(string[] colorStrs, int index)
