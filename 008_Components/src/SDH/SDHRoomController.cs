@@ -725,7 +725,9 @@ namespace SDH
             // The win is converted back to a base unit: (won chips + tax) / room multiple. A value
             // within 0.001 of the threshold counts as reaching it, to allow for float rounding.
             // For example, (950 + 50) / 10 = 100.
-            float cash = (RoomData.getPlayerInfoBySeatIdx (serverSeat).m_WonChip + RoomData.serverInfo.m_Tax) / (float)RoomData.serverInfo.m_Multiple;
+            SDHRoomCharacter info = RoomData.getPlayerInfoBySeatIdx (serverSeat);
+            if(info == null) return false;
+            float cash = (info.m_WonChip + RoomData.serverInfo.m_Tax) / (float)RoomData.serverInfo.m_Multiple;
             var threshold = Configs.GetBigWinThreshold(AppController.GameSign);
             return cash >= threshold || Mathf.Abs(cash - threshold) < 0.001f;
         }
