@@ -54,9 +54,11 @@ namespace SDH.View
 		public float Show(bool playAnim) {
 			// A board already shown returns no wait, so repeated Show calls don't replay the in
 			// animation.
-			if(_isShown) {
+			if(_isShown && (_showTween == null || !_showTween.IsActive())) {
 				return 0f;
 			}
+			StopShowTween();
+			_isShown = false;
 			gameObject.SetActive(true);
 			InOutTarget.SetActive(true);
 
