@@ -157,8 +157,8 @@ namespace SDH.View
 
                 _afterCallback = model.afterBalance;
 
-                // The UI camera is turned off while this screen is shown. ToggleHiddenObjects is
-                // not called with true anywhere here.
+                // The UI camera is turned off while this screen is shown. Close turns it back on
+                // with ToggleHiddenObjects(true).
                 ToggleHiddenObjects(false);
 
                 // 四打红额外的文本
@@ -264,6 +264,7 @@ namespace SDH.View
             public void Close(Action afterCallback)
             {
                 DoClose();
+                ToggleHiddenObjects(true);
 
                 // Stopping the auto-close coroutine here prevents a second Close call after a
                 // manual close.
