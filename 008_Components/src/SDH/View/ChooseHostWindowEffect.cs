@@ -47,6 +47,10 @@ namespace SDH.View
                 viewRoot.localScale = Vector3.zero;
                 viewRoot.DOScale(rawScale, showAnimTimeSec).SetEase(showEase);
             }
+            else
+            {
+                viewRoot.localScale = rawScale;
+            }
         }
 
         public void Hide(bool fast)
