@@ -55,7 +55,7 @@ namespace SDH.View
                     dur += popFly.TotalDuration;
                 }
 
-                seq.AppendCallback(() => { SetFinalPosAndSize(img); });
+                seq.AppendCallback(() => { SetFinalPosAndSize(img); img.gameObject.SetActive(true); });
 
                 if (graphicFlash != null)
                 {
