@@ -156,6 +156,10 @@ namespace SREQW.View
             {
                 ShowScorePressedState(displayScore, model.isSelf, model.onAsk);
             }
+            else if (model.isSelf)
+            {
+                ShowScorePressedState(m_ScoreSetting.MaxScore + m_ScoreSetting.Interval, true, model.onAsk);
+            }
 
             PlayViewAnimation(this.m_ViewHideScale, this.m_ViewNormalScale, this.m_ViewToNormalEase, null);
         }
