@@ -178,6 +178,10 @@ public class SceneLoader {
 
     var buildId = GetSceneBuildId(sceneType);
     var sceneConfig = GetSceneConfig(buildId);
+    if(sceneConfig == null) {
+      isLoading = false;
+      return null;
+    }
     // The previous scene is unloaded before the new config becomes current.
     if(NowSceneName != SceneType.Null && NowSceneName != 0) {
       UnloadWithSubScenes(_nowScene, async);
@@ -223,9 +227,9 @@ public class SceneLoader {
     }
 
     if(subScenes != null) {
-      foreach(var scene in subScenes.Select(GetSceneBuildId).Select(GetSceneConfig)) {
-        // Waits for the sub-scenes one after another; a sub-scene without a config makes scene
-        // null here.
+      foreach(var scene in subScenes.Select(GetSceneBuildId).Select(GetSceneConfig).Where(c => c != null)) {
+        // Waits for the sub-scenes one after another; a sub-scene without a config is skipped
+        // here.
         yield return WaitSceneLoading(scene.BuildIndex, null, null);
       }
     }
