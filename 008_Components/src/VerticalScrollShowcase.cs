@@ -39,7 +39,12 @@ public class VerticalScrollShowcase : MonoBehaviour
     public void Refresh()
     {
         UpdateActiveItems();
-        // The current position is kept across refreshes. The first refresh starts at index 0.
+        // The current position is kept across refreshes while it is still in range; otherwise, and on
+        // the first refresh, it starts at index 0.
+        if (_currentIndex >= _activeItems.Length)
+        {
+            _currentIndex = -1;
+        }
         if (_currentIndex < 0)
         {
             _currentIndex = NextIndex;
