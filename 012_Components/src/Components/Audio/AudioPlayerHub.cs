@@ -85,7 +85,7 @@ namespace Components.Audio
                             // resumes the same loop from its start.
                             d.source.Stop();
                         }
-                        else
+                        else if (IsAudioGroupOn(d.groupType))
                         {
                             d.source.Play();
                         }
@@ -106,7 +106,7 @@ namespace Components.Audio
                 // raises onSetAudioSourceOn.
                 if (source.groupType == type && source.IsLooping() && oldOn != isOn)
                 {
-                    if (isOn)
+                    if (CanPlay(type))
                     {
                         source.source.Play();
                     }
