@@ -25,7 +25,9 @@ namespace Components.Prop.View
                 {
                     model.OnClickItem(seed);
                 }, p => _config.CreateProp(seed, p, false).transform, 
-                _levelConfig.GetColorConfig(seed.Appearance.Level, PropAppearanceLevelConfig.LevelConfigType.Store));
+                _levelConfig != null
+                    ? _levelConfig.GetColorConfig(seed.Appearance.Level, PropAppearanceLevelConfig.LevelConfigType.Store)
+                    : default);
             });
         }
 
