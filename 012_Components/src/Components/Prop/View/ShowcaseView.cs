@@ -196,7 +196,7 @@ namespace Components.Prop.View
             {
                 // Views already destroyed elsewhere compare equal to null in Unity and are
                 // skipped.
-                if(v != null) Destroy(v.gameObject);
+                if(v != null) { v.gameObject.SetActive(false); Destroy(v.gameObject); }
             }
             view.Clear();
         }
