@@ -30,7 +30,7 @@ namespace Components.UI.ParticleMask
                 transform.position = new Vector3(rectInWorld.center.x, rectInWorld.center.y, target.position.z) + offset;
 
                 // 将遮罩大小和UI对齐(屏幕坐标和世界坐标的大小是不一致的)
-                transform.localScale = target.rect.size;
+                transform.localScale = rectInWorld.size;
             }
         }
 
