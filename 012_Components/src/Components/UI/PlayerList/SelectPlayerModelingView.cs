@@ -95,8 +95,9 @@ namespace Components.UI.PlayerList
 
         public override Task UpdateView(Model model)
         {
-            // Models are shared across layouts; each view reacts only to its own layout type.
-            if (model.ListLayoutType != listLayoutType)
+            // Models are shared across layouts; each view reacts only to its own layout type,
+            // except for clear-selection, which carries no layout type and applies to every view.
+            if (model.Action != Model.ActionType.ClearSelection && model.ListLayoutType != listLayoutType)
                 return Task.CompletedTask;
 
             if (model.Action == Model.ActionType.Hide)
