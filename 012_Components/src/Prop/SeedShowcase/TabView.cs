@@ -37,12 +37,12 @@ namespace Prop.SeedShowcase
         }
 
         /// <summary>
-        /// The handler is called directly when the state will not change, or when forced, because
-        /// setting isOn to its current value raises no event.
+        /// The handler is called directly when the state will not change, because setting isOn to
+        /// its current value raises no event; otherwise the value-changed event runs it.
         /// </summary>
         public void SetToggle(bool isOn, bool forceExcuteCallback = false)
         {
-            if (toggle.isOn == isOn || forceExcuteCallback)
+            if (toggle.isOn == isOn)
             {
                 OnToggleValueChanged(isOn);
             }
