@@ -131,7 +131,7 @@ namespace Nornerio.Bamboo.Network
             switch (method)
             {
                 case HttpMethod.GET:
-                    // For GET no body is written, but the request stream is still opened in
+                    // For GET no body is written and no request stream is opened in
                     // SendWithTimeout.
                     return await SendWithTimeout(httpWebRequest, null, httpTimeoutOption);
                 case HttpMethod.POST:
@@ -147,7 +147,9 @@ namespace Nornerio.Bamboo.Network
         {
             // Opening the request stream blocks until the connection is made, so it is used to
             // measure the connect timeout.
-            var webstreamTask = httpWebRequest.GetRequestStreamAsync();
+            var webstreamTask = httpWebRequest.Method == "GET"
+                ? Task.FromResult<System.IO.Stream>(null)
+                : httpWebRequest.GetRequestStreamAsync();
             var connectTimeoutMillisecond = (int)httpTimeoutOption.connectTimeout.TotalMilliseconds;
             // After a timeout the pending tasks are not cancelled; the request may still finish in
             // the background.
