@@ -151,7 +151,7 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
             {
                 return Robertluo.Edn.NewEDecimal(d);
             }
-            // Only double is matched; float, int, short and other numeric types fall through to
+            // Only double is matched; float, short and other numeric types fall through to
             // the map branch.
             if (o is double d2)
             {
@@ -161,10 +161,14 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
             {
                 return Robertluo.Edn.NewEBigInt(n);
             }
-            // Only long becomes an EDN integer; an int value is not matched here.
+            // Only long and int become EDN integers.
             if (o is long l)
             {
                 return Robertluo.Edn.NewEInteger(l);
+            }
+            if (o is int i32)
+            {
+                return Robertluo.Edn.NewEInteger(i32);
             }
             if (o is string s)
             {
@@ -219,7 +223,7 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
 
                 foreach (var (updaterTuple, bindInfo) in bindInfos)
                 {
-                    if (value == (int) updaterTuple.GetRawConstantValue())
+                    if (value == Convert.ToInt32(updaterTuple.GetRawConstantValue()))
                     {
                         return BindNameToEKeyword(bindInfo.GetBindName());
                     }
