@@ -157,7 +157,7 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
 
             if (t == typeof(decimal))
             {
-                return (decimal) ((double) jsonData);
+                return (decimal) ToDouble(jsonData);
             }
 
             if (t == typeof(int))
@@ -167,12 +167,12 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
 
             if (t == typeof(double))
             {
-                return (double) jsonData;
+                return ToDouble(jsonData);
             }
 
             if (t == typeof(float))
             {
-                return (float) ((double) jsonData);
+                return (float) ToDouble(jsonData);
             }
 
             if (t == typeof(bool))
@@ -331,6 +331,21 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
             }
 
             return Activator.CreateInstance(type, objs);
+        }
+
+        private static double ToDouble(JsonData jsonData)
+        {
+            if (jsonData.IsInt)
+            {
+                return (int) jsonData;
+            }
+
+            if (jsonData.IsLong)
+            {
+                return (long) jsonData;
+            }
+
+            return (double) jsonData;
         }
 
         private void LogError(Exception exception)
