@@ -219,7 +219,7 @@ namespace Nornerio.Bamboo.Prop.Data
             }
 
             var duration = validTo - validFrom;
-            var tenPercentToTo = (long) (validTo - duration * 0.1);
+            var tenPercentToTo = validFrom == long.MinValue ? validTo : (long) (validTo - duration * 0.1);
             return EpochTime.ToEpochTime(DateTime.UtcNow) > tenPercentToTo + deltaMs;
         }
 
