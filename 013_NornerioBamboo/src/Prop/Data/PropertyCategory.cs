@@ -46,7 +46,7 @@ namespace Nornerio.Bamboo.Prop.Data
         [ExcludeFromCodeCoverage]
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return categoryId == null ? 0 : StringComparer.Ordinal.GetHashCode(categoryId);
         }
 
         [ExcludeFromCodeCoverage]
