@@ -27,7 +27,9 @@ namespace Nornerio.Bamboo.Pull
         private bool IsSimpleType(Type tp)
         {
             // Simple members become a plain keyword; any other type is pulled as a nested map.
-            return tp.IsPrimitive || tp.IsEnum || tp == stringType;
+            return tp.IsPrimitive || tp.IsEnum || tp == stringType
+                || tp == typeof(decimal) || tp == typeof(DateTime) || tp == typeof(Guid)
+                || (Nullable.GetUnderlyingType(tp) is Type inner && IsSimpleType(inner));
         }
 
         private class TypeData
@@ -35,6 +37,7 @@ namespace Nornerio.Bamboo.Pull
             public List<Edn> FieldsInfo = new List<Edn>();
         }
         private readonly Dictionary<Type, TypeData> typeCache = new Dictionary<Type, TypeData>();
+        private readonly Dictionary<Type, TypeData> baseTypeCache = new Dictionary<Type, TypeData>();
 
 
         private class BindInfoCache
@@ -80,12 +83,13 @@ namespace Nornerio.Bamboo.Pull
                 return builder();
             }
 
-            if (!typeCache.TryGetValue(type, out var typeData))
+            var cache = containBaseType ? baseTypeCache : typeCache;
+            if (!cache.TryGetValue(type, out var typeData))
             {
                 typeData = new TypeData();
                 // The entry is cached before its fields are filled in, so a type that points back
                 // to itself gets the partly built list, which keeps the recursion from looping.
-                typeCache.Add(type, typeData);
+                cache.Add(type, typeData);
 
                 IEnumerable<(Type bindType, string bindName, string memberName)> allfields = bindCache.Get(type);
 
