@@ -253,6 +253,7 @@ public class ChildrenOfHundredTest : AFunction {
     }
     public override object invoke(){
         object result;
+        Var.pushThreadBindings(RT.map());
         try {
             try {
                 IFn list = (IFn) ListVar.getRawRoot();
