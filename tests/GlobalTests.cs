@@ -93,6 +93,26 @@ public class GlobalTests
     }
 
     [Fact]
+    public void AFadeInStartedDuringAFadeOutLeavesItsTargetShown()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("panel", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        var effect = go.AddComponent<FadeInOutEffect>();
+        effect.FadeIn();
+        EngineLoop.RunFrames(120);
+
+        // The fade-out is still running when the panel is asked back: the fade-in wins.
+        effect.FadeOut();
+        EngineLoop.RunFrames(2);
+        effect.FadeIn();
+        EngineLoop.RunFrames(120);
+
+        Assert.True(go.activeSelf);
+        Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
     public async Task ServerListLinksAreHeldUntilLoginAndOnlyTheNewestWaitingOneOpens()
     {
         var topics = new PubSub();
