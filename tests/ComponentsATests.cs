@@ -50,6 +50,32 @@ public class ComponentsATests
     }
 
     [Fact]
+    public void CardManagerAnswersNullForAnAreaTypeItHasNoSlotFor()
+    {
+        var hand = new GameObject("hand").AddComponent<CardArea>();
+        var hands = new CardAreaArray(1);
+        hands[0] = hand;
+        var manager = new GameObject("cards").AddComponent<CardManager>();
+        SetField(manager, "areas", new[] { null, null, hands });
+
+        Assert.Same(hand, manager.GetCardArea(CardAreaType.Hand));
+        Assert.Null(manager.GetCardArea(CardAreaType.Out, 1));
+    }
+
+    [Fact]
+    public void AWaitingShownTwiceRunsItsCancelActionOnceOnABackgroundClick()
+    {
+        int cancelled = 0;
+
+        Components.CancellableWaiting.CreateInstance("wait", 1f, () => cancelled++);
+        Components.CancellableWaiting.CreateInstance("still waiting", 1f, () => cancelled++);
+        EngineLoop.RunFrames(120);
+        Object.FindObjectOfType<Components.CancellableWaiting>().backgroundBtn.onClick.Invoke();
+
+        Assert.Equal(1, cancelled);
+    }
+
+    [Fact]
     public void LinearLayoutCentresTheFirstRowAndWrapsAtMaxNumInRow()
     {
         var layout = new GameObject("layout").AddComponent<LinearLayout>();
