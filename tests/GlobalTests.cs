@@ -113,6 +113,22 @@ public class GlobalTests
     }
 
     [Fact]
+    public void AFadeInOutShowsItsTargetThenHidesItAgain()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("tip", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        var effect = go.AddComponent<FadeInOutEffect>();
+        effect.FadeInOut(1f);
+        EngineLoop.RunFrames(60);
+        Assert.True(go.activeSelf);
+        Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+
+        EngineLoop.RunFrames(90);
+        Assert.False(go.activeSelf);
+    }
+
+    [Fact]
     public async Task ServerListLinksAreHeldUntilLoginAndOnlyTheNewestWaitingOneOpens()
     {
         var topics = new PubSub();
