@@ -139,4 +139,38 @@ public class MatchThreeTests
             Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
         }
     }
+
+    [Fact]
+    public void ClosingTheMatchThreeGameWithNoJumpOpenedGoesBackToTheLobby()
+    {
+        EngineLoop.Reset();
+        Debug.WriteToConsole = false;
+        StartTests.RunTheStartOnce();
+        try
+        {
+            // As the app starts: no hyperlink jump opened (a game link that an earlier test opened is let go).
+            typeof(Components.HyperlinkOpeners.GameHyperlinkOpener).GetProperty("CurrentJumpGameEvent")
+                .SetValue(Components.App.GameHyperlinkOpener, null);
+            Player.Scenes.Install();
+            _ = Common.AppController.Instance;   // it tells the scene loader when a scene is loaded
+            Components.App.GameLoader.EnterLocalGame(SceneType.XiaoXiaoLe);
+            for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "XiaoXiaoLe"; i++) EngineLoop.RunFrames(1);
+            EngineLoop.RunFrames(3);
+            Assert.Equal("XiaoXiaoLe", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Null(Components.App.GameHyperlinkOpener.CurrentJumpGameEvent);   // no hyperlink jump was opened
+
+            // The player closes the game from its home page.
+            var closed = Components.App.viewModelPubsub.Publish(new Components.MatchThreeHome.View.ClickCloseGameEvent());
+            for (int i = 0; i < 300 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Home"; i++) EngineLoop.RunFrames(1);
+
+            Assert.Null(closed.Exception);
+            Assert.Equal("Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            EngineLoop.Reset();
+            typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Debug.unityLogger.logEnabled = true;   // AppController.Awake turns it off
+        }
+    }
 }
