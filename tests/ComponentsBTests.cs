@@ -204,4 +204,30 @@ public class ComponentsBTests
         var (done, _) = Await(ResetPasswordComm.ResetPasswordByPhone("ann", "p1", "v2", "secret"));
         Assert.True(done.isSucc);
     }
+
+    [Fact]
+    public void APortraitHiddenWhileItIsStillFadingInFadesOut()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("portrait");
+        go.SetActive(false);
+        var portrait = go.AddComponent<Components.Portrait.Portrait>();
+        var animator = go.AddComponent<Animator>();
+        var display = new GameObject("display");
+        display.SetActive(false);   // only its target is read and written here
+        typeof(Components.Portrait.Portrait).GetField("animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(portrait, animator);
+        portrait.display = display.AddComponent<Components.UI.UI3DRenderer>();
+
+        portrait.Show(null, GameBase.TSeatType.stSelf, 0, null);
+        EngineLoop.RunFrames(5);   // the 0.3 s fade-in is still running
+        Assert.True(animator.GetBool("IsShown"));
+
+        portrait.Hide();
+        EngineLoop.RunSeconds(1);
+
+        Assert.False(animator.GetBool("IsShown"));
+        EngineLoop.Reset();
+    }
+
 }
