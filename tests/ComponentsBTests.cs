@@ -230,4 +230,46 @@ public class ComponentsBTests
         EngineLoop.Reset();
     }
 
+    [Fact]
+    public void ADownloadOfAFileTheServerDoesNotHaveEndsFailed()
+    {
+        EngineLoop.Reset();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add($"http://127.0.0.1:{port}/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                var bytes = Encoding.UTF8.GetBytes("not found");
+                ctx.Response.StatusCode = 404;
+                ctx.Response.ContentLength64 = bytes.Length;
+                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        var path = Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N") + ".zip");
+
+        try
+        {
+            var downloader = new Components.Network.Http.HttpDownloader();
+            bool? finished = null;
+            var id = downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
+            for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+
+            Assert.False(finished);
+            Assert.False(File.Exists(path));
+            Assert.Equal(Components.Network.DownloadStatusType.Fail, downloader.GetDownloadStatus(id).status);
+        }
+        finally
+        {
+            foreach (var temp in Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + ".*")) File.Delete(temp);
+        }
+    }
 }
