@@ -44,6 +44,16 @@ public class GlobalTests
         Assert.Equal(new[] { false, false, true }, items.Select(i => i.isUseFailedProp));
     }
 
+    // A buy answered with a body that is not JSON (a gateway's error page) reads as a failed buy.
+    [Fact]
+    public void ABuyAnswerThatIsNotJsonReadsAsAnError()
+    {
+        var resp = Components.Prop.Comm.RespWithError<Property>.SafeParse("<html>502 Bad Gateway</html>");
+
+        Assert.True(resp.HasError);
+        Assert.NotNull(resp.ErrorMsg);
+    }
+
     [Fact]
     public void PropStorePagesSeedsByTheirTypesAndGathersTheUnpagedOnesUnderOther()
     {
