@@ -162,6 +162,24 @@ public class ComponentsBTests
         Assert.Equal(1, idle);
     }
 
+    // A quick-queue layer hidden once its machines were gone: a machine put back in it shows the layer again, with
+    // the machine's height between the paddings.
+    [Fact]
+    public void AMachineAddedToAHiddenQuickQueueLayerShowsTheLayerAgain()
+    {
+        EngineLoop.Reset();
+        var layer = new GameObject("layer", typeof(RectTransform)).AddComponent<Components.Queue.QuickQueueLayer>();
+        layer.padding = new RectOffset(0, 0, 10, 10);
+        layer.gameObject.SetActive(false);
+        var machine = new GameObject("machine", typeof(RectTransform)).AddComponent<Components.Queue.QueueMachineView>();
+
+        layer.AddMachine(machine);
+        layer.SetLayoutDirty(true);
+
+        Assert.True(layer.gameObject.activeSelf);
+        Assert.Equal(10 + ((RectTransform) machine.transform).rect.height + 10, layer.contentHeight);
+    }
+
     [Fact]
     public void ResetPasswordGoesToTheAccountServerOnThisMachineAndAnErrorMessageRefusesIt()
     {
