@@ -58,4 +58,30 @@ public class GlobalServerEventTests
             if (!registered) parsers.Remove(typeof(IServerEvent));
         }
     }
+
+    [Fact]
+    public void ABroadcastWithoutShowSettingsStillReachesTheBanner()
+    {
+        var parsers = (System.Collections.IDictionary) typeof(Nornerio.Bamboo.Parsers.JsonParser.Parser)
+            .GetField("customParsers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(JsonSmartParser.Parser);
+        var registered = parsers.Contains(typeof(IServerEvent));
+        if (!registered) JsonSmartParser.RegisterCustomParser<IServerEvent>(ServerEventParser.ParseJson);
+        var pub = new PubSub();
+        var banner = new BroadcastBanner();
+        pub.Subscribe(banner);
+        var controller = new ServerEventController(null, null, new SeqQueue(pub));
+        try
+        {
+            ((UniRx.ISubject<string>) ServerEventCommNew.EventsJsonString).OnNext(
+                "{\"event/type\":\"broadcast\",\"event/message\":\"maintenance tonight\"}");
+
+            Assert.Equal("maintenance tonight", Assert.Single(banner.Shown).message);
+        }
+        finally
+        {
+            controller.Dispose();
+            if (!registered) parsers.Remove(typeof(IServerEvent));
+        }
+    }
 }
