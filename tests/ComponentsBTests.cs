@@ -290,4 +290,17 @@ public class ComponentsBTests
             foreach (var temp in Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + ".*")) File.Delete(temp);
         }
     }
+
+    [Fact]
+    public void APlaylistReportsTheLengthOfItsGroupsEachCountedOnce()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("playlist", typeof(RectTransform));
+        var list = go.AddComponent<Components.UIAnimation.UIAnimationPlaylist>();
+        list._animations.Add(new Components.UIAnimation.UIScaleAnimation { duration = 1f, appendToPrevious = true, isDeserialized = true });
+        list._animations.Add(new Components.UIAnimation.UIAnimationInterval { duration = 0.5f, isDeserialized = true });
+        list._animations.Add(new Components.UIAnimation.UIScaleAnimation { duration = 0.25f, isDeserialized = true });   // joined: inside the interval
+
+        Assert.Equal(1.5f, list.Play().duration, 3);
+    }
 }
