@@ -91,6 +91,33 @@ public class GameBaseTests
         Assert.Equal(new[] { 0, 1 }, receiver.Seats);
     }
 
+    [Fact]
+    public void ChannelBlockedBeforeItsFirstMessageIsRegisteredHoldsThatMessage()
+    {
+        var dispatch = new DispatchMessage();
+        var handled = new List<string>();
+        dispatch.RetainBlockCount(DispatchMessage.TChannel.ch1);
+        dispatch.registerMsgProc("<sg_Test>", (data, ticks) => handled.Add(data[1]), DispatchMessage.TChannel.ch1);
+        dispatch.pushMessage(new List<string> { "<sg_Test>", "a" }, 1);
+
+        Assert.False(dispatch.dispatchMessage(false, out _));
+        dispatch.ReleaseBlockCount(DispatchMessage.TChannel.ch1);
+        Assert.True(dispatch.dispatchMessage(false, out _));
+        Assert.Equal(new[] { "a" }, handled);
+    }
+
+    [Fact]
+    public void HallDataCopyKeepsTheServerAndLogin()
+    {
+        var hall = new HallCommDataBase();
+        var server = new TGameServerBase { m_MoneyType = TMoneyType.mtSand };
+        hall.initWithEntranceDataBase(TLoginInfo.BuildWithPwdMD5("alice", null), server);
+
+        var copy = hall.deepCopy();
+        Assert.Equal(TMoneyType.mtSand, copy.curMoneyType);
+        Assert.Equal("alice", copy.getSelfName());
+    }
+
     class FakeNetIO : INetIOBase
     {
         public string Host;
