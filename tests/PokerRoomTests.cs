@@ -66,6 +66,30 @@ public class PokerRoomTests
     }
 
     [Fact]
+    public void DdzDaoFanOfAllThreeSeatsIsKept()
+    {
+        // Seat 1 doubles against the dealer (seat 0), then seat 2 follows: every seat gets a slot.
+        var got = RoomCommFeed.Receive(new DDZ.DDZRoomComm(), 0,
+            new[] { "<sg_DaoFan>", "r", "1", "1", "1", "2", "0", "2" },
+            new[] { "<sg_DaoFan>", "r", "2", "2", "2", "2", "0", "4" });
+
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.DDZ);
+        var data = new DDZ.DDZRoomData { m_SeatIdx = 0 };
+        var room = new DDZ.DDZRoomController();
+        room.initCommData(data);
+        room.pushToView = v => { };
+        room.PushToComm = m => { };
+        room.didReceiveDaoFan(Assert.IsType<DDZ.Comm.Resp.DaoFan>(got[0]), 0);
+        room.didReceiveDaoFan(Assert.IsType<DDZ.Comm.Resp.DaoFan>(got[1]), 0);
+
+        var model = data.DaoFanModel;
+        Assert.Equal(4, model.FindInfo(data.SeatIndexToSeatType(0)).multiplier);
+        Assert.Equal(DDZ.DaoFanType.Dao, model.FindInfo(data.SeatIndexToSeatType(1)).type);
+        Assert.Equal(DDZ.DaoFanType.Gen, model.FindInfo(data.SeatIndexToSeatType(2)).type);
+    }
+
+    [Fact]
     public void SdhBidThenTrumpSetTheRoundAndLetTheDealerBury()
     {
         var data = new SDH.SDHRoomData();
