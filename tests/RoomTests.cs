@@ -77,6 +77,22 @@ public class RoomTests
     }
 
     [Fact]
+    public void TableCountDownWarnsOnceWhenItEntersTheWarningTime()
+    {
+        var go = new GameObject("table countdown");
+        var countDown = go.AddComponent<CountDownBase>();
+        countDown.CountDownText = go.AddComponent<Text>();
+        countDown.WarningSec = 1;
+        var events = new List<CountDownBase.EventType>();
+        countDown.OnCountDownEvent.AddListener(events.Add);
+
+        countDown.StartCountDown(2f);
+        EngineLoop.RunSeconds(3f);
+
+        Assert.Equal(new[] { CountDownBase.EventType.Warning, CountDownBase.EventType.End }, events);
+    }
+
+    [Fact]
     public void GameBubbleShowsTheSeatsTextAfterItsCallbackAndHidesAfterItsDuration()
     {
         // Two seat panels, each holding its bubble at "bubble".
