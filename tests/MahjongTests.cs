@@ -302,4 +302,15 @@ public class MahjongTests
         Assert.True(payer.isPao && !payer.isWinner);
         Assert.Equal((-8, -800L), (payer.baseScore, payer.WonChip));
     }
+
+    [Fact]
+    public void MahjongCountdownOfTheSeatToActGoesInThatSeatsSlot()
+    {
+        // Only seat 1 has a countdown; seen from seat 0 of four it sits on the left (slot 3).
+        var (room, pushed) = CsmjRoomAfter(new[] { "<sg_CountDown>", "r", "1", "1", "5000", "0" });
+
+        var countdown = pushed.OfType<Common.CountdownModel>().Single();
+        Assert.Equal(4, countdown.expireTimeList.Length);
+        Assert.Equal((GameBase.TSeatType)3, countdown.GetActiveSeatAndTime().seat);
+    }
 }
