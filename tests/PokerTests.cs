@@ -201,4 +201,14 @@ public class PokerTests
         Assert.False(data.IsEmpty);
         Assert.True(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty).IsEmpty);
     }
+
+    [Fact]
+    public void SdhRankTextStyleReadsBackItsFontSize()
+    {
+        var style = new RankTextStyle { rank = ScoreRank.Player, fontSize = 60 };
+
+        var back = RankTextStyle.Deserialize(style.Serialize());
+
+        Assert.Equal((ScoreRank.Player, 60), (back.rank, back.fontSize));
+    }
 }
