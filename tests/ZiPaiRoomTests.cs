@@ -122,4 +122,16 @@ public class ZiPaiRoomTests
         // a row by view seat, each with its server seat's chips: the own seat, then seat 2, then seat 1
         Assert.Equal(new[] { 0L, -300L, 300L }, balance.playerBalanceSecondModels.Select(r => r.playerInfoChangesModel.moneyChange));
     }
+
+    [Fact]
+    public void PhzCharacterKeepsItsCardsWhenGivenPlainUserInfo()
+    {
+        var chr = new TPHZRoomCharacter();
+        chr.addCards(new[] { TScripCardNo.scXiao_1, TScripCardNo.scDa_2 });
+
+        chr.assign(new GameBase.TCharacterBase { m_Name = "bob" });
+
+        Assert.Equal("bob", chr.m_Name);
+        Assert.Equal(new[] { TScripCardNo.scXiao_1, TScripCardNo.scDa_2 }, chr.m_RemainCards);
+    }
 }
