@@ -134,4 +134,34 @@ public class ZiPaiRoomTests
         Assert.Equal("bob", chr.m_Name);
         Assert.Equal(new[] { TScripCardNo.scXiao_1, TScripCardNo.scDa_2 }, chr.m_RemainCards);
     }
+
+    [Fact]
+    public void PhzCountdownOfTheSeatToActGoesInThatSeatsSlot()
+    {
+        var infos = GameBase.TOnlineGameInfos.instance();
+        var oldSign = infos.gameSign;
+        StartTests.RunTheStartOnce();
+        Configs.syncOnlineGameInfos(Common.GameSigns.PHZ);   // a table of three
+        try
+        {
+            var ctrl = new Common.ZiPaiRoomController();
+            var views = new List<object>();
+            ctrl.pushToView = vm => views.Add(vm.modelData);
+            ctrl.initCommData(new PHZRoomCommData { m_SeatIdx = 0 });
+
+            // Only seat 1 has a countdown; seen from seat 0 of three it sits in slot 2.
+            ctrl.didReceiveUpdateAllPlayerCountdown(new GameBase.TUpdateAllPlayerCountdownMsg
+            {
+                Countdowns = new[] { new GameBase.TUpdatePlayerCountdownMsg { SeatIndex = 1, CountdownTimeMs = 5000 } }
+            }, System.DateTime.Now.Ticks);
+
+            var countdown = views.OfType<Common.CountdownModel>().Single();
+            Assert.Equal(3, countdown.expireTimeList.Length);
+            Assert.Equal((GameBase.TSeatType)2, countdown.GetActiveSeatAndTime().seat);
+        }
+        finally
+        {
+            Configs.syncOnlineGameInfos(oldSign);
+        }
+    }
 }
