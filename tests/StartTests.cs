@@ -125,6 +125,24 @@ public class StartTests
         Assert.True(Components.App.openerHub.UnregisterOpener(new Components.HyperlinkOpeners.UrlLinkOpener()));
     }
 
+    [Fact]
+    public void ALoadOfASceneWithoutAConfigLeavesTheLoaderFreeForTheNextLoad()
+    {
+        var instance = typeof(SceneLoader).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic);
+        Player.Scenes.Install();
+        instance.SetValue(null, null);
+        try
+        {
+            // No scene config holds PlayerScene: nothing is loaded, and the loader is not left loading.
+            Assert.Null(SceneLoader.Instance.Load(SceneType.PlayerScene));
+            Assert.False(SceneLoader.Instance.IsLoading);
+        }
+        finally
+        {
+            instance.SetValue(null, null);
+        }
+    }
+
     /// <summary>A view on the view-model PubSub: keeps the models of type T that reach it.</summary>
     sealed class View<T> : ISubscriber<T>
     {
