@@ -48,6 +48,28 @@ public class AppTests
         Assert.True(player.IsAudioGroupOn(AudioGroupType.BGM));
     }
 
+    [Fact]
+    public void AudioHubKeepsASwitchedOffGroupsLoopSilentThroughMuteAndUnmute()
+    {
+        var player = new AudioPlayerHub();
+        var source = new GameObject("bgm").AddComponent<AudioSource>();
+        player.Register(AudioSourceType.BGM, source, AudioGroupType.BGM);
+        player.PlayLoop(AudioClip.Create("music", 44100, 1, 44100, false), AudioSourceType.BGM);
+        Assert.True(source.isPlaying);
+
+        player.SetAudioGroupOn(AudioGroupType.BGM, false);
+        player.IsMuteAll = true;
+        player.IsMuteAll = false;
+        Assert.False(source.isPlaying);
+
+        // Switching the group on while all is muted starts nothing; unmuting does.
+        player.IsMuteAll = true;
+        player.SetAudioGroupOn(AudioGroupType.BGM, true);
+        Assert.False(source.isPlaying);
+        player.IsMuteAll = false;
+        Assert.True(source.isPlaying);
+    }
+
     [Theory]
     [InlineData(TrustMode.TrustCache, 0)]
     [InlineData(TrustMode.IgnoreCache, 1)]
