@@ -33,6 +33,12 @@ public class NornerioBambooTests
         [CommField("user/tags")] public HashSet<string> tags;
     }
 
+    public class Measure
+    {
+        [CommField("measure/count")] public int count;
+        [CommField("measure/ratio")] public double ratio;
+    }
+
     public class Point
     {
         public int x;
@@ -104,6 +110,24 @@ public class NornerioBambooTests
         Assert.False(parser.TryParse("{:user/name \"ann\"", out Profile _));
         Assert.Throws<FormatException>(() => parser.Parse<Profile>("{:a}"));
         Assert.False(parser.TryParse("[1 2]", out Profile _));
+    }
+
+    [Fact]
+    public void JsonParser_ReadsAWholeNumberIntoADoubleField()
+    {
+        var m = new JsonParser().Parse<Measure>("{\"measure/count\":2,\"measure/ratio\":3}");
+        Assert.Equal(3.0, m.ratio);
+        Assert.Equal(2, m.count);
+    }
+
+    [Fact]
+    public void EdnParser_WritesAnIntMemberAsANumber()
+    {
+        var parser = new EdnParser();
+        Assert.True(parser.TryObjectToEdn(new Measure {count = 7, ratio = 0.5}, out var edn));
+        var back = parser.Parse<Measure>(edn.ToString());
+        Assert.Equal(7, back.count);
+        Assert.Equal(0.5, back.ratio);
     }
 
     [Fact]
