@@ -115,6 +115,23 @@ public class DatascriptTests
     }
 
     [Fact]
+    public void CompiledTestOfAnEntityWithoutChildrenKeepsTheCallersThreadBindings()
+    {
+        var probe = RT.var("datascript.test.entity", "probe");
+        var lookup = new CoreFn("e", a => RT.map(K("name"), "leaf"));
+        Var.pushThreadBindings(RT.map(probe, "outer"));
+        try
+        {
+            Assert.Equal(true, new ChildrenOfHundredTest(lookup).invoke());
+            Assert.Equal("outer", Var.getThreadBindings().valAt(probe));
+        }
+        finally
+        {
+            Var.popThreadBindings();
+        }
+    }
+
+    [Fact]
     public void ListenTestRunsNothingWhileTheTestVarIsUndefined()
     {
         long tests = Count("test");
