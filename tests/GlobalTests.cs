@@ -228,6 +228,29 @@ public class GlobalTests
         }
     }
 
+    // The showcase's tab paging turns every tab off as a page move starts and the focused one on again as it ends.
+    [Fact]
+    public void AShowcaseTabTurnedOnAgainAfterAPageMoveRunsItsClickActionOnce()
+    {
+        var tab = new GameObject("tab").AddComponent<Prop.SeedShowcase.TabView>();
+        var toggle = tab.gameObject.AddComponent<UnityEngine.UI.Toggle>();
+        void Set(string field, object value) => typeof(Prop.SeedShowcase.TabView)
+            .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, value);
+        Set("toggle", toggle);
+        Set("textName", new GameObject("name").AddComponent<UnityEngine.UI.Text>());
+        Set("fxPrefab", new GameObject("fx"));
+        Set("fxParent", new GameObject("fxParent"));
+        toggle.isOn = true;
+        int clicks = 0;
+        tab.UpdateView("tab", () => clicks++, true);
+
+        tab.SetToggle(false, true);
+        tab.SetToggle(true, true);
+
+        Assert.Equal(1, clicks);
+        Assert.True(toggle.isOn);
+    }
+
     // In the lobby's prop package, a prop's panel and its reward's click: a table top is previewable (the global scene
     // loads the preview's config), so the preview's model goes to its view.
     [Fact]
