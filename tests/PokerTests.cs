@@ -177,6 +177,23 @@ public class PokerTests
     }
 
     [Fact]
+    public void SdhChooseHostWindowShownAtOnceInAReplayHasItsAuthoredScale()
+    {
+        var root = new UnityEngine.GameObject("window").transform;
+        root.localScale = new UnityEngine.Vector3(2, 2, 2);
+        var holder = new UnityEngine.GameObject("effects");
+        holder.SetActive(false);
+        var effects = holder.AddComponent<SDH.View.ChooseHostWindowEffect>();
+        typeof(SDH.View.ChooseHostWindowEffect).GetField("viewRoot", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(effects, root);
+        holder.SetActive(true);   // Awake keeps the authored scale and collapses the window
+
+        effects.Show(true);
+        Assert.True(root.gameObject.activeSelf);
+        Assert.Equal(new UnityEngine.Vector3(2, 2, 2), root.localScale);
+    }
+
+    [Fact]
     public void NcgzGameDataTakesARoundsScoresThenTheSettlement()
     {
         var data = new NCGZ.PlayerGameData { grade = NCGZ.WinGrade.Invalid };
