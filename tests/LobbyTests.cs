@@ -406,4 +406,68 @@ public class LobbyTests
             Debug.unityLogger.logEnabled = true;   // the app controller made on the way turns it off
         }
     }
+
+    [Fact]
+    public void MoneyChangeAnimationsThatOverlapBothFinish()
+    {
+        var view = new GameObject("moneyAnim").AddComponent<MoneyChangeAnimView>();
+        view.prefFlyAnim = new GameObject("heart");
+        view.prefSrc = new GameObject("src").transform;
+        int done = 0;
+        MoneyChangeAnimModel Model() => new MoneyChangeAnimModel
+        {
+            changes = new[] { new MoneyChangeModel.Change { index = 0, delta = 5 } }, onComplete = () => done++
+        };
+
+        view.UpdateModel(Model());
+        EngineLoop.RunSeconds(0.5f);
+        view.UpdateModel(Model());   // the second starts while the first still flies (1 s each)
+        EngineLoop.RunSeconds(0.7f);
+        Assert.Equal(1, done);
+        Assert.True(view.gameObject.activeSelf);   // the first to end leaves the view to the second
+        EngineLoop.RunSeconds(0.7f);
+        Assert.Equal(2, done);
+        Assert.False(view.gameObject.activeSelf);
+        Assert.Equal(0, view.prefSrc.childCount);   // no heart left
+    }
+
+    [Fact]
+    public void AStoredLongReadsBackAfterTheArchiveIsLoadedAgain()
+    {
+        var user = "archive-reader";
+        Common.PlayerArchiveHelper.instance().SetGlobalValue(user, "NotPopupShareDate", 20261213L);
+        // a new start reads the file, where the number fits an int
+        typeof(Common.PlayerArchiveHelper).GetField("g_PlayerArchiveMgr", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Assert.Equal(20261213L, Common.PlayerArchiveHelper.instance().GetGlobalValue<long>(user, "NotPopupShareDate", 0));
+    }
+
+    [Fact]
+    public void AUsersSharesTodayAreCountedAndKeptForTheNextStart()
+    {
+#pragma warning disable CS0618   // the old archive the home controller still keeps the share count in
+        Common.PlayerArchiveMgr.Rebuild().UpdateShareStats("Ann");
+        Common.PlayerArchiveMgr.instance().UpdateShareStats("Ann");
+        Assert.Equal(2, Common.PlayerArchiveMgr.instance().GetShareStats("Ann").GetTimes());
+        // a new start reads the file
+        typeof(Common.PlayerArchiveMgr).GetField("g_PlayerArchiveMgr", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Assert.Equal(2, Common.PlayerArchiveMgr.instance().GetShareStats("Ann").GetTimes());
+        Common.PlayerArchiveMgr.Rebuild();
+#pragma warning restore CS0618
+    }
+
+    [Fact]
+    public void TheHallsPanelsAreLaidOutOneAfterAnother()
+    {
+        var hall = new GameObject("hall").AddComponent<Common.HallScrollablePanel>();
+        hall.ScrollingStops = Enumerable.Range(0, 3).Select(i =>
+        {
+            var stop = new GameObject("stop" + i, typeof(RectTransform)).GetComponent<RectTransform>();
+            stop.SetParent(hall.transform, false);
+            stop.sizeDelta = new Vector2(800, 600);
+            return (Transform)stop;
+        }).ToArray();
+        EngineLoop.RunFrames(2);   // Start lays them out
+
+        Assert.Equal(new[] { 0f, 800f, 1600f }, hall.ScrollingStops.Select(s => ((RectTransform)s).anchoredPosition.x));
+    }
 }
