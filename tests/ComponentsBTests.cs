@@ -162,6 +162,24 @@ public class ComponentsBTests
         Assert.Equal(1, idle);
     }
 
+    // A quick-queue layer hidden once its machines were gone: a machine put back in it shows the layer again, with
+    // the machine's height between the paddings.
+    [Fact]
+    public void AMachineAddedToAHiddenQuickQueueLayerShowsTheLayerAgain()
+    {
+        EngineLoop.Reset();
+        var layer = new GameObject("layer", typeof(RectTransform)).AddComponent<Components.Queue.QuickQueueLayer>();
+        layer.padding = new RectOffset(0, 0, 10, 10);
+        layer.gameObject.SetActive(false);
+        var machine = new GameObject("machine", typeof(RectTransform)).AddComponent<Components.Queue.QueueMachineView>();
+
+        layer.AddMachine(machine);
+        layer.SetLayoutDirty(true);
+
+        Assert.True(layer.gameObject.activeSelf);
+        Assert.Equal(10 + ((RectTransform) machine.transform).rect.height + 10, layer.contentHeight);
+    }
+
     [Fact]
     public void ResetPasswordGoesToTheAccountServerOnThisMachineAndAnErrorMessageRefusesIt()
     {
@@ -203,5 +221,86 @@ public class ComponentsBTests
         answer = "{}";
         var (done, _) = Await(ResetPasswordComm.ResetPasswordByPhone("ann", "p1", "v2", "secret"));
         Assert.True(done.isSucc);
+    }
+
+    [Fact]
+    public void APortraitHiddenWhileItIsStillFadingInFadesOut()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("portrait");
+        go.SetActive(false);
+        var portrait = go.AddComponent<Components.Portrait.Portrait>();
+        var animator = go.AddComponent<Animator>();
+        var display = new GameObject("display");
+        display.SetActive(false);   // only its target is read and written here
+        typeof(Components.Portrait.Portrait).GetField("animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(portrait, animator);
+        portrait.display = display.AddComponent<Components.UI.UI3DRenderer>();
+
+        portrait.Show(null, GameBase.TSeatType.stSelf, 0, null);
+        EngineLoop.RunFrames(5);   // the 0.3 s fade-in is still running
+        Assert.True(animator.GetBool("IsShown"));
+
+        portrait.Hide();
+        EngineLoop.RunSeconds(1);
+
+        Assert.False(animator.GetBool("IsShown"));
+        EngineLoop.Reset();
+    }
+
+    [Fact]
+    public void ADownloadOfAFileTheServerDoesNotHaveEndsFailed()
+    {
+        EngineLoop.Reset();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add($"http://127.0.0.1:{port}/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                var bytes = Encoding.UTF8.GetBytes("not found");
+                ctx.Response.StatusCode = 404;
+                ctx.Response.ContentLength64 = bytes.Length;
+                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        var path = Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N") + ".zip");
+
+        try
+        {
+            var downloader = new Components.Network.Http.HttpDownloader();
+            bool? finished = null;
+            var id = downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
+            for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+
+            Assert.False(finished);
+            Assert.False(File.Exists(path));
+            Assert.Equal(Components.Network.DownloadStatusType.Fail, downloader.GetDownloadStatus(id).status);
+        }
+        finally
+        {
+            foreach (var temp in Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + ".*")) File.Delete(temp);
+        }
+    }
+
+    [Fact]
+    public void APlaylistReportsTheLengthOfItsGroupsEachCountedOnce()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("playlist", typeof(RectTransform));
+        var list = go.AddComponent<Components.UIAnimation.UIAnimationPlaylist>();
+        list._animations.Add(new Components.UIAnimation.UIScaleAnimation { duration = 1f, appendToPrevious = true, isDeserialized = true });
+        list._animations.Add(new Components.UIAnimation.UIAnimationInterval { duration = 0.5f, isDeserialized = true });
+        list._animations.Add(new Components.UIAnimation.UIScaleAnimation { duration = 0.25f, isDeserialized = true });   // joined: inside the interval
+
+        Assert.Equal(1.5f, list.Play().duration, 3);
     }
 }

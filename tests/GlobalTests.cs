@@ -44,6 +44,16 @@ public class GlobalTests
         Assert.Equal(new[] { false, false, true }, items.Select(i => i.isUseFailedProp));
     }
 
+    // A buy answered with a body that is not JSON (a gateway's error page) reads as a failed buy.
+    [Fact]
+    public void ABuyAnswerThatIsNotJsonReadsAsAnError()
+    {
+        var resp = Components.Prop.Comm.RespWithError<Property>.SafeParse("<html>502 Bad Gateway</html>");
+
+        Assert.True(resp.HasError);
+        Assert.NotNull(resp.ErrorMsg);
+    }
+
     [Fact]
     public void PropStorePagesSeedsByTheirTypesAndGathersTheUnpagedOnesUnderOther()
     {
@@ -90,6 +100,42 @@ public class GlobalTests
         EngineLoop.RunFrames(120);
         Assert.Equal(new Vector2(100, 20), rect.anchoredPosition);
         Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void AFadeInStartedDuringAFadeOutLeavesItsTargetShown()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("panel", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        var effect = go.AddComponent<FadeInOutEffect>();
+        effect.FadeIn();
+        EngineLoop.RunFrames(120);
+
+        // The fade-out is still running when the panel is asked back: the fade-in wins.
+        effect.FadeOut();
+        EngineLoop.RunFrames(2);
+        effect.FadeIn();
+        EngineLoop.RunFrames(120);
+
+        Assert.True(go.activeSelf);
+        Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void AFadeInOutShowsItsTargetThenHidesItAgain()
+    {
+        EngineLoop.Reset();
+        var go = new GameObject("tip", typeof(RectTransform));
+        go.AddComponent<CanvasGroup>();
+        var effect = go.AddComponent<FadeInOutEffect>();
+        effect.FadeInOut(1f);
+        EngineLoop.RunFrames(60);
+        Assert.True(go.activeSelf);
+        Assert.Equal(1f, go.GetComponent<CanvasGroup>().alpha);
+
+        EngineLoop.RunFrames(90);
+        Assert.False(go.activeSelf);
     }
 
     [Fact]
@@ -180,6 +226,29 @@ public class GlobalTests
             yield return typeof(Components.Prop.View.PropPanel.Model);
             yield return typeof(Components.RewardPreview.RewardPreviewView.Model);
         }
+    }
+
+    // The showcase's tab paging turns every tab off as a page move starts and the focused one on again as it ends.
+    [Fact]
+    public void AShowcaseTabTurnedOnAgainAfterAPageMoveRunsItsClickActionOnce()
+    {
+        var tab = new GameObject("tab").AddComponent<Prop.SeedShowcase.TabView>();
+        var toggle = tab.gameObject.AddComponent<UnityEngine.UI.Toggle>();
+        void Set(string field, object value) => typeof(Prop.SeedShowcase.TabView)
+            .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, value);
+        Set("toggle", toggle);
+        Set("textName", new GameObject("name").AddComponent<UnityEngine.UI.Text>());
+        Set("fxPrefab", new GameObject("fx"));
+        Set("fxParent", new GameObject("fxParent"));
+        toggle.isOn = true;
+        int clicks = 0;
+        tab.UpdateView("tab", () => clicks++, true);
+
+        tab.SetToggle(false, true);
+        tab.SetToggle(true, true);
+
+        Assert.Equal(1, clicks);
+        Assert.True(toggle.isOn);
     }
 
     // In the lobby's prop package, a prop's panel and its reward's click: a table top is previewable (the global scene

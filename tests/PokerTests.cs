@@ -177,6 +177,23 @@ public class PokerTests
     }
 
     [Fact]
+    public void SdhChooseHostWindowShownAtOnceInAReplayHasItsAuthoredScale()
+    {
+        var root = new UnityEngine.GameObject("window").transform;
+        root.localScale = new UnityEngine.Vector3(2, 2, 2);
+        var holder = new UnityEngine.GameObject("effects");
+        holder.SetActive(false);
+        var effects = holder.AddComponent<SDH.View.ChooseHostWindowEffect>();
+        typeof(SDH.View.ChooseHostWindowEffect).GetField("viewRoot", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(effects, root);
+        holder.SetActive(true);   // Awake keeps the authored scale and collapses the window
+
+        effects.Show(true);
+        Assert.True(root.gameObject.activeSelf);
+        Assert.Equal(new UnityEngine.Vector3(2, 2, 2), root.localScale);
+    }
+
+    [Fact]
     public void NcgzGameDataTakesARoundsScoresThenTheSettlement()
     {
         var data = new NCGZ.PlayerGameData { grade = NCGZ.WinGrade.Invalid };
@@ -200,5 +217,15 @@ public class PokerTests
         Assert.Equal(0, data.changes.gotScore);
         Assert.False(data.IsEmpty);
         Assert.True(new NCGZ.PlayerGameData(NCGZ.PlayerGameData.Empty).IsEmpty);
+    }
+
+    [Fact]
+    public void SdhRankTextStyleReadsBackItsFontSize()
+    {
+        var style = new RankTextStyle { rank = ScoreRank.Player, fontSize = 60 };
+
+        var back = RankTextStyle.Deserialize(style.Serialize());
+
+        Assert.Equal((ScoreRank.Player, 60), (back.rank, back.fontSize));
     }
 }
