@@ -1,5 +1,5 @@
 // Tests for 008_Components/src/Components folders Model..WorldInput, 012_Components and
-// 007_ComponentsGameMatchThreeView (issue 11).
+// 007_ComponentsGameMatchThreeView.
 using System;
 using System.Collections;
 using System.Collections.Generic;

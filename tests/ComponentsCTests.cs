@@ -1,6 +1,6 @@
-// Tests for issue 11's jobs not covered by ComponentsBTests: notification, Apple Pay, startup parameters,
+// Tests for the components' jobs not covered by ComponentsBTests: notification, Apple Pay, startup parameters,
 // register, server event, share, time limit, user guide (world input: StartTests, in the lobby); the update's install
-// prompt (issue 21).
+// prompt.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
-// Tests for 008_Components/src/Components folders Activity..Login and the Components root files (issue 10):
+// Tests for 008_Components/src/Components folders Activity..Login and the Components root files:
 // login through the data center, the data base updater, honor levels; the login box with its register and third-party
-// login (issue 21).
+// login.
 using System;
 using System.Collections.Generic;
 using System.IO;

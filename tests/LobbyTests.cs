@@ -1,5 +1,5 @@
-// Tests for issue 14's lobby and loose files (scene loader, toast, home config, game records, the 2D lobby launcher,
-// the MITEDEX room) and issue 9's Common.GameModel models and Configs.
+// Tests for the lobby and loose files (scene loader, toast, home config, game records, the 2D lobby launcher,
+// the MITEDEX room) and the Common.GameModel models and Configs.
 using System;
 using System.Collections.Generic;
 using System.IO;

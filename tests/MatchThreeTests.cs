@@ -1,5 +1,4 @@
-// Tests for the match-three view layer (007_ComponentsGameMatchThreeView) over its model, and the match-three scene
-// (issue 20).
+// Tests for the match-three view layer (007_ComponentsGameMatchThreeView) over its model, and the match-three scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -35,11 +35,11 @@ static class TestDataFolder
     }
 }
 
-// The start (issue 3): the player builds MainScene and runs frames; the start-up path runs through App.Init to the
+// The start: the player builds MainScene and runs frames; the start-up path runs through App.Init to the
 // load of the server scene. The game switches Unity's log off on the way (AppController.Awake), so the player's own
 // record is read: the scenes it loaded and what its loading screen showed.
-// Issue 19: the lobby, the global scene and each game's room run from the start, on the player's scene table.
-// Issue 28: the lobby hears a room's load before it unloads; its event stream, toasts and avatar camera.
+// The lobby, the global scene and each game's room run from the start, on the player's scene table.
+// The lobby hears a room's load before it unloads; its event stream, toasts and avatar camera.
 public class StartTests
 {
     static List<string> s_Built, s_Printed;
@@ -434,7 +434,7 @@ public class StartTests
             Assert.Equal(typeof(Common.RoomControllerAdapter<,,>), room.GetType().GetGenericTypeDefinition());
             // Init ran to its end and ViewLoadFinish let its views have what it queued.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteredRoom);
-            // The lobby's controller heard the room's load announced before the lobby unloaded (issue 28).
+            // The lobby's controller heard the room's load announced before the lobby unloaded.
             Assert.Contains(entered.Got, m => m.status == Home2.HomePlayerEnterRoomView.Model.Status.EnteringRoom);
             // The room signed in to the game's server and, once started, asked for a seat.
             string[] seen;
@@ -456,7 +456,7 @@ public class StartTests
         public IEnumerable<Type> GetSupportTopics() { yield return typeof(object); }
     }
 
-    // Issue 25: the rooms' rounds run on the managers of the player's room scenes (the game's audio manager, PDK's
+    // The rooms' rounds run on the managers of the player's room scenes (the game's audio manager, PDK's
     // RoomCoord, the mahjong tile managers): each round the server deals (seat 0 is the player's) runs to its balance,
     // whose next game queues again and the server deals a second round. The test clicks as the balance views do.
     [Fact]
