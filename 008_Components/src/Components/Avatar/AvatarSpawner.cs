@@ -369,27 +369,6 @@ namespace Components.Avatar
             }
         }
 
-        /// <summary>
-        /// Places rawVecs at startIndex and zeroes everything else. It writes into result and
-        /// returns that same array.
-        /// </summary>
-        private Vector3[] GetBlendDeltaVectors(Vector3[] rawVecs, int startIndex, ref Vector3[] result)
-        {
-            int rawVertCount = rawVecs.Length;
-            for (int i = 0; i < result.Length; i++)
-            {
-                if (i < startIndex || i >= startIndex + rawVertCount)
-                {
-                    result[i] = Vector3.zero;
-                }
-                else
-                {
-                    result[i] = rawVecs[i - startIndex];
-                }
-            }
-            return result;
-        }
-
     // Info structure
     class BlendShapeInfo
     {

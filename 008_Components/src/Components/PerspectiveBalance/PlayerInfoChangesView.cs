@@ -25,8 +25,6 @@ namespace Components.PerspectiveBalance
         [SerializeField] private PlayerPanelView playerInfo;
         [SerializeField] private BalanceNumTextColorSwitcher colorSwitcher;
 
-        private Tween moneyChangeTween;
-        
         private Sequence moneyChangeSequence;
 
         /// <summary>

@@ -256,8 +256,6 @@ namespace Components.Prop.View
         private void ClampCurrentIdx()
         {
             var minIdx = 0;
-            int cycleCount = model.datas.Length / itemShowCount;
-            int modCount = model.datas.Length % itemShowCount;
             // With 7 data items, 3 per page and 2 pads, there are 9 slots and maxIdx is 9 − 3 = 6;
             // with 6 items maxIdx is 3.
             var maxIdx = Math.Max(0, moveCount);
