@@ -116,21 +116,21 @@ namespace NCGZ
         /// </summary>
         protected static TCardNo[] UnsetIntersect(TCardNo[] dataA, TUCardNo[] dataB)
         {
-            var list = new List<TCardNo>(dataA);
-            var list2 = new List<TUCardNo>(dataB);
+            var keptCards = new List<TCardNo>(dataA);
+            var availablePoints = new List<TUCardNo>(dataB);
             foreach (var cardNo in dataA)
             {
                 var item = CardsCommon.no2uno(cardNo);
-                if (list2.Contains(item))
+                if (availablePoints.Contains(item))
                 {
-                    list2.Remove(item);
+                    availablePoints.Remove(item);
                     continue;
                 }
 
-                list.Remove(cardNo);
+                keptCards.Remove(cardNo);
             }
 
-            return list.ToArray();
+            return keptCards.ToArray();
         }
 
         public static Advisor GetTimidAdvisor(TCardNo[] hand, CardPointBundle[] valid)
@@ -146,33 +146,33 @@ namespace NCGZ
             var allOut = cardPointBundles.Length != 0;
             return delegate (TCardNo[] pickedCards, TCardNo movedCard)
             {
-                TCardNo[] array = null;
+                TCardNo[] suggested = null;
                 if (IsEmpty(pickedCards))
                 {
                     if (allOut)
                     {
-                        array = hand;
+                        suggested = hand;
                     }
                     else if (valid.Length == 1)
                     {
                         // With nothing picked and exactly one valid bundle, that bundle is
-                        // suggested. Otherwise array stays null and the result is empty.
-                        array = UnsetIntersect(hand, valid[0].cards);
+                        // suggested. Otherwise suggested stays null and the result is empty.
+                        suggested = UnsetIntersect(hand, valid[0].cards);
                     }
 
-                    if (array != null)
+                    if (suggested != null)
                     {
-                        array = UnsetExcept(array, pickedCards);
+                        suggested = UnsetExcept(suggested, pickedCards);
                     }
 
-                    return new AdvisorResult(array);
+                    return new AdvisorResult(suggested);
                 }
 
                 if (!IsEmpty(valid))
                 {
-                    TUCardNo[] array2 = null;
+                    TUCardNo[] longestBundle = null;
                     var point = CardsCommon.no2uno(movedCard);
-                    var cardPointBundles2 = Array.FindAll(valid, delegate (CardPointBundle v)
+                    var bundlesWithPoint = Array.FindAll(valid, delegate (CardPointBundle v)
                     {
                         return Array.FindIndex(v.cards, delegate (TUCardNo p)
                         {
@@ -182,26 +182,26 @@ namespace NCGZ
 
                     // Of the valid bundles that contain the moved card's point, the longest is
                     // used. Ties keep the earlier one.
-                    if (cardPointBundles2.Length != 0)
+                    if (bundlesWithPoint.Length != 0)
                     {
-                        array2 = cardPointBundles2[0].cards;
-                        for (var i = 1; i < cardPointBundles2.Length; i++)
+                        longestBundle = bundlesWithPoint[0].cards;
+                        for (var i = 1; i < bundlesWithPoint.Length; i++)
                         {
-                            if (cardPointBundles2[i].cards.Length > array2.Length)
+                            if (bundlesWithPoint[i].cards.Length > longestBundle.Length)
                             {
-                                array2 = cardPointBundles2[i].cards;
+                                longestBundle = bundlesWithPoint[i].cards;
                             }
                         }
                     }
 
-                    if (array2 != null)
+                    if (longestBundle != null)
                     {
-                        var array3 = UnsetIntersect(pickedCards, array2);
-                        var toUnset = Array.ConvertAll(array3, CardsCommon.no2uno);
-                        var array4 = UnsetExcept(array2, toUnset);
+                        var pickedInBundle = UnsetIntersect(pickedCards, longestBundle);
+                        var toUnset = Array.ConvertAll(pickedInBundle, CardsCommon.no2uno);
+                        var pointsStillNeeded = UnsetExcept(longestBundle, toUnset);
                         // Suggests the hand cards that finish the chosen bundle and keeps only the
                         // picked cards that fit it.
-                        return new AdvisorResult(UnsetIntersect(UnsetExcept(hand, pickedCards), array4), UnsetExcept(pickedCards, array3));
+                        return new AdvisorResult(UnsetIntersect(UnsetExcept(hand, pickedCards), pointsStillNeeded), UnsetExcept(pickedCards, pickedInBundle));
                     }
                 }
 
@@ -217,17 +217,17 @@ namespace NCGZ
             // empty because valid[0] is read.
             Array.Sort(valid, delegate (CardPointBundle a, CardPointBundle b)
             {
-                var num = a.cards.Length - b.cards.Length;
-                if (num == 0 && a.cards.Length > 0)
+                var order = a.cards.Length - b.cards.Length;
+                if (order == 0 && a.cards.Length > 0)
                 {
-                    num = (int)a.cards[0] - (int)b.cards[0];
+                    order = (int)a.cards[0] - (int)b.cards[0];
                 }
 
-                return num;
+                return order;
             });
 
-            var array = valid[0].cards;
-            var minCards = UnsetIntersect(hand, array);
+            var smallestBundle = valid[0].cards;
+            var minCards = UnsetIntersect(hand, smallestBundle);
             return delegate (TCardNo[] upCards, TCardNo movedCard)
             {
                 if (IsEmpty(upCards))
