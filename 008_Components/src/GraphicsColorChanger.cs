@@ -229,16 +229,16 @@ public class GraphicsColorChanger : MonoBehaviour
 		{
 			if (!(tableComponent == null))
 			{
-				Graphic component = tableComponent.GetComponent<Graphic>();
-				if (component != null)
+				Graphic graphic = tableComponent.GetComponent<Graphic>();
+				if (graphic != null)
 				{
-					_managedGraphics.Add(new ColorComponentWrapper(component));
+					_managedGraphics.Add(new ColorComponentWrapper(graphic));
 					continue;
 				}
-				Renderer component2 = tableComponent.GetComponent<Renderer>();
-				if (component2 != null)
+				Renderer tableRenderer = tableComponent.GetComponent<Renderer>();
+				if (tableRenderer != null)
 				{
-					_managedGraphics.Add(new ColorComponentWrapper(component2));
+					_managedGraphics.Add(new ColorComponentWrapper(tableRenderer));
 				}
 			}
 		}
