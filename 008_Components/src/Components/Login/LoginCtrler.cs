@@ -140,42 +140,42 @@ namespace Components.Login
 			{
 				// SyncUserToken may wrap the real failure, so the inner exception is classified
 				// when there is one.
-				Exception ex2 = ex.InnerException ?? ex;
-				msg = ex2.Message;
+				Exception cause = ex.InnerException ?? ex;
+				msg = cause.Message;
 				loginResult = TLoginResult.lrUnknownError;
-				AuthFailedException ex3 = ex2 as AuthFailedException;
-				if (ex3 != null)
+				AuthFailedException authFailure = cause as AuthFailedException;
+				if (authFailure != null)
 				{
 					// Every AuthFailedException counts as a failure, so the method returns false
 					// and no data sync runs.
 					loginResult = TLoginResult.lrNetError;
-					if (ex3.Error == ErrorReason.InvalidCredential)
+					if (authFailure.Error == ErrorReason.InvalidCredential)
 					{
 						msg = "用户名或密码错误，请重试！";
 						// Only a rejected credential clears the stored password, so a later
 						// auto-login does not keep retrying the same bad MD5.
 						this.CleanErrorLocalPassword(loginInfo.userName, loginInfo.PasswordMD5);
 					}
-					else if (ex3.Error == ErrorReason.NotProvidedCredential)
+					else if (authFailure.Error == ErrorReason.NotProvidedCredential)
 					{
 						msg = "用户名或密码为空，请检查输入！";
 					}
-					else if (ex3.Error == ErrorReason.LockedUser)
+					else if (authFailure.Error == ErrorReason.LockedUser)
 					{
 						msg = "多次登录失败，账号已被临时禁止登录！";
 					}
 					else
 					{
-						msg = string.Format("登录认证失败（{0}），请稍后再试！", ex3.ResponseCode);
+						msg = string.Format("登录认证失败（{0}），请稍后再试！", authFailure.ResponseCode);
 					}
 				}
 				else
 				{
-					NetworkException ex4 = ex2 as NetworkException;
-					if (ex4 != null)
+					NetworkException networkFailure = cause as NetworkException;
+					if (networkFailure != null)
 					{
 						loginResult = TLoginResult.lrNetError;
-						if (ex4.Error == NetworkError.Timeout)
+						if (networkFailure.Error == NetworkError.Timeout)
 						{
 							loginResult = TLoginResult.lrTimeOut;
 							msg = "连接服务器超时，请检查网络状况！";
@@ -187,16 +187,16 @@ namespace Components.Login
 					}
 					else
 					{
-						System.Net.Sockets.SocketException ex5 = ex2 as System.Net.Sockets.SocketException;
-						if (ex5 == null)
+						System.Net.Sockets.SocketException socketFailure = cause as System.Net.Sockets.SocketException;
+						if (socketFailure == null)
 						{
 							msg = "未知错误，请联系客服！";
-							TextLog.writeLine(TLogType.ltException, "登录异常！Exception：" + ex2.ToString());
+							TextLog.writeLine(TLogType.ltException, "登录异常！Exception：" + cause.ToString());
 						}
 						else
 						{
 							loginResult = TLoginResult.lrNetError;
-							msg = this.SocketErrorToDisplayString(ex5.SocketErrorCode) + "，请检查网络状况；如果确认本地网络正常，请联系客服！";
+							msg = this.SocketErrorToDisplayString(socketFailure.SocketErrorCode) + "，请检查网络状况；如果确认本地网络正常，请联系客服！";
 						}
 					}
 				}
