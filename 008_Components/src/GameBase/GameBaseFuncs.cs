@@ -8,13 +8,13 @@ namespace GameBase
     {
         public static string strListToString(List<string> strList, int startIdx, string separator)
         {
-            int num = strList.Count;
+            int count = strList.Count;
             StringBuilder sb = new StringBuilder();
             bool SeparatorNotEmpty = (separator != null) && (separator != "");
-            for (int i = startIdx; i<num; ++i)
+            for (int i = startIdx; i<count; ++i)
             {
                 sb.Append(strList[i]);
-                if (i < num - 1 && SeparatorNotEmpty)
+                if (i < count - 1 && SeparatorNotEmpty)
                     sb.Append(separator);
             }
             return sb.ToString();

@@ -167,9 +167,9 @@ namespace GameBase
         protected void didReceiveGameHistory(List<string> strList, long receivedTimeTicks) {
             // The first field compares to "Start" ignoring case; any other value means the history
             // has ended.
-            bool flag = SysImport.strIsEqualIgnoreCase(strList[1], "Start");
+            bool isInHistory = SysImport.strIsEqualIgnoreCase(strList[1], "Start");
             if (m_receiverQueue != null) {
-                m_receiverQueue.PushMsg(new TGameHistoryMsg() { IsInHistory = flag });
+                m_receiverQueue.PushMsg(new TGameHistoryMsg() { IsInHistory = isInHistory });
             }
         }
 

@@ -117,12 +117,12 @@ namespace Home
             HttpResponse resp = HttpRequestUtil.YieldRequest(req);
             yield return resp;
 
-            HomeConfig obj = null;
+            HomeConfig config = null;
             if (resp.ResponseCode == 200)
             {
                 try
                 {
-                    obj = JsonMapper.ToObject<HomeConfig>(resp.Text);
+                    config = JsonMapper.ToObject<HomeConfig>(resp.Text);
                 }
                 catch(Exception e)
                 {
@@ -132,12 +132,12 @@ namespace Home
 
             // A non-200 reply, a parse error, or JSON that parses to null all fall back to the
             // defaults. The callback is therefore always called, with a config that is never null.
-            if (obj == null)
+            if (config == null)
             {
-                obj = HomeConfig.CreateDefault();
+                config = HomeConfig.CreateDefault();
             }
 
-            callback(obj);
+            callback(config);
         }
     }
 }

@@ -225,11 +225,11 @@ namespace MITEDEX
         {
             MITEDEXAudioSourceManager.Instance.PlayBirdResultSfx();
             m_FanNumRectTrans.gameObject.SetActive(true);
-            var num = CountFans();
-            m_FanNumText.text = "+" + num + "番";
+            var fanCount = CountFans();
+            m_FanNumText.text = "+" + fanCount + "番";
             m_FanNumRectTrans.DOLocalMoveY(m_FanTargetPosY, m_FanMoveTime);
             // Only 1 to 6 and 12 have an effect object; any other count only logs an error.
-            switch (num)
+            switch (fanCount)
             {
                 case 1:
                     m_FanEfxObjArray[0].SetActive(true);
@@ -247,7 +247,7 @@ namespace MITEDEX
                     m_FanEfxObjArray[3].SetActive(true);
                     break;
                 default:
-                    PrettyLog.Error("错误：扎鸟无此种番数" + num);
+                    PrettyLog.Error("错误：扎鸟无此种番数" + fanCount);
                     break;
             }
         }

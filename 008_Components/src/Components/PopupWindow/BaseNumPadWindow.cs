@@ -195,8 +195,8 @@ namespace Components.PopupWindow
                 var c = Input.inputString[0];
                 if (c >= '0' && c <= '9')
                 {
-                    int num = int.Parse(c.ToString());
-                    OnNumButtonClick(num);
+                    int digit = int.Parse(c.ToString());
+                    OnNumButtonClick(digit);
                 }
             }
         }

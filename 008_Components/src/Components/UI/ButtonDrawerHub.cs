@@ -21,8 +21,8 @@ namespace Components.UI
             {
                 // Extra tab names beyond the drawers are ignored, and drawers beyond the list keep
                 // their current text.
-                int num = Mathf.Min(value.Length, drawers.Length);
-                for(int i = 0; i < num; i++)
+                int count = Mathf.Min(value.Length, drawers.Length);
+                for(int i = 0; i < count; i++)
                 {
                     drawers[i].buttonTab = value[i];
                 }
@@ -32,8 +32,8 @@ namespace Components.UI
         {
             set
             {
-                int num = Mathf.Min(value.Length, drawers.Length);
-                for(int i = 0; i < num; i++)
+                int count = Mathf.Min(value.Length, drawers.Length);
+                for(int i = 0; i < count; i++)
                 {
                     drawers[i].buttons = value[i];
                 }
@@ -43,8 +43,8 @@ namespace Components.UI
         {
             set
             {
-                int num = Mathf.Min(value.Length, drawers.Length);
-                for (int i = 0; i < num; i++)
+                int count = Mathf.Min(value.Length, drawers.Length);
+                for (int i = 0; i < count; i++)
                 {
                     drawers[i].pressTips = value[i];
                 }

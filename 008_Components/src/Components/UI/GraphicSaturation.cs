@@ -47,10 +47,10 @@ namespace Components.UI
                 return;
 
             _oldMats = new Material[graphics.Length];
-            int num = 0;
+            int index = 0;
             foreach (var graphic in graphics)
             {
-                _oldMats[num++] = graphic.material;
+                _oldMats[index++] = graphic.material;
                 graphic.material = sharedMaterial;
             }
         }
@@ -62,8 +62,8 @@ namespace Components.UI
             if (graphics != null && graphics.Length > 0)
             {
                 // Min guards against the array having shrunk since the materials were swapped.
-                int num = Mathf.Min(_oldMats.Length, graphics.Length);
-                for (int i = 0; i < num; i++)
+                int count = Mathf.Min(_oldMats.Length, graphics.Length);
+                for (int i = 0; i < count; i++)
                 {
                     graphics[i].material = _oldMats[i];
                 }

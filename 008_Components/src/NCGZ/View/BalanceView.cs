@@ -209,8 +209,8 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
     row.jokerPool.DestroyChildren();
     var spriteSize = _smallCardCreator.GetSpriteSize().x;
     // At least two joker slots are always drawn; slots beyond jokerCount are greyed out.
-    var num = Mathf.Max(2, data.jokerCount);
-    for (int i = 0; i < num; i++) {
+    var slotCount = Mathf.Max(2, data.jokerCount);
+    for (int i = 0; i < slotCount; i++) {
       var card = (ChinesePokerAI.TCardNo)(i % 2 == 0 ? ChinesePokerAI.TCardNo.Joker1 : ChinesePokerAI.TCardNo.Joker2);
       var rectTransform = _smallCardCreator.CreateSprite(card, row.jokerPool).transform as RectTransform;
       rectTransform.sizeDelta = _smallCardCreator.GetSpriteSize();

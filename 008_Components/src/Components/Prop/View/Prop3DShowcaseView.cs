@@ -426,14 +426,14 @@ namespace Components.Prop.View
         {
             if (isOverUI) return false;
             if (!hitted) return false;
-            var obj = hit.collider.transform;
-            var item = obj.GetComponentInParent<Prop3DShowcaseItem>();
+            var hitTransform = hit.collider.transform;
+            var item = hitTransform.GetComponentInParent<Prop3DShowcaseItem>();
             if (item != null)
             {
                 OnSelectPropItem(item);
                 return true;
             }
-            var tab = obj.GetComponentInParent<PropTypeTab>();
+            var tab = hitTransform.GetComponentInParent<PropTypeTab>();
             if (tab != null)
             {
                 OnSelectTypeTab(tab);

@@ -139,11 +139,11 @@ namespace ZiPaiGames.Common.AI
                 int i = temp[j];
                 // Maps a card to its twin in the other size (e.g. 4↔14), pairing two of one with a
                 // single twin.
-                int num = i > 10 ? i - 10 : i + 10;
-                if (countCards[num] == 1)
+                int twin = i > 10 ? i - 10 : i + 10;
+                if (countCards[twin] == 1)
                 {
-                    result.Add(new[] {(TScripCardNo) i, (TScripCardNo) i, (TScripCardNo) num});
-                    countCards[num]--;
+                    result.Add(new[] {(TScripCardNo) i, (TScripCardNo) i, (TScripCardNo) twin});
+                    countCards[twin]--;
                     countCards[i] -= 2;
                     temp.RemoveAt(j);
                 }
