@@ -172,11 +172,11 @@ namespace Common
         /// </summary>
         public void ReceiveDealCardLastInHand(TDealCardLastInHand msg, long receiveTimeTicks)
         {
-            var msg3 = GameData.DealCardLast;
+            var dealCardLast = GameData.DealCardLast;
             GameData.DealCardLast.Clear();
-            var viewIdx = ServerSeatIdxToViewIdx(msg3.SeatIndex);
+            var viewIdx = ServerSeatIdxToViewIdx(dealCardLast.SeatIndex);
             viewIdxLastSeizeCard = (int) viewIdx;
-            PushToView(new CardCmds(CardAreaType.Out, 3, CardInfoFormater.Format(msg3.CardNo), CardAction.DealFast, CardAreaType.Hand, (int) viewIdx, isInGameHistroy));
+            PushToView(new CardCmds(CardAreaType.Out, 3, CardInfoFormater.Format(dealCardLast.CardNo), CardAction.DealFast, CardAreaType.Hand, (int) viewIdx, isInGameHistroy));
             PushToView(new CardDragModel(CardAreaType.Hand, 0, true));
         }
 

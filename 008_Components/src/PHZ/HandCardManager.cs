@@ -125,9 +125,9 @@ namespace PHZ
             // handler that was just added above.
             if (targetCardList.CardCount > 2 && CardHelper.IsListContentAllEqual(targetCardList))
             {
-                foreach (var card1 in targetCardList.Cards)
+                foreach (var columnCard in targetCardList.Cards)
                 {
-                    card1.Tap -= OnCardClick;
+                    columnCard.Tap -= OnCardClick;
                 }
             }
             targetCardList.UpdateChildrenTransform(isAnim);

@@ -460,8 +460,8 @@ namespace SDH
         	// bids from an earlier round.
         	RoomData.ResetPlayerAskedScoresIfNecessary();
             PlayerScore[] scores = RoomData.GetAskedScores();
-            SDH.View.ScoreView.Model msg1 = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.SelfAsk, askedScores = scores, maxScore = maxScore, mustAsk = mustAsk, onAsk = reqAskScore, isHistory = isInGameHistroy }, null);
-            PushMsgToSendQueue(msg1);
+            SDH.View.ScoreView.Model scoreViewMsg = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.SelfAsk, askedScores = scores, maxScore = maxScore, mustAsk = mustAsk, onAsk = reqAskScore, isHistory = isInGameHistroy }, null);
+            PushMsgToSendQueue(scoreViewMsg);
             bool isFirstAsk = RoomData.IsNotAskedYet();
             PushMsgToSendQueue(new SREQW.View.AskScore3DView.Model() { isTempHide = false, isSelf = true, isFirstAsk = isFirstAsk, mustAsk = mustAsk, maxScore = maxScore,
                                                                        onAsk = reqAskScore, isHistory = isInGameHistroy});
@@ -475,8 +475,8 @@ namespace SDH
             RoomData.UpdatePlayerAskedScores(seatIndex, score);
             PlayerScore[] scores = RoomData.GetAskedScores();
             PushMsgToSendQueue(new SREQW.View.AskScore3DView.Model() { isTempHide = true, isFirstAsk = RoomData.IsNotAskedYet(), isSelf = false, askedScore = score });
-            SDH.View.ScoreView.Model msg1 = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.OtherAsk, askedScores = scores, isHistory = isInGameHistroy }, null);
-            PushMsgToSendQueue(msg1);
+            SDH.View.ScoreView.Model scoreViewMsg = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.OtherAsk, askedScores = scores, isHistory = isInGameHistroy }, null);
+            PushMsgToSendQueue(scoreViewMsg);
             if (RoomData.IsNotAskedYet() && AppController.GameSign.Equals ("3DEQW")) {
                 PushMsgToSendQueue (new SDH.View.GameStageTipsView.Model (SDHGamePhase.AskingScore));
             }
@@ -490,8 +490,8 @@ namespace SDH
             OnClickTrashTalk (new TrashTalk ());
             // The score display is reset to 0 at rank DealerWin3, the same start values
             // didReceiveGameStarted sets in RoomData.
-            SDH.View.ScoreView.Model msg1 = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.AskComplete, finalScore = new PlayerScore () {score = score, voice = RoomData.GetVoiceInfo (RoomData.m_MakerSeatIdx) }, multiplier = multiplier, isHistory = isInGameHistroy}, new SDH.View.ScoreView.GotScoreModel() { score = 0, rank = ScoreRank.DealerWin3, isRankChanged = false, isHistory = isInGameHistroy});
-            PushMsgToSendQueue(msg1);
+            SDH.View.ScoreView.Model scoreViewMsg = new SDH.View.ScoreView.Model(new SDH.View.ScoreView.AskScoreModel() { phase = SDH.View.ScoreView.AskScoreModel.Phase.AskComplete, finalScore = new PlayerScore () {score = score, voice = RoomData.GetVoiceInfo (RoomData.m_MakerSeatIdx) }, multiplier = multiplier, isHistory = isInGameHistroy}, new SDH.View.ScoreView.GotScoreModel() { score = 0, rank = ScoreRank.DealerWin3, isRankChanged = false, isHistory = isInGameHistroy});
+            PushMsgToSendQueue(scoreViewMsg);
             PushMsgToSendQueue(new SDH.View.AskedScoreView.Model(){reset = true});
             PushMsgToSendQueue(new SREQW.View.AskScore3DView.Model() { isReset = true });
             PushMsgToSendQueue(new SDH.View.AskScoreView.Model() { visible = true, score = new PlayerScore () {score = score, voice = RoomData.GetVoiceInfo (RoomData.m_MakerSeatIdx) }, multiple = multiplier, isHistory = isInGameHistroy});
@@ -615,8 +615,8 @@ namespace SDH
                 isEarlyGameOver = rank == ScoreRank.PlayerWin3 && !RoomData.IsDigged;
             }
             if(isEarlyGameOver) this.ResetCountdown();
-            SDH.View.ScoreView.Model msg1 = new SDH.View.ScoreView.Model(null, new SDH.View.ScoreView.GotScoreModel() { score = score, rank = rank, isRankChanged = isRankChanged, isHistory = isInGameHistroy, isEarlyGameOver = isEarlyGameOver});
-            PushMsgToSendQueue(msg1);
+            SDH.View.ScoreView.Model scoreViewMsg = new SDH.View.ScoreView.Model(null, new SDH.View.ScoreView.GotScoreModel() { score = score, rank = rank, isRankChanged = isRankChanged, isHistory = isInGameHistroy, isEarlyGameOver = isEarlyGameOver});
+            PushMsgToSendQueue(scoreViewMsg);
             PushMsgToSendQueue(new SDH.View.GotScoreView.Model() { visible = true, score = score, rank = rank, isRankChanged = isRankChanged, isEarlyGameOver = isEarlyGameOver, isHistory = isInGameHistroy});
         }
 

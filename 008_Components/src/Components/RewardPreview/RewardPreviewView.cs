@@ -112,17 +112,17 @@ namespace Components.RewardPreview
             if (currentPreviewObj)
                 DestroyImmediate(currentPreviewObj.gameObject);
 
-            var model1 = previewConfig.GetConfig(model.reward);
+            var rewardConfig = previewConfig.GetConfig(model.reward);
             currentPreviewObj = previewConfig.CreatePreview(model.reward, previewWorldPart.transform);
 
             // Rotation and scale controls are retargeted to the new model's adjust node, with
             // scale limits from its config.
-            currentPreviewObj.adjustNode.localScale = model1.initScale * Vector3.one;
+            currentPreviewObj.adjustNode.localScale = rewardConfig.initScale * Vector3.one;
             dragRotate.target = currentPreviewObj.adjustNode;
             scaleAdjuster.target = currentPreviewObj.adjustNode;
-            scaleAdjuster.scaleRange = model1.scaleRange;
+            scaleAdjuster.scaleRange = rewardConfig.scaleRange;
             
-            GAImportProp.Preview_Show(model.source, model1.type);
+            GAImportProp.Preview_Show(model.source, rewardConfig.type);
 
             return Task.CompletedTask;
         }

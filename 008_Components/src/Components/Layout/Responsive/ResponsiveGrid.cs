@@ -543,10 +543,10 @@ namespace Components.Layout.Responsive
 			// A small negative z keeps each card slightly in front of its grid.
 			rectT.localPosition = new Vector3(rectT.localPosition.x, rectT.localPosition.y, -0.001f);
 
-			if (card is ResponsiveGrid child2)
+			if (card is ResponsiveGrid childGrid)
 			{
-				child2.suspendLayout = false;
-				child2.Layout();
+				childGrid.suspendLayout = false;
+				childGrid.Layout();
 			}
 		}
 
