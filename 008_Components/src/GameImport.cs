@@ -154,7 +154,7 @@ public class GameImport
     {
         // Non-numeric text throws; an index out of range gives cbUnknown.
         int idx = int.Parse(str);
-        if (idx >= 0 && idx < (int)csCardCombs.Length ) { return csCardCombs[idx]; }
+        if (idx >= 0 && idx < csCardCombs.Length ) { return csCardCombs[idx]; }
         return TCardCombination.cbUnknown;
     }
     /// <summary>
@@ -175,7 +175,7 @@ public class GameImport
     public static int cardTypeIndex(TCardCombination comb)
     {
         int tmp = -1;
-        for (int i = 0; i < (int)csCardCombs.Length; i++) {
+        for (int i = 0; i < csCardCombs.Length; i++) {
             if (csCardCombs[i] == comb) {
                 tmp = i;
                 break;

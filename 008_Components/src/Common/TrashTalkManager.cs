@@ -69,7 +69,7 @@ namespace Common
             ButtonTrashTalk.gameObject.SetActive(!model.isBan);
             var talk = FindById(model.content);
             if(model.isBan == false && talk != null) {
-                PlayTalk(talk, (int)model.viewSeat, (TSex)model.sex, model.regionId);
+                PlayTalk(talk, (int)model.viewSeat, model.sex, model.regionId);
             }
         }
 

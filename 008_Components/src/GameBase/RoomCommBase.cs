@@ -377,7 +377,7 @@ namespace GameBase
                 var msg = new TUpdateSelfQueueMsg();
                 msg.IsQueue = SysImport.strToBool(strList[1]);
                 // The room level is optional; when the third field is absent it defaults to 0.
-                msg.RoomLevel = (strList.Count >= 3) ? (uint)uint.Parse(strList[2]) : 0;
+                msg.RoomLevel = (strList.Count >= 3) ? uint.Parse(strList[2]) : 0;
                 m_receiverQueue.PushMsg(msg);
             }
         }

@@ -595,11 +595,11 @@ namespace PDK
                     // The winner is the seat with an empty hand. If no seat qualifies, winner
                     // stays null and the bubble callback's winner access fails.
                     winner = chr;
-                    winnerSeat = (TSeatType)viewSeat;
+                    winnerSeat = viewSeat;
                 }
 			}
             PushToView(new GameBubbleModel((int)winnerSeat, GetBubbleInfo(GameBubbleType.BaoPian), () => {
-                PDKAudioSourceMgr.instance().playWonLose((TSeatType)winnerSeat == TSeatType.self);
+                PDKAudioSourceMgr.instance().playWonLose(winnerSeat == TSeatType.self);
                 PDKAudioSourceMgr.instance().playWinSound(winner.AvatarSex, winner.m_Region.regionID);
                 PDKAudioSourceMgr.instance().gameOver();
                 

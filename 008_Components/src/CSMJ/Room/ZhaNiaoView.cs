@@ -64,11 +64,11 @@ namespace CSMJ.Room
             if (bird != null && !skipFlow)
             {
                 bird.Code = msg.tileCode;
-                yield return _birdManager.FlyBird(bird, (WindDirection)msg.wind);
+                yield return _birdManager.FlyBird(bird, msg.wind);
             }
 
             // 显示中鸟不中鸟
-            _birdManager.SpawnBird((WindDirection)msg.wind, msg.birdType, msg.tileCode);
+            _birdManager.SpawnBird(msg.wind, msg.birdType, msg.tileCode);
 
             if (showResult)
             {

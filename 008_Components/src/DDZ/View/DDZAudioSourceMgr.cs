@@ -118,7 +118,7 @@ namespace DDZ.View
 		{
 			// Only dealing, taking the base cards and discarding make a sound; any other action is
 			// silent.
-			switch ((CardAction)move.action)
+			switch (move.action)
 			{
 				case CardAction.Deal:
 					// Dealing plays a card sound loop for 1.5 seconds instead of one sound per

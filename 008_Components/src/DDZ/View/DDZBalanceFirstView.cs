@@ -161,7 +161,7 @@ namespace DDZ.View
             if (avatar != null && avatar.isValid)
                 avatar.PlayGeneralVictory(true, true);
             if(isBigWin)
-                winEffectView.PlayNormalWinFX((int)winSeatType);
+                winEffectView.PlayNormalWinFX(winSeatType);
         }
 
         /// <summary>

@@ -211,7 +211,7 @@ public class BalanceView : ModelingViewInTime<BalanceModel> {
     // At least two joker slots are always drawn; slots beyond jokerCount are greyed out.
     var slotCount = Mathf.Max(2, data.jokerCount);
     for (int i = 0; i < slotCount; i++) {
-      var card = (ChinesePokerAI.TCardNo)(i % 2 == 0 ? ChinesePokerAI.TCardNo.Joker1 : ChinesePokerAI.TCardNo.Joker2);
+      var card = i % 2 == 0 ? ChinesePokerAI.TCardNo.Joker1 : ChinesePokerAI.TCardNo.Joker2;
       var rectTransform = _smallCardCreator.CreateSprite(card, row.jokerPool).transform as RectTransform;
       rectTransform.sizeDelta = _smallCardCreator.GetSpriteSize();
       rectTransform.pivot = new Vector2(1, 0.5f);
