@@ -540,7 +540,7 @@ namespace Components.DataCenter {
             InitPropDB ();
             OperationConfig.Pull ()
                 .Subscribe (
-                    (Action < OperationConfig >) (cfg => OperationConfig.InitToDB (database, cfg)),
+                    cfg => OperationConfig.InitToDB (database, cfg),
                     DebugWrapper.LogError
                 );
         }

@@ -132,7 +132,7 @@ namespace Components.RoomStoredItems
             {
                 return;
             }
-            App.dataUpdater.GetOrSyncUserInfo().Subscribe( (Action<Nornerio.Bamboo.Prop.Data.UserPropInfo>)(user =>
+            App.dataUpdater.GetOrSyncUserInfo().Subscribe( user =>
             {
                 var itemDatas = user.GetValidHostRoomItems(App.database).ToArray();
                 if (itemDatas.Any())
@@ -141,7 +141,7 @@ namespace Components.RoomStoredItems
                 }
                 // The model is pushed even when the list is empty, so the views clear old items.
                 PushToView.Invoke(new HostRoomViewModel(itemDatas.ToArray()));
-            }), MessageBox.SilentBadNetwork);
+            }, MessageBox.SilentBadNetwork);
         }
     }
 

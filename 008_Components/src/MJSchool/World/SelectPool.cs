@@ -218,7 +218,7 @@ namespace MJSchool.World
         {
             TileInputManager.Instance.DisableInteract();
             var popDelay = 0f;
-            var totalPopAnim = DOTween.Sequence().SetId((object)this);
+            var totalPopAnim = DOTween.Sequence().SetId(this);
             for (var j = 0; j < Rows; j++)
             {
                 // Odd rows pop right to left, giving a snake order.
@@ -237,7 +237,7 @@ namespace MJSchool.World
             yield return totalPopAnim.WaitForCompletion();
 
             var jumpDelay = 0f;
-            var totalJumpAnim = DOTween.Sequence().SetId((object)this);
+            var totalJumpAnim = DOTween.Sequence().SetId(this);
             // Jumps are staggered by column; all rows of a column jump together.
             for (var i = 0; i < tileNumPerRow; i++)
             {

@@ -293,7 +293,7 @@ namespace Components.Prop.View
         void Awake()
         {
             // The starting colour is cached so UpdateLevel can restore it for items with no level.
-            defaultTopBgColor = ((Graphic)topBgImage).color;
+            defaultTopBgColor = topBgImage.color;
         }
 
         public override void UpdateModel(Model model, Action onComplete)
@@ -623,7 +623,7 @@ namespace Components.Prop.View
             if (config == null || config.realLevel == 0)
             {
                 // default
-                ((Graphic) topBgImage).color = defaultTopBgColor;
+                topBgImage.color = defaultTopBgColor;
                 levelRoot.SetActive(false);
             }
             else
@@ -631,8 +631,8 @@ namespace Components.Prop.View
                 var colorConfig =
                     _levelConfig.GetColorConfig(apprLevel, PropAppearanceLevelConfig.LevelConfigType.PropPanel);
                 levelRoot.SetActive(true);
-                ((Graphic) topBgImage).color = colorConfig.bgColor;
-                ((Graphic) levelTextBgImage).color = colorConfig.bgColor;
+                topBgImage.color = colorConfig.bgColor;
+                levelTextBgImage.color = colorConfig.bgColor;
 
                 UpdateVisualLevel(config.realLevel);
             }
