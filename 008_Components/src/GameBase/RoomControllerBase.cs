@@ -100,7 +100,7 @@ namespace GameBase
         {
             if (data != null && refHallData != null)
             {
-                data.initWithHallDataBase(refHallData as HallCommDataBase);
+                data.initWithHallDataBase(refHallData);
             }
 
             m_CommDataBase = data;
@@ -807,7 +807,7 @@ namespace GameBase
         {
             if (m_CommDataBase != null)
             {
-                return m_CommDataBase.serverInfo.deepCopy() as TGameServerBase;
+                return m_CommDataBase.serverInfo.deepCopy();
             }
 
             return null;

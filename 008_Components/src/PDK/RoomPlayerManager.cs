@@ -260,7 +260,7 @@ namespace PDK
         IEnumerator ShowLastCardsCount(TSeatType seat, float delayTime)
         {
             yield return new WaitForSeconds(delayTime);
-            GameObject cardNum = Instantiate(CardNumPrefab) as GameObject;
+            GameObject cardNum = Instantiate(CardNumPrefab);
             CardListSprite cardList = this[seat].OutCardRoot;
             cardNum.GetComponentInChildren<Text>().text = cardList.CardCount.ToString();
             // Animator variant: 0 for one card left, 2 for an untouched full hand (MaxCardCount),

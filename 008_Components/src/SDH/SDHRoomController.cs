@@ -844,7 +844,7 @@ namespace SDH
             var result = new CardHistoryView.PlayerHistory[RoomData.PlayerCount];
             for(var seatIndex=0; seatIndex<RoomData.PlayerCount; seatIndex++){
                 int seatType = (int)RoomData.SeatIndexToSeatType(seatIndex);
-				SDHRoomCharacter info = RoomData.getPlayerInfoBySeatIdx(seatIndex) as SDHRoomCharacter;
+				SDHRoomCharacter info = RoomData.getPlayerInfoBySeatIdx(seatIndex);
                 result[seatType] = new CardHistoryView.PlayerHistory() { cards = info.getOutCardsByRound(round) };
             }
             return result;

@@ -34,7 +34,7 @@ namespace Xft
             if (Input.GetMouseButtonDown(0))
             {
                 // Each left click spawns another copy at the origin and activates it.
-                GameObject go = Instantiate(YourEffect.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject go = Instantiate(YourEffect.gameObject, Vector3.zero, Quaternion.identity);
                 XffectComponent xftCmp = go.GetComponent<XffectComponent>();
                 xftCmp.Active();
             }

@@ -65,7 +65,7 @@ namespace Common.Card{
             HashSet<int> outSet = new HashSet<int>();
             foreach (var card in Cards)
             {
-                int group = Group(card as CardSpriteBase);
+                int group = Group(card);
                 if (!outSet.Contains(group))
                 {
                     outSet.Add(group);
