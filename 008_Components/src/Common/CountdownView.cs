@@ -42,7 +42,7 @@ namespace Common
                 }
             }
 
-            return new SeatTime((TSeatType)(-1), -1);
+            return new SeatTime(TSeatType.stInvalid, -1);
         }
 
         public struct SeatTime
@@ -88,7 +88,7 @@ namespace Common
                     {
                         // Seat -1 shows a waiting countdown not bound to any seat, always in peace
                         // mode.
-                        this.Mgr.SetPeace(true).SetSeatModel(model.SeatModel).Countdown((TSeatType)(-1), model.remainTimeWhenNotActiveSeat);
+                        this.Mgr.SetPeace(true).SetSeatModel(model.SeatModel).Countdown(TSeatType.stInvalid, model.remainTimeWhenNotActiveSeat);
                     }
                 }
             }

@@ -641,7 +641,7 @@ namespace DDZ
             long receiveTimeTicks)
         {
             // View seat 0 is the local player; only their bid prompt is opened.
-            if ((int)RoomData.SeatIndexToSeatType(msg.seatIndex) == 0)
+            if (RoomData.SeatIndexToSeatType(msg.seatIndex) == TSeatType.self)
             {
                 var model = RoomData.AskScoreModel;
 

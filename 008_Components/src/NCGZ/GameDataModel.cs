@@ -12,6 +12,6 @@ namespace NCGZ
         /// </summary>
         public int remainingScore = -1;
         public int roundScore = -1;
-        public TSeatType roundWinnerSeat = (TSeatType)(-1);
+        public TSeatType roundWinnerSeat = TSeatType.stInvalid;
     }
 }

@@ -452,7 +452,7 @@ namespace NCGZ
                 roundScore = withRoundScore ? RoomData.roundScore : Int32.MinValue,
                 remainingScore = withRemainingScore ? RoomData.remainingScore : Int32.MinValue,
                 roundWinnerSeat = winnerSeatIndex < 0 ?
-                    (TSeatType) (-1) : RoomData.SeatIndexToSeatType(winnerSeatIndex),
+                    TSeatType.stInvalid : RoomData.SeatIndexToSeatType(winnerSeatIndex),
             });
         }
 

@@ -12,13 +12,13 @@ namespace NCGZ
         /// </summary>
         public PlayersModel(int playerCount = 5)
         {
-            dealerSeat = (TSeatType)(-1);
+            dealerSeat = TSeatType.stInvalid;
             gameDataList = new PlayerGameData[playerCount];
             for (int i = 0; i < gameDataList.Length; i++)
             {
                 gameDataList[i] = PlayerGameData.Empty;
             }
-            passSeatIndex = (TSeatType)(-1);
+            passSeatIndex = TSeatType.stInvalid;
             showPlayerInfos = true;
         }
         

@@ -38,7 +38,7 @@ namespace Components.HurryUp
 		[Tooltip("自己是否自动播放此动作")]
 		[SerializeField] private bool selfAutoPlay = default;
 		
-		TSeatType _accessedSeat = (TSeatType)(-1);
+		TSeatType _accessedSeat = TSeatType.stInvalid;
 		
 		[Header("IK")]
 		[SerializeField] private bool isUsingIK = false;

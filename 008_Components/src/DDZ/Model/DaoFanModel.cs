@@ -19,7 +19,7 @@ namespace DDZ.Model
             /// <summary>
             /// -1 marks an unused slot; set seats use server values 0, 1 and 2.
             /// </summary>
-            public TSeatType seat = (TSeatType)(-1);    //此处的seatType是Server date with 0
+            public TSeatType seat = TSeatType.stInvalid;    //此处的seatType是Server date with 0
             public DaoFanType type;
             public int multiplier;
         }
