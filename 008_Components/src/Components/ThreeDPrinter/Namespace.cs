@@ -1,2 +1,2 @@
-// The namespace Components.ThreeDPrinter: declared here so the files that import it resolve; no file of the first commit holds it.
+// The namespace Components.ThreeDPrinter: declared here so the files that import it resolve; no other file declares it.
 namespace Components.ThreeDPrinter { }
