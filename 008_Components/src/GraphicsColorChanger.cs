@@ -120,8 +120,7 @@ public class GraphicsColorChanger : MonoBehaviour
 		{
 			// Wraps the index into the colour range, e.g. with 4 colours 4 becomes 0 and -1
 			// becomes 3. Every set applies, reports and saves the colour.
-			int num = (int)Mathf.Repeat(value, GameColors.Length);
-			_currentColorIndex = num;
+			_currentColorIndex = (int)Mathf.Repeat(value, GameColors.Length);
 			ApplyColor(CurrentColor);
 		}
 	}

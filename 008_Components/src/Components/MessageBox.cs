@@ -93,16 +93,14 @@ namespace Components {
 		}
 
 		Vector2 getShowingTarget () {
-			Vector2 result = Vector2.zero;
-			return result;
+			return Vector2.zero;
 		}
 
 		Vector2 getHidingTarget () {
 			float height = this.BoxTransform.rect.height;
 			// The hidden position is one box height above the showing position, so the box slides
 			// in from above.
-			Vector2 result = Vector2.up * height;
-			return result;
+			return Vector2.up * height;
 		}
 
 		protected virtual void SetContent (string text, string title = "") {

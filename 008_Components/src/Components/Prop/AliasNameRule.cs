@@ -17,8 +17,7 @@ namespace Components.Prop
             var markChinaToABC = Regex.Replace(rawStr, "[一-龥]", "aa");
             // \z anchors the true end of the string, so a trailing newline fails where $ would let
             // it pass.
-            var ret = Regex.IsMatch(markChinaToABC, "^[a-zA-Z0-9]{4,10}\\z");
-            return ret;
+            return Regex.IsMatch(markChinaToABC, "^[a-zA-Z0-9]{4,10}\\z");
         }
     }
 }
