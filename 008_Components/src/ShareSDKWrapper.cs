@@ -111,23 +111,23 @@ public class ShareSDKWrapper
     {
         if ((null != sdk) && (sdk.IsClientValid(platform)))
         {
-            ShareContent content2 = new ShareContent();
-            content2.SetImagePath(imagePath);
+            ShareContent shareContent = new ShareContent();
+            shareContent.SetImagePath(imagePath);
             if (!string.IsNullOrEmpty(content))
             {
-                content2.SetText(content);
+                shareContent.SetText(content);
             }
             if (!string.IsNullOrEmpty(title))
             {
-                content2.SetTitle(title);
+                shareContent.SetTitle(title);
             }
             if (!string.IsNullOrEmpty(url))
             {
-                content2.SetUrl(url);
+                shareContent.SetUrl(url);
             }
-            content2.SetShareType(WeChatContentType.Image);
+            shareContent.SetShareType(WeChatContentType.Image);
 
-            sdk.ShareContent(platform, content2);
+            sdk.ShareContent(platform, shareContent);
         }
     }
 

@@ -95,7 +95,7 @@ namespace PHZ
         /// </summary>
         public int delCards(ScripCardType.TScripCardNo[] cards)
         {
-            int tmpCount2 = 0;
+            int removedCount = 0;
             if (cards != null)
             {
                 for (int i = 0; i < cards.Length; ++i)
@@ -109,11 +109,11 @@ namespace PHZ
                     if (index != -1)
                     {
                         m_RemainCards.RemoveAt(index);
-                        tmpCount2++;
+                        removedCount++;
                     }
                 }
             }
-            return tmpCount2;
+            return removedCount;
         }
 
         /// <summary>

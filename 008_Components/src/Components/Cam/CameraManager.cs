@@ -151,11 +151,11 @@ namespace Components.Cam
                         }
                         else
                         {
-                            var config1 = this.adapterConfigs[j - 1];
+                            var prevConfig = this.adapterConfigs[j - 1];
                             // Linear weight between the two ratios: with ratios 2.0 and 1.5 and a
                             // screen at 1.75, this gives 0.5.
-                            w = this.Cal(aspectRatio, config1.aspectRatio, config.aspectRatio);
-                            mainMixAdapter.SetWeight(config1.camera, 1 - w); // 设置（插值）上一个配置的权重
+                            w = this.Cal(aspectRatio, prevConfig.aspectRatio, config.aspectRatio);
+                            mainMixAdapter.SetWeight(prevConfig.camera, 1 - w); // 设置（插值）上一个配置的权重
                         }
                     }else if (j == n - 1)
                     {
