@@ -127,7 +127,7 @@ namespace Components.GamePropsStore.Scripts.Ctrler
             var curInfos = _cachedInfo?.GetValidHaloItems();
             var model =
                 BuildHaloListModel(info, IsInGame, CurrentBetName,
-                    i => BuildHaloModel(i, IsInGame, !(curInfos?.Any(i2 => IsSameHaloItem(i2, i)) ?? false)));
+                    item => BuildHaloModel(item, IsInGame, !(curInfos?.Any(cached => IsSameHaloItem(cached, item)) ?? false)));
             PushToViewNoBlocking(model);
             // The snapshot advances after each push, so a halo is flagged new only once.
             _cachedInfo = info;
