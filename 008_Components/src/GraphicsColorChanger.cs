@@ -120,8 +120,7 @@ public class GraphicsColorChanger : MonoBehaviour
 		{
 			// Wraps the index into the colour range, e.g. with 4 colours 4 becomes 0 and -1
 			// becomes 3. Every set applies, reports and saves the colour.
-			int num = (int)Mathf.Repeat(value, GameColors.Length);
-			_currentColorIndex = num;
+			_currentColorIndex = (int)Mathf.Repeat(value, GameColors.Length);
 			ApplyColor(CurrentColor);
 		}
 	}
@@ -229,16 +228,16 @@ public class GraphicsColorChanger : MonoBehaviour
 		{
 			if (!(tableComponent == null))
 			{
-				Graphic component = tableComponent.GetComponent<Graphic>();
-				if (component != null)
+				Graphic graphic = tableComponent.GetComponent<Graphic>();
+				if (graphic != null)
 				{
-					_managedGraphics.Add(new ColorComponentWrapper(component));
+					_managedGraphics.Add(new ColorComponentWrapper(graphic));
 					continue;
 				}
-				Renderer component2 = tableComponent.GetComponent<Renderer>();
-				if (component2 != null)
+				Renderer tableRenderer = tableComponent.GetComponent<Renderer>();
+				if (tableRenderer != null)
 				{
-					_managedGraphics.Add(new ColorComponentWrapper(component2));
+					_managedGraphics.Add(new ColorComponentWrapper(tableRenderer));
 				}
 			}
 		}
