@@ -1,4 +1,4 @@
-// Tests for the game rules of issues 13 and 14 not covered elsewhere: the PHZ settlement (the all-players balance
+// Tests for the game rules not covered elsewhere: the PHZ settlement (the all-players balance
 // screen; a win's card groups and ming-tang list run in the player's room, StartTests) and the hu-xi that the
 // zipai room counts for the local seat's eat, peng, ti and pao.
 using System.Collections.Generic;
