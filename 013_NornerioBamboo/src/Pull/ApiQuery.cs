@@ -39,7 +39,7 @@ namespace Nornerio.Bamboo.Pull
         {
             // Op and pull are added onto the args map, so these keys override any args of the same
             // name; null args start from an empty map.
-            var map = (Args ?? PullApiFactory.EMPTY_MAP).Item.Add(OpName, (Edn) Op).Add(OpPull, (Edn)Pull);
+            var map = (Args ?? PullApiFactory.EMPTY_MAP).Item.Add(OpName, Op).Add(OpPull, Pull);
             return Edn.NewEMap(map);
         }
     }

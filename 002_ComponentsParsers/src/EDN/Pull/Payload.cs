@@ -29,7 +29,7 @@ namespace Components.Parsers.EDN.Pull
             };
             // Null items are dropped; the op keys come first, so caller pairs reusing those keys
             // may clash inside the map.
-            var args = arguments == null ? cmdArgs : cmdArgs.Concat(arguments.Where(a => (object)a != null)).ToArray();
+            var args = arguments == null ? cmdArgs : cmdArgs.Concat(arguments.Where(a => a != null)).ToArray();
             return Edn.MapOf(args);
         }
     }

@@ -61,7 +61,7 @@ namespace Nornerio.Bamboo.Prop.Data
                 ret = string.CompareOrdinal(a.typeName, b.typeName);
             }
 
-            return (int) ret;
+            return ret;
         }
 
         /// <summary>

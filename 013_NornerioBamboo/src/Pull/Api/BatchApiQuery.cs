@@ -42,8 +42,7 @@ namespace Nornerio.Bamboo.Pull.Api
 
         public Edn ToEdn()
         {
-            // Pull is not cast to Edn as in ApiQuery; it is an EVector that is already Edn.
-            var map = (Args ?? PullApiFactory.EMPTY_MAP).Item.Add(OpName, (Edn)Op).Add(OpPull, Pull);
+            var map = (Args ?? PullApiFactory.EMPTY_MAP).Item.Add(OpName, Op).Add(OpPull, Pull);
             return Edn.NewEMap(map);
         }
     }

@@ -165,7 +165,7 @@ namespace Nornerio.Bamboo.Pull.Api.Extensions.Prop
         /// <summary>
         /// A keyword with no namespace, so the key is plain seeds rather than a namespaced one.
         /// </summary>
-        static readonly Edn KW_OP_SEEDS = Edn.Kw((string)null, "seeds");
+        static readonly Edn KW_OP_SEEDS = Edn.Kw(null, "seeds");
 
         public static PullRequester SeedForSale(this PullApiFactory factory)
         {
