@@ -233,10 +233,10 @@ namespace Components.Game.MatchThree.View
                         blockView = CreateView(change.From);
                         blockView.transform.localScale = Vector3.zero;
                         
-                        Vector2Int cre = change.From.Coordinate;
+                        Vector2Int coordinate = change.From.Coordinate;
                         // The delay rises with x and falls with y. With both steps at 0.01, (3,1)
                         // waits 0.02 and (0,5) waits -0.05.
-                        delay = cre.x * DropXDelaySeconds - cre.y * DropYDelaySeconds;
+                        delay = coordinate.x * DropXDelaySeconds - coordinate.y * DropYDelaySeconds;
                     }
                     return (change, blockView, delay);
                 }).ToArray();

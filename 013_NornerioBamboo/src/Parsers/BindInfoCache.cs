@@ -18,15 +18,15 @@ namespace Nornerio.Bamboo.Parsers
                 flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
         {
             var key = $"{type}_{autoBindInfo}_{flags}";
-            if (!_cache.TryGetValue(key, out var xx))
+            if (!_cache.TryGetValue(key, out var bindInfos))
             {
                 // ToArray forces the lazy iterator so the cached sequence is not re-run on each
                 // read.
-                xx = BindInfoHelper.GetBindInfos(type, autoBindInfo, flags).ToArray();
-                _cache.Add(key, xx);
+                bindInfos = BindInfoHelper.GetBindInfos(type, autoBindInfo, flags).ToArray();
+                _cache.Add(key, bindInfos);
             }
 
-            return xx;
+            return bindInfos;
         }
 
     }

@@ -52,11 +52,11 @@ namespace Nornerio.Bamboo.Pull
 
             public (Type bindType, string bindName, string memberName)[] Get(Type type)
             {
-                if (!cache.TryGetValue(type, out var getCache))
+                if (!cache.TryGetValue(type, out var members))
                 {
                     // Only members declared on this type itself are taken; base members are added
                     // by the recursion on BaseType. Only the first bind attribute is used.
-                    getCache = type.GetMembers(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+                    members = type.GetMembers(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
                                                           .Where(t => t.DeclaringType == type &&
                                                           (t is System.Reflection.FieldInfo || t is System.Reflection.PropertyInfo))
                                                           .Select(f => (f, f.GetCustomAttributes(bindInfoAttrType, false)))
@@ -65,10 +65,10 @@ namespace Nornerio.Bamboo.Pull
                                                           .Select(f => (f.f is System.Reflection.FieldInfo fieldInfo ? fieldInfo.FieldType : (f.f as System.Reflection.PropertyInfo).PropertyType, f.f.Name, (f.Item2[0] as IBindInfo).GetBindName()))
                                                           .Select(f => (f.Item1.IsArray ? f.Item1.GetElementType() : f.Item1, f.Item3, f.Item2)).ToArray();
 
-                    cache.Add(type, getCache);
+                    cache.Add(type, members);
                 }
 
-                return getCache;
+                return members;
             }
         }
 

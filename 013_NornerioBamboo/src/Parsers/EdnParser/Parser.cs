@@ -153,9 +153,9 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
             }
             // Only double is matched; float, short and other numeric types fall through to
             // the map branch.
-            if (o is double d2)
+            if (o is double dbl)
             {
-                return Robertluo.Edn.NewEFloat(d2);
+                return Robertluo.Edn.NewEFloat(dbl);
             }
             if (o is BigInteger n)
             {
@@ -178,11 +178,11 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
             {
                 return Robertluo.Edn.NewEBool(b);
             }
-            if (o is DateTime d3)
+            if (o is DateTime dateTime)
             {
                 // DateTime is written as an epoch integer, so reading it back needs a DateTime
                 // target to undo this.
-                return Robertluo.Edn.NewEInteger(EpochTime.ToEpochTime(d3));
+                return Robertluo.Edn.NewEInteger(EpochTime.ToEpochTime(dateTime));
             }
             
             // Only HashSet<T> is treated as a set; other collections such as List<T> fall through
@@ -213,24 +213,24 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
             // values outside the int range are not supported here.
             if (type.IsEnum)
             {
-                var self = o.GetType();
+                var enumType = o.GetType();
                 var value = Convert.ToInt32(o);
 
                 var bindInfos = this._bindInfoCache.GetBindInfos(
-                    self,
+                    enumType,
                     false,
                     BindingFlags.Public | BindingFlags.Static);
 
-                foreach (var (updaterTuple, bindInfo) in bindInfos)
+                foreach (var (field, bindInfo) in bindInfos)
                 {
-                    if (value == Convert.ToInt32(updaterTuple.GetRawConstantValue()))
+                    if (value == Convert.ToInt32(field.GetRawConstantValue()))
                     {
                         return BindNameToEKeyword(bindInfo.GetBindName());
                     }
                 }
 
                 // An enum value with no bound field cannot be written and throws.
-                throw new KeyNotFoundException(string.Format("[fail] can't not found enum field info: {0} - {1}", self, value));
+                throw new KeyNotFoundException(string.Format("[fail] can't not found enum field info: {0} - {1}", enumType, value));
             }
 
             var mapObject =

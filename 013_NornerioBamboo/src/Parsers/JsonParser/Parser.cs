@@ -199,33 +199,33 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
             // Elements are parsed one by one; an element that fails becomes null in the set.
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HashSet<>))
             {
-                var typs = new List<JsonData>();
+                var elements = new List<JsonData>();
                 foreach (var j in (IEnumerable) jsonData)
                 {
-                    typs.Add((JsonData) j);
+                    elements.Add((JsonData) j);
                 }
 
-                var gta = t.GenericTypeArguments[0];
-                var set = typs.Select(x => ExtractValueFromJsonDataNoException(x, gta)).ToList();
+                var elementType = t.GenericTypeArguments[0];
+                var set = elements.Select(x => ExtractValueFromJsonDataNoException(x, elementType)).ToList();
 
-                var setArray = Array.CreateInstance(gta, set.Count);
+                var setArray = Array.CreateInstance(elementType, set.Count);
                 for (var i = 0; i < set.Count; i++)
                 {
                     setArray.SetValue(set[i], i);
                 }
 
-                return Activator.CreateInstance(typeof(HashSet<>).MakeGenericType(gta), setArray);
+                return Activator.CreateInstance(typeof(HashSet<>).MakeGenericType(elementType), setArray);
             }
 
             if (t.IsArray)
             {
-                var xt = t.GetElementType();
+                var elementType = t.GetElementType();
                 // A failing element is logged and stored as null, which throws for value-type
                 // arrays.
-                var arr = Array.CreateInstance(xt, jsonData.Count);
+                var arr = Array.CreateInstance(elementType, jsonData.Count);
                 for (var i = 0; i < jsonData.Count; i++)
                 {
-                    arr.SetValue(ExtractValueFromJsonDataNoException(jsonData[i], xt), i);
+                    arr.SetValue(ExtractValueFromJsonDataNoException(jsonData[i], elementType), i);
                 }
 
                 return arr;
@@ -314,23 +314,23 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
                     "can not parse to tuple, input is not array: type");
             }
 
-            var arr = type.GetGenericArguments();
+            var itemTypes = type.GetGenericArguments();
 
             // Tuple arity must equal the array length exactly; example, a 3-element array for a
             // two-item tuple throws.
-            if (arr.Length != jsonData.Count)
+            if (itemTypes.Length != jsonData.Count)
             {
                 throw new ParseErrorException(null, type, jsonData.ToJson(),
-                    $"can not parse to tuple, count mismatch! input count:{jsonData.Count}, tuple count:{arr.Length}");
+                    $"can not parse to tuple, count mismatch! input count:{jsonData.Count}, tuple count:{itemTypes.Length}");
             }
 
-            var objs = new object[jsonData.Count];
-            for (var i = 0; i < arr.Length; i++)
+            var items = new object[jsonData.Count];
+            for (var i = 0; i < itemTypes.Length; i++)
             {
-                objs[i] = ExtractValueFromJsonDataNoException(jsonData[i], arr[i]);
+                items[i] = ExtractValueFromJsonDataNoException(jsonData[i], itemTypes[i]);
             }
 
-            return Activator.CreateInstance(type, objs);
+            return Activator.CreateInstance(type, items);
         }
 
         private static double ToDouble(JsonData jsonData)

@@ -91,9 +91,9 @@ namespace Nornerio.Bamboo.Prop.Data
             return new Pair(item1, item2);
         }
 
-        public static Pair KwPair(string key, Edn item2)
+        public static Pair KwPair(string key, Edn value)
         {
-            return Pair(ParseKw(key), item2);
+            return Pair(ParseKw(key), value);
         }
 
         public static Pair KwStrPair(string key, string value)
