@@ -116,9 +116,9 @@ namespace Nornerio.Bamboo.Parsers
         {
             private PropertyInfo _propInfo;
 
-            public PropertyUpdater(PropertyInfo fieldInfo)
+            public PropertyUpdater(PropertyInfo propertyInfo)
             {
-                _propInfo = fieldInfo;
+                _propInfo = propertyInfo;
             }
 
             public void SetValue(object obj, object value)

@@ -221,9 +221,9 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
                     false,
                     BindingFlags.Public | BindingFlags.Static);
 
-                foreach (var (field, bindInfo) in bindInfos)
+                foreach (var (updater, bindInfo) in bindInfos)
                 {
-                    if (value == Convert.ToInt32(field.GetRawConstantValue()))
+                    if (value == Convert.ToInt32(updater.GetRawConstantValue()))
                     {
                         return BindNameToEKeyword(bindInfo.GetBindName());
                     }

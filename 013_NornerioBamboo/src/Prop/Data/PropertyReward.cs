@@ -166,9 +166,9 @@ namespace Nornerio.Bamboo.Prop.Data
                     foreach (var prize in reward.lotteryPrizes)
                     {
                         if (prize.rewards == null) continue;
-                        foreach (var reward2 in prize.rewards)
+                        foreach (var prizeReward in prize.rewards)
                         {
-                            yield return reward2;
+                            yield return prizeReward;
                         }
                     }
                 }
