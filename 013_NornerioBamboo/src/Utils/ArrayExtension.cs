@@ -27,8 +27,7 @@ namespace Nornerio.Bamboo.Utils
                 return defaultValue;
             }
 
-            var res = list[index];
-            return res ?? defaultValue;
+            return list[index] ?? defaultValue;
         }
 
         public static bool IsNullOrEmpty<T>(this IList<T> array)

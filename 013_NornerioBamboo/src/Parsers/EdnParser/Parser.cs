@@ -27,8 +27,7 @@ namespace Nornerio.Bamboo.Parsers.EdnParser
         {
             // The result is cast to T, so a converter that returns another type fails here with
             // InvalidCastException.
-            var t = ExtractValueFromEdn(edn, typeof(T));
-            return (T) t;
+            return (T) ExtractValueFromEdn(edn, typeof(T));
         }
         
         /// <summary>

@@ -131,8 +131,7 @@ namespace Nornerio.Bamboo.Prop.Data
                 throw new ArgumentNullException(nameof(pair));
             }
 
-            var pairs = new[] {pair};
-            return Edn.MapOf(pairs);
+            return Edn.MapOf(new[] {pair});
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace Components.Prop.View
             var prefab = dataProvider.GetGameLogoPrefab(gameType);
             if (prefab == null)
                 return;
-            var tr = Instantiate(prefab, transform, false);
+            Instantiate(prefab, transform, false);
         }
 
         void UpdateGameName(string name)

@@ -46,8 +46,7 @@ namespace Components.Prop.View
         private void SetRedPacketAmount(long amount)
         {
             // Amounts are in hundredths: 350 gives "3.5元", 300 gives "3元".
-            var moneyStr = string.Format(formatStr, amount / 100.0);
-            moneyText.text = moneyStr;
+            moneyText.text = string.Format(formatStr, amount / 100.0);
         }
     }
 }
