@@ -23,14 +23,14 @@ namespace Nornerio.Bamboo.Prop.Data
         /// </summary>
         public static Edn ParseKw(this string keyword)
         {
-            var nameSpace_Name = keyword.Split('/');
-            if (!(nameSpace_Name.Length > 1))
+            var parts = keyword.Split('/');
+            if (!(parts.Length > 1))
             {
                 return Edn.Kw(null, keyword);
             }
             else
             {
-                return Edn.Kw(nameSpace_Name[0], nameSpace_Name[1]);
+                return Edn.Kw(parts[0], parts[1]);
             }
         }
 
