@@ -15,7 +15,7 @@ namespace clojure.lang
         public abstract IObj withMeta(IPersistentMap meta);
         public abstract object first();
         public abstract ISeq next();
-        public ISeq more() { return (ISeq)next() ?? PersistentList.EMPTY; }
+        public ISeq more() { return next() ?? PersistentList.EMPTY; }
         public virtual ISeq seq() { return this; }
         public virtual int count() { int n = 0; for (ISeq s = this; s != null; s = s.next()) n++; return n; }
         public virtual ISeq cons(object o) { return new Cons(o, this); }

@@ -200,7 +200,7 @@ namespace Nornerio.Bamboo.Parsers.JsonParser
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HashSet<>))
             {
                 var elements = new List<JsonData>();
-                foreach (var j in (IEnumerable) jsonData)
+                foreach (var j in jsonData)
                 {
                     elements.Add((JsonData) j);
                 }
