@@ -38,7 +38,7 @@ namespace UnityEngine
             switch (m_Waiting)
             {
                 case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds w: return !endOfFrame && Time.time >= m_ResumeAt;
+                case WaitForSeconds _: return !endOfFrame && Time.time >= m_ResumeAt;
                 case Coroutine c: return !endOfFrame && c.m_Done;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
                 default: return !endOfFrame && Time.frameCount > m_YieldFrame;
