@@ -115,23 +115,23 @@ namespace datascript.query
             // The record's runtime class is captured so each thunk can check that a later target
             // is still this class before reading the field.
             object gclass = ((IFn)const__25.getRawRoot()).invoke(this);
-            var temp45 = Util.hash(k) >> 0 & 3;
+            var bucket = Util.hash(k) >> 0 & 3;
             object kw = k;
-            if(temp45 == 1)
+            if(bucket == 1)
             {
                 if(kw == (object)const__2)
                 {
                     return new h(default, gclass);
                 }
             }
-            if(temp45 == 2)
+            if(bucket == 2)
             {
                 if(kw == (object)const__0)
                 {
                     return new Context.k(default, gclass);
                 }
             }
-            if(temp45 == 3)
+            if(bucket == 3)
             {
                 if(kw == (object)const__1)
                 {
@@ -161,8 +161,8 @@ namespace datascript.query
         /// </summary>
         public override IMapEntry entryAt(object k)
         {
-            object obj0 = valAt(k, this);
-            return (IMapEntry)(!Util.identical(this, obj0) ? MapEntry.create(k, obj0) : default);
+            object found = valAt(k, this);
+            return (IMapEntry)(!Util.identical(this, found) ? MapEntry.create(k, found) : default);
         }
 
         /// <summary>
@@ -189,10 +189,10 @@ namespace datascript.query
             {
                 return __interop_ctor_20302(typeof(Context), rels, val, rules, __meta, __extmap);
             }
-            object obj0 = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
+            object isRules = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
             // Mirrors Clojure truthiness: only null and false count as false.
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            bool notRules = isRules == default || (isRules is bool && !(bool)isRules);
+            if(!notRules)
             {
                 return __interop_ctor_20303(typeof(Context), rels, sources, val, __meta, __extmap);
             }
@@ -243,9 +243,9 @@ namespace datascript.query
         /// </summary>
         public override IPersistentMap without(object k)
         {
-            object obj0 = ((IFn)const__14.getRawRoot()).invoke(const__15, k);
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            object isField = ((IFn)const__14.getRawRoot()).invoke(const__15, k);
+            bool notField = isField == default || (isField is bool && !(bool)isField);
+            if(!notField)
             {
                 return (IPersistentMap)((IFn)const__16.getRawRoot()).invoke((object)((IFn)const__17.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)k);
             }
@@ -274,9 +274,9 @@ namespace datascript.query
             {
                 return __interop_ctor_20307(typeof(Context), rels, val, rules, __meta, __extmap);
             }
-            object obj0 = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            object isRules = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
+            bool notRules = isRules == default || (isRules is bool && !(bool)isRules);
+            if(!notRules)
             {
                 return __interop_ctor_20308(typeof(Context), rels, sources, val, __meta, __extmap);
             }
@@ -326,16 +326,16 @@ namespace datascript.query
         /// </summary>
         public static Context create(IPersistentMap vals)
         {
-            Keyword key0 = Keyword.intern("rels");
-            object obj0 = ((ILookup)vals).valAt(key0, default);
-            vals = vals.without(key0);
-            Keyword key1 = Keyword.intern("sources");
-            object obj1 = ((ILookup)vals).valAt(key1, default);
-            vals = vals.without(key1);
-            Keyword key2 = Keyword.intern("rules");
-            object obj2 = ((ILookup)vals).valAt(key2, default);
-            vals = vals.without(key2);
-            return new Context(obj0, obj1, obj2, default, RT.seqOrElse(vals));
+            Keyword relsKey = Keyword.intern("rels");
+            object rels = ((ILookup)vals).valAt(relsKey, default);
+            vals = vals.without(relsKey);
+            Keyword sourcesKey = Keyword.intern("sources");
+            object sources = ((ILookup)vals).valAt(sourcesKey, default);
+            vals = vals.without(sourcesKey);
+            Keyword rulesKey = Keyword.intern("rules");
+            object rules = ((ILookup)vals).valAt(rulesKey, default);
+            vals = vals.without(rulesKey);
+            return new Context(rels, sources, rules, default, RT.seqOrElse(vals));
         }
 
         public override int get_Count() => count();
