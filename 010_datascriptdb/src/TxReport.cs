@@ -132,8 +132,7 @@ namespace datascript.db
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15899(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7, int __temp_8, int __temp_9)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> v = __InternalDynamicExpressionInits_15898.sf0;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7, __temp_8, __temp_9);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7, __temp_8, __temp_9);
         }
 
         public override object valAt(object a)
@@ -339,52 +338,45 @@ namespace datascript.db
             }
 
             object hj = ((IFn)v).invoke((object)const__4, (object)w);
-            object gt = hj;
             // This is the fall-through for non-field keys. assoc on a null extension map creates a
             // new map, so the first extra key works without a prior empty map.
-            return (IPersistentMap)(hj != null && (!(gt is Boolean) || (Boolean)gt) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+            return (IPersistentMap)(hj != null && (!(hj is Boolean) || (Boolean)hj) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15900(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf1;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15901(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf2;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15902(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf3;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15903(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf4;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15904(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf5;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15905(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf6;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         /// <summary>
@@ -413,15 +405,13 @@ namespace datascript.db
         public override IPersistentMap without(object a)
         {
             object v = ((IFn)const__16.getRawRoot()).invoke((object)const__17, (object)a);
-            object e = v;
-            return (IPersistentMap)(v == null || (e is Boolean && !(Boolean)e) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)a))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)a));
+            return (IPersistentMap)(v == null || (v is Boolean && !(Boolean)v) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)a))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)a));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15906(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf7;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         /// <summary>
@@ -457,50 +447,43 @@ namespace datascript.db
             }
 
             object hj = ((IFn)v).invoke((object)const__4, (object)w);
-            object gt = hj;
-            return (Associative)(hj != null && (!(gt is Boolean) || (Boolean)gt) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+            return (Associative)(hj != null && (!(hj is Boolean) || (Boolean)hj) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15907(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf8;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15908(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf9;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15909(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf10;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15910(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf11;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15911(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf12;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15912(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
             CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf13;
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> e = v;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(e, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public override int __n143e375b54a12c364671503c()
