@@ -58,18 +58,18 @@ namespace datascript.db
         /// The last two integers are the cached hash values, where 0 means not yet computed. The
         /// shorter overloads pass null metadata, a null extension map and zero caches.
         /// </summary>
-        public TxReport(Object a, Object e, Object v, Object w, Object @as, Object by, Object db, int @do, int gt)
-            : base(a, e, v, w, @as, by, db, @do, gt)
+        public TxReport(Object db_before, Object db_after, Object tx_data, Object tempids, Object tx_meta, Object meta, Object extmap, int hash, int hasheq)
+            : base(db_before, db_after, tx_data, tempids, tx_meta, meta, extmap, hash, hasheq)
         {
         }
 
-        public TxReport(Object a, Object e, Object v, Object w, Object @as)
-            : this(a, e, v, w, @as, (Object)null, (Object)null, 0, 0)
+        public TxReport(Object db_before, Object db_after, Object tx_data, Object tempids, Object tx_meta)
+            : this(db_before, db_after, tx_data, tempids, tx_meta, (Object)null, (Object)null, 0, 0)
         {
         }
 
-        public TxReport(Object a, Object e, Object v, Object w, Object @as, Object by, Object db)
-            : this(a, e, v, w, @as, by, db, 0, 0)
+        public TxReport(Object db_before, Object db_after, Object tx_data, Object tempids, Object tx_meta, Object meta, Object extmap)
+            : this(db_before, db_after, tx_data, tempids, tx_meta, meta, extmap, 0, 0)
         {
         }
 
@@ -88,31 +88,31 @@ namespace datascript.db
         /// null. If nothing is left, seqOrElse yields null, so the extension map stays null rather
         /// than empty.
         /// </summary>
-        public static TxReport create(IPersistentMap a)
+        public static TxReport create(IPersistentMap vals)
         {
-            Keyword e;
-            Object v = ((ILookup)a).valAt((object)(e = Keyword.intern("db-before")), (object)null);
-            a = a.without((object)e);
-            Object w = ((ILookup)a).valAt((object)(e = Keyword.intern("db-after")), (object)null);
-            a = a.without((object)e);
-            Object @as = ((ILookup)a).valAt((object)(e = Keyword.intern("tx-data")), (object)null);
-            a = a.without((object)e);
-            Object by = ((ILookup)a).valAt((object)(e = Keyword.intern("tempids")), (object)null);
-            a = a.without((object)e);
-            Object db = ((ILookup)a).valAt((object)(e = Keyword.intern("tx-meta")), (object)null);
-            a = a.without((object)e);
+            Keyword key;
+            Object db_before = ((ILookup)vals).valAt((object)(key = Keyword.intern("db-before")), (object)null);
+            vals = vals.without((object)key);
+            Object db_after = ((ILookup)vals).valAt((object)(key = Keyword.intern("db-after")), (object)null);
+            vals = vals.without((object)key);
+            Object tx_data = ((ILookup)vals).valAt((object)(key = Keyword.intern("tx-data")), (object)null);
+            vals = vals.without((object)key);
+            Object tempids = ((ILookup)vals).valAt((object)(key = Keyword.intern("tempids")), (object)null);
+            vals = vals.without((object)key);
+            Object tx_meta = ((ILookup)vals).valAt((object)(key = Keyword.intern("tx-meta")), (object)null);
+            vals = vals.without((object)key);
             // The metadata slot is null, and both hash caches start at 0, meaning not yet
             // computed.
-            return new TxReport(v, w, @as, by, db, (Object)null, (Object)RT.seqOrElse((object)a), 0, 0);
+            return new TxReport(db_before, db_after, tx_data, tempids, tx_meta, (Object)null, (Object)RT.seqOrElse((object)vals), 0, 0);
         }
 
         /// <summary>
         /// Equality is map equality, so this record equals any map with the same entries. Type and
         /// metadata are ignored.
         /// </summary>
-        public override Boolean Equals(object a)
+        public override Boolean Equals(object obj)
         {
-            return APersistentMap.mapEquals((IPersistentMap)this, (object)a);
+            return APersistentMap.mapEquals((IPersistentMap)this, (object)obj);
         }
 
         public override IPersistentMap meta()
@@ -124,20 +124,20 @@ namespace datascript.db
         /// This returns a copy carrying the new metadata. The cached hashes are passed through
         /// unchanged, because metadata does not take part in equality or hashing.
         /// </summary>
-        public override IObj withMeta(IPersistentMap a)
+        public override IObj withMeta(IPersistentMap meta)
         {
-            return (IObj)__interop_ctor_15899(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, a, __extmap, __hash, __hasheq);
+            return (IObj)__interop_ctor_15899(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, meta, __extmap, __hash, __hasheq);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15899(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7, int __temp_8, int __temp_9)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15899(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7, int __temp_8, int __temp_9)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> v = __InternalDynamicExpressionInits_15898.sf0;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7, __temp_8, __temp_9);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, int, int, object>> site = __InternalDynamicExpressionInits_15898.sf0;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7, __temp_8, __temp_9);
         }
 
-        public override object valAt(object a)
+        public override object valAt(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a, (object)null);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k, (object)null);
         }
 
         /// <summary>
@@ -146,44 +146,44 @@ namespace datascript.db
         /// match. Keywords are interned, so identity comparison is enough. Any key that misses,
         /// including one that shares a bucket, falls through to the extension map.
         /// </summary>
-        public override object valAt(object a, object e)
+        public override object valAt(object k, object notFound)
         {
-            Object v = a;
+            Object kw = k;
             // Buckets 3, 5 and 7 have no case, so keys hashing there always go to the extension
             // map. If a field keyword is added, its bucket must be added to both this switch and
             // the one in getLookupThunk.
-            switch ((Util.hash(v) >> 0 & 7) - 0)
+            switch ((Util.hash(kw) >> 0 & 7) - 0)
             {
                 case 0:
-                    if (v == (object)const__0)
+                    if (kw == (object)const__0)
                     {
                         return db_before;
                     }
 
                     break;
                 case 1:
-                    if (v == (object)const__4)
+                    if (kw == (object)const__4)
                     {
                         return tx_meta;
                     }
 
                     break;
                 case 2:
-                    if (v == (object)const__3)
+                    if (kw == (object)const__3)
                     {
                         return tempids;
                     }
 
                     break;
                 case 4:
-                    if (v == (object)const__1)
+                    if (kw == (object)const__1)
                     {
                         return db_after;
                     }
 
                     break;
                 case 6:
-                    if (v == (object)const__2)
+                    if (kw == (object)const__2)
                     {
                         return tx_data;
                     }
@@ -194,7 +194,7 @@ namespace datascript.db
             // Any key other than the five fields is read from the extension map. When that map is
             // null, RT.get returns the default, so a missing key yields the caller's default
             // rather than throwing.
-            return RT.get((object)__extmap, (object)a, (object)e);
+            return RT.get((object)__extmap, (object)k, (object)notFound);
         }
 
         /// <summary>
@@ -202,44 +202,44 @@ namespace datascript.db
         /// null, which makes keyword lookup fall back to the general valAt path. The class captured
         /// here lets each thunk check that its target is still this record type.
         /// </summary>
-        public override ILookupThunk getLookupThunk(Keyword a)
+        public override ILookupThunk getLookupThunk(Keyword k)
         {
-            Object e = ((IFn)const__27.getRawRoot()).invoke((object)this);
-            object v = a;
-            switch ((Util.hash(v) >> 0 & 7) - 0)
+            Object gclass = ((IFn)const__27.getRawRoot()).invoke((object)this);
+            object kw = k;
+            switch ((Util.hash(kw) >> 0 & 7) - 0)
             {
                 case 0:
-                    if (v == (object)const__0)
+                    if (kw == (object)const__0)
                     {
-                        return (ILookupThunk)new ez((IPersistentMap)null, e);
+                        return (ILookupThunk)new ez((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 1:
-                    if (v == (object)const__4)
+                    if (kw == (object)const__4)
                     {
-                        return (ILookupThunk)new fb((IPersistentMap)null, e);
+                        return (ILookupThunk)new fb((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 2:
-                    if (v == (object)const__3)
+                    if (kw == (object)const__3)
                     {
-                        return (ILookupThunk)new fd((IPersistentMap)null, e);
+                        return (ILookupThunk)new fd((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 4:
-                    if (v == (object)const__1)
+                    if (kw == (object)const__1)
                     {
-                        return (ILookupThunk)new ff((IPersistentMap)null, e);
+                        return (ILookupThunk)new ff((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 6:
-                    if (v == (object)const__2)
+                    if (kw == (object)const__2)
                     {
-                        return (ILookupThunk)new fh((IPersistentMap)null, e);
+                        return (ILookupThunk)new fh((IPersistentMap)null, gclass);
                     }
 
                     break;
@@ -269,9 +269,9 @@ namespace datascript.db
         /// Conj of an entry or map goes through imap-cons, which ends up in assoc. The result may
         /// put keys into the extension map.
         /// </summary>
-        public override IPersistentMap cons(object a)
+        public override IPersistentMap cons(object entry)
         {
-            return (IPersistentMap)((IFn)const__12).invoke((object)this, a);
+            return (IPersistentMap)((IFn)const__12).invoke((object)this, entry);
         }
 
         /// <summary>
@@ -279,10 +279,10 @@ namespace datascript.db
         /// entry whose value is null still produces a map entry, and only a truly absent key
         /// returns null.
         /// </summary>
-        public override IMapEntry entryAt(object a)
+        public override IMapEntry entryAt(object k)
         {
-            object e = ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a, (object)this);
-            return (IMapEntry)(!Util.identical((object)this, (object)e) ? MapEntry.create((object)a, (object)e) : null);
+            object found = ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k, (object)this);
+            return (IMapEntry)(!Util.identical((object)this, (object)found) ? MapEntry.create((object)k, (object)found) : null);
         }
 
         /// <summary>
@@ -309,89 +309,89 @@ namespace datascript.db
         /// extension map instead. The record itself is never mutated. No new record passes the hash
         /// caches, so the copy recomputes them.
         /// </summary>
-        public override IPersistentMap assoc(object a, object e)
+        public override IPersistentMap assoc(object k, object val)
         {
-            Object v = const__14.getRawRoot();
-            object w = a;
-            object @as;
-            if ((@as = (object)((IFn)v).invoke((object)const__0, (object)w)) != null && (!(@as is Boolean) || (Boolean)@as))
+            Object identical = const__14.getRawRoot();
+            object kw = k;
+            object isDbBefore;
+            if ((isDbBefore = (object)((IFn)identical).invoke((object)const__0, (object)kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
             {
-                return (IPersistentMap)__interop_ctor_15900(typeof(TxReport), e, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
+                return (IPersistentMap)__interop_ctor_15900(typeof(TxReport), val, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
-            object by;
-            if ((by = (object)((IFn)v).invoke((object)const__1, (object)w)) != null && (!(by is Boolean) || (Boolean)by))
+            object isDbAfter;
+            if ((isDbAfter = (object)((IFn)identical).invoke((object)const__1, (object)kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
             {
-                return (IPersistentMap)__interop_ctor_15901(typeof(TxReport), db_before, e, tx_data, tempids, tx_meta, __meta, __extmap);
+                return (IPersistentMap)__interop_ctor_15901(typeof(TxReport), db_before, val, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
-            object db;
-            if ((db = (object)((IFn)v).invoke((object)const__2, (object)w)) != null && (!(db is Boolean) || (Boolean)db))
+            object isTxData;
+            if ((isTxData = (object)((IFn)identical).invoke((object)const__2, (object)kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
             {
-                return (IPersistentMap)__interop_ctor_15902(typeof(TxReport), db_before, db_after, e, tempids, tx_meta, __meta, __extmap);
+                return (IPersistentMap)__interop_ctor_15902(typeof(TxReport), db_before, db_after, val, tempids, tx_meta, __meta, __extmap);
             }
 
-            object @do;
-            if ((@do = (object)((IFn)v).invoke((object)const__3, (object)w)) != null && (!(@do is Boolean) || (Boolean)@do))
+            object isTempids;
+            if ((isTempids = (object)((IFn)identical).invoke((object)const__3, (object)kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
             {
-                return (IPersistentMap)__interop_ctor_15903(typeof(TxReport), db_before, db_after, tx_data, e, tx_meta, __meta, __extmap);
+                return (IPersistentMap)__interop_ctor_15903(typeof(TxReport), db_before, db_after, tx_data, val, tx_meta, __meta, __extmap);
             }
 
-            object hj = ((IFn)v).invoke((object)const__4, (object)w);
+            object isTxMeta = ((IFn)identical).invoke((object)const__4, (object)kw);
             // This is the fall-through for non-field keys. assoc on a null extension map creates a
             // new map, so the first extra key works without a prior empty map.
-            return (IPersistentMap)(hj != null && (!(hj is Boolean) || (Boolean)hj) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+            return (IPersistentMap)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)k, (object)val)));
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15900(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15900(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf1;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf1;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15901(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15901(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf2;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf2;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15902(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15902(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf3;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf3;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15903(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15903(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf4;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf4;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15904(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15904(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf5;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf5;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15905(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15905(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf6;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf6;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         /// <summary>
         /// This throws when the key is already present, including when it is one of the five
         /// fields, since containsKey sees those as always present.
         /// </summary>
-        public override IPersistentMap assocEx(object a, object e)
+        public override IPersistentMap assocEx(object k, object v)
         {
-            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)a))
+            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)k))
             {
                 throw new Exception("Key already present");
             }
             else
             {
-                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc((object)a, (object)e);
+                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc((object)k, (object)v);
             }
         }
 
@@ -402,88 +402,88 @@ namespace datascript.db
         /// with the metadata preserved, and the key is dissoc'd there, so the result is no longer a
         /// TxReport.
         /// </summary>
-        public override IPersistentMap without(object a)
+        public override IPersistentMap without(object k)
         {
-            object v = ((IFn)const__16.getRawRoot()).invoke((object)const__17, (object)a);
-            return (IPersistentMap)(v == null || (v is Boolean && !(Boolean)v) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)a))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)a));
+            object isField = ((IFn)const__16.getRawRoot()).invoke((object)const__17, (object)k);
+            return (IPersistentMap)(isField == null || (isField is Boolean && !(Boolean)isField) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)k))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)k));
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15906(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15906(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf7;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf7;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         /// <summary>
         /// This is the same field dispatch as assoc, returned as Associative. Both must stay in
         /// step, or the two interfaces would produce different results.
         /// </summary>
-        public override Associative __n91bdb72e71ba818ea9b6e136(object a, object e)
+        public override Associative __n91bdb72e71ba818ea9b6e136(object key, object val)
         {
-            Object v = const__14.getRawRoot();
-            object w = a;
-            object @as;
-            if ((@as = (object)((IFn)v).invoke((object)const__0, (object)w)) != null && (!(@as is Boolean) || (Boolean)@as))
+            Object identical = const__14.getRawRoot();
+            object kw = key;
+            object isDbBefore;
+            if ((isDbBefore = (object)((IFn)identical).invoke((object)const__0, (object)kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
             {
-                return (Associative)__interop_ctor_15907(typeof(TxReport), e, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
+                return (Associative)__interop_ctor_15907(typeof(TxReport), val, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
-            object by;
-            if ((by = (object)((IFn)v).invoke((object)const__1, (object)w)) != null && (!(by is Boolean) || (Boolean)by))
+            object isDbAfter;
+            if ((isDbAfter = (object)((IFn)identical).invoke((object)const__1, (object)kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
             {
-                return (Associative)__interop_ctor_15908(typeof(TxReport), db_before, e, tx_data, tempids, tx_meta, __meta, __extmap);
+                return (Associative)__interop_ctor_15908(typeof(TxReport), db_before, val, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
-            object db;
-            if ((db = (object)((IFn)v).invoke((object)const__2, (object)w)) != null && (!(db is Boolean) || (Boolean)db))
+            object isTxData;
+            if ((isTxData = (object)((IFn)identical).invoke((object)const__2, (object)kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
             {
-                return (Associative)__interop_ctor_15909(typeof(TxReport), db_before, db_after, e, tempids, tx_meta, __meta, __extmap);
+                return (Associative)__interop_ctor_15909(typeof(TxReport), db_before, db_after, val, tempids, tx_meta, __meta, __extmap);
             }
 
-            object @do;
-            if ((@do = (object)((IFn)v).invoke((object)const__3, (object)w)) != null && (!(@do is Boolean) || (Boolean)@do))
+            object isTempids;
+            if ((isTempids = (object)((IFn)identical).invoke((object)const__3, (object)kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
             {
-                return (Associative)__interop_ctor_15910(typeof(TxReport), db_before, db_after, tx_data, e, tx_meta, __meta, __extmap);
+                return (Associative)__interop_ctor_15910(typeof(TxReport), db_before, db_after, tx_data, val, tx_meta, __meta, __extmap);
             }
 
-            object hj = ((IFn)v).invoke((object)const__4, (object)w);
-            return (Associative)(hj != null && (!(hj is Boolean) || (Boolean)hj) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, e, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)a, (object)e)));
+            object isTxMeta = ((IFn)identical).invoke((object)const__4, (object)kw);
+            return (Associative)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)key, (object)val)));
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15907(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15907(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf8;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf8;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15908(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15908(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf9;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf9;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15909(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15909(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf10;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf10;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15910(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15910(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf11;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf11;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15911(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15911(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf12;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf12;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
-        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15912(Type a, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
+        public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15912(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
         {
-            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> v = __InternalDynamicExpressionInits_15898.sf13;
-            return (DeftypeBase.datascript.db.TxReport15860)v.Target(v, a, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
+            CallSite<Func<CallSite, Type, object, object, object, object, object, object, object, object>> site = __InternalDynamicExpressionInits_15898.sf13;
+            return (DeftypeBase.datascript.db.TxReport15860)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6, __temp_7);
         }
 
         public override int __n143e375b54a12c364671503c()
@@ -491,9 +491,9 @@ namespace datascript.db
             return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
         }
 
-        public override IPersistentCollection __n63652787d44f2f4dfe36c090(object a)
+        public override IPersistentCollection __n63652787d44f2f4dfe36c090(object entry)
         {
-            return (IPersistentCollection)((IFn)const__12).invoke((object)this, a);
+            return (IPersistentCollection)((IFn)const__12).invoke((object)this, entry);
         }
 
         public override int __n95c1fc031f3a645cd146716e()
@@ -525,17 +525,17 @@ namespace datascript.db
             return (Boolean)RT.booleanCast((object)(Boolean)true);
         }
 
-        public override object get_Item(object a)
+        public override object get_Item(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)a);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k);
         }
 
-        public override void set_Item(object a, object e)
+        public override void set_Item(object k, object val)
         {
             throw new NotSupportedException();
         }
 
-        public override void Remove(object a)
+        public override void Remove(object k)
         {
             throw new NotSupportedException();
         }
@@ -559,7 +559,7 @@ namespace datascript.db
             return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke((object)((IFn)const__7.getRawRoot()).invoke((object)this));
         }
 
-        public override void Add(object a, object e)
+        public override void Add(object k, object v)
         {
             throw new NotSupportedException();
         }
@@ -569,16 +569,16 @@ namespace datascript.db
             throw new NotSupportedException();
         }
 
-        public override Boolean Contains(object a)
+        public override Boolean Contains(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)a);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)k);
         }
 
         /// <summary>
         /// CopyTo always throws, so callers cannot copy the record into an array through
         /// ICollection.
         /// </summary>
-        public override void CopyTo(System.Array a, int e)
+        public override void CopyTo(System.Array array, int i)
         {
             throw new InvalidOperationException();
         }
@@ -597,7 +597,7 @@ namespace datascript.db
         /// This always reports no arity, so the record is never treated as callable with any
         /// argument count.
         /// </summary>
-        public override Boolean HasArity(int a)
+        public override Boolean HasArity(int n)
         {
             return false;
         }

@@ -37,40 +37,40 @@ namespace DeftypeBase.datascript.db
         public TxReport15860(object db_before, object db_after, object tx_data, object tempids, object tx_meta, object __meta, object __extmap) : this(db_before, db_after, tx_data, tempids, tx_meta, __meta, __extmap, 0, 0) { }
 
         public abstract IPersistentMap meta();
-        public abstract IObj withMeta(IPersistentMap a);
-        public abstract object valAt(object a);
-        public abstract object valAt(object a, object e);
-        public abstract ILookupThunk getLookupThunk(Keyword a);
+        public abstract IObj withMeta(IPersistentMap meta);
+        public abstract object valAt(object k);
+        public abstract object valAt(object k, object notFound);
+        public abstract ILookupThunk getLookupThunk(Keyword k);
         public abstract int count();
         public abstract IPersistentCollection empty();
-        public abstract IPersistentMap cons(object a);
-        public abstract IMapEntry entryAt(object a);
+        public abstract IPersistentMap cons(object entry);
+        public abstract IMapEntry entryAt(object k);
         public abstract ISeq seq();
         public abstract System.Collections.Generic.IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07();
-        public abstract IPersistentMap assoc(object a, object e);
-        public abstract IPersistentMap assocEx(object a, object e);
-        public abstract IPersistentMap without(object a);
-        public abstract Associative __n91bdb72e71ba818ea9b6e136(object a, object e);
+        public abstract IPersistentMap assoc(object k, object val);
+        public abstract IPersistentMap assocEx(object k, object v);
+        public abstract IPersistentMap without(object k);
+        public abstract Associative __n91bdb72e71ba818ea9b6e136(object key, object val);
         public abstract int __n143e375b54a12c364671503c();
-        public abstract IPersistentCollection __n63652787d44f2f4dfe36c090(object a);
+        public abstract IPersistentCollection __n63652787d44f2f4dfe36c090(object entry);
         public abstract int __n95c1fc031f3a645cd146716e();
         public abstract int get_Count();
         public abstract Boolean get_IsFixedSize();
         public abstract Boolean get_IsReadOnly();
         public abstract Boolean get_IsSynchronized();
-        public abstract object get_Item(object a);
-        public abstract void set_Item(object a, object e);
-        public abstract void Remove(object a);
+        public abstract object get_Item(object k);
+        public abstract void set_Item(object k, object val);
+        public abstract void Remove(object k);
         public abstract System.Collections.ICollection get_Keys();
         public abstract Object get_SyncRoot();
         public abstract System.Collections.ICollection get_Values();
-        public abstract void Add(object a, object e);
+        public abstract void Add(object k, object v);
         public abstract void Clear();
-        public abstract Boolean Contains(object a);
-        public abstract void CopyTo(System.Array a, int e);
+        public abstract Boolean Contains(object k);
+        public abstract void CopyTo(System.Array array, int i);
         public abstract System.Collections.IDictionaryEnumerator __n963379ade8952e488784a616();
         public abstract System.Collections.IEnumerator __n6444e0aa272a36d38da71428();
-        public abstract Boolean HasArity(int a);
+        public abstract Boolean HasArity(int n);
         public bool containsKey(object k) { return !Util.identical(this, valAt(k, this)); }
         public bool equiv(object o) { return ReferenceEquals(this, o) || (o != null && o.GetType() == GetType() && APersistentMap.mapEquals(this, o)); }
         public int hasheq() { if (__hasheq == 0) __hasheq = Murmur3.HashUnordered(this); return __hasheq; }
