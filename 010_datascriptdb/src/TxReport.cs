@@ -64,7 +64,7 @@ namespace datascript.db
         }
 
         public TxReport(Object db_before, Object db_after, Object tx_data, Object tempids, Object tx_meta)
-            : this(db_before, db_after, tx_data, tempids, tx_meta, (Object)null, (Object)null, 0, 0)
+            : this(db_before, db_after, tx_data, tempids, tx_meta, null, null, 0, 0)
         {
         }
 

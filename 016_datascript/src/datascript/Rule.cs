@@ -343,7 +343,7 @@ public override clojure.lang.IPersistentMap assocEx(object f,object @as)
 // Throws when the key already exists, including the two fixed fields, which are always present.
 if((this).containsKey(f))
 {
-throw (Exception)new Exception(("Key already present"));
+throw new Exception(("Key already present"));
 }
 return (clojure.lang.IPersistentMap)(object)(this).assoc(f,@as);
 }
@@ -462,13 +462,13 @@ return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)f);
 }
 set
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 }
 
 public override void Remove(object f)
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
 public override System.Collections.ICollection Keys
@@ -498,12 +498,12 @@ return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRa
 
 public override void Add(object f,object @as)
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
 public override void Clear()
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
 public override bool Contains(object f)
@@ -514,7 +514,7 @@ return (this).containsKey(f);
 public override void CopyTo(System.Array f,int @as)
 {
 // Copying into an array is not supported and always throws.
-throw (Exception)new InvalidOperationException();
+throw new InvalidOperationException();
 }
 
 System.Collections.IDictionaryEnumerator System.Collections.IDictionary.GetEnumerator()

@@ -151,7 +151,7 @@ namespace datascript.query
         /// A record with fixed fields has no empty form, so empty() always throws instead of
         /// returning a map with fewer keys.
         /// </summary>
-        public override IPersistentCollection empty() => throw (Exception)new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.query.Context"));
+        public override IPersistentCollection empty() => throw new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.query.Context"));
 
         public override IPersistentMap cons(object entry) => (IPersistentMap)const__10.invoke(this, entry);
 
@@ -229,11 +229,11 @@ namespace datascript.query
         /// </summary>
         public override IPersistentMap assocEx(object k, object v)
         {
-            if((bool)this.containsKey(k))
+            if(this.containsKey(k))
             {
-                throw new Exception((string)"Key already present");
+                throw new Exception("Key already present");
             }
-            return (IPersistentMap)this.assoc(k, v);
+            return this.assoc(k, v);
         }
 
         /// <summary>

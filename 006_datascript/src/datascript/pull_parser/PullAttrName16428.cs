@@ -236,7 +236,7 @@ namespace datascript.pull_parser
 			// Fails when the key already exists, so an existing field or extension value is never
 			// silently replaced.
 			if (((PullAttrName16428)this).containsKey(key))
-				throw new Exception((string)"Key already present");
+				throw new Exception("Key already present");
 			return (IPersistentMap)((PullAttrName16428)this).assoc(key, value);
 		}
 

@@ -52,7 +52,7 @@ const__37 = clojure.lang.RT.var("datascript.parser", "collect-vars-acc");
 /// </summary>
 public Function(object fn, object args, object binding, object meta, object extmap, int hash, int hasheq) : base(fn, args, binding, meta, extmap, hash, hasheq) {
 }
-public Function(object fn, object args, object binding) : this(fn, args, binding, (object)null, (object)null, 0, 0) {
+public Function(object fn, object args, object binding) : this(fn, args, binding, null, null, 0, 0) {
 }
 public Function(object fn, object args, object binding, object meta, object extmap) : this(fn, args, binding, meta, extmap, 0, 0) {
 }

@@ -314,7 +314,7 @@ namespace datascript.parser
         {
             if (((global::datascript.parser.Variable)this).containsKey(k))
             {
-                throw new Exception((string)"Key already present");
+                throw new Exception("Key already present");
             }
             return (IPersistentMap)((global::datascript.parser.Variable)this).assoc(k, v);
 

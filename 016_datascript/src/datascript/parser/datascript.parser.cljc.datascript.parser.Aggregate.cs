@@ -265,7 +265,7 @@ namespace datascript.parser
         public override IPersistentCollection empty()
         {
             // A record cannot exist without its fields, so an empty instance is refused.
-            throw (Exception)new InvalidOperationException((string)((IFn)StrVar.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.parser.Aggregate"));
+            throw new InvalidOperationException((string)((IFn)StrVar.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.parser.Aggregate"));
         }
 
         public override IPersistentMap cons(object entry)

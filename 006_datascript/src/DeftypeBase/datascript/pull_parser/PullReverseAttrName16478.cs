@@ -28,7 +28,7 @@ namespace DeftypeBase.datascript.pull_parser
 		/// A new instance starts with no metadata, no extension keys and uncached hashes.
 		/// </summary>
 		public PullReverseAttrName16478(object attrValue, object rattrValue)
-			: this(attrValue, rattrValue, (object)null, (object)null, 0, 0)
+			: this(attrValue, rattrValue, null, null, 0, 0)
 		{
 		}
 

@@ -25,7 +25,7 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Shorter forms pass null metadata, a null extension map and zero hashes.
         /// </summary>
-        public SrcVar18023(object symbol) : this(symbol, (object)null, (object)null, 0, 0)
+        public SrcVar18023(object symbol) : this(symbol, null, null, 0, 0)
         {
         }
 
