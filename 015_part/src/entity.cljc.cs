@@ -97,10 +97,9 @@ public class AgeValueTest : AFunction
             // Applying = over the two-element list compares the looked-up value with the expected
             // one; the list is kept so the same values can be echoed in the report.
             object obj2 = ((IFn)(object)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj1);
-            object obj3 = obj2;
             // Clojure truthiness: only null and boolean false count as failure, so any other
             // result, including a non-boolean, reports a pass.
-            if (obj3 != null && !(obj3 is bool b && !b))
+            if (obj2 != null && !(obj2 is bool b && !b))
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj1), const__12_message, (object)null));
             else
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, obj1)), const__12_message, (object)null));
@@ -235,9 +234,8 @@ public class AkaSetTest : AFunction
             // faulted thunk is cached statically for later calls.
             object obj2 = f.invoke((v == lookupThunk ? (AkaSetTest.__thunk__0__ = ((ILookupSite)AkaSetTest.__site__0__).fault(o)).get(o) : v), (object)const__2);
             object obj3 = ((IFn)(object)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2);
-            object obj4 = obj3;
             // Only null and false fail; any other value counts as a pass.
-            if (obj4 != null && !(obj4 is bool b && !b))
+            if (obj3 != null && !(obj3 is bool b && !b))
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2), const__12_message, (object)null));
             else
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, obj2)), const__12_message, (object)null));
@@ -321,8 +319,7 @@ public class HasAgeKeyTest : AFunction
             // contains? would still fail =, which demands exactly true.
             object obj2 = ((IFn)(object)const__0_list.getRawRoot()).invoke((object)true, (object)((IFn)(object)const__1_contains_qmark.getRawRoot()).invoke(HasAgeSubject, (object)const__2_age));
             object obj3 = ((IFn)(object)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2);
-            object obj4 = obj3;
-            if (obj4 != null && !(obj4 is bool b && !b))
+            if (obj3 != null && !(obj3 is bool b && !b))
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2), const__12_message, (object)null));
             else
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, obj2)), const__12_message, (object)null));
@@ -405,8 +402,7 @@ public class LacksNotFoundKeyTest : AFunction
             // fails because = does not treat nil as false.
             object obj2 = ((IFn)(object)const__0_list.getRawRoot()).invoke((object)false, (object)((IFn)(object)const__1_contains_qmark.getRawRoot()).invoke(LacksNotFoundSubject, (object)const__2_not_found));
             object obj3 = ((IFn)(object)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2);
-            object obj4 = obj3;
-            if (obj4 != null && !(obj4 is bool b && !b))
+            if (obj3 != null && !(obj3 is bool b && !b))
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), obj2), const__12_message, (object)null));
             else
                 ((IFn)(object)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)(object)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)(object)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, obj2)), const__12_message, (object)null));
@@ -501,9 +497,8 @@ public class MapEqualityTest : AFunction
             // values, and any extra entry on the entity fails it.
             object obj2 = ((IFn)(object)const__0_list.getRawRoot()).invoke((object)((IFn)(object)const__1_into.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, MapEqualitySubject), (object)RT.mapUniqueKeys(const__2_name, "Ivan", const__3_age, const__4_age_value, const__5_aka, const__6));
             object obj3 = ((IFn)(object)const__7_apply.getRawRoot()).invoke((object)const__8_clojure_core_eq.getRawRoot(), obj2);
-            object obj4 = obj3;
             // Truthiness test as in the other checks; only null or false report a failure.
-            if (obj4 != null && !(obj4 is bool b && !b))
+            if (obj3 != null && !(obj3 is bool b && !b))
                 ((IFn)(object)const__9_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__10_type, const__11_pass, const__12_expected, const__13, const__14_actual, ((IFn)(object)const__15_cons.getRawRoot()).invoke((object)const__8_clojure_core_eq.getRawRoot(), obj2), const__16_message, (object)null));
             else
                 ((IFn)(object)const__9_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__10_type, const__17_fail, const__12_expected, const__13, const__14_actual, ((IFn)(object)const__0_list.getRawRoot()).invoke((object)const__18_not, (object)((IFn)(object)const__15_cons.getRawRoot()).invoke((object)const__19_clojure_core_eq, obj2)), const__16_message, (object)null));
