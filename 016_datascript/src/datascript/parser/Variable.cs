@@ -285,8 +285,7 @@ namespace datascript.parser
             object identicalFn = const__10.getRawRoot();
             object key = k;
             object isSymbol = ((IFn)(identicalFn)).invoke((object)const__0, key);
-            object obj;
-            return (IPersistentMap)(((obj = isSymbol) == null || !(!(obj is bool) || (bool)obj)) ? __interop_ctor_17987(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
+            return (IPersistentMap)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17987(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
                                                                                             : __interop_ctor_17986(typeof(global::datascript.parser.Variable), v, this.__meta, (object)this.__extmap));
 
         }
@@ -351,8 +350,7 @@ namespace datascript.parser
             object identicalFn = const__10.getRawRoot();
             object key = k;
             object isSymbol = ((IFn)(identicalFn)).invoke((object)const__0, key);
-            object obj;
-            return (Associative)(((obj = isSymbol) == null || !(!(obj is bool) || (bool)obj)) ? __interop_ctor_17990(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
+            return (Associative)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17990(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
                                                                                         : __interop_ctor_17989(typeof(global::datascript.parser.Variable), v, this.__meta, (object)this.__extmap));
 
         }
