@@ -70,14 +70,14 @@ public class PullAttrNameInit : AFunction
     const__7.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16467));
     // The import makes PullAttrName resolvable by its short name in the current namespace.
     Compiler.CurrentNamespace.importClass(RT.classForName("datascript.pull_parser.PullAttrName"));
-    Var var0 = const__0;
-    var0.setLazyMetaContainerType(typeof (T__meta___GT_PullAttrName16468));
+    Var positionalFactory = const__0;
+    positionalFactory.setLazyMetaContainerType(typeof (T__meta___GT_PullAttrName16468));
     // Binds the positional factory var to q, as shown.
-    var0.bindRoot((object) new q());
-    Var var1 = const__7;
-    var1.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16469));
+    positionalFactory.bindRoot((object) new q());
+    Var mapFactory = const__7;
+    mapFactory.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16469));
     // Binds the map factory var to r, as shown.
-    var1.bindRoot((object) new r());
+    mapFactory.bindRoot((object) new r());
     return const__18;
   }
 

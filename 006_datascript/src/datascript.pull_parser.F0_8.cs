@@ -70,13 +70,13 @@ public class PullReverseAttrNameInit : AFunction
 		const__0.setLazyMetaContainerType(typeof(T__meta___GT_PullReverseAttrName16524));
 		const__7.setLazyMetaContainerType(typeof(T__meta_map__GT_PullReverseAttrName16525));
 		Compiler.CurrentNamespace.importClass(RT.classForName("datascript.pull_parser.PullReverseAttrName"));
-		Var var = const__0;
+		Var positionalFactory = const__0;
 		// Swaps in the holder that adds arglists and the doc string before the var is bound.
-		var.setLazyMetaContainerType(typeof(T__meta___GT_PullReverseAttrName16526));
-		var.bindRoot((object) new PullReverseAttrNameFactory());
-		Var var2 = const__7;
-		var2.setLazyMetaContainerType(typeof(T__meta_map__GT_PullReverseAttrName16527));
-		var2.bindRoot((object) new PullReverseAttrNameMapFactory());
+		positionalFactory.setLazyMetaContainerType(typeof(T__meta___GT_PullReverseAttrName16526));
+		positionalFactory.bindRoot((object) new PullReverseAttrNameFactory());
+		Var mapFactory = const__7;
+		mapFactory.setLazyMetaContainerType(typeof(T__meta_map__GT_PullReverseAttrName16527));
+		mapFactory.bindRoot((object) new PullReverseAttrNameMapFactory());
 		return const__18;
 	}
 

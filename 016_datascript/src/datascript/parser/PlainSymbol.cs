@@ -121,11 +121,11 @@ namespace datascript.parser
 
 		public static PlainSymbol create(IPersistentMap vals)
 		{
-			Keyword tmp;
+			Keyword key;
 			// The :symbol entry is pulled out into the field and removed from the map so it is not
 			// stored twice; what is left becomes __extmap, or null when nothing remains.
-			var symbol = ((ILookup)vals).valAt(tmp = Keyword.intern("symbol"), null);
-			vals = vals.without(tmp);
+			var symbol = ((ILookup)vals).valAt(key = Keyword.intern("symbol"), null);
+			vals = vals.without(key);
 			var extmap = RT.seqOrElse(vals);
 			return new PlainSymbol(symbol, null, extmap, 0, 0);
 		}
