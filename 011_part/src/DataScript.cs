@@ -33,11 +33,9 @@ public class TransientCollectionInvoker : AFunction
         object cache = this.__methodImplCache;
         // The cache is keyed by the argument's runtime type, so each type gets its own entry.
         object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
-        object found = fn;
-        object test = found;
         // A null entry and a boxed false both count as a miss, matching Clojure truthiness. Any
         // other value is taken to be the cached function.
-        if (found == null || ((test is bool) && !(bool) test))
+        if (fn == null || ((fn is bool) && !(bool) fn))
         {
             // On a miss, -cache-protocol-fn chooses the implementation for this argument's type.
             // It picks Target when x implements the protocol interface directly, and otherwise the
@@ -87,10 +85,9 @@ public class TransientCollectionFnFactory : AFunction
         object fn = new bg();
         object invoker = new TransientCollectionInvoker(fn);
         AFunction target = (AFunction) invoker;
-        object cache = x;
         // The cast throws InvalidCastException for any non-null argument that is not a
         // MethodImplCache. The invoker reads this field on every call, so it has to hold a cache.
-        target.__methodImplCache = (MethodImplCache) cache;
+        target.__methodImplCache = (MethodImplCache) x;
         return invoker;
     }
 
@@ -234,9 +231,7 @@ public class SeqableInvoker : AFunction
     {
         object cache = this.__methodImplCache;
         object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
-        object found = fn;
-        object test = found;
-        if (found == null || ((test is bool) && !(bool) test))
+        if (fn == null || ((fn is bool) && !(bool) fn))
         {
             // The miss path passes only x on, so the chosen function must accept exactly one
             // argument.
@@ -279,8 +274,7 @@ public class SeqableFnFactory : AFunction
         object fn = new SeqableSeqFn();
         object invoker = new SeqableInvoker(fn);
         AFunction target = (AFunction) invoker;
-        object cache = x;
-        target.__methodImplCache = (MethodImplCache) cache;
+        target.__methodImplCache = (MethodImplCache) x;
         return invoker;
     }
 
@@ -416,9 +410,7 @@ public class TransientSetInvoker : AFunction
     {
         object cache = this.__methodImplCache;
         object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
-        object found = fn;
-        object test = found;
-        if (found == null || ((test is bool) && !(bool) test))
+        if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) TransientSetInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, TransientSetInvoker.TransientSetClass, this.Target)).invoke(x, y);
         }
@@ -455,8 +447,7 @@ public class TransientSetFnFactory : AFunction
         object fn = new TransientSetDisjoinFn();
         object invoker = new TransientSetInvoker(fn);
         AFunction target = (AFunction) invoker;
-        object cache = x;
-        target.__methodImplCache = (MethodImplCache) cache;
+        target.__methodImplCache = (MethodImplCache) x;
         return invoker;
     }
 
@@ -592,9 +583,7 @@ public class WithMetaInvoker : AFunction
     {
         object cache = this.__methodImplCache;
         object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
-        object found = fn;
-        object test = found;
-        if (found == null || ((test is bool) && !(bool) test))
+        if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) WithMetaInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, WithMetaInvoker.WithMetaClass, this.Target)).invoke(x, y);
         }
@@ -630,8 +619,7 @@ public class WithMetaFnFactory : AFunction
         object fn = new WithMetaFn();
         object invoker = new WithMetaInvoker(fn);
         AFunction target = (AFunction) invoker;
-        object cache = x;
-        target.__methodImplCache = (MethodImplCache) cache;
+        target.__methodImplCache = (MethodImplCache) x;
         return invoker;
     }
 
@@ -766,9 +754,7 @@ public class CollectionInvoker : AFunction
     {
         object cache = this.__methodImplCache;
         object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
-        object found = fn;
-        object test = found;
-        if (found == null || ((test is bool) && !(bool) test))
+        if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) CollectionInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, CollectionInvoker.CollectionClass, this.Target)).invoke(x, y);
         }
@@ -804,8 +790,7 @@ public class CollectionFnFactory : AFunction
         object fn = new CollectionConjFn();
         object invoker = new CollectionInvoker(fn);
         AFunction target = (AFunction) invoker;
-        object cache = x;
-        target.__methodImplCache = (MethodImplCache) cache;
+        target.__methodImplCache = (MethodImplCache) x;
         return invoker;
     }
 
