@@ -211,10 +211,9 @@ namespace datascript.pull_parser
 			object identicalFn = const__10.getRawRoot();
 			object k = key;
 			object isAttr = ((IFn)identicalFn).invoke(const__0, k);
-			object test = isAttr;
 			// A key identical to :attr replaces the field value and keeps the extension map; any
 			// other key goes into the extension map and the field stays put.
-			return (IPersistentMap)(isAttr == null || test is bool && !(bool)test ? __interop_ctor_16445(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16444(typeof(PullAttrName), value, __meta, __extmap));
+			return (IPersistentMap)(isAttr == null || isAttr is bool && !(bool)isAttr ? __interop_ctor_16445(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16444(typeof(PullAttrName), value, __meta, __extmap));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16444(Type type, object __temp_1, object __temp_2, object __temp_3)
@@ -243,11 +242,10 @@ namespace datascript.pull_parser
 		public override IPersistentMap without(object key)
 		{
 			object isField = ((IFn)const__12.getRawRoot()).invoke(const__13, key);
-			object test = isField;
 			// Removing a non-field key keeps the record type, and not-empty turns an emptied
 			// extension map back into null. Removing :attr copies everything into a plain map with
 			// the same metadata first, because the record cannot exist without that field.
-			return (IPersistentMap)(isField == null || test is bool && !(bool)test ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, (object)this), __meta), key));
+			return (IPersistentMap)(isField == null || isField is bool && !(bool)isField ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, (object)this), __meta), key));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16446(Type type, object __temp_1, object __temp_2, object __temp_3)
@@ -262,9 +260,8 @@ namespace datascript.pull_parser
 			object identicalFn = const__10.getRawRoot();
 			object k = key;
 			object isAttr = ((IFn)identicalFn).invoke(const__0, k);
-			object test = isAttr;
 			// Same split as assoc: :attr goes to the field, other keys go to the extension map.
-			return (Associative)(isAttr == null || test is bool && !(bool)test ? __interop_ctor_16448(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16447(typeof(PullAttrName), value, __meta, __extmap));
+			return (Associative)(isAttr == null || isAttr is bool && !(bool)isAttr ? __interop_ctor_16448(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16447(typeof(PullAttrName), value, __meta, __extmap));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16447(Type type, object __temp_1, object __temp_2, object __temp_3)

@@ -158,8 +158,7 @@ namespace datascript.pull_parser {
             object identicalFn = const__10.getRawRoot();
             object keyArg = key;
             object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke((object)const__0, keyArg);
-            object isSpecsValue = isSpecsKey;
-            if (isSpecsKey == null || isSpecsValue is bool && !(bool)isSpecsValue)
+            if (isSpecsKey == null || isSpecsKey is bool && !(bool)isSpecsKey)
                 return (global::clojure.lang.IPersistentMap)__interop_ctor_16884(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke((object)this.__extmap, key, newval));
             return (global::clojure.lang.IPersistentMap)__interop_ctor_16883(typeof(global::datascript.pull_parser.PullPattern), newval, this.__meta, this.__extmap);
         }
@@ -187,10 +186,9 @@ namespace datascript.pull_parser {
             // poured into a plain array map that keeps the metadata, and the key is dissoc'ed from
             // that. The result is then an ordinary map, not a PullPattern.
             object isBasisKey = ((global::clojure.lang.IFn)const__12.getRawRoot()).invoke((object)const__13, key);
-            object isBasisValue = isBasisKey;
             // For an extension key, not-empty turns an extension map emptied by the dissoc back
             // into nil, so a record with no extra keys keeps a nil extension map.
-            if (isBasisKey == null || isBasisValue is bool && !(bool)isBasisValue)
+            if (isBasisKey == null || isBasisKey is bool && !(bool)isBasisKey)
                 return (global::clojure.lang.IPersistentMap)__interop_ctor_16885(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__17.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__14.getRawRoot()).invoke((object)this.__extmap, key)));
             return (global::clojure.lang.IPersistentMap)((global::clojure.lang.IFn)const__14.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__16.getRawRoot()).invoke((object)global::clojure.lang.PersistentArrayMap.EMPTY, (object)this), (object)this.__meta), key);
         }
@@ -207,8 +205,7 @@ namespace datascript.pull_parser {
             object identicalFn = const__10.getRawRoot();
             object keyArg = key;
             object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke((object)const__0, keyArg);
-            object isSpecsValue = isSpecsKey;
-            if (isSpecsKey == null || isSpecsValue is bool && !(bool)isSpecsValue)
+            if (isSpecsKey == null || isSpecsKey is bool && !(bool)isSpecsKey)
                 return (global::clojure.lang.Associative)__interop_ctor_16887(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke((object)this.__extmap, key, val));
             return (global::clojure.lang.Associative)__interop_ctor_16886(typeof(global::datascript.pull_parser.PullPattern), val, this.__meta, this.__extmap);
         }

@@ -328,8 +328,7 @@ namespace datascript.parser
         public override IPersistentMap without(object k)
         {
             object contained = ((IFn)(const__12.getRawRoot())).invoke((object)const__13, k);
-            object test = contained;
-            return (IPersistentMap)(((contained == null) || !(!(test is bool) || (bool)test)) ? __interop_ctor_17988(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, ((IFn)(const__17.getRawRoot())).invoke((object)((IFn)(const__14.getRawRoot())).invoke((object)this.__extmap, k)))
+            return (IPersistentMap)(((contained == null) || !(!(contained is bool) || (bool)contained)) ? __interop_ctor_17988(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, ((IFn)(const__17.getRawRoot())).invoke((object)((IFn)(const__14.getRawRoot())).invoke((object)this.__extmap, k)))
                                                                                      : ((IFn)(const__14.getRawRoot())).invoke((object)((IFn)(const__15.getRawRoot())).invoke((object)((IFn)(const__16.getRawRoot())).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)this.__meta), (object)k));
 
         }

@@ -314,9 +314,8 @@ namespace datascript.parser
 			// Removing an extension key keeps the record type, and not-empty turns an emptied
 			// extension map back into null.
 			object isField = ((IFn)datascript.parser.Pattern.const__13.getRawRoot()).invoke(datascript.parser.Pattern.const__14, key);
-			object test = isField;
 			object result;
-			if (isField == null || (test is bool && !(bool)test))
+			if (isField == null || (isField is bool && !(bool)isField))
 			{
 				result = Pattern.__interop_ctor_19258(typeof(Pattern), this.source, this.pattern, base.__meta, ((IFn)datascript.parser.Pattern.const__18.getRawRoot()).invoke(((IFn)datascript.parser.Pattern.const__15.getRawRoot()).invoke(base.__extmap, key)));
 			}
