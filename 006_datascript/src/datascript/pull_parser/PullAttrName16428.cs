@@ -114,8 +114,7 @@ namespace datascript.pull_parser
 		public static PullAttrName16428 __interop_ctor_16443(Type type, object __temp_1, object __temp_2, object __temp_3, int __temp_4, int __temp_5)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, int, int, object>> site = __InternalDynamicExpressionInits_16442.sf0;
-			CallSite<Func<CallSite, Type, object, object, object, int, int, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5);
 		}
 
 		public override object valAt(object key)
@@ -219,15 +218,13 @@ namespace datascript.pull_parser
 		public static PullAttrName16428 __interop_ctor_16444(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf1;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-            return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+            return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public static PullAttrName16428 __interop_ctor_16445(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf2;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-            return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+            return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override IPersistentMap assocEx(object key, object value)
@@ -251,8 +248,7 @@ namespace datascript.pull_parser
 		public static PullAttrName16428 __interop_ctor_16446(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf3;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override Associative AssocAssociative(object key, object value)
@@ -267,15 +263,13 @@ namespace datascript.pull_parser
 		public static PullAttrName16428 __interop_ctor_16447(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf4;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public static PullAttrName16428 __interop_ctor_16448(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf5;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override int GetCount()

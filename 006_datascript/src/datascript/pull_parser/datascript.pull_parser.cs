@@ -85,8 +85,7 @@ namespace datascript.pull_parser {
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16882(global::System.Type t, object specs, object meta, object extmap, int hash, int hasheq) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, int, int, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf0;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, int, int, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap, hash, hasheq);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap, hash, hasheq);
         }
         public override object valAt(object key) {
             return this.valAt(key, (object)null);
@@ -164,13 +163,11 @@ namespace datascript.pull_parser {
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16883(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf1;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16884(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf2;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         /// <summary>
         /// :specs is always present, so assocEx with :specs always throws. Other keys throw only if
@@ -194,8 +191,7 @@ namespace datascript.pull_parser {
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16885(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf3;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         /// <summary>
         /// Same rule as assoc, typed as Associative. The two must stay in step, or assoc and
@@ -211,13 +207,11 @@ namespace datascript.pull_parser {
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16886(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf4;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16887(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf5;
-            System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> callSite = site;
-            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(callSite, t, specs, meta, extmap);
+            return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         public override int CountEntries() {
             return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count((object)this.__extmap)));

@@ -118,8 +118,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19253(Type type, object __temp_1, object __temp_2)
 		{
 			CallSite<Func<CallSite, Type, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf0;
-			CallSite<Func<CallSite, Type, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2);
 		}
 
 		public override bool Equals(object obj)
@@ -140,8 +139,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19254(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, int __temp_5, int __temp_6)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, int, int, object>> site = __InternalDynamicExpressionInits_19252.sf1;
-			CallSite<Func<CallSite, Type, object, object, object, object, int, int, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6);
 		}
 
 		public override object valAt(object key)
@@ -278,22 +276,19 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19255(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf2;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19256(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf3;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19257(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf4;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override IPersistentMap assocEx(object key, object value)
@@ -332,8 +327,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19258(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf5;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override Associative __n91bdb72e71ba818ea9b6e136(object key, object value)
@@ -364,22 +358,19 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19259(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf6;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19260(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf7;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19261(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf8;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override int __n143e375b54a12c364671503c()
