@@ -125,15 +125,15 @@ const__35 = clojure.lang.RT.var("datascript.parser","collect");
 const__36 = clojure.lang.RT.var("datascript.parser","collect-vars-acc");
 }
 
-public Rule(object f,object @as,object by,object @do,int fn,int @if) : base(f,@as,by,@do,fn,@if)
+public Rule(object name,object branches,object meta,object extmap,int hash,int hasheq) : base(name,branches,meta,extmap,hash,hasheq)
 {
 }
 
-public Rule(object f,object @as) : this((object)f,(object)@as,(object)null,(object)null,(int)0,(int)0)
+public Rule(object name,object branches) : this((object)name,(object)branches,(object)null,(object)null,(int)0,(int)0)
 {
 }
 
-public Rule(object f,object @as,object by,object @do) : this((object)f,(object)@as,(object)by,(object)@do,(int)0,(int)0)
+public Rule(object name,object branches,object meta,object extmap) : this((object)name,(object)branches,(object)meta,(object)extmap,(int)0,(int)0)
 {
 }
 
@@ -142,53 +142,53 @@ public static clojure.lang.IPersistentVector getBasis()
 return clojure.lang.Tuple.create((object)(object)clojure.lang.Symbol.intern(null,"name"),(object)(object)clojure.lang.Symbol.intern(null,"branches"));
 }
 
-public static  Rule create(clojure.lang.IPersistentMap f)
+public static  Rule create(clojure.lang.IPersistentMap vals)
 {
-clojure.lang.Keyword @as;
+clojure.lang.Keyword key;
 // Each fixed key is read and then removed, so whatever is left over in the map becomes the
 // extension map.
-object by = ((clojure.lang.ILookup)f).valAt((object)(@as=clojure.lang.Keyword.intern("name")),(object)(object)null);
-f = ((clojure.lang.IPersistentMap)f).without((object)(object)@as);
-object @do = ((clojure.lang.ILookup)f).valAt((object)(@as=clojure.lang.Keyword.intern("branches")),(object)(object)null);
-f = ((clojure.lang.IPersistentMap)f).without((object)(object)@as);
+object name = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("name")),(object)(object)null);
+vals = ((clojure.lang.IPersistentMap)vals).without((object)(object)key);
+object branches = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("branches")),(object)(object)null);
+vals = ((clojure.lang.IPersistentMap)vals).without((object)(object)key);
 // seqOrElse yields nil for an empty remainder, keeping __extmap nil when the map held only :name
 // and :branches.
-return new Rule(by,@do,(object)null,(object)clojure.lang.RT.seqOrElse((object)(object)f),(int)0,(int)0);
+return new Rule(name,branches,(object)null,(object)clojure.lang.RT.seqOrElse((object)(object)vals),(int)0,(int)0);
 }
 
-public override object _collect_vars(object f)
+public override object _collect_vars(object acc)
 {
 // Variables of name are gathered first and that accumulator is then passed on for branches.
-return ((clojure.lang.IFn)const__36.getRawRoot()).invoke((object)((clojure.lang.IFn)const__36.getRawRoot()).invoke(f,(object)name),branches);
+return ((clojure.lang.IFn)const__36.getRawRoot()).invoke((object)((clojure.lang.IFn)const__36.getRawRoot()).invoke(acc,(object)name),branches);
 }
 
-public override object _collect(object f,object @as)
+public override object _collect(object pred,object acc)
 {
 // The result of collecting over name becomes the accumulator for branches, so order of collection
 // follows field order.
-return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(f,(object)branches,(object)((clojure.lang.IFn)const__35.getRawRoot()).invoke(f,(object)name,@as));
+return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,(object)branches,(object)((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,(object)name,acc));
 }
 
-public override object _postwalk(object f)
+public override object _postwalk(object fn)
 {
 // Both fields are walked and a fresh Rule is built from the results; the metadata of this instance
 // is copied onto it only when it is non-nil.
-object @as = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)name,f), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)branches,f));
-object by = ((clojure.lang.IFn)const__34.getRawRoot()).invoke((object)this);
-object @do;
-object @in = ((object)(@do = by) != null? (!(@do is bool) || (bool)@do?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(@as,by):(object)@as):(object)@as);
-return @in;
+object walked = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)name,fn), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)branches,fn));
+object metadata = ((clojure.lang.IFn)const__34.getRawRoot()).invoke((object)this);
+object hasMeta;
+object result = ((object)(hasMeta = metadata) != null? (!(hasMeta is bool) || (bool)hasMeta?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(walked,metadata):(object)walked):(object)walked);
+return result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19972(System.Type f,object __temp_1,object __temp_2)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19972(System.Type type,object __temp_1,object __temp_2)
 {
-var by = __InternalDynamicExpressionInits_19971.sf0;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2);
+var site = __InternalDynamicExpressionInits_19971.sf0;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2);
 }
 
-public override bool Equals(object f)
+public override bool Equals(object obj)
 {
-return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,(object)f);
+return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,(object)obj);
 }
 
 public override clojure.lang.IPersistentMap meta()
@@ -196,70 +196,70 @@ public override clojure.lang.IPersistentMap meta()
 return (clojure.lang.IPersistentMap)__meta;
 }
 
-public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap f)
+public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap meta)
 {
 // Keeps fields, extension map and cached hash values and changes only the metadata, since metadata
 // does not take part in equality or hashing.
-return (clojure.lang.IObj)(object)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)f, (object)__extmap, (int)__hash, (int)__hasheq);
+return (clojure.lang.IObj)(object)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)meta, (object)__extmap, (int)__hash, (int)__hasheq);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19973(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4,int __temp_5,int __temp_6)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19973(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4,int __temp_5,int __temp_6)
 {
-var by = __InternalDynamicExpressionInits_19971.sf1;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4,__temp_5,__temp_6);
+var site = __InternalDynamicExpressionInits_19971.sf1;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4,__temp_5,__temp_6);
 }
 
-public override object valAt(object f)
+public override object valAt(object k)
 {
-return (this).valAt((object)f,(object)(object)null);
+return (this).valAt((object)k,(object)(object)null);
 }
 
-public override object valAt(object f,object @as)
+public override object valAt(object k,object notFound)
 {
-object by = f;
-object @do;
+object kw = k;
+object result;
 // The low bit of the key's hash picks which field to compare against, so each lookup makes at most
 // one identity comparison before falling back to the extension map. Keywords are interned, so
 // reference equality with const__0 or const__1 is enough.
-int @in = clojure.lang.Util.hash(by) >> 0 & 1;
-if(@in == 0 && by == (object)const__1)
+int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
+if(bucket == 0 && kw == (object)const__1)
 {
-@do = branches;
+result = branches;
 }
-else if(@in == 1 && by == (object)const__0)
+else if(bucket == 1 && kw == (object)const__0)
 {
-@do = name;
+result = name;
 }
 else
 {
 // Any key other than :name or :branches is looked up in __extmap, and the default is returned when
 // it is absent there too.
-@do = clojure.lang.RT.get((object)__extmap,(object)f,(object)@as);
+result = clojure.lang.RT.get((object)__extmap,(object)k,(object)notFound);
 }
-return @do;
+return result;
 }
 
-public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword f)
+public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword k)
 {
-object @as = ((clojure.lang.IFn)const__24.getRawRoot()).invoke((object)this);
-object by = (object)f;
-object @do;
-int @in = clojure.lang.Util.hash(by) >> 0 & 1;
+object gclass = ((clojure.lang.IFn)const__24.getRawRoot()).invoke((object)this);
+object kw = (object)k;
+object thunk;
+int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
 // Only :name and :branches get a lookup thunk; for other keywords null is returned so the caller
 // falls back to an ordinary lookup.
-if(@in == 0 && by == (object)const__1)
+if(bucket == 0 && kw == (object)const__1)
 {
-@do = new ix((clojure.lang.IPersistentMap)null,@as);
+thunk = new ix((clojure.lang.IPersistentMap)null,gclass);
 }
-else if(@in == 1 && by == (object)const__0)
+else if(bucket == 1 && kw == (object)const__0)
 {
-@do = new iz((clojure.lang.IPersistentMap)null,@as);
+thunk = new iz((clojure.lang.IPersistentMap)null,gclass);
 }
 else
 {
-@do = null;
+thunk = null;
 }
-return (clojure.lang.ILookupThunk)@do;
+return (clojure.lang.ILookupThunk)thunk;
 }
 
 public override int count()
@@ -275,18 +275,18 @@ public override clojure.lang.IPersistentCollection empty()
 throw new System.InvalidOperationException((string)(object)((clojure.lang.IFn)const__26.getRawRoot()).invoke((object)(object)"Can't create empty: ",(object)(object)"datascript.parser.Rule"));
 }
 
-public override clojure.lang.IPersistentMap cons(object f)
+public override clojure.lang.IPersistentMap cons(object entry)
 {
-return (clojure.lang.IPersistentMap)(object)((clojure.lang.IFn)const__9).invoke((object)this,f);
+return (clojure.lang.IPersistentMap)(object)((clojure.lang.IFn)const__9).invoke((object)this,entry);
 }
 
-public override clojure.lang.IMapEntry entryAt(object f)
+public override clojure.lang.IMapEntry entryAt(object k)
 {
 // Passing this as the default lets a stored nil value be told apart from a missing key; a null
 // entry is returned only when the key is absent.
-object @as = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)f,(object)(object)this);
-object @do = (object)(!clojure.lang.Util.identical((object)this,@as)?(object)clojure.lang.MapEntry.create(f,@as):null);
-return (clojure.lang.IMapEntry)@do;
+object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k,(object)(object)this);
+object entry = (object)(!clojure.lang.Util.identical((object)this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
+return (clojure.lang.IMapEntry)entry;
 }
 
 public override clojure.lang.ISeq seq()
@@ -300,109 +300,109 @@ System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry> System.Collection
 return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__19,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
 }
 
-public override clojure.lang.IPersistentMap assoc(object f,object @as)
+public override clojure.lang.IPersistentMap assoc(object k,object val)
 {
-object by = const__11.getRawRoot();
-object @do = f;
-object fn;
-object @if;
+object identical = const__11.getRawRoot();
+object kw = k;
+object matches;
+object result;
 // Assoc on :name or :branches replaces that field and keeps metadata and extension keys; any other
 // key goes into __extmap, so the result stays a Rule.
-if((fn = ((clojure.lang.IFn)by).invoke((object)const__0,@do)) != null && (!(fn is bool) || (bool)fn))
+if((matches = ((clojure.lang.IFn)identical).invoke((object)const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
-@if = __interop_ctor_19974(typeof(Rule), @as, (object)branches, (object)__meta, (object)__extmap);
+result = __interop_ctor_19974(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-fn = ((clojure.lang.IFn)by).invoke((object)const__1,@do);
-@if = fn == null || fn is bool && !(bool)fn?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,f,@as)):(object)__interop_ctor_19975(typeof(Rule), (object)name, @as, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19975(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.IPersistentMap)(object)@if;
+return (clojure.lang.IPersistentMap)(object)result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19974(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19974(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf2;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf2;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19975(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19975(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf3;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf3;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19976(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19976(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf4;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf4;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public override clojure.lang.IPersistentMap assocEx(object f,object @as)
+public override clojure.lang.IPersistentMap assocEx(object k,object v)
 {
 // Throws when the key already exists, including the two fixed fields, which are always present.
-if((this).containsKey(f))
+if((this).containsKey(k))
 {
 throw new Exception(("Key already present"));
 }
-return (clojure.lang.IPersistentMap)(object)(this).assoc(f,@as);
+return (clojure.lang.IPersistentMap)(object)(this).assoc(k,v);
 }
 
-public override clojure.lang.IPersistentMap without(object f)
+public override clojure.lang.IPersistentMap without(object k)
 {
 // Removing a fixed field cannot leave a valid Rule, so the result is then a plain persistent map
 // holding the remaining entries and the same metadata.
-object by = ((clojure.lang.IFn)const__13.getRawRoot()).invoke((object)const__14,f);
-object @as = by;
+object isField = ((clojure.lang.IFn)const__13.getRawRoot()).invoke((object)const__14,k);
+object test = isField;
 // When only an extension key is removed, not-empty turns an emptied __extmap back into nil, so a
 // Rule with no extra keys always keeps nil there.
-return (clojure.lang.IPersistentMap)((by == null || @as is bool && !(bool)@as?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,f))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),f)));
+return (clojure.lang.IPersistentMap)((isField == null || test is bool && !(bool)test?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),k)));
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf5;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf5;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
 /// <summary>
 /// Explicit Associative version of assoc; it follows the same three cases as the public assoc and
 /// must be kept in step with it.
 /// </summary>
-clojure.lang.Associative clojure.lang.Associative.assoc(object f,object @as)
+clojure.lang.Associative clojure.lang.Associative.assoc(object k,object val)
 {
-object by = const__11.getRawRoot();
-object @do = f;
-object fn;
-object @if;
-if((fn = ((clojure.lang.IFn)by).invoke((object)const__0,@do)) != null && (!(fn is bool) || (bool)fn))
+object identical = const__11.getRawRoot();
+object kw = k;
+object matches;
+object result;
+if((matches = ((clojure.lang.IFn)identical).invoke((object)const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
-@if = __interop_ctor_19978(typeof(Rule), @as, (object)branches, (object)__meta, (object)__extmap);
+result = __interop_ctor_19978(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-fn = ((clojure.lang.IFn)by).invoke((object)const__1,@do);
-@if = fn == null || fn is bool && !(bool)fn?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,f,@as)):(object)__interop_ctor_19979(typeof(Rule), (object)name, @as, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19979(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.Associative)(object)@if;
-}
-
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19978(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
-{
-var by = __InternalDynamicExpressionInits_19971.sf6;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+return (clojure.lang.Associative)(object)result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19979(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19978(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf7;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf6;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19980(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19979(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf8;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf7;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
+}
+
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19980(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+{
+var site = __InternalDynamicExpressionInits_19971.sf8;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
 int clojure.lang.Counted.count()
@@ -410,9 +410,9 @@ int clojure.lang.Counted.count()
 return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
 }
 
-clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object f)
+clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object entry)
 {
-return (clojure.lang.IPersistentCollection)(object)((clojure.lang.IFn)const__9).invoke((object)this,f);
+return (clojure.lang.IPersistentCollection)(object)((clojure.lang.IFn)const__9).invoke((object)this,entry);
 }
 
 int clojure.lang.IPersistentCollection.count()
@@ -454,11 +454,11 @@ return (bool)clojure.lang.RT.booleanCast((object)(object)true);
 }
 }
 
-public override object this[object f]
+public override object this[object k]
 {
 get
 {
-return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)f);
+return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k);
 }
 set
 {
@@ -466,7 +466,7 @@ throw new NotSupportedException();
 }
 }
 
-public override void Remove(object f)
+public override void Remove(object k)
 {
 throw new NotSupportedException();
 }
@@ -496,7 +496,7 @@ return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRa
 }
 }
 
-public override void Add(object f,object @as)
+public override void Add(object k,object v)
 {
 throw new NotSupportedException();
 }
@@ -506,12 +506,12 @@ public override void Clear()
 throw new NotSupportedException();
 }
 
-public override bool Contains(object f)
+public override bool Contains(object k)
 {
-return (this).containsKey(f);
+return (this).containsKey(k);
 }
 
-public override void CopyTo(System.Array f,int @as)
+public override void CopyTo(System.Array array,int i)
 {
 // Copying into an array is not supported and always throws.
 throw new InvalidOperationException();
@@ -527,7 +527,7 @@ System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)(object)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
 }
 
-public override bool HasArity(int f)
+public override bool HasArity(int n)
 {
 // Reports no supported arity, so it is not to be called as a function.
 return (bool)false;
