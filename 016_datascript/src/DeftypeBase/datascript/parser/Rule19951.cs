@@ -30,33 +30,33 @@ namespace DeftypeBase.datascript.parser
         public Rule19951(object name, object branches) : this(name, branches, null, null, 0, 0) { }
         public Rule19951(object name, object branches, object __meta, object __extmap) : this(name, branches, __meta, __extmap, 0, 0) { }
 
-        public abstract object _collect_vars(object f);
-        public abstract object _collect(object f,object @as);
-        public abstract object _postwalk(object f);
+        public abstract object _collect_vars(object acc);
+        public abstract object _collect(object pred,object acc);
+        public abstract object _postwalk(object fn);
         public abstract clojure.lang.IPersistentMap meta();
-        public abstract clojure.lang.IObj withMeta(clojure.lang.IPersistentMap f);
-        public abstract object valAt(object f);
-        public abstract object valAt(object f,object @as);
-        public abstract clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword f);
+        public abstract clojure.lang.IObj withMeta(clojure.lang.IPersistentMap meta);
+        public abstract object valAt(object k);
+        public abstract object valAt(object k,object notFound);
+        public abstract clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword k);
         public abstract int count();
         public abstract clojure.lang.IPersistentCollection empty();
-        public abstract clojure.lang.IPersistentMap cons(object f);
-        public abstract clojure.lang.IMapEntry entryAt(object f);
+        public abstract clojure.lang.IPersistentMap cons(object entry);
+        public abstract clojure.lang.IMapEntry entryAt(object k);
         public abstract clojure.lang.ISeq seq();
-        public abstract clojure.lang.IPersistentMap assoc(object f,object @as);
-        public abstract clojure.lang.IPersistentMap assocEx(object f,object @as);
-        public abstract clojure.lang.IPersistentMap without(object f);
-        public abstract void Remove(object f);
-        public abstract void Add(object f,object @as);
+        public abstract clojure.lang.IPersistentMap assoc(object k,object val);
+        public abstract clojure.lang.IPersistentMap assocEx(object k,object v);
+        public abstract clojure.lang.IPersistentMap without(object k);
+        public abstract void Remove(object k);
+        public abstract void Add(object k,object v);
         public abstract void Clear();
-        public abstract bool Contains(object f);
-        public abstract void CopyTo(System.Array f,int @as);
-        public abstract bool HasArity(int f);
+        public abstract bool Contains(object k);
+        public abstract void CopyTo(System.Array array,int i);
+        public abstract bool HasArity(int n);
         public abstract int Count { get; }
         public abstract bool IsFixedSize { get; }
         public abstract bool IsReadOnly { get; }
         public abstract bool IsSynchronized { get; }
-        public abstract object this[object f] { get; set; }
+        public abstract object this[object k] { get; set; }
         public abstract System.Collections.ICollection Keys { get; }
         public abstract object SyncRoot { get; }
         public abstract System.Collections.ICollection Values { get; }
