@@ -175,8 +175,7 @@ public override object _postwalk(object fn)
 // is copied onto it only when it is non-nil.
 object walked = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)name,fn), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)branches,fn));
 object metadata = ((clojure.lang.IFn)const__34.getRawRoot()).invoke((object)this);
-object hasMeta;
-object result = ((object)(hasMeta = metadata) != null? (!(hasMeta is bool) || (bool)hasMeta?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(walked,metadata):(object)walked):(object)walked);
+object result = (metadata != null? (!(metadata is bool) || (bool)metadata?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(walked,metadata):(object)walked):(object)walked);
 return result;
 }
 
@@ -353,10 +352,9 @@ public override clojure.lang.IPersistentMap without(object k)
 // Removing a fixed field cannot leave a valid Rule, so the result is then a plain persistent map
 // holding the remaining entries and the same metadata.
 object isField = ((clojure.lang.IFn)const__13.getRawRoot()).invoke((object)const__14,k);
-object test = isField;
 // When only an extension key is removed, not-empty turns an emptied __extmap back into nil, so a
 // Rule with no extra keys always keeps nil there.
-return (clojure.lang.IPersistentMap)((isField == null || test is bool && !(bool)test?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),k)));
+return (clojure.lang.IPersistentMap)((isField == null || isField is bool && !(bool)isField?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),k)));
 }
 
 public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
