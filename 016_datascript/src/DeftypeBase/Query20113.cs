@@ -27,23 +27,23 @@ public Query20113() : base()
 /// Field order is find, with, in, where, then metadata and extension map; hash caches start at 0 in
 /// the shorter constructors, meaning not yet computed.
 /// </summary>
-public Query20113(object f,object @as,object by,object @do,object fn,object @if,int @in,int @is) : this()
+public Query20113(object qfind,object qwith,object qin,object qwhere,object meta,object extmap,int hash,int hasheq) : this()
 {
-qfind = f;
-qwith = @as;
-qin = by;
-qwhere = @do;
-__meta = fn;
-__extmap = @if;
-__hash = @in;
-__hasheq = @is;
+this.qfind = qfind;
+this.qwith = qwith;
+this.qin = qin;
+this.qwhere = qwhere;
+__meta = meta;
+__extmap = extmap;
+__hash = hash;
+__hasheq = hasheq;
 }
 
-public Query20113(object f,object @as,object by,object @do) : this((object)f,@as,by,@do,(object)null,(object)null,(int)0,(int)0)
+public Query20113(object qfind,object qwith,object qin,object qwhere) : this((object)qfind,qwith,qin,qwhere,(object)null,(object)null,(int)0,(int)0)
 {
 }
 
-public Query20113(object f,object @as,object by,object @do,object fn,object @if) : this((object)f,@as,by,@do,(object)fn,(object)@if,(int)0,(int)0)
+public Query20113(object qfind,object qwith,object qin,object qwhere,object meta,object extmap) : this((object)qfind,qwith,qin,qwhere,(object)meta,(object)extmap,(int)0,(int)0)
 {
 }
 }
