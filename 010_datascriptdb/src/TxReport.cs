@@ -19,7 +19,7 @@ namespace datascript.db
             const__2 = RT.keyword((String)null, "tx-data");
             const__3 = RT.keyword((String)null, "tempids");
             const__4 = RT.keyword((String)null, "tx-meta");
-            const__5 = (AFn)(object)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__5 = (AFn)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
             const__6 = RT.var("clojure.core", "set");
             const__7 = RT.var("clojure.core", "vals");
             const__8 = RT.var("clojure.core", "keys");
@@ -38,7 +38,7 @@ namespace datascript.db
             const__19 = RT.var("clojure.core", "with-meta");
             const__20 = RT.var("clojure.core", "into");
             const__21 = RT.var("clojure.core", "not-empty");
-            const__22 = (AFn)(object)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__22 = (AFn)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
             const__23 = RT.var("clojure.core", "seq");
             const__24 = RT.var("clojure.core", "concat");
             const__25 = RT.var("clojure.core", "not");

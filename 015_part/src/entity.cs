@@ -60,8 +60,8 @@ public class FirstChildTest : clojure.lang.AFunction {
         ConsFn = ((clojure.lang.Var)(clojure.lang.RT.var("clojure.core", "cons")));
         MessageKeyword = clojure.lang.RT.keyword(null, "message");
         FailKeyword = clojure.lang.RT.keyword(null, "fail");
-        NotSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "not")));
-        EqualSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "=")));
+        NotSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "not")));
+        EqualSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "=")));
         ErrorKeyword = clojure.lang.RT.keyword(null, "error");
         // Children and grandchildren use separate lookup sites for the same keyword because they
         // read from different objects, the parent and its first child. Each site caches a thunk
@@ -83,7 +83,7 @@ public class FirstChildTest : clojure.lang.AFunction {
     /// the given line. Only the columns differ.
     /// </summary>
     private static clojure.lang.IPersistentMap Span(int line, int column, int endColumn) {
-        return (clojure.lang.IPersistentMap)(object)clojure.lang.RT.map(new object[] {
+        return (clojure.lang.IPersistentMap)clojure.lang.RT.map(new object[] {
             clojure.lang.RT.keyword(null, "line"), line,
             clojure.lang.RT.keyword(null, "column"), column,
             clojure.lang.RT.keyword(null, "source-span"), clojure.lang.RT.map(new object[] {
@@ -98,7 +98,7 @@ public class FirstChildTest : clojure.lang.AFunction {
     /// order, so the first item is the operator symbol.
     /// </summary>
     private static object Form(clojure.lang.IPersistentMap meta, params object[] items) {
-        return ((clojure.lang.IObj)(object)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
+        return ((clojure.lang.IObj)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
     }
 
     /// <summary>
@@ -240,8 +240,8 @@ public class FatherOfChildTest : clojure.lang.AFunction {
         ConsFn = ((clojure.lang.Var)(clojure.lang.RT.var("clojure.core", "cons")));
         MessageKeyword = clojure.lang.RT.keyword(null, "message");
         FailKeyword = clojure.lang.RT.keyword(null, "fail");
-        NotSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "not")));
-        EqualSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "=")));
+        NotSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "not")));
+        EqualSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "=")));
         ErrorKeyword = clojure.lang.RT.keyword(null, "error");
         ChildrenThunk = (clojure.lang.ILookupThunk)(ChildrenSite = new clojure.lang.KeywordLookupSite(clojure.lang.RT.keyword(null, "children")));
         FatherThunk = (clojure.lang.ILookupThunk)(FatherSite = new clojure.lang.KeywordLookupSite(clojure.lang.RT.keyword(null, "father")));
@@ -252,7 +252,7 @@ public class FatherOfChildTest : clojure.lang.AFunction {
     }
 
     private static clojure.lang.IPersistentMap Span(int line, int column, int endColumn) {
-        return (clojure.lang.IPersistentMap)(object)clojure.lang.RT.map(new object[] {
+        return (clojure.lang.IPersistentMap)clojure.lang.RT.map(new object[] {
             clojure.lang.RT.keyword(null, "line"), line,
             clojure.lang.RT.keyword(null, "column"), column,
             clojure.lang.RT.keyword(null, "source-span"), clojure.lang.RT.map(new object[] {
@@ -263,7 +263,7 @@ public class FatherOfChildTest : clojure.lang.AFunction {
     }
 
     private static object Form(clojure.lang.IPersistentMap meta, params object[] items) {
-        return ((clojure.lang.IObj)(object)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
+        return ((clojure.lang.IObj)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
     }
 
     public override object invoke() {
@@ -384,8 +384,8 @@ public class ParentChildrenTest : clojure.lang.AFunction {
         ConsFn = ((clojure.lang.Var)(clojure.lang.RT.var("clojure.core", "cons")));
         MessageKeyword = clojure.lang.RT.keyword(null, "message");
         FailKeyword = clojure.lang.RT.keyword(null, "fail");
-        NotSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "not")));
-        EqualSymbol = ((clojure.lang.AFn)(object)(clojure.lang.Symbol.intern(null, "=")));
+        NotSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "not")));
+        EqualSymbol = ((clojure.lang.AFn)(clojure.lang.Symbol.intern(null, "=")));
         ErrorKeyword = clojure.lang.RT.keyword(null, "error");
         FatherThunk = (clojure.lang.ILookupThunk)(FatherSite = new clojure.lang.KeywordLookupSite(clojure.lang.RT.keyword(null, "father")));
         ChildrenThunk = (clojure.lang.ILookupThunk)(ChildrenSite = new clojure.lang.KeywordLookupSite(clojure.lang.RT.keyword(null, "children")));
@@ -396,7 +396,7 @@ public class ParentChildrenTest : clojure.lang.AFunction {
     }
 
     private static clojure.lang.IPersistentMap Span(int line, int column, int endColumn) {
-        return (clojure.lang.IPersistentMap)(object)clojure.lang.RT.map(new object[] {
+        return (clojure.lang.IPersistentMap)clojure.lang.RT.map(new object[] {
             clojure.lang.RT.keyword(null, "line"), line,
             clojure.lang.RT.keyword(null, "column"), column,
             clojure.lang.RT.keyword(null, "source-span"), clojure.lang.RT.map(new object[] {
@@ -407,7 +407,7 @@ public class ParentChildrenTest : clojure.lang.AFunction {
     }
 
     private static object Form(clojure.lang.IPersistentMap meta, params object[] items) {
-        return ((clojure.lang.IObj)(object)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
+        return ((clojure.lang.IObj)clojure.lang.PersistentList.create((System.Collections.IList)items)).withMeta(meta);
     }
 
     public override object invoke() {

@@ -139,7 +139,7 @@ public Rule(object name,object branches,object meta,object extmap) : this((objec
 
 public static clojure.lang.IPersistentVector getBasis()
 {
-return clojure.lang.Tuple.create((object)(object)clojure.lang.Symbol.intern(null,"name"),(object)(object)clojure.lang.Symbol.intern(null,"branches"));
+return clojure.lang.Tuple.create((object)clojure.lang.Symbol.intern(null,"name"),(object)clojure.lang.Symbol.intern(null,"branches"));
 }
 
 public static  Rule create(clojure.lang.IPersistentMap vals)
@@ -147,13 +147,13 @@ public static  Rule create(clojure.lang.IPersistentMap vals)
 clojure.lang.Keyword key;
 // Each fixed key is read and then removed, so whatever is left over in the map becomes the
 // extension map.
-object name = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("name")),(object)(object)null);
-vals = ((clojure.lang.IPersistentMap)vals).without((object)(object)key);
-object branches = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("branches")),(object)(object)null);
-vals = ((clojure.lang.IPersistentMap)vals).without((object)(object)key);
+object name = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("name")),(object)null);
+vals = ((clojure.lang.IPersistentMap)vals).without((object)key);
+object branches = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("branches")),(object)null);
+vals = ((clojure.lang.IPersistentMap)vals).without((object)key);
 // seqOrElse yields nil for an empty remainder, keeping __extmap nil when the map held only :name
 // and :branches.
-return new Rule(name,branches,(object)null,(object)clojure.lang.RT.seqOrElse((object)(object)vals),(int)0,(int)0);
+return new Rule(name,branches,(object)null,(object)clojure.lang.RT.seqOrElse((object)vals),(int)0,(int)0);
 }
 
 public override object _collect_vars(object acc)
@@ -199,7 +199,7 @@ public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap meta)
 {
 // Keeps fields, extension map and cached hash values and changes only the metadata, since metadata
 // does not take part in equality or hashing.
-return (clojure.lang.IObj)(object)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)meta, (object)__extmap, (int)__hash, (int)__hasheq);
+return (clojure.lang.IObj)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)meta, (object)__extmap, (int)__hash, (int)__hasheq);
 }
 
 public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19973(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4,int __temp_5,int __temp_6)
@@ -210,7 +210,7 @@ return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__t
 
 public override object valAt(object k)
 {
-return (this).valAt((object)k,(object)(object)null);
+return (this).valAt((object)k,(object)null);
 }
 
 public override object valAt(object k,object notFound)
@@ -271,19 +271,19 @@ return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.la
 public override clojure.lang.IPersistentCollection empty()
 {
 // A record has required fields, so there is no meaningful empty instance and this always throws.
-throw new System.InvalidOperationException((string)(object)((clojure.lang.IFn)const__26.getRawRoot()).invoke((object)(object)"Can't create empty: ",(object)(object)"datascript.parser.Rule"));
+throw new System.InvalidOperationException((string)((clojure.lang.IFn)const__26.getRawRoot()).invoke((object)"Can't create empty: ",(object)"datascript.parser.Rule"));
 }
 
 public override clojure.lang.IPersistentMap cons(object entry)
 {
-return (clojure.lang.IPersistentMap)(object)((clojure.lang.IFn)const__9).invoke((object)this,entry);
+return (clojure.lang.IPersistentMap)((clojure.lang.IFn)const__9).invoke((object)this,entry);
 }
 
 public override clojure.lang.IMapEntry entryAt(object k)
 {
 // Passing this as the default lets a stored nil value be told apart from a missing key; a null
 // entry is returned only when the key is absent.
-object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k,(object)(object)this);
+object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k,(object)this);
 object entry = (object)(!clojure.lang.Util.identical((object)this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
 return (clojure.lang.IMapEntry)entry;
 }
@@ -316,7 +316,7 @@ else
 matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
 result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19975(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.IPersistentMap)(object)result;
+return (clojure.lang.IPersistentMap)result;
 }
 
 public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19974(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
@@ -344,7 +344,7 @@ if((this).containsKey(k))
 {
 throw new Exception(("Key already present"));
 }
-return (clojure.lang.IPersistentMap)(object)(this).assoc(k,v);
+return (clojure.lang.IPersistentMap)(this).assoc(k,v);
 }
 
 public override clojure.lang.IPersistentMap without(object k)
@@ -382,7 +382,7 @@ else
 matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
 result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19979(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.Associative)(object)result;
+return (clojure.lang.Associative)result;
 }
 
 public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19978(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
@@ -410,7 +410,7 @@ return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.la
 
 clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object entry)
 {
-return (clojure.lang.IPersistentCollection)(object)((clojure.lang.IFn)const__9).invoke((object)this,entry);
+return (clojure.lang.IPersistentCollection)((clojure.lang.IFn)const__9).invoke((object)this,entry);
 }
 
 int clojure.lang.IPersistentCollection.count()
@@ -432,7 +432,7 @@ get
 {
 // All mutating IDictionary members throw, so the instance reports itself as fixed-size and
 // read-only.
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return (bool)clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -440,7 +440,7 @@ public override bool IsReadOnly
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return (bool)clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -448,7 +448,7 @@ public override bool IsSynchronized
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return (bool)clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -474,7 +474,7 @@ public override System.Collections.ICollection Keys
 get
 {
 // Keys and Values are built as sets, so duplicate values collapse and ordering is not kept.
-return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__5.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__5.getRawRoot()).invoke((object)this));
 }
 }
 
@@ -490,7 +490,7 @@ public override System.Collections.ICollection Values
 {
 get
 {
-return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__4.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__4.getRawRoot()).invoke((object)this));
 }
 }
 
@@ -522,7 +522,7 @@ return (clojure.lang.Runtime.ImmutableDictionaryEnumerator)(new clojure.lang.Run
 
 System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 {
-return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)(object)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
+return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
 }
 
 public override bool HasArity(int n)

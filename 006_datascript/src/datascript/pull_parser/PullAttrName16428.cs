@@ -15,7 +15,7 @@ namespace datascript.pull_parser
 		{
 			// Every :attr lookup compares against this interned keyword by reference.
 			const__0 = RT.keyword(null, "attr");
-            const__1 = (AFn)(object)Tuple.create(RT.keyword(null,"attr"));
+            const__1 = (AFn)Tuple.create(RT.keyword(null,"attr"));
             const__2 = RT.var("clojure.core", "set");
             const__3 = RT.var("clojure.core", "vals");
             const__4 = RT.var("clojure.core", "keys");
@@ -32,7 +32,7 @@ namespace datascript.pull_parser
             const__15 = RT.var("clojure.core", "with-meta");
             const__16 = RT.var("clojure.core", "into");
             const__17 = RT.var("clojure.core", "not-empty");
-            const__18 = (AFn)(object)Tuple.create(RT.keyword(null,"attr"));
+            const__18 = (AFn)Tuple.create(RT.keyword(null,"attr"));
             const__19 = RT.var("clojure.core", "seq");
             const__20 = RT.var("clojure.core", "concat");
             const__21 = RT.var("clojure.core", "not");
@@ -202,7 +202,7 @@ namespace datascript.pull_parser
 
 		public override IEnumerator<IMapEntry> GetMapEntryEnumerator()
 		{
-			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)(object)const__18, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__18, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
 		}
 
 		public override IPersistentMap assoc(object key, object value)
@@ -364,7 +364,7 @@ namespace datascript.pull_parser
 
 		public override IEnumerator GetRecordEnumerator()
 		{
-			return (IEnumerator)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)(object)const__1, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__1, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
 		}
 
 		/// <summary>

@@ -126,7 +126,7 @@ return (clojure.lang.IPersistentMap)__meta;
 /// through unchanged.
 /// </summary>
 public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap newMeta) {
-return (clojure.lang.IObj)(object)(__interop_ctor_19384(typeof(datascript.parser.Function), fn,args,binding,newMeta,__extmap,__hash,__hasheq));
+return (clojure.lang.IObj)(__interop_ctor_19384(typeof(datascript.parser.Function), fn,args,binding,newMeta,__extmap,__hash,__hasheq));
 }
 public static DeftypeBase.datascript.parser.Function19356 __interop_ctor_19384(System.Type type, object fnValue, object argsValue, object bindingValue, object meta, object extmap, int hash, int hasheq) {
 var site = __InternalDynamicExpressionInits_19382.sf1;

@@ -60,7 +60,7 @@ namespace datascript.parser
 		static PlainSymbol()
 		{
 			SymbolKey = RT.keyword(null, "symbol");
-			BasisKeys = (AFn)(object)Tuple.create((object)RT.keyword(null, "symbol"));
+			BasisKeys = (AFn)Tuple.create((object)RT.keyword(null, "symbol"));
 			SetVar = RT.@var("clojure.core", "set");
 			ValsVar = RT.@var("clojure.core", "vals");
 			KeysVar = RT.@var("clojure.core", "keys");
@@ -72,12 +72,12 @@ namespace datascript.parser
 			IdenticalVar = RT.@var("clojure.core", "identical?");
 			AssocVar = RT.@var("clojure.core", "assoc");
 			ContainsVar = RT.@var("clojure.core", "contains?");
-			BasisKeySet = (AFn)(object)PersistentHashSet.create(new object[] { RT.keyword(null, "symbol") });
+			BasisKeySet = (AFn)PersistentHashSet.create(new object[] { RT.keyword(null, "symbol") });
 			DissocVar = RT.@var("clojure.core", "dissoc");
 			WithMetaVar = RT.@var("clojure.core", "with-meta");
 			IntoVar = RT.@var("clojure.core", "into");
 			NotEmptyVar = RT.@var("clojure.core", "not-empty");
-			EnumeratedKeys = (AFn)(object)Tuple.create((object)RT.keyword(null, "symbol"));
+			EnumeratedKeys = (AFn)Tuple.create((object)RT.keyword(null, "symbol"));
 			SeqVar = RT.@var("clojure.core", "seq");
 			ConcatVar = RT.@var("clojure.core", "concat");
 			NotVar = RT.@var("clojure.core", "not");
@@ -145,15 +145,15 @@ namespace datascript.parser
 		{
 			// Only the inner symbol is walked; the rebuilt record starts without metadata or extra
 			// keys.
-			var walked = __interop_ctor_18238(typeof(PlainSymbol), ((IFn)(object)PostwalkVar.getRawRoot()).invoke(this.symbol, f));
+			var walked = __interop_ctor_18238(typeof(PlainSymbol), ((IFn)PostwalkVar.getRawRoot()).invoke(this.symbol, f));
 
-			object metadata = ((IFn)(object)MetaVar.getRawRoot()).invoke(this);
+			object metadata = ((IFn)MetaVar.getRawRoot()).invoke(this);
 			object result;
 			// Metadata is copied onto the walked record only when it is neither null nor false,
 			// the usual Clojure truthiness test.
 			if (metadata != null && (!(metadata is bool) || (bool)metadata))
 			{
-				result = ((IFn)(object)WithMetaVar.getRawRoot()).invoke(walked, metadata);
+				result = ((IFn)WithMetaVar.getRawRoot()).invoke(walked, metadata);
 			}
 			else
 				result = walked;
@@ -225,7 +225,7 @@ public override ILookupThunk getLookupThunk(Keyword k)
            {
 	if (key == (object)SymbolKey)
 
-            return (ILookupThunk)(object)new bi((IPersistentMap)null, gclass);
+            return (ILookupThunk)new bi((IPersistentMap)null, gclass);
 
 				break;
            }
@@ -244,14 +244,14 @@ public override int count()
 public override IPersistentCollection empty()
 {
     // A record cannot exist without its basis field, so there is no empty instance to return.
-    throw new System.InvalidOperationException((string)((IFn)(object)StrVar.getRawRoot()).invoke("Can't create empty: ", "datascript.parser.PlainSymbol"));
+    throw new System.InvalidOperationException((string)((IFn)StrVar.getRawRoot()).invoke("Can't create empty: ", "datascript.parser.PlainSymbol"));
 }
 
 public override IPersistentMap cons(object entry)
 {
     // ImapConsVar is invoked as the Var itself, so any later rebinding of its root is picked up on
     // each call.
-    return (IPersistentMap)(object)((IFn)(object)ImapConsVar).invoke(this, entry);
+    return (IPersistentMap)((IFn)ImapConsVar).invoke(this, entry);
 }
 
 public override IMapEntry entryAt(object k)
@@ -265,12 +265,12 @@ public override IMapEntry entryAt(object k)
 public override ISeq seq()
 {
     // The basis entry always comes first, followed by any extra keys in __extmap order.
-    return (ISeq)(object)((IFn)(object)SeqVar.getRawRoot()).invoke(((IFn)(object)ConcatVar.getRawRoot()).invoke(Tuple.create(MapEntry.create(SymbolKey, symbol)), __extmap));
+    return (ISeq)((IFn)SeqVar.getRawRoot()).invoke(((IFn)ConcatVar.getRawRoot()).invoke(Tuple.create(MapEntry.create(SymbolKey, symbol)), __extmap));
 }
 
 public override IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07()
 {
-    return (IEnumerator<IMapEntry>)(object)new RecordEnumerable(this, (IPersistentVector)(object)EnumeratedKeys, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
+    return (IEnumerator<IMapEntry>)(object)new RecordEnumerable(this, (IPersistentVector)EnumeratedKeys, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 }
 public override IPersistentMap assoc(object k, object v)
 {
@@ -278,7 +278,7 @@ public override IPersistentMap assoc(object k, object v)
     // replaced or the key goes into __extmap.
     var identical = ((IFn)IdenticalVar.getRawRoot()).invoke(SymbolKey, k);
     bool isBasisKey = identical != null &&   (!(identical is bool) || (bool) identical)  ;
-    return (IPersistentMap)(isBasisKey ? __interop_ctor_18240(typeof(PlainSymbol), v, __meta, __extmap) : __interop_ctor_18241(typeof(PlainSymbol), symbol, __meta, ((IFn)(object)AssocVar.getRawRoot()).invoke(__extmap, k, v)));
+    return (IPersistentMap)(isBasisKey ? __interop_ctor_18240(typeof(PlainSymbol), v, __meta, __extmap) : __interop_ctor_18241(typeof(PlainSymbol), symbol, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, k, v)));
 }
 
 public static PlainSymbol18223 __interop_ctor_18240(Type t, object symbol, object meta, object extmap)
@@ -300,17 +300,17 @@ public override IPersistentMap assocEx(object k, object v)
     // Unlike assoc, an existing key is an error rather than a replacement.
     if (@containsKey(k))
         throw new Exception("Key already present");
-    return (IPersistentMap)(object)this.assoc(k, v);
+    return (IPersistentMap)this.assoc(k, v);
 }
 
 public override IPersistentMap without(object k)
 {
-    var contained = ((IFn)(object)ContainsVar.getRawRoot()).invoke(BasisKeySet, k);
+    var contained = ((IFn)ContainsVar.getRawRoot()).invoke(BasisKeySet, k);
     bool isBasisKey =  contained != null &&   (!(contained is bool) || (bool) contained)  ;
     // Removing the basis key cannot keep the record shape, so the result degrades to a plain array
     // map with the same metadata and without :symbol. Removing any other key keeps the record, and
     // not-empty turns an emptied __extmap back into null.
-    return (IPersistentMap)(isBasisKey ? (object)((IFn)(object)DissocVar.getRawRoot()).invoke(((IFn)(object)WithMetaVar.getRawRoot()).invoke(((IFn)(object)IntoVar.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this),this.__meta), k) : __interop_ctor_18242(typeof(PlainSymbol), symbol, (object)this.__meta , ((IFn)(object)NotEmptyVar.getRawRoot()).invoke(((IFn)(object)DissocVar.getRawRoot()).invoke(this.__extmap, k))));
+    return (IPersistentMap)(isBasisKey ? (object)((IFn)DissocVar.getRawRoot()).invoke(((IFn)WithMetaVar.getRawRoot()).invoke(((IFn)IntoVar.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this),this.__meta), k) : __interop_ctor_18242(typeof(PlainSymbol), symbol, (object)this.__meta , ((IFn)NotEmptyVar.getRawRoot()).invoke(((IFn)DissocVar.getRawRoot()).invoke(this.__extmap, k))));
 }
 
 public static PlainSymbol18223 __interop_ctor_18242(Type t, object symbol, object meta, object extmap)
@@ -324,7 +324,7 @@ public static PlainSymbol18223 __interop_ctor_18242(Type t, object symbol, objec
 			{
     var identical = ((IFn)IdenticalVar.getRawRoot()).invoke(SymbolKey, k);
     bool isBasisKey = identical != null &&   (!(identical is bool) || (bool) identical)  ;
-    return (Associative)(isBasisKey ? __interop_ctor_18243(typeof(PlainSymbol), v, __meta, __extmap) : __interop_ctor_18244(typeof(PlainSymbol), symbol, __meta, ((IFn)(object)AssocVar.getRawRoot()).invoke(__extmap, k, v)));
+    return (Associative)(isBasisKey ? __interop_ctor_18243(typeof(PlainSymbol), v, __meta, __extmap) : __interop_ctor_18244(typeof(PlainSymbol), symbol, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, k, v)));
 			}
 
 public static PlainSymbol18223 __interop_ctor_18243(Type t, object symbol, object meta, object extmap)
@@ -348,7 +348,7 @@ public override int __n143e375b54a12c364671503c()
 
 public override IPersistentCollection __n63652787d44f2f4dfe36c090(object entry)
 {
-    return (IPersistentCollection)(object)((IFn)(object)ImapConsVar).invoke(this, entry);
+    return (IPersistentCollection)((IFn)ImapConsVar).invoke(this, entry);
 }
 
 public override int __n95c1fc031f3a645cd146716e()
@@ -405,7 +405,7 @@ public override ICollection Keys
     get {
     // Keys and values are returned as sets, so duplicate values collapse, e.g. two keys mapped to
     // 5 give a Values count of 1.
-    return  (ICollection)((IFn)(object)SetVar.getRawRoot()).invoke((object)((IFn)(object)KeysVar.getRawRoot()).invoke(this));
+    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke((object)((IFn)KeysVar.getRawRoot()).invoke(this));
 }
 }
 
@@ -419,7 +419,7 @@ public override object SyncRoot
 public override ICollection Values
 {
     get {
-    return  (ICollection)((IFn)(object)SetVar.getRawRoot()).invoke((object)((IFn)(object)ValsVar.getRawRoot()).invoke(this));
+    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke((object)((IFn)ValsVar.getRawRoot()).invoke(this));
 }
 }
 
@@ -450,7 +450,7 @@ public override IDictionaryEnumerator __n963379ade8952e488784a616()
 
 public override IEnumerator __n6444e0aa272a36d38da71428()
 {
-    return new RecordEnumerable(this, (IPersistentVector)(object)BasisKeys, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
+    return new RecordEnumerable(this, (IPersistentVector)BasisKeys, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 }
 
 public override bool HasArity(int n)

@@ -218,13 +218,13 @@ namespace datascript.parser
                     if (key == (object)const__0)
                     {
                         thunk = new am((IPersistentMap)null, type);
-                        return (ILookupThunk)(object)thunk;
+                        return (ILookupThunk)thunk;
                     }
                     break;
             }
             
             thunk = null;
-            return (ILookupThunk)(object)thunk;
+            return (ILookupThunk)thunk;
 
         }
 
@@ -246,7 +246,7 @@ namespace datascript.parser
 
         public override IPersistentMap cons(object entry)
         {
-            return (IPersistentMap)(object)((IFn)(const__8)).invoke(this, entry);
+            return (IPersistentMap)((IFn)(const__8)).invoke(this, entry);
 
         }
 
@@ -271,7 +271,7 @@ namespace datascript.parser
         {
             // Enumerates the basis field first and then the extension map, which matches the order
             // of seq.
-            return (IEnumerator<IMapEntry>)(object)new RecordEnumerable(this, (IPersistentVector)(object)const__18, (IEnumerator)RT.iter(this.__extmap)).GetEnumerator();
+            return (IEnumerator<IMapEntry>)(object)new RecordEnumerable(this, (IPersistentVector)const__18, (IEnumerator)RT.iter(this.__extmap)).GetEnumerator();
 
         }
 
@@ -378,7 +378,7 @@ namespace datascript.parser
 
         public override IPersistentCollection __n63652787d44f2f4dfe36c090(object entry)
         {
-            return (IPersistentCollection)(object)((IFn)(const__8)).invoke(this, entry);
+            return (IPersistentCollection)((IFn)(const__8)).invoke(this, entry);
 
         }
 
@@ -487,7 +487,7 @@ namespace datascript.parser
 
         public override IEnumerator __n6444e0aa272a36d38da71428()
         {
-            return (IEnumerator)new RecordEnumerable(this, (IPersistentVector)(object)const__1, (IEnumerator)RT.iter(this.__extmap)).GetEnumerator();
+            return (IEnumerator)new RecordEnumerable(this, (IPersistentVector)const__1, (IEnumerator)RT.iter(this.__extmap)).GetEnumerator();
 
         }
 
