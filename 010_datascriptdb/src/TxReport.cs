@@ -51,7 +51,7 @@ namespace datascript.db
             const__32 = RT.var("clojure.core", "zero?");
             const__33 = RT.var("clojure.core", "int");
             const__34 = RT.var("clojure.core", "bit-xor");
-            const__35 = (Int32)104750140;
+            const__35 = 104750140;
         }
 
         /// <summary>
@@ -512,17 +512,17 @@ namespace datascript.db
         /// </summary>
         public override Boolean get_IsFixedSize()
         {
-            return (Boolean)RT.booleanCast((object)(Boolean)true);
+            return RT.booleanCast((object)true);
         }
 
         public override Boolean get_IsReadOnly()
         {
-            return (Boolean)RT.booleanCast((object)(Boolean)true);
+            return RT.booleanCast((object)true);
         }
 
         public override Boolean get_IsSynchronized()
         {
-            return (Boolean)RT.booleanCast((object)(Boolean)true);
+            return RT.booleanCast((object)true);
         }
 
         public override object get_Item(object k)

@@ -129,11 +129,11 @@ public Rule(object name,object branches,object meta,object extmap,int hash,int h
 {
 }
 
-public Rule(object name,object branches) : this((object)name,(object)branches,(object)null,(object)null,(int)0,(int)0)
+public Rule(object name,object branches) : this((object)name,(object)branches,null,null,0,0)
 {
 }
 
-public Rule(object name,object branches,object meta,object extmap) : this((object)name,(object)branches,(object)meta,(object)extmap,(int)0,(int)0)
+public Rule(object name,object branches,object meta,object extmap) : this((object)name,(object)branches,(object)meta,(object)extmap,0,0)
 {
 }
 
@@ -153,7 +153,7 @@ object branches = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.K
 vals = ((clojure.lang.IPersistentMap)vals).without((object)key);
 // seqOrElse yields nil for an empty remainder, keeping __extmap nil when the map held only :name
 // and :branches.
-return new Rule(name,branches,(object)null,(object)clojure.lang.RT.seqOrElse((object)vals),(int)0,(int)0);
+return new Rule(name,branches,null,(object)clojure.lang.RT.seqOrElse((object)vals),0,0);
 }
 
 public override object _collect_vars(object acc)
@@ -265,7 +265,7 @@ public override int count()
 {
 // The two fixed fields always count, so a rule with no extra keys reports 2 and one with three
 // extra keys reports 5.
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
 }
 
 public override clojure.lang.IPersistentCollection empty()
@@ -405,7 +405,7 @@ return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__t
 
 int clojure.lang.Counted.count()
 {
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
 }
 
 clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object entry)
@@ -415,7 +415,7 @@ return (clojure.lang.IPersistentCollection)((clojure.lang.IFn)const__9).invoke((
 
 int clojure.lang.IPersistentCollection.count()
 {
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
 }
 
 public override int Count
@@ -432,7 +432,7 @@ get
 {
 // All mutating IDictionary members throw, so the instance reports itself as fixed-size and
 // read-only.
-return (bool)clojure.lang.RT.booleanCast((object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -440,7 +440,7 @@ public override bool IsReadOnly
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -448,7 +448,7 @@ public override bool IsSynchronized
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -528,7 +528,7 @@ return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((cloju
 public override bool HasArity(int n)
 {
 // Reports no supported arity, so it is not to be called as a function.
-return (bool)false;
+return false;
 }
 }
 

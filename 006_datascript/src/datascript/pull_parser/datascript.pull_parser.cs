@@ -226,17 +226,17 @@ namespace datascript.pull_parser {
             return this.count();
         }
         public override bool get_IsFixedSize() {
-            return global::clojure.lang.RT.booleanCast((object)(bool)true);
+            return global::clojure.lang.RT.booleanCast((object)true);
         }
         public override bool get_IsReadOnly() {
-            return global::clojure.lang.RT.booleanCast((object)(bool)true);
+            return global::clojure.lang.RT.booleanCast((object)true);
         }
         /// <summary>
         /// The instance is immutable, so it reports itself as synchronized and serves as its own
         /// SyncRoot.
         /// </summary>
         public override bool get_IsSynchronized() {
-            return global::clojure.lang.RT.booleanCast((object)(bool)true);
+            return global::clojure.lang.RT.booleanCast((object)true);
         }
         public override object get_Item(object key) {
             return this.valAt(key);

@@ -140,7 +140,7 @@ public override object valAt(object key,object notFound) {
 // comparison is enough to find a field. Bucket 2 holds no field, and any key that misses here
 // falls through to the extension map.
 object k = (key);int bucket= (int)(clojure.lang.Util.hash((object)(k)))>>1&3;switch(bucket){
-case (int)0:if(((k) == (object)(const__2))){
+case 0:if(((k) == (object)(const__2))){
 return (object)(binding);
 }
 break;
@@ -165,7 +165,7 @@ return __extmap != null?clojure.lang.RT.get(__extmap,key,notFound):(object)(notF
 public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword key) {
 object type = ((clojure.lang.IFn)(const__25.getRawRoot())).invoke(((object)this));
 object k = (key);int bucket= (int)(clojure.lang.Util.hash((object)(k)))>>1&3;switch(bucket){
-case (int)0:if(((k) == (object)(const__2))){
+case 0:if(((k) == (object)(const__2))){
 return new gd(null,type);
 }
 break;

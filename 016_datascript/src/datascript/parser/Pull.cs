@@ -67,10 +67,10 @@ namespace datascript.parser {
             : base(source ,variable ,pattern ,meta ,extmap ,hash ,hasheq){
         }
         public Pull(object source ,object variable ,object pattern)
-            : this(source ,variable ,pattern ,null ,null ,(int)0 ,(int)0){
+            : this(source ,variable ,pattern ,null ,null ,0 ,0){
         }
         public Pull(object source ,object variable ,object pattern ,object meta ,object extmap)
-            : this(source ,variable ,pattern ,meta ,extmap ,(int)0 ,(int)0){
+            : this(source ,variable ,pattern ,meta ,extmap ,0 ,0){
         }
         public static clojure.lang.IPersistentVector getBasis(){
             return Tuple.create(Symbol.intern(null, "source"), Symbol.intern(null, "variable"), Symbol.intern(null, "pattern"));

@@ -399,19 +399,19 @@ namespace datascript.parser
         /// </summary>
         public override bool get_IsFixedSize()
         {
-            return (bool)RT.booleanCast((object)true);
+            return RT.booleanCast((object)true);
 
         }
 
         public override bool get_IsReadOnly()
         {
-            return (bool)RT.booleanCast((object)true);
+            return RT.booleanCast((object)true);
 
         }
 
         public override bool get_IsSynchronized()
         {
-            return (bool)RT.booleanCast((object)true);
+            return RT.booleanCast((object)true);
 
         }
 

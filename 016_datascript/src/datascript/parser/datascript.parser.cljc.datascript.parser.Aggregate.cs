@@ -259,7 +259,7 @@ namespace datascript.parser
         {
             // Two declared fields plus the extra-key count, for example 2 + 3 = 5 with three extra
             // keys; the fields always count even when they hold null.
-            return (int)RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
+            return RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
         }
 
         public override IPersistentCollection empty()
@@ -371,7 +371,7 @@ namespace datascript.parser
 
         public override int __n143e375b54a12c364671503c()
         {
-            return (int)RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
+            return RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
         }
 
         public override IPersistentCollection __n63652787d44f2f4dfe36c090(object entry)
@@ -381,7 +381,7 @@ namespace datascript.parser
 
         public override int __n95c1fc031f3a645cd146716e()
         {
-            return (int)RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
+            return RT.intCast(Numbers.add((long)2, (long)RT.count(__extmap)));
         }
 
         public override int get_Count()
