@@ -58,13 +58,13 @@ namespace datascript.pull_parser {
             return global::clojure.lang.Tuple.create((object)global::clojure.lang.Symbol.intern((string)null, "specs"));
         }
         public static global::datascript.pull_parser.PullPattern create(global::clojure.lang.IPersistentMap __extmap) {
-            global::clojure.lang.Keyword const__0_local;
+            global::clojure.lang.Keyword key;
             // The :specs value is taken out of the incoming map and the rest becomes the extension
             // map. If :specs is absent the field is nil. seqOrElse turns an extension map left
             // empty into null, so a map holding only :specs gives a record with no extras.
-            object specs_local = __extmap.valAt((object)(global::clojure.lang.Keyword)(const__0_local = global::clojure.lang.Keyword.intern("specs")), (object)null);
-            __extmap = __extmap.without(const__0_local);
-            return new PullPattern(specs_local, null, global::clojure.lang.RT.seqOrElse(__extmap));
+            object specs = __extmap.valAt((object)(global::clojure.lang.Keyword)(key = global::clojure.lang.Keyword.intern("specs")), (object)null);
+            __extmap = __extmap.without(key);
+            return new PullPattern(specs, null, global::clojure.lang.RT.seqOrElse(__extmap));
         }
         /// <summary>
         /// Comparison is by map contents, so a plain map with the same entries compares equal to
@@ -137,8 +137,8 @@ namespace datascript.pull_parser {
         public override global::clojure.lang.IMapEntry entryAt(object k) {
             // The record itself is passed as the not-found sentinel so that a key present with a
             // nil value still yields an entry. Only a truly absent key yields null.
-            object v__3131 = this.valAt(k, (object)this);
-            return (global::clojure.lang.IMapEntry)(!ReferenceEquals(this, (object)v__3131) ? global::clojure.lang.MapEntry.create((object)k, (object)v__3131) : null);
+            object found = this.valAt(k, (object)this);
+            return (global::clojure.lang.IMapEntry)(!ReferenceEquals(this, (object)found) ? global::clojure.lang.MapEntry.create((object)k, (object)found) : null);
         }
         public override global::clojure.lang.ISeq seq() {
             // Entries come out with :specs first, then the extension entries in the extension
