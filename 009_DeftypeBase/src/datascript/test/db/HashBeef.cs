@@ -108,8 +108,7 @@ namespace datascript.test.db
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22893(System.Type t,object __temp_1,object __temp_2,object __temp_3,int __temp_4,int __temp_5)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,int,int,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf0;
-            CallSite<Func<CallSite,System.Type,object,object,object,int,int,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)),((int)(__temp_4)),((int)(__temp_5)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)),((int)(__temp_4)),((int)(__temp_5)));
         }
 
         public override object valAt(object k)
@@ -194,27 +193,23 @@ namespace datascript.test.db
         
         public override IPersistentMap assoc(object k, object v)
         {
-            object const__33;
-            object const__34;
             object cond;
             // The key is checked against the field keyword by identity, not equality. Only that
             // interned keyword replaces x; any other key, even one equal by value, goes into the
             // extension map and leaves x and the metadata as they are.
-            return ((IPersistentMap)((((cond = ((IFn)(const__33 = const__10.getRawRoot())).invoke(const__0, const__34 = ((object)(k))))) == null || cond is bool && !(bool)cond) ? __interop_ctor_22895(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22894(typeof(HashBeef),v,__meta,__extmap)));
+            return ((IPersistentMap)((((cond = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || cond is bool && !(bool)cond) ? __interop_ctor_22895(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22894(typeof(HashBeef),v,__meta,__extmap)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22894(System.Type t,object __temp_1,object __temp_2,object __temp_3)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf1;
-            CallSite<Func<CallSite,System.Type,object,object,object,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22895(System.Type t,object __temp_1,object __temp_2,object __temp_3)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf2;
-            CallSite<Func<CallSite,System.Type,object,object,object,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
         }
         
         public override IPersistentMap assocEx(object k, object v)
@@ -238,32 +233,27 @@ namespace datascript.test.db
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22896(System.Type t,object __temp_1,object __temp_2,object __temp_3)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf3;
-            CallSite<Func<CallSite,System.Type,object,object,object,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
         }
         
         Associative Associative.assoc(object k, object v)
         {
-            object const__33;
-            object const__34;
             object cond__2;
             // This has the same logic as the public assoc. Both must be kept in step so that
             // callers using the interface see the same result.
-            return ((Associative)((((cond__2 = ((IFn)(const__33 = const__10.getRawRoot())).invoke(const__0, const__34 = ((object)(k))))) == null || cond__2 is bool && !(bool)cond__2) ? __interop_ctor_22898(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22897(typeof(HashBeef),v,__meta,__extmap)));
+            return ((Associative)((((cond__2 = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || cond__2 is bool && !(bool)cond__2) ? __interop_ctor_22898(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22897(typeof(HashBeef),v,__meta,__extmap)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22897(System.Type t,object __temp_1,object __temp_2,object __temp_3)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf4;
-            CallSite<Func<CallSite,System.Type,object,object,object,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22898(System.Type t,object __temp_1,object __temp_2,object __temp_3)
         {
             CallSite<Func<CallSite,System.Type,object,object,object,object>> __site__temp_22891 = __InternalDynamicExpressionInits_22892.sf5;
-            CallSite<Func<CallSite,System.Type,object,object,object,object>> __target__temp_22891 = __site__temp_22891;
-            return (DeftypeBase.datascript.test.db.HashBeef22878)__target__temp_22891.Target(__target__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
+            return (DeftypeBase.datascript.test.db.HashBeef22878)__site__temp_22891.Target(__site__temp_22891,t,((object)(__temp_1)),((object)(__temp_2)),((object)(__temp_3)));
         }
 
         int IPersistentCollection.count()
