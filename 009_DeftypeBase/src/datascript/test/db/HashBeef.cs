@@ -71,12 +71,12 @@ namespace datascript.test.db
         
         public static HashBeef create(IPersistentMap __m)
         {
-            Keyword const__33;
+            Keyword key;
             // The field keyword is removed from the map after reading it, so the remaining entries
             // become extension keys. If nothing is left, seqOrElse stores null rather than an
             // empty map.
-            object x = ((ILookup)(__m)).valAt(((Keyword)(const__33 = ((Keyword)(Keyword.intern("x"))))), null);
-            __m = ((IPersistentMap)(__m.without(const__33)));
+            object x = ((ILookup)(__m)).valAt(((Keyword)(key = ((Keyword)(Keyword.intern("x"))))), null);
+            __m = ((IPersistentMap)(__m.without(key)));
             return new HashBeef(x, null, ((object)(RT.seqOrElse(((object)(__m))))));
         }
 
@@ -118,13 +118,13 @@ namespace datascript.test.db
 
         public override object valAt(object k, object else__)
         {
-            object __short_temporary = k;
+            object kw = k;
             // The switch on the key's hash is only a fast path. The identity check below still
             // decides, so another key with the same hash falls through to the extension map.
-            switch(Util.hash(__short_temporary))
+            switch(Util.hash(kw))
             {
                 case unchecked((int)(-686578511)):
-                if(__short_temporary == (object)const__0)
+                if(kw == (object)const__0)
                     return x;
                 break;
             }
@@ -138,11 +138,11 @@ namespace datascript.test.db
             // The thunk is tied to this runtime class, so it can later recognise instances of the
             // same type.
             object gclass = ((IFn)(const__23.getRawRoot())).invoke(this);
-            object __short_temporary = k;
-            switch(Util.hash(__short_temporary))
+            object kw = k;
+            switch(Util.hash(kw))
             {
                 case unchecked((int)(-686578511)):
-                if(__short_temporary == (object)const__0)
+                if(kw == (object)const__0)
                     return new e(((IPersistentMap)(null)), ((object)(gclass)));
                 break;
             }
@@ -193,11 +193,11 @@ namespace datascript.test.db
         
         public override IPersistentMap assoc(object k, object v)
         {
-            object cond;
+            object isX;
             // The key is checked against the field keyword by identity, not equality. Only that
             // interned keyword replaces x; any other key, even one equal by value, goes into the
             // extension map and leaves x and the metadata as they are.
-            return ((IPersistentMap)((((cond = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || cond is bool && !(bool)cond) ? __interop_ctor_22895(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22894(typeof(HashBeef),v,__meta,__extmap)));
+            return ((IPersistentMap)((((isX = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || isX is bool && !(bool)isX) ? __interop_ctor_22895(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22894(typeof(HashBeef),v,__meta,__extmap)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22894(System.Type t,object __temp_1,object __temp_2,object __temp_3)
@@ -222,12 +222,12 @@ namespace datascript.test.db
 
         public override IPersistentMap without(object k)
         {
-            object cond__1;
+            object isField;
             // Removing a non-field key keeps the record type. not-empty turns an extension map
             // emptied by dissoc back into null. Removing the declared field can't keep the type,
             // so the record is first copied into a plain array map with the same metadata and then
             // the key is dissoc'd. The result is no longer a HashBeef.
-            return ((IPersistentMap)((((cond__1 = ((IFn)(const__12.getRawRoot())).invoke(const__13, k))) == null || cond__1 is bool && !(bool)cond__1) ? __interop_ctor_22896(typeof(HashBeef),x,__meta,((object)(((IFn)(const__17.getRawRoot())).invoke(((object)(((IFn)(const__14.getRawRoot())).invoke(__extmap, ((object)(k))))))))) : ((object)(((IFn)(const__14.getRawRoot())).invoke(((object)(((IFn)(const__15.getRawRoot())).invoke(((object)(((IFn)(const__16.getRawRoot())).invoke(((object)(PersistentArrayMap.EMPTY)), ((object)(this))))), ((object)(__meta))))), ((object)(k)))))));
+            return ((IPersistentMap)((((isField = ((IFn)(const__12.getRawRoot())).invoke(const__13, k))) == null || isField is bool && !(bool)isField) ? __interop_ctor_22896(typeof(HashBeef),x,__meta,((object)(((IFn)(const__17.getRawRoot())).invoke(((object)(((IFn)(const__14.getRawRoot())).invoke(__extmap, ((object)(k))))))))) : ((object)(((IFn)(const__14.getRawRoot())).invoke(((object)(((IFn)(const__15.getRawRoot())).invoke(((object)(((IFn)(const__16.getRawRoot())).invoke(((object)(PersistentArrayMap.EMPTY)), ((object)(this))))), ((object)(__meta))))), ((object)(k)))))));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22896(System.Type t,object __temp_1,object __temp_2,object __temp_3)
@@ -238,10 +238,10 @@ namespace datascript.test.db
         
         Associative Associative.assoc(object k, object v)
         {
-            object cond__2;
+            object isX;
             // This has the same logic as the public assoc. Both must be kept in step so that
             // callers using the interface see the same result.
-            return ((Associative)((((cond__2 = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || cond__2 is bool && !(bool)cond__2) ? __interop_ctor_22898(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22897(typeof(HashBeef),v,__meta,__extmap)));
+            return ((Associative)((((isX = ((IFn)(const__10.getRawRoot())).invoke(const__0, ((object)(k))))) == null || isX is bool && !(bool)isX) ? __interop_ctor_22898(typeof(HashBeef),x,__meta,((object)(((IFn)(const__11.getRawRoot())).invoke(__extmap, ((object)(k)), ((object)(v)))))) : __interop_ctor_22897(typeof(HashBeef),v,__meta,__extmap)));
         }
         
         public static DeftypeBase.datascript.test.db.HashBeef22878 __interop_ctor_22897(System.Type t,object __temp_1,object __temp_2,object __temp_3)
