@@ -39,11 +39,11 @@ __hash = hash;
 __hasheq = hasheq;
 }
 
-public Query20113(object qfind,object qwith,object qin,object qwhere) : this((object)qfind,qwith,qin,qwhere,null,null,0,0)
+public Query20113(object qfind,object qwith,object qin,object qwhere) : this(qfind,qwith,qin,qwhere,null,null,0,0)
 {
 }
 
-public Query20113(object qfind,object qwith,object qin,object qwhere,object meta,object extmap) : this((object)qfind,qwith,qin,qwhere,(object)meta,(object)extmap,0,0)
+public Query20113(object qfind,object qwith,object qin,object qwhere,object meta,object extmap) : this(qfind,qwith,qin,qwhere,meta,extmap,0,0)
 {
 }
 }

@@ -129,11 +129,11 @@ public Rule(object name,object branches,object meta,object extmap,int hash,int h
 {
 }
 
-public Rule(object name,object branches) : this((object)name,(object)branches,null,null,0,0)
+public Rule(object name,object branches) : this(name,branches,null,null,0,0)
 {
 }
 
-public Rule(object name,object branches,object meta,object extmap) : this((object)name,(object)branches,(object)meta,(object)extmap,0,0)
+public Rule(object name,object branches,object meta,object extmap) : this(name,branches,meta,extmap,0,0)
 {
 }
 
