@@ -19,7 +19,7 @@ namespace datascript.db
             const__2 = RT.keyword((String)null, "tx-data");
             const__3 = RT.keyword((String)null, "tempids");
             const__4 = RT.keyword((String)null, "tx-meta");
-            const__5 = (AFn)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__5 = (AFn)Tuple.create(RT.keyword((String)null, "db-before"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tempids"), RT.keyword((String)null, "tx-meta"));
             const__6 = RT.var("clojure.core", "set");
             const__7 = RT.var("clojure.core", "vals");
             const__8 = RT.var("clojure.core", "keys");
@@ -38,7 +38,7 @@ namespace datascript.db
             const__19 = RT.var("clojure.core", "with-meta");
             const__20 = RT.var("clojure.core", "into");
             const__21 = RT.var("clojure.core", "not-empty");
-            const__22 = (AFn)Tuple.create((object)RT.keyword((String)null, "db-before"), (object)RT.keyword((String)null, "db-after"), (object)RT.keyword((String)null, "tx-data"), (object)RT.keyword((String)null, "tempids"), (object)RT.keyword((String)null, "tx-meta"));
+            const__22 = (AFn)Tuple.create(RT.keyword((String)null, "db-before"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tempids"), RT.keyword((String)null, "tx-meta"));
             const__23 = RT.var("clojure.core", "seq");
             const__24 = RT.var("clojure.core", "concat");
             const__25 = RT.var("clojure.core", "not");
@@ -79,7 +79,7 @@ namespace datascript.db
         /// </summary>
         public static IPersistentVector getBasis()
         {
-            return Tuple.create((object)Symbol.intern((string)null, "db-before"), (object)Symbol.intern((string)null, "db-after"), (object)Symbol.intern((string)null, "tx-data"), (object)Symbol.intern((string)null, "tempids"), (object)Symbol.intern((string)null, "tx-meta"));
+            return Tuple.create(Symbol.intern((string)null, "db-before"), Symbol.intern((string)null, "db-after"), Symbol.intern((string)null, "tx-data"), Symbol.intern((string)null, "tempids"), Symbol.intern((string)null, "tx-meta"));
         }
 
         /// <summary>
@@ -91,19 +91,19 @@ namespace datascript.db
         public static TxReport create(IPersistentMap vals)
         {
             Keyword key;
-            Object db_before = ((ILookup)vals).valAt((object)(key = Keyword.intern("db-before")), (object)null);
-            vals = vals.without((object)key);
-            Object db_after = ((ILookup)vals).valAt((object)(key = Keyword.intern("db-after")), (object)null);
-            vals = vals.without((object)key);
-            Object tx_data = ((ILookup)vals).valAt((object)(key = Keyword.intern("tx-data")), (object)null);
-            vals = vals.without((object)key);
-            Object tempids = ((ILookup)vals).valAt((object)(key = Keyword.intern("tempids")), (object)null);
-            vals = vals.without((object)key);
-            Object tx_meta = ((ILookup)vals).valAt((object)(key = Keyword.intern("tx-meta")), (object)null);
-            vals = vals.without((object)key);
+            Object db_before = ((ILookup)vals).valAt((key = Keyword.intern("db-before")), null);
+            vals = vals.without(key);
+            Object db_after = ((ILookup)vals).valAt((key = Keyword.intern("db-after")), null);
+            vals = vals.without(key);
+            Object tx_data = ((ILookup)vals).valAt((key = Keyword.intern("tx-data")), null);
+            vals = vals.without(key);
+            Object tempids = ((ILookup)vals).valAt((key = Keyword.intern("tempids")), null);
+            vals = vals.without(key);
+            Object tx_meta = ((ILookup)vals).valAt((key = Keyword.intern("tx-meta")), null);
+            vals = vals.without(key);
             // The metadata slot is null, and both hash caches start at 0, meaning not yet
             // computed.
-            return new TxReport(db_before, db_after, tx_data, tempids, tx_meta, (Object)null, (Object)RT.seqOrElse((object)vals), 0, 0);
+            return new TxReport(db_before, db_after, tx_data, tempids, tx_meta, (Object)null, (Object)RT.seqOrElse(vals), 0, 0);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace datascript.db
         /// </summary>
         public override Boolean Equals(object obj)
         {
-            return APersistentMap.mapEquals((IPersistentMap)this, (object)obj);
+            return APersistentMap.mapEquals((IPersistentMap)this, obj);
         }
 
         public override IPersistentMap meta()
@@ -137,7 +137,7 @@ namespace datascript.db
 
         public override object valAt(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k, (object)null);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k, null);
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace datascript.db
             // Any key other than the five fields is read from the extension map. When that map is
             // null, RT.get returns the default, so a missing key yields the caller's default
             // rather than throwing.
-            return RT.get((object)__extmap, (object)k, (object)notFound);
+            return RT.get(__extmap, k, notFound);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace datascript.db
         /// </summary>
         public override ILookupThunk getLookupThunk(Keyword k)
         {
-            Object gclass = ((IFn)const__27.getRawRoot()).invoke((object)this);
+            Object gclass = ((IFn)const__27.getRawRoot()).invoke(this);
             object kw = k;
             switch ((Util.hash(kw) >> 0 & 7) - 0)
             {
@@ -253,7 +253,7 @@ namespace datascript.db
             // The count is always 5 plus the extension entries, because the five fields count as
             // present even when their values are null. For example, with two extra keys the count
             // is 7. RT.count of a null extension map is 0.
-            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+            return RT.intCast(Numbers.add(5L, (long)RT.count(__extmap)));
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace datascript.db
         /// </summary>
         public override IPersistentCollection empty()
         {
-            throw new InvalidOperationException((String)((IFn)const__29.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.db.TxReport"));
+            throw new InvalidOperationException((String)((IFn)const__29.getRawRoot()).invoke("Can't create empty: ", "datascript.db.TxReport"));
         }
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace datascript.db
         /// </summary>
         public override IPersistentMap cons(object entry)
         {
-            return (IPersistentMap)((IFn)const__12).invoke((object)this, entry);
+            return (IPersistentMap)((IFn)const__12).invoke(this, entry);
         }
 
         /// <summary>
@@ -281,8 +281,8 @@ namespace datascript.db
         /// </summary>
         public override IMapEntry entryAt(object k)
         {
-            object found = ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k, (object)this);
-            return (IMapEntry)(!Util.identical((object)this, (object)found) ? MapEntry.create((object)k, (object)found) : null);
+            object found = ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k, this);
+            return (IMapEntry)(!Util.identical(this, found) ? MapEntry.create(k, found) : null);
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace datascript.db
         /// </summary>
         public override ISeq seq()
         {
-            return (ISeq)((IFn)const__23.getRawRoot()).invoke((object)((IFn)const__24.getRawRoot()).invoke((object)Tuple.create((object)MapEntry.create((object)const__0, (object)db_before), (object)MapEntry.create((object)const__1, (object)db_after), (object)MapEntry.create((object)const__2, (object)tx_data), (object)MapEntry.create((object)const__3, (object)tempids), (object)MapEntry.create((object)const__4, (object)tx_meta)), __extmap));
+            return (ISeq)((IFn)const__23.getRawRoot()).invoke(((IFn)const__24.getRawRoot()).invoke(Tuple.create(MapEntry.create(const__0, db_before), MapEntry.create(const__1, db_after), MapEntry.create(const__2, tx_data), MapEntry.create(const__3, tempids), MapEntry.create(const__4, tx_meta)), __extmap));
         }
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace datascript.db
         /// </summary>
         public override System.Collections.Generic.IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07()
         {
-            return (System.Collections.Generic.IEnumerator<IMapEntry>)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__22, (System.Collections.IEnumerator)RT.iter((object)__extmap)).GetEnumerator());
+            return (System.Collections.Generic.IEnumerator<IMapEntry>)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__22, (System.Collections.IEnumerator)RT.iter(__extmap)).GetEnumerator());
         }
 
         /// <summary>
@@ -314,33 +314,33 @@ namespace datascript.db
             Object identical = const__14.getRawRoot();
             object kw = k;
             object isDbBefore;
-            if ((isDbBefore = (object)((IFn)identical).invoke((object)const__0, (object)kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
+            if ((isDbBefore = (object)((IFn)identical).invoke(const__0, kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
             {
                 return (IPersistentMap)__interop_ctor_15900(typeof(TxReport), val, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
             object isDbAfter;
-            if ((isDbAfter = (object)((IFn)identical).invoke((object)const__1, (object)kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
+            if ((isDbAfter = (object)((IFn)identical).invoke(const__1, kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
             {
                 return (IPersistentMap)__interop_ctor_15901(typeof(TxReport), db_before, val, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
             object isTxData;
-            if ((isTxData = (object)((IFn)identical).invoke((object)const__2, (object)kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
+            if ((isTxData = (object)((IFn)identical).invoke(const__2, kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
             {
                 return (IPersistentMap)__interop_ctor_15902(typeof(TxReport), db_before, db_after, val, tempids, tx_meta, __meta, __extmap);
             }
 
             object isTempids;
-            if ((isTempids = (object)((IFn)identical).invoke((object)const__3, (object)kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
+            if ((isTempids = (object)((IFn)identical).invoke(const__3, kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
             {
                 return (IPersistentMap)__interop_ctor_15903(typeof(TxReport), db_before, db_after, tx_data, val, tx_meta, __meta, __extmap);
             }
 
-            object isTxMeta = ((IFn)identical).invoke((object)const__4, (object)kw);
+            object isTxMeta = ((IFn)identical).invoke(const__4, kw);
             // This is the fall-through for non-field keys. assoc on a null extension map creates a
             // new map, so the first extra key works without a prior empty map.
-            return (IPersistentMap)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)k, (object)val)));
+            return (IPersistentMap)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15904(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15905(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke(__extmap, k, val)));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15900(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
@@ -385,13 +385,13 @@ namespace datascript.db
         /// </summary>
         public override IPersistentMap assocEx(object k, object v)
         {
-            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)k))
+            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey(k))
             {
                 throw new Exception("Key already present");
             }
             else
             {
-                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc((object)k, (object)v);
+                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc(k, v);
             }
         }
 
@@ -404,8 +404,8 @@ namespace datascript.db
         /// </summary>
         public override IPersistentMap without(object k)
         {
-            object isField = ((IFn)const__16.getRawRoot()).invoke((object)const__17, (object)k);
-            return (IPersistentMap)(isField == null || (isField is Boolean && !(Boolean)isField) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)__extmap, (object)k))) : (object)((IFn)const__18.getRawRoot()).invoke((object)((IFn)const__19.getRawRoot()).invoke((object)((IFn)const__20.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)k));
+            object isField = ((IFn)const__16.getRawRoot()).invoke(const__17, k);
+            return (IPersistentMap)(isField == null || (isField is Boolean && !(Boolean)isField) ? __interop_ctor_15906(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__21.getRawRoot()).invoke(((IFn)const__18.getRawRoot()).invoke(__extmap, k))) : (object)((IFn)const__18.getRawRoot()).invoke(((IFn)const__19.getRawRoot()).invoke(((IFn)const__20.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), k));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15906(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
@@ -423,31 +423,31 @@ namespace datascript.db
             Object identical = const__14.getRawRoot();
             object kw = key;
             object isDbBefore;
-            if ((isDbBefore = (object)((IFn)identical).invoke((object)const__0, (object)kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
+            if ((isDbBefore = (object)((IFn)identical).invoke(const__0, kw)) != null && (!(isDbBefore is Boolean) || (Boolean)isDbBefore))
             {
                 return (Associative)__interop_ctor_15907(typeof(TxReport), val, db_after, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
             object isDbAfter;
-            if ((isDbAfter = (object)((IFn)identical).invoke((object)const__1, (object)kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
+            if ((isDbAfter = (object)((IFn)identical).invoke(const__1, kw)) != null && (!(isDbAfter is Boolean) || (Boolean)isDbAfter))
             {
                 return (Associative)__interop_ctor_15908(typeof(TxReport), db_before, val, tx_data, tempids, tx_meta, __meta, __extmap);
             }
 
             object isTxData;
-            if ((isTxData = (object)((IFn)identical).invoke((object)const__2, (object)kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
+            if ((isTxData = (object)((IFn)identical).invoke(const__2, kw)) != null && (!(isTxData is Boolean) || (Boolean)isTxData))
             {
                 return (Associative)__interop_ctor_15909(typeof(TxReport), db_before, db_after, val, tempids, tx_meta, __meta, __extmap);
             }
 
             object isTempids;
-            if ((isTempids = (object)((IFn)identical).invoke((object)const__3, (object)kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
+            if ((isTempids = (object)((IFn)identical).invoke(const__3, kw)) != null && (!(isTempids is Boolean) || (Boolean)isTempids))
             {
                 return (Associative)__interop_ctor_15910(typeof(TxReport), db_before, db_after, tx_data, val, tx_meta, __meta, __extmap);
             }
 
-            object isTxMeta = ((IFn)identical).invoke((object)const__4, (object)kw);
-            return (Associative)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke((object)__extmap, (object)key, (object)val)));
+            object isTxMeta = ((IFn)identical).invoke(const__4, kw);
+            return (Associative)(isTxMeta != null && (!(isTxMeta is Boolean) || (Boolean)isTxMeta) ? __interop_ctor_15911(typeof(TxReport), db_before, db_after, tx_data, tempids, val, __meta, __extmap) : __interop_ctor_15912(typeof(TxReport), db_before, db_after, tx_data, tempids, tx_meta, __meta, (object)((IFn)const__15.getRawRoot()).invoke(__extmap, key, val)));
         }
 
         public static DeftypeBase.datascript.db.TxReport15860 __interop_ctor_15907(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, object __temp_5, object __temp_6, object __temp_7)
@@ -488,17 +488,17 @@ namespace datascript.db
 
         public override int __n143e375b54a12c364671503c()
         {
-            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+            return RT.intCast(Numbers.add(5L, (long)RT.count(__extmap)));
         }
 
         public override IPersistentCollection __n63652787d44f2f4dfe36c090(object entry)
         {
-            return (IPersistentCollection)((IFn)const__12).invoke((object)this, entry);
+            return (IPersistentCollection)((IFn)const__12).invoke(this, entry);
         }
 
         public override int __n95c1fc031f3a645cd146716e()
         {
-            return RT.intCast(Numbers.add(5L, (long)RT.count((object)__extmap)));
+            return RT.intCast(Numbers.add(5L, (long)RT.count(__extmap)));
         }
 
         public override int get_Count()
@@ -527,7 +527,7 @@ namespace datascript.db
 
         public override object get_Item(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt((object)k);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k);
         }
 
         public override void set_Item(object k, object val)
@@ -546,7 +546,7 @@ namespace datascript.db
         /// </summary>
         public override System.Collections.ICollection get_Keys()
         {
-            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke((object)((IFn)const__8.getRawRoot()).invoke((object)this));
+            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke(((IFn)const__8.getRawRoot()).invoke(this));
         }
 
         public override Object get_SyncRoot()
@@ -556,7 +556,7 @@ namespace datascript.db
 
         public override System.Collections.ICollection get_Values()
         {
-            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke((object)((IFn)const__7.getRawRoot()).invoke((object)this));
+            return (System.Collections.ICollection)((IFn)const__6.getRawRoot()).invoke(((IFn)const__7.getRawRoot()).invoke(this));
         }
 
         public override void Add(object k, object v)
@@ -571,7 +571,7 @@ namespace datascript.db
 
         public override Boolean Contains(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey((object)k);
+            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey(k);
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace datascript.db
 
         public override System.Collections.IEnumerator __n6444e0aa272a36d38da71428()
         {
-            return (System.Collections.IEnumerator)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__5, (System.Collections.IEnumerator)RT.iter((object)__extmap)).GetEnumerator());
+            return (System.Collections.IEnumerator)((System.Collections.Generic.IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__5, (System.Collections.IEnumerator)RT.iter(__extmap)).GetEnumerator());
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ public Rule(object name,object branches,object meta,object extmap) : this(name,b
 
 public static clojure.lang.IPersistentVector getBasis()
 {
-return clojure.lang.Tuple.create((object)clojure.lang.Symbol.intern(null,"name"),(object)clojure.lang.Symbol.intern(null,"branches"));
+return clojure.lang.Tuple.create(clojure.lang.Symbol.intern(null,"name"),clojure.lang.Symbol.intern(null,"branches"));
 }
 
 public static  Rule create(clojure.lang.IPersistentMap vals)
@@ -147,34 +147,34 @@ public static  Rule create(clojure.lang.IPersistentMap vals)
 clojure.lang.Keyword key;
 // Each fixed key is read and then removed, so whatever is left over in the map becomes the
 // extension map.
-object name = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("name")),(object)null);
-vals = ((clojure.lang.IPersistentMap)vals).without((object)key);
-object branches = ((clojure.lang.ILookup)vals).valAt((object)(key=clojure.lang.Keyword.intern("branches")),(object)null);
-vals = ((clojure.lang.IPersistentMap)vals).without((object)key);
+object name = ((clojure.lang.ILookup)vals).valAt((key=clojure.lang.Keyword.intern("name")),null);
+vals = ((clojure.lang.IPersistentMap)vals).without(key);
+object branches = ((clojure.lang.ILookup)vals).valAt((key=clojure.lang.Keyword.intern("branches")),null);
+vals = ((clojure.lang.IPersistentMap)vals).without(key);
 // seqOrElse yields nil for an empty remainder, keeping __extmap nil when the map held only :name
 // and :branches.
-return new Rule(name,branches,null,(object)clojure.lang.RT.seqOrElse((object)vals),0,0);
+return new Rule(name,branches,null,(object)clojure.lang.RT.seqOrElse(vals),0,0);
 }
 
 public override object _collect_vars(object acc)
 {
 // Variables of name are gathered first and that accumulator is then passed on for branches.
-return ((clojure.lang.IFn)const__36.getRawRoot()).invoke((object)((clojure.lang.IFn)const__36.getRawRoot()).invoke(acc,(object)name),branches);
+return ((clojure.lang.IFn)const__36.getRawRoot()).invoke(((clojure.lang.IFn)const__36.getRawRoot()).invoke(acc,name),branches);
 }
 
 public override object _collect(object pred,object acc)
 {
 // The result of collecting over name becomes the accumulator for branches, so order of collection
 // follows field order.
-return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,(object)branches,(object)((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,(object)name,acc));
+return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,branches,((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,name,acc));
 }
 
 public override object _postwalk(object fn)
 {
 // Both fields are walked and a fresh Rule is built from the results; the metadata of this instance
 // is copied onto it only when it is non-nil.
-object walked = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)name,fn), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)branches,fn));
-object metadata = ((clojure.lang.IFn)const__34.getRawRoot()).invoke((object)this);
+object walked = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke(name,fn), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke(branches,fn));
+object metadata = ((clojure.lang.IFn)const__34.getRawRoot()).invoke(this);
 object result = (metadata != null? (!(metadata is bool) || (bool)metadata?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(walked,metadata):(object)walked):(object)walked);
 return result;
 }
@@ -187,7 +187,7 @@ return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__t
 
 public override bool Equals(object obj)
 {
-return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,(object)obj);
+return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,obj);
 }
 
 public override clojure.lang.IPersistentMap meta()
@@ -210,7 +210,7 @@ return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__t
 
 public override object valAt(object k)
 {
-return (this).valAt((object)k,(object)null);
+return (this).valAt(k,null);
 }
 
 public override object valAt(object k,object notFound)
@@ -233,14 +233,14 @@ else
 {
 // Any key other than :name or :branches is looked up in __extmap, and the default is returned when
 // it is absent there too.
-result = clojure.lang.RT.get((object)__extmap,(object)k,(object)notFound);
+result = clojure.lang.RT.get(__extmap,k,notFound);
 }
 return result;
 }
 
 public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword k)
 {
-object gclass = ((clojure.lang.IFn)const__24.getRawRoot()).invoke((object)this);
+object gclass = ((clojure.lang.IFn)const__24.getRawRoot()).invoke(this);
 object kw = (object)k;
 object thunk;
 int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
@@ -265,38 +265,38 @@ public override int count()
 {
 // The two fixed fields always count, so a rule with no extra keys reports 2 and one with three
 // extra keys reports 5.
-return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
 public override clojure.lang.IPersistentCollection empty()
 {
 // A record has required fields, so there is no meaningful empty instance and this always throws.
-throw new System.InvalidOperationException((string)((clojure.lang.IFn)const__26.getRawRoot()).invoke((object)"Can't create empty: ",(object)"datascript.parser.Rule"));
+throw new System.InvalidOperationException((string)((clojure.lang.IFn)const__26.getRawRoot()).invoke("Can't create empty: ","datascript.parser.Rule"));
 }
 
 public override clojure.lang.IPersistentMap cons(object entry)
 {
-return (clojure.lang.IPersistentMap)((clojure.lang.IFn)const__9).invoke((object)this,entry);
+return (clojure.lang.IPersistentMap)((clojure.lang.IFn)const__9).invoke(this,entry);
 }
 
 public override clojure.lang.IMapEntry entryAt(object k)
 {
 // Passing this as the default lets a stored nil value be told apart from a missing key; a null
 // entry is returned only when the key is absent.
-object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k,(object)this);
-object entry = (object)(!clojure.lang.Util.identical((object)this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
+object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt(k,this);
+object entry = (object)(!clojure.lang.Util.identical(this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
 return (clojure.lang.IMapEntry)entry;
 }
 
 public override clojure.lang.ISeq seq()
 {
 // Entries are listed as name, then branches, then extension keys in the order of __extmap.
-return (clojure.lang.ISeq)((clojure.lang.IFn)const__20.getRawRoot()).invoke((object)((clojure.lang.IFn)const__21.getRawRoot()).invoke((object)clojure.lang.Tuple.create((object)clojure.lang.MapEntry.create((object)const__0,(object)name),(object)clojure.lang.MapEntry.create((object)const__1,(object)branches)),__extmap));
+return (clojure.lang.ISeq)((clojure.lang.IFn)const__20.getRawRoot()).invoke(((clojure.lang.IFn)const__21.getRawRoot()).invoke(clojure.lang.Tuple.create(clojure.lang.MapEntry.create(const__0,name),clojure.lang.MapEntry.create(const__1,branches)),__extmap));
 }
 
 System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry> System.Collections.Generic.IEnumerable<clojure.lang.IMapEntry>.GetEnumerator()
 {
-return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__19,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
+return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__19,(System.Collections.IEnumerator)clojure.lang.RT.iter(__extmap))).GetEnumerator();
 }
 
 public override clojure.lang.IPersistentMap assoc(object k,object val)
@@ -307,14 +307,14 @@ object matches;
 object result;
 // Assoc on :name or :branches replaces that field and keeps metadata and extension keys; any other
 // key goes into __extmap, so the result stays a Rule.
-if((matches = ((clojure.lang.IFn)identical).invoke((object)const__0,kw)) != null && (!(matches is bool) || (bool)matches))
+if((matches = ((clojure.lang.IFn)identical).invoke(const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
 result = __interop_ctor_19974(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
-result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19975(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke(const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke(__extmap,k,val)):(object)__interop_ctor_19975(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
 return (clojure.lang.IPersistentMap)result;
 }
@@ -351,10 +351,10 @@ public override clojure.lang.IPersistentMap without(object k)
 {
 // Removing a fixed field cannot leave a valid Rule, so the result is then a plain persistent map
 // holding the remaining entries and the same metadata.
-object isField = ((clojure.lang.IFn)const__13.getRawRoot()).invoke((object)const__14,k);
+object isField = ((clojure.lang.IFn)const__13.getRawRoot()).invoke(const__14,k);
 // When only an extension key is removed, not-empty turns an emptied __extmap back into nil, so a
 // Rule with no extra keys always keeps nil there.
-return (clojure.lang.IPersistentMap)((isField == null || isField is bool && !(bool)isField?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),k)));
+return (clojure.lang.IPersistentMap)((isField == null || isField is bool && !(bool)isField?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke(((clojure.lang.IFn)const__15.getRawRoot()).invoke(__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke(((clojure.lang.IFn)const__16.getRawRoot()).invoke(((clojure.lang.IFn)const__17.getRawRoot()).invoke(clojure.lang.PersistentArrayMap.EMPTY,this),__meta),k)));
 }
 
 public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
@@ -373,14 +373,14 @@ object identical = const__11.getRawRoot();
 object kw = k;
 object matches;
 object result;
-if((matches = ((clojure.lang.IFn)identical).invoke((object)const__0,kw)) != null && (!(matches is bool) || (bool)matches))
+if((matches = ((clojure.lang.IFn)identical).invoke(const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
 result = __interop_ctor_19978(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-matches = ((clojure.lang.IFn)identical).invoke((object)const__1,kw);
-result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,k,val)):(object)__interop_ctor_19979(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke(const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke(__extmap,k,val)):(object)__interop_ctor_19979(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
 return (clojure.lang.Associative)result;
 }
@@ -405,17 +405,17 @@ return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__t
 
 int clojure.lang.Counted.count()
 {
-return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
 clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object entry)
 {
-return (clojure.lang.IPersistentCollection)((clojure.lang.IFn)const__9).invoke((object)this,entry);
+return (clojure.lang.IPersistentCollection)((clojure.lang.IFn)const__9).invoke(this,entry);
 }
 
 int clojure.lang.IPersistentCollection.count()
 {
-return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
 public override int Count
@@ -456,7 +456,7 @@ public override object this[object k]
 {
 get
 {
-return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)k);
+return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt(k);
 }
 set
 {
@@ -474,7 +474,7 @@ public override System.Collections.ICollection Keys
 get
 {
 // Keys and Values are built as sets, so duplicate values collapse and ordering is not kept.
-return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__5.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke(((clojure.lang.IFn)const__5.getRawRoot()).invoke(this));
 }
 }
 
@@ -490,7 +490,7 @@ public override System.Collections.ICollection Values
 {
 get
 {
-return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__4.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke(((clojure.lang.IFn)const__4.getRawRoot()).invoke(this));
 }
 }
 
@@ -522,7 +522,7 @@ return (clojure.lang.Runtime.ImmutableDictionaryEnumerator)(new clojure.lang.Run
 
 System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 {
-return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
+return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter(__extmap))).GetEnumerator();
 }
 
 public override bool HasArity(int n)

@@ -151,7 +151,7 @@ namespace datascript.query
         /// A record with fixed fields has no empty form, so empty() always throws instead of
         /// returning a map with fewer keys.
         /// </summary>
-        public override IPersistentCollection empty() => throw new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.query.Context"));
+        public override IPersistentCollection empty() => throw new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke("Can't create empty: ", "datascript.query.Context"));
 
         public override IPersistentMap cons(object entry) => (IPersistentMap)const__10.invoke(this, entry);
 
@@ -169,7 +169,7 @@ namespace datascript.query
         /// Field entries come first in the fixed order rels, sources, rules, followed by any
         /// extension entries.
         /// </summary>
-        public override ISeq seq() => (ISeq)((IFn)const__21.getRawRoot()).invoke(((IFn)const__22.getRawRoot()).invoke(Tuple.create(MapEntry.create((object)const__0, rels), MapEntry.create((object)const__1, sources), MapEntry.create((object)const__2, rules)), (object)__extmap));
+        public override ISeq seq() => (ISeq)((IFn)const__21.getRawRoot()).invoke(((IFn)const__22.getRawRoot()).invoke(Tuple.create(MapEntry.create(const__0, rels), MapEntry.create(const__1, sources), MapEntry.create(const__2, rules)), __extmap));
 
         public override IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07() => (IEnumerator<IMapEntry>)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__20, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 
@@ -247,7 +247,7 @@ namespace datascript.query
             bool notField = isField == default || (isField is bool && !(bool)isField);
             if(!notField)
             {
-                return (IPersistentMap)((IFn)const__16.getRawRoot()).invoke((object)((IFn)const__17.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)k);
+                return (IPersistentMap)((IFn)const__16.getRawRoot()).invoke(((IFn)const__17.getRawRoot()).invoke(((IFn)const__18.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), k);
             }
             // not-empty turns an emptied extension map back into null, so a record with no extras
             // compares and hashes like a freshly built one.
