@@ -96,13 +96,13 @@ public class AgeValueTest : AFunction
             values = f.invoke((v == lookupThunk ? (AgeValueTest.__thunk__0__ = ((ILookupSite)AgeValueTest.__site__0__).fault(o)).get(o) : v), const__2_age_value);
             // Applying = over the two-element list compares the looked-up value with the expected
             // one; the list is kept so the same values can be echoed in the report.
-            object equal = ((IFn)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values);
+            object equal = ((IFn)const__3_apply.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values);
             // Clojure truthiness: only null and boolean false count as failure, so any other
             // result, including a non-boolean, reports a pass.
             if (equal != null && !(equal is bool b && !b))
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
             else
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, values)), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke(const__14_not, ((IFn)const__11_cons.getRawRoot()).invoke(const__15_clojure_core_eq, values)), const__12_message, (object)null));
             // The comparison result is returned whether it passed or failed, so callers can see
             // the outcome as well as the report.
             result = equal;
@@ -112,7 +112,7 @@ public class AgeValueTest : AFunction
             // Any exception from the lookup or comparison, including one from the subject itself,
             // is reported as an error with the exception as :actual, and do-report's return value
             // becomes the result.
-            result = ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
+            result = ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
         }
 
         return result;
@@ -232,19 +232,19 @@ public class AkaSetTest : AFunction
             object v = lookupThunk.get(o);
             // Same lookup-site pattern as the age check: a miss returns the thunk itself, and the
             // faulted thunk is cached statically for later calls.
-            object values = f.invoke((v == lookupThunk ? (AkaSetTest.__thunk__0__ = ((ILookupSite)AkaSetTest.__site__0__).fault(o)).get(o) : v), (object)const__2);
-            object equal = ((IFn)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values);
+            object values = f.invoke((v == lookupThunk ? (AkaSetTest.__thunk__0__ = ((ILookupSite)AkaSetTest.__site__0__).fault(o)).get(o) : v), const__2);
+            object equal = ((IFn)const__3_apply.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values);
             // Only null and false fail; any other value counts as a pass.
             if (equal != null && !(equal is bool b && !b))
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
             else
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, values)), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke(const__14_not, ((IFn)const__11_cons.getRawRoot()).invoke(const__15_clojure_core_eq, values)), const__12_message, (object)null));
             result = equal;
         }
         catch (Exception ex)
         {
             // Exceptions are reported as :error and never propagate out of invoke.
-            result = ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
+            result = ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
         }
 
         return result;
@@ -317,17 +317,17 @@ public class HasAgeKeyTest : AFunction
         {
             // The literal true is compared with contains?, so a truthy non-boolean result from
             // contains? would still fail =, which demands exactly true.
-            object values = ((IFn)const__0_list.getRawRoot()).invoke((object)true, (object)((IFn)const__1_contains_qmark.getRawRoot()).invoke(HasAgeSubject, (object)const__2_age));
-            object equal = ((IFn)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values);
+            object values = ((IFn)const__0_list.getRawRoot()).invoke(true, ((IFn)const__1_contains_qmark.getRawRoot()).invoke(HasAgeSubject, const__2_age));
+            object equal = ((IFn)const__3_apply.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values);
             if (equal != null && !(equal is bool b && !b))
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
             else
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, values)), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke(const__14_not, ((IFn)const__11_cons.getRawRoot()).invoke(const__15_clojure_core_eq, values)), const__12_message, (object)null));
             result = equal;
         }
         catch (Exception ex)
         {
-            result = ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
+            result = ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
         }
 
         return result;
@@ -400,17 +400,17 @@ public class LacksNotFoundKeyTest : AFunction
         {
             // Compared against literal false, so only an exact false result passes; a nil result
             // fails because = does not treat nil as false.
-            object values = ((IFn)const__0_list.getRawRoot()).invoke((object)false, (object)((IFn)const__1_contains_qmark.getRawRoot()).invoke(LacksNotFoundSubject, (object)const__2_not_found));
-            object equal = ((IFn)const__3_apply.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values);
+            object values = ((IFn)const__0_list.getRawRoot()).invoke(false, ((IFn)const__1_contains_qmark.getRawRoot()).invoke(LacksNotFoundSubject, const__2_not_found));
+            object equal = ((IFn)const__3_apply.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values);
             if (equal != null && !(equal is bool b && !b))
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke((object)const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__7_pass, const__8_expected, const__9, const__10_actual, ((IFn)const__11_cons.getRawRoot()).invoke(const__4_clojure_core_eq.getRawRoot(), values), const__12_message, (object)null));
             else
-                ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke((object)const__14_not, (object)((IFn)const__11_cons.getRawRoot()).invoke((object)const__15_clojure_core_eq, values)), const__12_message, (object)null));
+                ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__13_fail, const__8_expected, const__9, const__10_actual, ((IFn)const__0_list.getRawRoot()).invoke(const__14_not, ((IFn)const__11_cons.getRawRoot()).invoke(const__15_clojure_core_eq, values)), const__12_message, (object)null));
             result = equal;
         }
         catch (Exception ex)
         {
-            result = ((IFn)const__5_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
+            result = ((IFn)const__5_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__6_type, const__16_error, const__8_expected, const__9, const__10_actual, ex, const__12_message, (object)null));
         }
 
         return result;
@@ -495,20 +495,20 @@ public class MapEqualityTest : AFunction
             // into copies the entity's entries into an empty map, so the comparison is against a
             // plain map; equality then needs exactly the keys :name, :age and :aka with those
             // values, and any extra entry on the entity fails it.
-            object values = ((IFn)const__0_list.getRawRoot()).invoke((object)((IFn)const__1_into.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, MapEqualitySubject), (object)RT.mapUniqueKeys(const__2_name, "Ivan", const__3_age, const__4_age_value, const__5_aka, const__6));
-            object equal = ((IFn)const__7_apply.getRawRoot()).invoke((object)const__8_clojure_core_eq.getRawRoot(), values);
+            object values = ((IFn)const__0_list.getRawRoot()).invoke(((IFn)const__1_into.getRawRoot()).invoke(PersistentArrayMap.EMPTY, MapEqualitySubject), RT.mapUniqueKeys(const__2_name, "Ivan", const__3_age, const__4_age_value, const__5_aka, const__6));
+            object equal = ((IFn)const__7_apply.getRawRoot()).invoke(const__8_clojure_core_eq.getRawRoot(), values);
             // Truthiness test as in the other checks; only null or false report a failure.
             if (equal != null && !(equal is bool b && !b))
-                ((IFn)const__9_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__10_type, const__11_pass, const__12_expected, const__13, const__14_actual, ((IFn)const__15_cons.getRawRoot()).invoke((object)const__8_clojure_core_eq.getRawRoot(), values), const__16_message, (object)null));
+                ((IFn)const__9_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__10_type, const__11_pass, const__12_expected, const__13, const__14_actual, ((IFn)const__15_cons.getRawRoot()).invoke(const__8_clojure_core_eq.getRawRoot(), values), const__16_message, (object)null));
             else
-                ((IFn)const__9_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__10_type, const__17_fail, const__12_expected, const__13, const__14_actual, ((IFn)const__0_list.getRawRoot()).invoke((object)const__18_not, (object)((IFn)const__15_cons.getRawRoot()).invoke((object)const__19_clojure_core_eq, values)), const__16_message, (object)null));
+                ((IFn)const__9_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__10_type, const__17_fail, const__12_expected, const__13, const__14_actual, ((IFn)const__0_list.getRawRoot()).invoke(const__18_not, ((IFn)const__15_cons.getRawRoot()).invoke(const__19_clojure_core_eq, values)), const__16_message, (object)null));
             result = equal;
         }
         catch (Exception ex)
         {
             // An exception during conversion or comparison is reported as :error with the
             // exception as :actual.
-            result = ((IFn)const__9_do_report.getRawRoot()).invoke((object)RT.mapUniqueKeys(const__10_type, const__20_error, const__12_expected, const__13, const__14_actual, ex, const__16_message, (object)null));
+            result = ((IFn)const__9_do_report.getRawRoot()).invoke(RT.mapUniqueKeys(const__10_type, const__20_error, const__12_expected, const__13, const__14_actual, ex, const__16_message, (object)null));
         }
 
         return result;

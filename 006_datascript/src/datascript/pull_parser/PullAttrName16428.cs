@@ -74,18 +74,18 @@ namespace datascript.pull_parser
 		public static PullAttrName create(IPersistentMap fields)
 		{
 			Keyword attrKey;
-			object attrValue = ((ILookup)fields).valAt(attrKey = Keyword.intern("attr"), (object)null);
-			fields = fields.without((object)attrKey);
+			object attrValue = ((ILookup)fields).valAt(attrKey = Keyword.intern("attr"), null);
+			fields = fields.without(attrKey);
 			// The :attr entry is taken out before the rest is stored, so it never shows up twice;
 			// an empty remainder becomes null.
-			return new PullAttrName(attrValue, (object)null, (object)RT.seqOrElse((object)fields), 0, 0);
+			return new PullAttrName(attrValue, (object)null, (object)RT.seqOrElse(fields), 0, 0);
 		}
 
 		public override object _as_spec()
 		{
 			// Yields a two-element pattern: the attribute itself, followed by a map that binds
 			// :attr to the same value.
-			return Tuple.create(attr, (object)RT.mapUniqueKeys(new object[2]
+			return Tuple.create(attr, RT.mapUniqueKeys(new object[2]
 				{
 					const__0,
 					attr
@@ -96,7 +96,7 @@ namespace datascript.pull_parser
 		{
 			// Equality is value-based across maps, so a plain map holding the same entries
 			// compares equal.
-			return APersistentMap.mapEquals((IPersistentMap)this, (object)other);
+			return APersistentMap.mapEquals((IPersistentMap)this, other);
 		}
 
 		public override IPersistentMap meta()
@@ -119,7 +119,7 @@ namespace datascript.pull_parser
 
 		public override object valAt(object key)
 		{
-			return ((PullAttrName16428)this).valAt(key, (object)null);
+			return ((PullAttrName16428)this).valAt(key, null);
 		}
 
 		/// <summary>
@@ -139,7 +139,7 @@ namespace datascript.pull_parser
 					}
 					break;
 			}
-			return RT.get(__extmap, (object)key, (object)notFound);
+			return RT.get(__extmap, key, notFound);
 		}
 
 		/// <summary>
@@ -148,7 +148,7 @@ namespace datascript.pull_parser
 		/// </summary>
 		public override ILookupThunk getLookupThunk(Keyword keyword)
 		{
-			object recordClass = ((IFn)const__23.getRawRoot()).invoke((object)this);
+			object recordClass = ((IFn)const__23.getRawRoot()).invoke(this);
             object k = keyword;
 			ClassEqualityThunk thunk = null;
 			switch (Util.hash(k))
@@ -187,8 +187,8 @@ namespace datascript.pull_parser
 		{
 			// The record itself serves as the not-found marker, so a key whose stored value is
 			// null still yields an entry.
-			object value = ((PullAttrName16428)this).valAt(key, (object)this);
-			return (IMapEntry)(!Util.identical(this, value) ? (object)MapEntry.create((object)key, (object)value) : (object)null);
+			object value = ((PullAttrName16428)this).valAt(key, this);
+			return (IMapEntry)(!Util.identical(this, value) ? (object)MapEntry.create(key, value) : (object)null);
 		}
 
 		/// <summary>
@@ -197,12 +197,12 @@ namespace datascript.pull_parser
 		/// </summary>
 		public override ISeq seq()
 		{
-			return (ISeq)((IFn)const__19.getRawRoot()).invoke(((IFn)const__20.getRawRoot()).invoke(Tuple.create((object)MapEntry.create((object)const__0, (object)attr)), __extmap));
+			return (ISeq)((IFn)const__19.getRawRoot()).invoke(((IFn)const__20.getRawRoot()).invoke(Tuple.create(MapEntry.create(const__0, attr)), __extmap));
 		}
 
 		public override IEnumerator<IMapEntry> GetMapEntryEnumerator()
 		{
-			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__18, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__18, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 		}
 
 		public override IPersistentMap assoc(object key, object value)
@@ -242,7 +242,7 @@ namespace datascript.pull_parser
 			// Removing a non-field key keeps the record type, and not-empty turns an emptied
 			// extension map back into null. Removing :attr copies everything into a plain map with
 			// the same metadata first, because the record cannot exist without that field.
-			return (IPersistentMap)(isField == null || isField is bool && !(bool)isField ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, (object)this), __meta), key));
+			return (IPersistentMap)(isField == null || isField is bool && !(bool)isField ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), key));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16446(Type type, object __temp_1, object __temp_2, object __temp_3)
@@ -364,7 +364,7 @@ namespace datascript.pull_parser
 
 		public override IEnumerator GetRecordEnumerator()
 		{
-			return (IEnumerator)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__1, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__1, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 		}
 
 		/// <summary>

@@ -60,7 +60,7 @@ namespace datascript.parser
 		static PlainSymbol()
 		{
 			SymbolKey = RT.keyword(null, "symbol");
-			BasisKeys = (AFn)Tuple.create((object)RT.keyword(null, "symbol"));
+			BasisKeys = (AFn)Tuple.create(RT.keyword(null, "symbol"));
 			SetVar = RT.@var("clojure.core", "set");
 			ValsVar = RT.@var("clojure.core", "vals");
 			KeysVar = RT.@var("clojure.core", "keys");
@@ -77,7 +77,7 @@ namespace datascript.parser
 			WithMetaVar = RT.@var("clojure.core", "with-meta");
 			IntoVar = RT.@var("clojure.core", "into");
 			NotEmptyVar = RT.@var("clojure.core", "not-empty");
-			EnumeratedKeys = (AFn)Tuple.create((object)RT.keyword(null, "symbol"));
+			EnumeratedKeys = (AFn)Tuple.create(RT.keyword(null, "symbol"));
 			SeqVar = RT.@var("clojure.core", "seq");
 			ConcatVar = RT.@var("clojure.core", "concat");
 			NotVar = RT.@var("clojure.core", "not");
@@ -405,7 +405,7 @@ public override ICollection Keys
     get {
     // Keys and values are returned as sets, so duplicate values collapse, e.g. two keys mapped to
     // 5 give a Values count of 1.
-    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke((object)((IFn)KeysVar.getRawRoot()).invoke(this));
+    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)KeysVar.getRawRoot()).invoke(this));
 }
 }
 
@@ -419,7 +419,7 @@ public override object SyncRoot
 public override ICollection Values
 {
     get {
-    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke((object)((IFn)ValsVar.getRawRoot()).invoke(this));
+    return  (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)ValsVar.getRawRoot()).invoke(this));
 }
 }
 

@@ -15,7 +15,7 @@ namespace datascript.parser
             // Keywords and vars are resolved once per type. Each call reads getRawRoot, so a
             // redefined var takes effect without reloading this class.
             const__0 = RT.keyword(null, "symbol");
-            const__1 = (AFn)clojure.lang.Tuple.create((object)RT.keyword(null, "symbol"));
+            const__1 = (AFn)clojure.lang.Tuple.create(RT.keyword(null, "symbol"));
             const__2 = RT.var("clojure.core", "set");
             const__3 = RT.var("clojure.core", "vals");
             const__4 = RT.var("clojure.core", "keys");
@@ -32,7 +32,7 @@ namespace datascript.parser
             const__15 = RT.var("clojure.core", "with-meta");
             const__16 = RT.var("clojure.core", "into");
             const__17 = RT.var("clojure.core", "not-empty");
-            const__18 = (AFn)clojure.lang.Tuple.create((object)RT.keyword(null, "symbol"));
+            const__18 = (AFn)clojure.lang.Tuple.create(RT.keyword(null, "symbol"));
             const__19 = RT.var("clojure.core", "seq");
             const__20 = RT.var("clojure.core", "concat");
             const__21 = RT.var("clojure.core", "not");
@@ -88,8 +88,8 @@ namespace datascript.parser
         {
             Keyword key;
             object symbolValue = ((ILookup)map).valAt(key = Keyword.intern("symbol"), null);
-            map = (IPersistentMap)map.without((object)key);
-            return new Variable(symbolValue, null, RT.seqOrElse((object)map), 0, 0);
+            map = (IPersistentMap)map.without(key);
+            return new Variable(symbolValue, null, RT.seqOrElse(map), 0, 0);
 
         }
 
@@ -98,7 +98,7 @@ namespace datascript.parser
         /// </summary>
         public override object _collect_vars(object acc)
         {
-            return (object)((IFn)((object)const__35.getRawRoot())).invoke(acc, (object)this.symbol);
+            return (object)((IFn)((object)const__35.getRawRoot())).invoke(acc, this.symbol);
 
         }
 
@@ -108,7 +108,7 @@ namespace datascript.parser
         /// </summary>
         public override object _collect(object pred, object acc)
         {
-            return (object)((IFn)(const__34.getRawRoot())).invoke(pred, (object)this.symbol, acc);
+            return (object)((IFn)(const__34.getRawRoot())).invoke(pred, this.symbol, acc);
 
         }
 
@@ -118,7 +118,7 @@ namespace datascript.parser
             // back explicitly. Without this step, postwalk would drop source metadata from the
             // rewritten tree.
             object walked = __interop_ctor_17984(typeof(global::datascript.parser.Variable), ((IFn)(const__32.getRawRoot())).invoke(this.symbol, postwalkFn));
-            object metadata = ((IFn)(const__33.getRawRoot())).invoke((object)this);
+            object metadata = ((IFn)(const__33.getRawRoot())).invoke(this);
             object test;
             // Metadata is reattached only when it is neither null nor false.
             if ((test = metadata) != null)
@@ -200,7 +200,7 @@ namespace datascript.parser
                     break;
             }
 
-            return RT.get((object)this.__extmap, k, @default);
+            return RT.get(this.__extmap, k, @default);
 
         }
         /// <summary>
@@ -209,7 +209,7 @@ namespace datascript.parser
         /// </summary>
         public override ILookupThunk getLookupThunk(Keyword k)
         {
-            object type = ((IFn)(const__23.getRawRoot())).invoke((object)this);
+            object type = ((IFn)(const__23.getRawRoot())).invoke(this);
             object key = k;
             am thunk;
             switch (Util.hash(key))
@@ -232,14 +232,14 @@ namespace datascript.parser
         {
             // The :symbol field always counts as one entry, even when its value is null. With
             // extmap {:foo 1} the count is 1 + 1 = 2. With a null extmap it is 1.
-            return RT.intCast(Numbers.add(1L, (long)RT.count((object)this.__extmap)));
+            return RT.intCast(Numbers.add(1L, (long)RT.count(this.__extmap)));
 
         }
 
         public override IPersistentCollection empty()
         {
             // A record cannot exist without its field, so asking for an empty one always throws.
-            object message = ((IFn)(const__25.getRawRoot())).invoke((object)"Can't create empty: ", (object)"datascript.parser.Variable");
+            object message = ((IFn)(const__25.getRawRoot())).invoke("Can't create empty: ", "datascript.parser.Variable");
             throw new InvalidOperationException((string)message);
 
         }
@@ -255,7 +255,7 @@ namespace datascript.parser
             // Passes this instance as the default, so a key that is present but nil still gets an
             // entry. Only a truly missing key returns null.
             object valAt = ((global::datascript.parser.Variable)this).valAt(k, this);
-            return (IMapEntry)(Util.identical((object)this, valAt) ? null : MapEntry.create((object)k, valAt));
+            return (IMapEntry)(Util.identical(this, valAt) ? null : MapEntry.create(k, valAt));
 
         }
 
@@ -263,7 +263,7 @@ namespace datascript.parser
         {
             // :symbol always comes first, followed by the extension entries in their own order.
             // With a null extmap the sequence has exactly one entry.
-            return (ISeq)((IFn)(const__19.getRawRoot())).invoke((object)((IFn)(const__20.getRawRoot())).invoke((object)clojure.lang.Tuple.create(MapEntry.create((object)const__0, (object)this.symbol)), (object)this.__extmap));
+            return (ISeq)((IFn)(const__19.getRawRoot())).invoke(((IFn)(const__20.getRawRoot())).invoke(clojure.lang.Tuple.create(MapEntry.create(const__0, this.symbol)), this.__extmap));
 
         }
 
@@ -284,8 +284,8 @@ namespace datascript.parser
         {
             object identicalFn = const__10.getRawRoot();
             object key = k;
-            object isSymbol = ((IFn)(identicalFn)).invoke((object)const__0, key);
-            return (IPersistentMap)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17987(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
+            object isSymbol = ((IFn)(identicalFn)).invoke(const__0, key);
+            return (IPersistentMap)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17987(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke(this.__extmap, k, v))
                                                                                             : __interop_ctor_17986(typeof(global::datascript.parser.Variable), v, this.__meta, (object)this.__extmap));
 
         }
@@ -327,9 +327,9 @@ namespace datascript.parser
         /// </summary>
         public override IPersistentMap without(object k)
         {
-            object contained = ((IFn)(const__12.getRawRoot())).invoke((object)const__13, k);
-            return (IPersistentMap)(((contained == null) || !(!(contained is bool) || (bool)contained)) ? __interop_ctor_17988(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, ((IFn)(const__17.getRawRoot())).invoke((object)((IFn)(const__14.getRawRoot())).invoke((object)this.__extmap, k)))
-                                                                                     : ((IFn)(const__14.getRawRoot())).invoke((object)((IFn)(const__15.getRawRoot())).invoke((object)((IFn)(const__16.getRawRoot())).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)this.__meta), (object)k));
+            object contained = ((IFn)(const__12.getRawRoot())).invoke(const__13, k);
+            return (IPersistentMap)(((contained == null) || !(!(contained is bool) || (bool)contained)) ? __interop_ctor_17988(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, ((IFn)(const__17.getRawRoot())).invoke(((IFn)(const__14.getRawRoot())).invoke(this.__extmap, k)))
+                                                                                     : ((IFn)(const__14.getRawRoot())).invoke(((IFn)(const__15.getRawRoot())).invoke(((IFn)(const__16.getRawRoot())).invoke(PersistentArrayMap.EMPTY, this), this.__meta), k));
 
         }
 
@@ -348,8 +348,8 @@ namespace datascript.parser
         {
             object identicalFn = const__10.getRawRoot();
             object key = k;
-            object isSymbol = ((IFn)(identicalFn)).invoke((object)const__0, key);
-            return (Associative)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17990(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke((object)this.__extmap, k, v))
+            object isSymbol = ((IFn)(identicalFn)).invoke(const__0, key);
+            return (Associative)((isSymbol == null || !(!(isSymbol is bool) || (bool)isSymbol)) ? __interop_ctor_17990(typeof(global::datascript.parser.Variable), (object)this.symbol, this.__meta, (object)((IFn)(const__11.getRawRoot())).invoke(this.__extmap, k, v))
                                                                                         : __interop_ctor_17989(typeof(global::datascript.parser.Variable), v, this.__meta, (object)this.__extmap));
 
         }
@@ -372,7 +372,7 @@ namespace datascript.parser
 
         public override int __n143e375b54a12c364671503c()
         {
-            return RT.intCast(Numbers.add(1L, (long)RT.count((object)this.__extmap)));
+            return RT.intCast(Numbers.add(1L, (long)RT.count(this.__extmap)));
 
         }
 
@@ -384,7 +384,7 @@ namespace datascript.parser
 
         public override int __n95c1fc031f3a645cd146716e()
         {
-            return RT.intCast(Numbers.add(1L, (long)RT.count((object)this.__extmap)));
+            return RT.intCast(Numbers.add(1L, (long)RT.count(this.__extmap)));
 
         }
 
@@ -436,7 +436,7 @@ namespace datascript.parser
         public override ICollection get_Keys()
         {
             // Keys are returned as a set.
-            return (ICollection)((IFn)(const__2.getRawRoot())).invoke((object)((IFn)(const__4.getRawRoot())).invoke((object)this));
+            return (ICollection)((IFn)(const__2.getRawRoot())).invoke(((IFn)(const__4.getRawRoot())).invoke(this));
 
         }
 
@@ -450,7 +450,7 @@ namespace datascript.parser
         {
             // Values are wrapped in a set, so equal values under different keys collapse to one.
             // Two keys both holding 1 yield a single 1.
-            return (ICollection)((IFn)(const__2.getRawRoot())).invoke((object)((IFn)(const__3.getRawRoot())).invoke((object)this));
+            return (ICollection)((IFn)(const__2.getRawRoot())).invoke(((IFn)(const__3.getRawRoot())).invoke(this));
 
         }
 
