@@ -42,14 +42,14 @@ public class PullAttrNameInit : AFunction
     const__10 = RT.keyword((string) null, "arglists");
     const__11 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create((object) Symbol.intern((string) null, "attr"))
+      (object) Tuple.create(Symbol.intern((string) null, "attr"))
     });
     const__12 = RT.keyword((string) null, "doc");
     const__13 = (object) 9;
     const__14 = (object) 2;
     const__15 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create((object) Symbol.intern((string) null, "m__28484__auto__"))
+      (object) Tuple.create(Symbol.intern((string) null, "m__28484__auto__"))
     });
     const__16 = (object) 9;
     const__17 = (object) 2;

@@ -55,14 +55,14 @@ namespace datascript.pull_parser {
         public PullPattern(object specs, object __meta, object __extmap) : this(specs, __meta, __extmap, 0, 0) {
         }
         public static new global::clojure.lang.IPersistentVector getBasis() {
-            return global::clojure.lang.Tuple.create((object)global::clojure.lang.Symbol.intern((string)null, "specs"));
+            return global::clojure.lang.Tuple.create(global::clojure.lang.Symbol.intern((string)null, "specs"));
         }
         public static global::datascript.pull_parser.PullPattern create(global::clojure.lang.IPersistentMap __extmap) {
             global::clojure.lang.Keyword key;
             // The :specs value is taken out of the incoming map and the rest becomes the extension
             // map. If :specs is absent the field is nil. seqOrElse turns an extension map left
             // empty into null, so a map holding only :specs gives a record with no extras.
-            object specs = __extmap.valAt((object)(global::clojure.lang.Keyword)(key = global::clojure.lang.Keyword.intern("specs")), (object)null);
+            object specs = __extmap.valAt((global::clojure.lang.Keyword)(key = global::clojure.lang.Keyword.intern("specs")), null);
             __extmap = __extmap.without(key);
             return new PullPattern(specs, null, global::clojure.lang.RT.seqOrElse(__extmap));
         }
@@ -71,7 +71,7 @@ namespace datascript.pull_parser {
         /// this record.
         /// </summary>
         public override bool Equals(object obj) {
-            return global::clojure.lang.APersistentMap.mapEquals((global::clojure.lang.IPersistentMap)this, (object)obj);
+            return global::clojure.lang.APersistentMap.mapEquals((global::clojure.lang.IPersistentMap)this, obj);
         }
         public override global::clojure.lang.IPersistentMap meta() {
             return (global::clojure.lang.IPersistentMap)this.__meta;
@@ -88,7 +88,7 @@ namespace datascript.pull_parser {
             return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap, hash, hasheq);
         }
         public override object valAt(object key) {
-            return this.valAt(key, (object)null);
+            return this.valAt(key, null);
         }
         public override object valAt(object key, object notFound) {
             object lookupKey = key;
@@ -108,7 +108,7 @@ namespace datascript.pull_parser {
         /// the caller to fall back to an ordinary lookup.
         /// </summary>
         public override global::clojure.lang.ILookupThunk getLookupThunk(global::clojure.lang.Keyword key) {
-            object recordClass = ((global::clojure.lang.IFn)const__23.getRawRoot()).invoke((object)this);
+            object recordClass = ((global::clojure.lang.IFn)const__23.getRawRoot()).invoke(this);
             object lookupKey = key;
             switch (global::clojure.lang.Util.hash((object)lookupKey)) {
                 case -1736369125:
@@ -122,31 +122,31 @@ namespace datascript.pull_parser {
             // :specs is always counted, even when its value is nil, so count is 1 plus the
             // extension size. For example, two extra keys give 3. CountEntries and ItemCount
             // repeat this formula and must agree with it.
-            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count((object)this.__extmap)));
+            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count(this.__extmap)));
         }
         public override global::clojure.lang.IPersistentCollection empty() {
             // A record always carries its :specs field, so there is no empty instance of this
             // type. Callers such as `empty` on a generic map must expect this exception.
-            throw new global::System.InvalidOperationException((string)((global::clojure.lang.IFn)const__25.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.pull_parser.PullPattern"));
+            throw new global::System.InvalidOperationException((string)((global::clojure.lang.IFn)const__25.getRawRoot()).invoke("Can't create empty: ", "datascript.pull_parser.PullPattern"));
         }
         public override global::clojure.lang.IPersistentMap cons(object entry) {
             // Adding goes through imap-cons, which accepts a map entry, a two-element vector or a
             // whole map, and routes each key through assoc.
-            return (global::clojure.lang.IPersistentMap)((global::clojure.lang.IFn)const__8).invoke((object)this, (object)entry);
+            return (global::clojure.lang.IPersistentMap)((global::clojure.lang.IFn)const__8).invoke(this, entry);
         }
         public override global::clojure.lang.IMapEntry entryAt(object k) {
             // The record itself is passed as the not-found sentinel so that a key present with a
             // nil value still yields an entry. Only a truly absent key yields null.
-            object found = this.valAt(k, (object)this);
-            return (global::clojure.lang.IMapEntry)(!ReferenceEquals(this, (object)found) ? global::clojure.lang.MapEntry.create((object)k, (object)found) : null);
+            object found = this.valAt(k, this);
+            return (global::clojure.lang.IMapEntry)(!ReferenceEquals(this, (object)found) ? global::clojure.lang.MapEntry.create(k, found) : null);
         }
         public override global::clojure.lang.ISeq seq() {
             // Entries come out with :specs first, then the extension entries in the extension
             // map's own order.
-            return (global::clojure.lang.ISeq)((global::clojure.lang.IFn)const__19.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__20.getRawRoot()).invoke((object)global::clojure.lang.Tuple.create((object)global::clojure.lang.MapEntry.create((object)const__0, (object)this.specs)), (object)this.__extmap));
+            return (global::clojure.lang.ISeq)((global::clojure.lang.IFn)const__19.getRawRoot()).invoke(((global::clojure.lang.IFn)const__20.getRawRoot()).invoke(global::clojure.lang.Tuple.create(global::clojure.lang.MapEntry.create(const__0, this.specs)), this.__extmap));
         }
         public override global::System.Collections.Generic.IEnumerator<global::clojure.lang.IMapEntry> GetMapEntryEnumerator() {
-            return (global::System.Collections.Generic.IEnumerator<global::clojure.lang.IMapEntry>)(object)(global::System.Collections.Generic.IEnumerator<object>)new global::clojure.lang.RecordEnumerable((global::clojure.lang.ILookup)this, (global::clojure.lang.IPersistentVector)const__18, (global::System.Collections.IEnumerator)global::clojure.lang.RT.iter((object)this.__extmap)).GetEnumerator();
+            return (global::System.Collections.Generic.IEnumerator<global::clojure.lang.IMapEntry>)(object)(global::System.Collections.Generic.IEnumerator<object>)new global::clojure.lang.RecordEnumerable((global::clojure.lang.ILookup)this, (global::clojure.lang.IPersistentVector)const__18, (global::System.Collections.IEnumerator)global::clojure.lang.RT.iter(this.__extmap)).GetEnumerator();
         }
         /// <summary>
         /// identical? is enough here because :specs is an interned keyword. Assigning :specs
@@ -156,9 +156,9 @@ namespace datascript.pull_parser {
         public override global::clojure.lang.IPersistentMap assoc(object key, object newval) {
             object identicalFn = const__10.getRawRoot();
             object keyArg = key;
-            object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke((object)const__0, keyArg);
+            object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke(const__0, keyArg);
             if (isSpecsKey == null || isSpecsKey is bool && !(bool)isSpecsKey)
-                return (global::clojure.lang.IPersistentMap)__interop_ctor_16884(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke((object)this.__extmap, key, newval));
+                return (global::clojure.lang.IPersistentMap)__interop_ctor_16884(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke(this.__extmap, key, newval));
             return (global::clojure.lang.IPersistentMap)__interop_ctor_16883(typeof(global::datascript.pull_parser.PullPattern), newval, this.__meta, this.__extmap);
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16883(global::System.Type t, object specs, object meta, object extmap) {
@@ -182,12 +182,12 @@ namespace datascript.pull_parser {
             // Removing a basis key cannot leave a valid record. So for :specs the record is first
             // poured into a plain array map that keeps the metadata, and the key is dissoc'ed from
             // that. The result is then an ordinary map, not a PullPattern.
-            object isBasisKey = ((global::clojure.lang.IFn)const__12.getRawRoot()).invoke((object)const__13, key);
+            object isBasisKey = ((global::clojure.lang.IFn)const__12.getRawRoot()).invoke(const__13, key);
             // For an extension key, not-empty turns an extension map emptied by the dissoc back
             // into nil, so a record with no extra keys keeps a nil extension map.
             if (isBasisKey == null || isBasisKey is bool && !(bool)isBasisKey)
-                return (global::clojure.lang.IPersistentMap)__interop_ctor_16885(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__17.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__14.getRawRoot()).invoke((object)this.__extmap, key)));
-            return (global::clojure.lang.IPersistentMap)((global::clojure.lang.IFn)const__14.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__16.getRawRoot()).invoke((object)global::clojure.lang.PersistentArrayMap.EMPTY, (object)this), (object)this.__meta), key);
+                return (global::clojure.lang.IPersistentMap)__interop_ctor_16885(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__17.getRawRoot()).invoke(((global::clojure.lang.IFn)const__14.getRawRoot()).invoke(this.__extmap, key)));
+            return (global::clojure.lang.IPersistentMap)((global::clojure.lang.IFn)const__14.getRawRoot()).invoke(((global::clojure.lang.IFn)const__15.getRawRoot()).invoke(((global::clojure.lang.IFn)const__16.getRawRoot()).invoke(global::clojure.lang.PersistentArrayMap.EMPTY, this), this.__meta), key);
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16885(global::System.Type t, object specs, object meta, object extmap) {
             System.Runtime.CompilerServices.CallSite<System.Func<System.Runtime.CompilerServices.CallSite, global::System.Type, object, object, object, object>> site = global::datascript.pull_parser.__InternalDynamicExpressionInits_16881.sf3;
@@ -200,9 +200,9 @@ namespace datascript.pull_parser {
         public override global::clojure.lang.Associative AssocAsAssociative(object key, object val) {
             object identicalFn = const__10.getRawRoot();
             object keyArg = key;
-            object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke((object)const__0, keyArg);
+            object isSpecsKey = ((global::clojure.lang.IFn)identicalFn).invoke(const__0, keyArg);
             if (isSpecsKey == null || isSpecsKey is bool && !(bool)isSpecsKey)
-                return (global::clojure.lang.Associative)__interop_ctor_16887(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke((object)this.__extmap, key, val));
+                return (global::clojure.lang.Associative)__interop_ctor_16887(typeof(global::datascript.pull_parser.PullPattern), this.specs, this.__meta, (object)((global::clojure.lang.IFn)const__11.getRawRoot()).invoke(this.__extmap, key, val));
             return (global::clojure.lang.Associative)__interop_ctor_16886(typeof(global::datascript.pull_parser.PullPattern), val, this.__meta, this.__extmap);
         }
         public static global::DeftypeBase.datascript.pull_parser.PullPattern16867 __interop_ctor_16886(global::System.Type t, object specs, object meta, object extmap) {
@@ -214,13 +214,13 @@ namespace datascript.pull_parser {
             return (global::DeftypeBase.datascript.pull_parser.PullPattern16867)site.Target(site, t, specs, meta, extmap);
         }
         public override int CountEntries() {
-            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count((object)this.__extmap)));
+            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count(this.__extmap)));
         }
         public override global::clojure.lang.IPersistentCollection ConsEntry(object o) {
-            return (global::clojure.lang.IPersistentCollection)((global::clojure.lang.IFn)const__8).invoke((object)this, (object)o);
+            return (global::clojure.lang.IPersistentCollection)((global::clojure.lang.IFn)const__8).invoke(this, o);
         }
         public override int ItemCount() {
-            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count((object)this.__extmap)));
+            return global::clojure.lang.RT.intCast((long)global::clojure.lang.Numbers.add(1L, (long)global::clojure.lang.RT.count(this.__extmap)));
         }
         public override int get_Count() {
             return this.count();
@@ -254,7 +254,7 @@ namespace datascript.pull_parser {
         public override global::System.Collections.ICollection get_Keys() {
             // Keys are returned as a set, which cannot lose anything because map keys are
             // distinct.
-            return (global::System.Collections.ICollection)((global::clojure.lang.IFn)const__2.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__4.getRawRoot()).invoke((object)this));
+            return (global::System.Collections.ICollection)((global::clojure.lang.IFn)const__2.getRawRoot()).invoke(((global::clojure.lang.IFn)const__4.getRawRoot()).invoke(this));
         }
         public override object get_SyncRoot() {
             return (object)this;
@@ -262,7 +262,7 @@ namespace datascript.pull_parser {
         public override global::System.Collections.ICollection get_Values() {
             // Values are gathered into a set, so equal values collapse. Values can then hold fewer
             // items than Count.
-            return (global::System.Collections.ICollection)((global::clojure.lang.IFn)const__2.getRawRoot()).invoke((object)((global::clojure.lang.IFn)const__3.getRawRoot()).invoke((object)this));
+            return (global::System.Collections.ICollection)((global::clojure.lang.IFn)const__2.getRawRoot()).invoke(((global::clojure.lang.IFn)const__3.getRawRoot()).invoke(this));
         }
         public override void Add(object key, object val) {
             throw new global::System.NotSupportedException();
@@ -282,7 +282,7 @@ namespace datascript.pull_parser {
         }
         public override global::System.Collections.IEnumerator GetEnumerator3() {
             // Enumeration yields the basis field from const__1, then the extension map's entries.
-            return (global::System.Collections.IEnumerator)(global::System.Collections.Generic.IEnumerator<object>)new global::clojure.lang.RecordEnumerable((global::clojure.lang.ILookup)this, (global::clojure.lang.IPersistentVector)const__1, (global::System.Collections.IEnumerator)global::clojure.lang.RT.iter((object)this.__extmap)).GetEnumerator();
+            return (global::System.Collections.IEnumerator)(global::System.Collections.Generic.IEnumerator<object>)new global::clojure.lang.RecordEnumerable((global::clojure.lang.ILookup)this, (global::clojure.lang.IPersistentVector)const__1, (global::System.Collections.IEnumerator)global::clojure.lang.RT.iter(this.__extmap)).GetEnumerator();
         }
         /// <summary>
         /// Records are not callable, so no arity is supported.

@@ -22,7 +22,7 @@ const__12 = clojure.lang.RT.var("clojure.core", "identical?");
 const__13 = clojure.lang.RT.var("clojure.core", "assoc");
 const__14 = clojure.lang.RT.var("clojure.core", "contains?");
 // The set of field keys, used by without to decide whether removing a key breaks the record shape.
-const__15 = ((clojure.lang.AFn)(((object)(clojure.lang.PersistentHashSet.create((object)(clojure.lang.RT.keyword(null, "args")), (object)(clojure.lang.RT.keyword(null, "fn")), (object)(clojure.lang.RT.keyword(null, "binding")))))));
+const__15 = ((clojure.lang.AFn)(((object)(clojure.lang.PersistentHashSet.create((clojure.lang.RT.keyword(null, "args")), (clojure.lang.RT.keyword(null, "fn")), (clojure.lang.RT.keyword(null, "binding")))))));
 const__16 = clojure.lang.RT.var("clojure.core", "dissoc");
 const__17 = clojure.lang.RT.var("clojure.core", "with-meta");
 const__18 = clojure.lang.RT.var("clojure.core", "into");
@@ -70,13 +70,13 @@ return (clojure.lang.IPersistentVector)(((clojure.lang.IPersistentVector)(((cloj
 /// </summary>
 public static Function create(clojure.lang.IPersistentMap map) {
 clojure.lang.Keyword key;
-object fnValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("fn")), (object)null);
+object fnValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("fn")), null);
 map = (clojure.lang.IPersistentMap)map.without(key);
-object argsValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("args")), (object)null);
+object argsValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("args")), null);
 map = (clojure.lang.IPersistentMap)map.without(key);
-object bindingValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("binding")), (object)null);
+object bindingValue = ((clojure.lang.ILookup)map).valAt((key = clojure.lang.Keyword.intern("binding")), null);
 map = (clojure.lang.IPersistentMap)map.without(key);
-return new Function(fnValue,argsValue,bindingValue,(object)null,clojure.lang.RT.seqOrElse((object)(map)));
+return new Function(fnValue,argsValue,bindingValue,(object)null,clojure.lang.RT.seqOrElse((map)));
 }
 /// <summary>
 /// Threads the accumulator through fn, then args, then binding, so collected variables keep that
@@ -116,7 +116,7 @@ return (DeftypeBase.datascript.parser.Function19356)site.Target.Invoke(site, typ
 /// types.
 /// </summary>
 public override bool Equals(object other) {
-return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,(object)other);
+return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,other);
 }
 public override clojure.lang.IPersistentMap meta() {
 return (clojure.lang.IPersistentMap)__meta;
@@ -133,7 +133,7 @@ var site = __InternalDynamicExpressionInits_19382.sf1;
 return (DeftypeBase.datascript.parser.Function19356)site.Target.Invoke(site, type, fnValue, argsValue, bindingValue, meta, extmap, hash, hasheq);
 }
 public override object valAt(object key) {
-return this.valAt(key,(object)null);
+return this.valAt(key,null);
 }
 public override object valAt(object key,object notFound) {
 // Field keywords are interned, so a bucket from bits 1-2 of the key's hash plus a reference
@@ -185,7 +185,7 @@ return null;
 /// The three fields always count, even when null, plus any extra keys. For example, a record with
 /// one extension key has a count of 4. A null extension map counts as 0.
 /// </summary>
-public override int count() {return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count((object)__extmap)));
+public override int count() {return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count(__extmap)));
 }
 /// <summary>
 /// A record must always have its fields, so an empty instance cannot exist and this always throws.
@@ -216,7 +216,7 @@ return null;
 /// <summary>
 /// Lists the fields first, in basis order, and then any extension entries.
 /// </summary>
-public override clojure.lang.ISeq seq() {return (clojure.lang.ISeq)(((clojure.lang.IFn)(const__21.getRawRoot())).invoke(((clojure.lang.IFn)(const__22.getRawRoot())).invoke((object)(clojure.lang.Tuple.create(clojure.lang.MapEntry.create((object)(const__0),fn),clojure.lang.MapEntry.create((object)(const__1),args),clojure.lang.MapEntry.create((object)(const__2),binding))),__extmap)));
+public override clojure.lang.ISeq seq() {return (clojure.lang.ISeq)(((clojure.lang.IFn)(const__21.getRawRoot())).invoke(((clojure.lang.IFn)(const__22.getRawRoot())).invoke((clojure.lang.Tuple.create(clojure.lang.MapEntry.create((const__0),fn),clojure.lang.MapEntry.create((const__1),args),clojure.lang.MapEntry.create((const__2),binding))),__extmap)));
 }
 public override System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry> __n340d4d2c9f7d68221693fc07() {
 return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(object)new clojure.lang.RecordEnumerable(((clojure.lang.ILookup)this),((clojure.lang.IPersistentVector)const__20),clojure.lang.RT.iter(__extmap)).GetEnumerator();
@@ -335,13 +335,13 @@ var site = __InternalDynamicExpressionInits_19382.sf10;
 return (DeftypeBase.datascript.parser.Function19356)site.Target.Invoke(site, type, fnValue, argsValue, bindingValue, meta, extmap);
 }
 public override int __n143e375b54a12c364671503c() {
-return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count(__extmap)));
 }
 public override clojure.lang.IPersistentCollection __n63652787d44f2f4dfe36c090(object entry) {
 return (clojure.lang.IPersistentCollection)(((clojure.lang.IFn)(const__10)).invoke(((object)this),entry));
 }
 public override int __n95c1fc031f3a645cd146716e() {
-return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(3,(long)clojure.lang.RT.count(__extmap)));
 }
 public override int get_Count() {
 return this.count();

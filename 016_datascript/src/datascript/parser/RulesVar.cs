@@ -208,7 +208,7 @@ namespace datascript.parser
             object isField = ((clojure.lang.IFn)const__10.getRawRoot()).invoke(clojure.lang.PersistentHashSet.EMPTY, key);
             // The field set is empty, so a key is never treated as a field. not-empty turns a
             // now-empty extension map back into null, keeping it equal to a freshly built record.
-            return (clojure.lang.IPersistentMap)(isField == null || isField is bool && !(bool)isField ? new RulesVar(__meta, (object)((clojure.lang.IFn)const__14.getRawRoot()).invoke(((clojure.lang.IFn)const__11.getRawRoot()).invoke(__extmap, key))) : (object)((clojure.lang.IFn)const__11.getRawRoot()).invoke((object)((clojure.lang.IFn)const__12.getRawRoot()).invoke(((clojure.lang.IFn)const__13.getRawRoot()).invoke(clojure.lang.PersistentArrayMap.EMPTY, this), __meta), key));
+            return (clojure.lang.IPersistentMap)(isField == null || isField is bool && !(bool)isField ? new RulesVar(__meta, (object)((clojure.lang.IFn)const__14.getRawRoot()).invoke(((clojure.lang.IFn)const__11.getRawRoot()).invoke(__extmap, key))) : (object)((clojure.lang.IFn)const__11.getRawRoot()).invoke(((clojure.lang.IFn)const__12.getRawRoot()).invoke(((clojure.lang.IFn)const__13.getRawRoot()).invoke(clojure.lang.PersistentArrayMap.EMPTY, this), __meta), key));
         }
 
         public override clojure.lang.Associative __n91bdb72e71ba818ea9b6e136(object key, object value)

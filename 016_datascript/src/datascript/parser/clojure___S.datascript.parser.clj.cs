@@ -14,7 +14,7 @@ namespace datascript.parser
 		{
 			Pattern.const__0 = RT.keyword(null, "source");
 			Pattern.const__1 = RT.keyword(null, "pattern");
-			Pattern.const__2 = Tuple.create((object)RT.keyword(null, "source"), (object)RT.keyword(null, "pattern"));
+			Pattern.const__2 = Tuple.create(RT.keyword(null, "source"), RT.keyword(null, "pattern"));
 			Pattern.const__3 = RT.var("clojure.core", "set");
 			Pattern.const__4 = RT.var("clojure.core", "vals");
 			Pattern.const__5 = RT.var("clojure.core", "keys");
@@ -35,7 +35,7 @@ namespace datascript.parser
 			Pattern.const__16 = RT.var("clojure.core", "with-meta");
 			Pattern.const__17 = RT.var("clojure.core", "into");
 			Pattern.const__18 = RT.var("clojure.core", "not-empty");
-			Pattern.const__19 = Tuple.create((object)RT.keyword(null, "source"), (object)RT.keyword(null, "pattern"));
+			Pattern.const__19 = Tuple.create(RT.keyword(null, "source"), RT.keyword(null, "pattern"));
 			Pattern.const__20 = RT.var("clojure.core", "seq");
 			Pattern.const__21 = RT.var("clojure.core", "concat");
 			Pattern.const__22 = RT.var("clojure.core", "not");
@@ -69,7 +69,7 @@ namespace datascript.parser
 
 		public static IPersistentVector getBasis()
 		{
-			return Tuple.create((object)Symbol.intern(null, "source"), (object)Symbol.intern(null, "pattern"));
+			return Tuple.create(Symbol.intern(null, "source"), Symbol.intern(null, "pattern"));
 		}
 
 		public static Pattern create(IPersistentMap map)

@@ -265,7 +265,7 @@ namespace datascript.parser
         public override IPersistentCollection empty()
         {
             // A record cannot exist without its fields, so an empty instance is refused.
-            throw new InvalidOperationException((string)((IFn)StrVar.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.parser.Aggregate"));
+            throw new InvalidOperationException((string)((IFn)StrVar.getRawRoot()).invoke("Can't create empty: ", "datascript.parser.Aggregate"));
         }
 
         public override IPersistentMap cons(object entry)
@@ -284,7 +284,7 @@ namespace datascript.parser
         public override ISeq seq()
         {
             // Entries come in declared order, fn then args, followed by any extra keys.
-            return (ISeq)((IFn)SeqVar.getRawRoot()).invoke(((IFn)ConcatVar.getRawRoot()).invoke((object)clojure.lang.Tuple.create(MapEntry.create((object)FnKey, fn), MapEntry.create((object)ArgsKey, args)), __extmap));
+            return (ISeq)((IFn)SeqVar.getRawRoot()).invoke(((IFn)ConcatVar.getRawRoot()).invoke(clojure.lang.Tuple.create(MapEntry.create(FnKey, fn), MapEntry.create(ArgsKey, args)), __extmap));
         }
 
         public override IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07()
@@ -297,7 +297,7 @@ namespace datascript.parser
             IFn identical = (IFn)IdenticalVar.getRawRoot();
             // fn or args replaces the field directly; any other key goes into __extmap. The
             // rebuilt record gets fresh hashes because a value changed.
-            return (IPersistentMap)(RT.booleanCast(identical.invoke((object)FnKey, key)) ? __interop_ctor_18748(typeof(Aggregate), val, args, __meta, __extmap) : RT.booleanCast(identical.invoke((object)ArgsKey, key)) ? __interop_ctor_18749(typeof(Aggregate), fn, val, __meta, __extmap) : __interop_ctor_18750(typeof(Aggregate), fn, args, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, key, val)));
+            return (IPersistentMap)(RT.booleanCast(identical.invoke(FnKey, key)) ? __interop_ctor_18748(typeof(Aggregate), val, args, __meta, __extmap) : RT.booleanCast(identical.invoke(ArgsKey, key)) ? __interop_ctor_18749(typeof(Aggregate), fn, val, __meta, __extmap) : __interop_ctor_18750(typeof(Aggregate), fn, args, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, key, val)));
         }
 
         public static Aggregate18725 __interop_ctor_18748(Type type, object fn, object args, object meta, object extmap)
@@ -329,11 +329,11 @@ namespace datascript.parser
 
         public override IPersistentMap without(object key)
         {
-            object isField = ((IFn)ContainsVar.getRawRoot()).invoke((object)FieldKeySet, key);
+            object isField = ((IFn)ContainsVar.getRawRoot()).invoke(FieldKeySet, key);
             // Removing a declared field cannot leave a valid record, so the result becomes a plain
             // array map that keeps the metadata. Removing an extra key keeps the record, and
             // not-empty turns an emptied extra map into null.
-            return (IPersistentMap)(RT.booleanCast(isField) ? ((IFn)DissocVar.getRawRoot()).invoke(((IFn)WithMetaVar.getRawRoot()).invoke(((IFn)IntoVar.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, this), __meta), key) : (object)__interop_ctor_18751(typeof(Aggregate), fn, args, __meta, ((IFn)NotEmptyVar.getRawRoot()).invoke(((IFn)DissocVar.getRawRoot()).invoke((object)__extmap, key))));
+            return (IPersistentMap)(RT.booleanCast(isField) ? ((IFn)DissocVar.getRawRoot()).invoke(((IFn)WithMetaVar.getRawRoot()).invoke(((IFn)IntoVar.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), key) : (object)__interop_ctor_18751(typeof(Aggregate), fn, args, __meta, ((IFn)NotEmptyVar.getRawRoot()).invoke(((IFn)DissocVar.getRawRoot()).invoke(__extmap, key))));
         }
 
         public static Aggregate18725 __interop_ctor_18751(Type type, object fn, object args, object meta, object extmap)
@@ -348,7 +348,7 @@ namespace datascript.parser
         public override Associative __n91bdb72e71ba818ea9b6e136(object key, object val)
         {
             IFn identical = (IFn)IdenticalVar.getRawRoot();
-            return (Associative)(RT.booleanCast(identical.invoke((object)FnKey, key)) ? __interop_ctor_18752(typeof(Aggregate), val, args, __meta, __extmap) : RT.booleanCast(identical.invoke((object)ArgsKey, key)) ? __interop_ctor_18753(typeof(Aggregate), fn, val, __meta, __extmap) : __interop_ctor_18754(typeof(Aggregate), fn, args, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, key, val)));
+            return (Associative)(RT.booleanCast(identical.invoke(FnKey, key)) ? __interop_ctor_18752(typeof(Aggregate), val, args, __meta, __extmap) : RT.booleanCast(identical.invoke(ArgsKey, key)) ? __interop_ctor_18753(typeof(Aggregate), fn, val, __meta, __extmap) : __interop_ctor_18754(typeof(Aggregate), fn, args, __meta, ((IFn)AssocVar.getRawRoot()).invoke(__extmap, key, val)));
         }
 
         public static Aggregate18725 __interop_ctor_18752(Type type, object fn, object args, object meta, object extmap)
@@ -409,7 +409,7 @@ namespace datascript.parser
 
         public override object get_Item(object key)
         {
-            return ((Aggregate18725)this).valAt((object)key);
+            return ((Aggregate18725)this).valAt(key);
         }
 
         public override void set_Item(object key, object value)
@@ -427,7 +427,7 @@ namespace datascript.parser
         /// </summary>
         public override ICollection get_Keys()
         {
-            return (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)KeysVar.getRawRoot()).invoke((object)this));
+            return (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)KeysVar.getRawRoot()).invoke(this));
         }
 
         public override object get_SyncRoot()
@@ -437,7 +437,7 @@ namespace datascript.parser
 
         public override ICollection get_Values()
         {
-            return (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)ValsVar.getRawRoot()).invoke((object)this));
+            return (ICollection)((IFn)SetVar.getRawRoot()).invoke(((IFn)ValsVar.getRawRoot()).invoke(this));
         }
 
         public override void Add(object key, object value)
