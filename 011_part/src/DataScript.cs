@@ -32,7 +32,7 @@ public class TransientCollectionInvoker : AFunction
         // null, fnFor throws NullReferenceException.
         object cache = this.__methodImplCache;
         // The cache is keyed by the argument's runtime type, so each type gets its own entry.
-        object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
+        object fn = ((MethodImplCache) cache).fnFor(Util.classOf(x));
         // A null entry and a boxed false both count as a miss, matching Clojure truthiness. Any
         // other value is taken to be the cached function.
         if (fn == null || ((fn is bool) && !(bool) fn))
@@ -230,7 +230,7 @@ public class SeqableInvoker : AFunction
     public override object invoke(object x)
     {
         object cache = this.__methodImplCache;
-        object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
+        object fn = ((MethodImplCache) cache).fnFor(Util.classOf(x));
         if (fn == null || ((fn is bool) && !(bool) fn))
         {
             // The miss path passes only x on, so the chosen function must accept exactly one
@@ -409,7 +409,7 @@ public class TransientSetInvoker : AFunction
     public override object invoke(object x, object y)
     {
         object cache = this.__methodImplCache;
-        object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
+        object fn = ((MethodImplCache) cache).fnFor(Util.classOf(x));
         if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) TransientSetInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, TransientSetInvoker.TransientSetClass, this.Target)).invoke(x, y);
@@ -582,7 +582,7 @@ public class WithMetaInvoker : AFunction
     public override object invoke(object x, object y)
     {
         object cache = this.__methodImplCache;
-        object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
+        object fn = ((MethodImplCache) cache).fnFor(Util.classOf(x));
         if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) WithMetaInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, WithMetaInvoker.WithMetaClass, this.Target)).invoke(x, y);
@@ -753,7 +753,7 @@ public class CollectionInvoker : AFunction
     public override object invoke(object x, object y)
     {
         object cache = this.__methodImplCache;
-        object fn = ((MethodImplCache) cache).fnFor((Type) Util.classOf(x));
+        object fn = ((MethodImplCache) cache).fnFor(Util.classOf(x));
         if (fn == null || ((fn is bool) && !(bool) fn))
         {
             return ((IFn) ((IFn) CollectionInvoker.CacheProtocolFnVar.getRawRoot()).invoke(this, x, CollectionInvoker.CollectionClass, this.Target)).invoke(x, y);
