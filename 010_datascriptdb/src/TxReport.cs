@@ -137,7 +137,7 @@ namespace datascript.db
 
         public override object valAt(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k, null);
+            return this.valAt(k, null);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace datascript.db
         /// </summary>
         public override IMapEntry entryAt(object k)
         {
-            object found = ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k, this);
+            object found = this.valAt(k, this);
             return (IMapEntry)(!Util.identical(this, found) ? MapEntry.create(k, found) : null);
         }
 
@@ -385,13 +385,13 @@ namespace datascript.db
         /// </summary>
         public override IPersistentMap assocEx(object k, object v)
         {
-            if (((DeftypeBase.datascript.db.TxReport15860)this).containsKey(k))
+            if (this.containsKey(k))
             {
                 throw new Exception("Key already present");
             }
             else
             {
-                return (IPersistentMap)((DeftypeBase.datascript.db.TxReport15860)this).assoc(k, v);
+                return (IPersistentMap)this.assoc(k, v);
             }
         }
 
@@ -503,7 +503,7 @@ namespace datascript.db
 
         public override int get_Count()
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).count();
+            return this.count();
         }
 
         /// <summary>
@@ -527,7 +527,7 @@ namespace datascript.db
 
         public override object get_Item(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).valAt(k);
+            return this.valAt(k);
         }
 
         public override void set_Item(object k, object val)
@@ -571,7 +571,7 @@ namespace datascript.db
 
         public override Boolean Contains(object k)
         {
-            return ((DeftypeBase.datascript.db.TxReport15860)this).containsKey(k);
+            return this.containsKey(k);
         }
 
         /// <summary>

@@ -283,7 +283,7 @@ public override clojure.lang.IMapEntry entryAt(object k)
 {
 // Passing this as the default lets a stored nil value be told apart from a missing key; a null
 // entry is returned only when the key is absent.
-object found = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt(k,this);
+object found = this.valAt(k,this);
 object entry = (object)(!clojure.lang.Util.identical(this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
 return (clojure.lang.IMapEntry)entry;
 }
@@ -456,7 +456,7 @@ public override object this[object k]
 {
 get
 {
-return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt(k);
+return this.valAt(k);
 }
 set
 {

@@ -119,7 +119,7 @@ namespace datascript.pull_parser
 
 		public override object valAt(object key)
 		{
-			return ((PullAttrName16428)this).valAt(key, null);
+			return this.valAt(key, null);
 		}
 
 		/// <summary>
@@ -187,7 +187,7 @@ namespace datascript.pull_parser
 		{
 			// The record itself serves as the not-found marker, so a key whose stored value is
 			// null still yields an entry.
-			object value = ((PullAttrName16428)this).valAt(key, this);
+			object value = this.valAt(key, this);
 			return (IMapEntry)(!Util.identical(this, value) ? (object)MapEntry.create(key, value) : (object)null);
 		}
 
@@ -231,9 +231,9 @@ namespace datascript.pull_parser
 		{
 			// Fails when the key already exists, so an existing field or extension value is never
 			// silently replaced.
-			if (((PullAttrName16428)this).containsKey(key))
+			if (this.containsKey(key))
 				throw new Exception("Key already present");
-			return (IPersistentMap)((PullAttrName16428)this).assoc(key, value);
+			return (IPersistentMap)this.assoc(key, value);
 		}
 
 		public override IPersistentMap without(object key)
@@ -289,7 +289,7 @@ namespace datascript.pull_parser
 
 		public override int get_Count()
 		{
-			return ((PullAttrName16428)this).count();
+			return this.count();
 		}
 
 		public override bool get_IsFixedSize()
@@ -309,7 +309,7 @@ namespace datascript.pull_parser
 
 		public override object get_Item(object key)
 		{
-			return ((PullAttrName16428)this).valAt(key);
+			return this.valAt(key);
 		}
 
 		public override void set_Item(object key, object value)
@@ -349,7 +349,7 @@ namespace datascript.pull_parser
 
 		public override bool Contains(object key)
 		{
-			return ((PullAttrName16428)this).containsKey(key);
+			return this.containsKey(key);
 		}
 
 		public override void CopyTo(Array array, int index)

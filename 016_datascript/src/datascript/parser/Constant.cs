@@ -157,7 +157,7 @@ return (DeftypeBase.datascript.parser.Constant18169)site.Target.Invoke(cs, type,
 
 
 public override object valAt(object key){
-return ((DeftypeBase.datascript.parser.Constant18169)(this)).valAt(key, null);
+return this.valAt(key, null);
 }
 
 
@@ -225,7 +225,7 @@ return ((IPersistentMap)(((IFn)(const__8)).invoke(this, entry)));
 public override IMapEntry entryAt(object key){
 // The record itself is passed as notFound because no stored value can be identical to it, so a key
 // mapped to null still yields an entry while a missing key yields null.
-object found = ((DeftypeBase.datascript.parser.Constant18169)(this)).valAt(key, this);
+object found = this.valAt(key, this);
 return (IMapEntry)((!Util.identical(this,found)?MapEntry.create(key, found):null));
 }
 
@@ -272,11 +272,11 @@ return (DeftypeBase.datascript.parser.Constant18169)site.Target.Invoke(cs, type,
 /// behaves as assoc.
 /// </summary>
 public override IPersistentMap assocEx(object key, object val){
-if(((DeftypeBase.datascript.parser.Constant18169)(this)).containsKey(key))
+if(this.containsKey(key))
 {
 throw new Exception((string)("Key already present"));
 }
-return (IPersistentMap)(((DeftypeBase.datascript.parser.Constant18169)(this)).assoc(key, val));
+return (IPersistentMap)(this.assoc(key, val));
 }
 
 
@@ -337,7 +337,7 @@ return (RT.intCast(Numbers.add(1L, RT.count(__extmap))));
 
 public override int Count{
 get{
-return ((DeftypeBase.datascript.parser.Constant18169)(this)).count();}}
+return this.count();}}
 
 
 
@@ -366,7 +366,7 @@ return (RT.booleanCast(true));}}
 public override object this[object key]{
 
 get{
-return ((DeftypeBase.datascript.parser.Constant18169)(this)).valAt(key);}
+return this.valAt(key);}
 
 set{
 throw new System.NotSupportedException();
@@ -419,7 +419,7 @@ throw new System.NotSupportedException();
 
 
 public override bool Contains(object key){
-return ((DeftypeBase.datascript.parser.Constant18169)(this)).containsKey(key);}
+return this.containsKey(key);}
 
 
 /// <summary>

@@ -390,7 +390,7 @@ namespace datascript.parser
 
 		public override int get_Count()
 		{
-			return ((DeftypeBase.datascript.parser.Pattern19232)this).count();
+			return this.count();
 		}
 
 		/// <summary>

@@ -130,7 +130,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 	}
 
 	public override object valAt(object key){
-		return ((DeftypeBase.datascript.parser.FindTuple19060)this).valAt(key, null);
+		return this.valAt(key, null);
 	}
 
 	public override object valAt(object key, object notFound){
@@ -183,7 +183,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 	}
 
 	public override IMapEntry entryAt(object key){
-		object value = ((DeftypeBase.datascript.parser.FindTuple19060)this).valAt(key, this);
+		object value = this.valAt(key, this);
 		// The record itself serves as the not-found sentinel, so a key whose stored value is null
 		// still yields an entry while a truly absent key yields null.
 		return ((IMapEntry)((!Util.identical(this, value))?MapEntry.create(key, value):null));
@@ -213,10 +213,10 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 
 	public override IPersistentMap assocEx(object key, object value){
 		// Checks first so an existing key, including :elements, is never silently overwritten.
-		if(((DeftypeBase.datascript.parser.FindTuple19060)this).containsKey(key)){
+		if(this.containsKey(key)){
 			throw ((Exception)(new Exception(((string)(((object)("Key already present")))))));
 		}
-		return ((IPersistentMap)(((DeftypeBase.datascript.parser.FindTuple19060)this).assoc(key, value)));
+		return ((IPersistentMap)(this.assoc(key, value)));
 	}
 
 	public override IPersistentMap without(object key){
@@ -245,7 +245,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 	}
 
 	public override int get_Count(){
-		return ((DeftypeBase.datascript.parser.FindTuple19060)this).count();
+		return this.count();
 	}
 
 	public override bool get_IsFixedSize(){
@@ -261,7 +261,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 	}
 
 	public override object get_Item(object key){
-		return ((DeftypeBase.datascript.parser.FindTuple19060)this).valAt(key);
+		return this.valAt(key);
 	}
 
 	public override void set_Item(object key, object value){
@@ -302,7 +302,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 	}
 
 	public override bool Contains(object key){
-		return ((DeftypeBase.datascript.parser.FindTuple19060)this).containsKey(key);
+		return this.containsKey(key);
 	}
 
 	public override void CopyTo(Array array, int index){

@@ -113,7 +113,7 @@ namespace datascript.test.db
 
         public override object valAt(object k)
         {
-            return ((DeftypeBase.datascript.test.db.HashBeef22878)(this)).valAt(((object)(k)), ((object)(null)));
+            return this.valAt(((object)(k)), ((object)(null)));
         }
 
         public override object valAt(object k, object else__)
@@ -175,7 +175,7 @@ namespace datascript.test.db
         {
             // The record itself is passed as the not-found value, so a key present with a null
             // value still yields an entry. Only a truly absent key returns null.
-            object v = ((DeftypeBase.datascript.test.db.HashBeef22878)(this)).valAt(((object)(k)), ((object)(this)));
+            object v = this.valAt(((object)(k)), ((object)(this)));
             return ((IMapEntry)(v == this ? null : MapEntry.create(((object)(k)), ((object)(v)))));
         }
         
@@ -215,9 +215,9 @@ namespace datascript.test.db
         public override IPersistentMap assocEx(object k, object v)
         {
             // Only throws when the key is present. Otherwise it behaves exactly as assoc.
-            if(((bool)(((DeftypeBase.datascript.test.db.HashBeef22878)(this)).containsKey(k))))
+            if(((bool)(this.containsKey(k))))
                 throw new System.Exception(((string)("Key already present")));
-            return ((IPersistentMap)(((DeftypeBase.datascript.test.db.HashBeef22878)(this)).assoc(((object)(k)), ((object)(v)))));
+            return ((IPersistentMap)(this.assoc(((object)(k)), ((object)(v)))));
         }
 
         public override IPersistentMap without(object k)
@@ -273,7 +273,7 @@ namespace datascript.test.db
 
         public override int Count
         {
-            get { return ((DeftypeBase.datascript.test.db.HashBeef22878)(this)).count(); }
+            get { return this.count(); }
         }
 
         public override bool IsFixedSize
@@ -293,7 +293,7 @@ namespace datascript.test.db
 
         public override object this[object k]
         {
-            get { return ((DeftypeBase.datascript.test.db.HashBeef22878)(this)).valAt(((object)(k))); }
+            get { return this.valAt(((object)(k))); }
             set { throw new System.NotSupportedException(); }
         }
 
@@ -331,7 +331,7 @@ namespace datascript.test.db
 
         public override bool Contains(object key)
         {
-            return ((DeftypeBase.datascript.test.db.HashBeef22878)(this)).containsKey(key);
+            return this.containsKey(key);
         }
 
         public override void CopyTo(System.Array array, int index)

@@ -172,7 +172,7 @@ namespace datascript.parser {
         }
         
         public override object valAt(object key) {
-            return ((DeftypeBase.datascript.parser.BindIgnore18419)(this)).valAt(key, ((object)(null)));
+            return this.valAt(key, ((object)(null)));
         }
         
         /// <summary>
@@ -223,7 +223,7 @@ namespace datascript.parser {
         /// </summary>
         public override clojure.lang.IMapEntry entryAt(object key) {
             object value =
-                ((DeftypeBase.datascript.parser.BindIgnore18419)(this)).valAt(key, this);
+                this.valAt(key, this);
             if (Util.identical(((object)(this)), value)) {
                 return ((clojure.lang.IMapEntry)(null));
             }
@@ -266,11 +266,11 @@ namespace datascript.parser {
         /// Otherwise it behaves like assoc.
         /// </summary>
         public override clojure.lang.IPersistentMap assocEx(object key, object value) {
-            if (((DeftypeBase.datascript.parser.BindIgnore18419)(this)).containsKey(key)) {
+            if (this.containsKey(key)) {
                 throw new global::System.Exception("Key already present");
             }
             else {
-                return ((clojure.lang.IPersistentMap)(((DeftypeBase.datascript.parser.BindIgnore18419)(this)).assoc(key, value)));
+                return ((clojure.lang.IPersistentMap)(this.assoc(key, value)));
             }
         }
         
@@ -324,7 +324,7 @@ namespace datascript.parser {
         }
         
         public override int get_Count() {
-            return ((DeftypeBase.datascript.parser.BindIgnore18419)(this)).count();
+            return this.count();
         }
         
         /// <summary>
@@ -343,7 +343,7 @@ namespace datascript.parser {
         }
         
         public override object get_Item(object key) {
-            return ((DeftypeBase.datascript.parser.BindIgnore18419)(this)).valAt(key);
+            return this.valAt(key);
         }
         
         /// <summary>
@@ -388,7 +388,7 @@ namespace datascript.parser {
         }
         
         public override bool Contains(object key) {
-            return ((DeftypeBase.datascript.parser.BindIgnore18419)(this)).containsKey(key);
+            return this.containsKey(key);
         }
         
         /// <summary>
