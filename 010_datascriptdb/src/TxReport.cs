@@ -391,7 +391,7 @@ namespace datascript.db
             }
             else
             {
-                return (IPersistentMap)this.assoc(k, v);
+                return this.assoc(k, v);
             }
         }
 

@@ -344,7 +344,7 @@ if((this).containsKey(k))
 {
 throw new Exception(("Key already present"));
 }
-return (clojure.lang.IPersistentMap)(this).assoc(k,v);
+return this.assoc(k,v);
 }
 
 public override clojure.lang.IPersistentMap without(object k)

@@ -233,7 +233,7 @@ namespace datascript.pull_parser
 			// silently replaced.
 			if (this.containsKey(key))
 				throw new Exception("Key already present");
-			return (IPersistentMap)this.assoc(key, value);
+			return this.assoc(key, value);
 		}
 
 		public override IPersistentMap without(object key)

@@ -176,7 +176,7 @@ namespace datascript.pull_parser {
         public override global::clojure.lang.IPersistentMap assocEx(object key, object val) {
             if (this.containsKey(key))
                 throw new global::System.Exception("Key already present");
-            return (global::clojure.lang.IPersistentMap)this.assoc(key, val);
+            return this.assoc(key, val);
         }
         public override global::clojure.lang.IPersistentMap without(object key) {
             // Removing a basis key cannot leave a valid record. So for :specs the record is first

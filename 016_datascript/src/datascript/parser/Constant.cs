@@ -276,7 +276,7 @@ if(this.containsKey(key))
 {
 throw new Exception((string)("Key already present"));
 }
-return (IPersistentMap)(this.assoc(key, val));
+return this.assoc(key, val);
 }
 
 

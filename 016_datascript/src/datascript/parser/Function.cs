@@ -273,7 +273,7 @@ throw new System.Exception(System.Convert.ToString("Key already present"));
 }
 else
 {
-return (clojure.lang.IPersistentMap)(this.assoc(key,val));
+return this.assoc(key,val);
 }
 }
 /// <summary>

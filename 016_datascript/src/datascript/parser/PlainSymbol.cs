@@ -300,7 +300,7 @@ public override IPersistentMap assocEx(object k, object v)
     // Unlike assoc, an existing key is an error rather than a replacement.
     if (@containsKey(k))
         throw new Exception("Key already present");
-    return (IPersistentMap)this.assoc(k, v);
+    return this.assoc(k, v);
 }
 
 public override IPersistentMap without(object k)

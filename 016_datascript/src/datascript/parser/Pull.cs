@@ -287,7 +287,7 @@ namespace datascript.parser {
                 throw ((Exception)(new System.Exception(((string)("Key already present")))));
             }
 
-            return ((clojure.lang.IPersistentMap)(this.assoc(key, val)));
+            return this.assoc(key, val);
         }
         /// <summary>
         /// A key outside the three declared keys is dropped from the extension map, and not-empty

@@ -216,7 +216,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 		if(this.containsKey(key)){
 			throw ((Exception)(new Exception(((string)(((object)("Key already present")))))));
 		}
-		return ((IPersistentMap)(this.assoc(key, value)));
+		return this.assoc(key, value);
 	}
 
 	public override IPersistentMap without(object key){

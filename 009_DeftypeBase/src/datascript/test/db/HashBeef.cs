@@ -217,7 +217,7 @@ namespace datascript.test.db
             // Only throws when the key is present. Otherwise it behaves exactly as assoc.
             if(((bool)(this.containsKey(k))))
                 throw new System.Exception(((string)("Key already present")));
-            return ((IPersistentMap)(this.assoc(((object)(k)), ((object)(v)))));
+            return this.assoc(((object)(k)), ((object)(v)));
         }
 
         public override IPersistentMap without(object k)

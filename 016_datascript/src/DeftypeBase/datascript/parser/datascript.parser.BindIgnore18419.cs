@@ -270,7 +270,7 @@ namespace datascript.parser {
                 throw new global::System.Exception("Key already present");
             }
             else {
-                return ((clojure.lang.IPersistentMap)(this.assoc(key, value)));
+                return this.assoc(key, value);
             }
         }
         
