@@ -90,7 +90,7 @@ namespace datascript.test.db
 
         public override bool Equals(object obj)
         {
-            return ((bool)(APersistentMap.mapEquals(((IPersistentMap)(this)), ((object)(obj))))) ? true : false;
+            return (APersistentMap.mapEquals(((IPersistentMap)(this)), ((object)(obj)))) ? true : false;
         }
         
         public override IPersistentMap meta()
@@ -215,7 +215,7 @@ namespace datascript.test.db
         public override IPersistentMap assocEx(object k, object v)
         {
             // Only throws when the key is present. Otherwise it behaves exactly as assoc.
-            if(((bool)(this.containsKey(k))))
+            if((this.containsKey(k)))
                 throw new System.Exception(((string)("Key already present")));
             return this.assoc(((object)(k)), ((object)(v)));
         }
