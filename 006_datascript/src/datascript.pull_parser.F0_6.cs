@@ -30,26 +30,26 @@ public class PullAttrNameInit : AFunction
   static PullAttrNameInit()
   {
     const__0 = RT.var("datascript.pull-parser", "->PullAttrName");
-    const__1 = RT.keyword((string) null, "declared");
-    const__2 = RT.keyword((string) null, "line");
+    const__1 = RT.keyword(null, "declared");
+    const__2 = RT.keyword(null, "line");
     const__3 = (object) 9;
-    const__4 = RT.keyword((string) null, "column");
+    const__4 = RT.keyword(null, "column");
     const__5 = (object) 2;
-    const__6 = RT.keyword((string) null, "file");
+    const__6 = RT.keyword(null, "file");
     const__7 = RT.var("datascript.pull-parser", "map->PullAttrName");
     const__8 = (object) 9;
     const__9 = (object) 2;
-    const__10 = RT.keyword((string) null, "arglists");
+    const__10 = RT.keyword(null, "arglists");
     const__11 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create(Symbol.intern((string) null, "attr"))
+      (object) Tuple.create(Symbol.intern(null, "attr"))
     });
-    const__12 = RT.keyword((string) null, "doc");
+    const__12 = RT.keyword(null, "doc");
     const__13 = (object) 9;
     const__14 = (object) 2;
     const__15 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create(Symbol.intern((string) null, "m__28484__auto__"))
+      (object) Tuple.create(Symbol.intern(null, "m__28484__auto__"))
     });
     const__16 = (object) 9;
     const__17 = (object) 2;

@@ -14,12 +14,12 @@ namespace datascript.db
         {
             // These keyword constants are compared by reference in valAt and getLookupThunk. That
             // comparison relies on RT.keyword returning the interned instance.
-            const__0 = RT.keyword((String)null, "db-before");
-            const__1 = RT.keyword((String)null, "db-after");
-            const__2 = RT.keyword((String)null, "tx-data");
-            const__3 = RT.keyword((String)null, "tempids");
-            const__4 = RT.keyword((String)null, "tx-meta");
-            const__5 = (AFn)Tuple.create(RT.keyword((String)null, "db-before"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tempids"), RT.keyword((String)null, "tx-meta"));
+            const__0 = RT.keyword(null, "db-before");
+            const__1 = RT.keyword(null, "db-after");
+            const__2 = RT.keyword(null, "tx-data");
+            const__3 = RT.keyword(null, "tempids");
+            const__4 = RT.keyword(null, "tx-meta");
+            const__5 = (AFn)Tuple.create(RT.keyword(null, "db-before"), RT.keyword(null, "db-after"), RT.keyword(null, "tx-data"), RT.keyword(null, "tempids"), RT.keyword(null, "tx-meta"));
             const__6 = RT.var("clojure.core", "set");
             const__7 = RT.var("clojure.core", "vals");
             const__8 = RT.var("clojure.core", "keys");
@@ -33,12 +33,12 @@ namespace datascript.db
             const__16 = RT.var("clojure.core", "contains?");
             // This is the set of field keys that without() checks. Removing any of these turns the
             // result into a plain map.
-            const__17 = (AFn)PersistentHashSet.create(new Object[] { RT.keyword((String)null, "tempids"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "db-before"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tx-meta") });
+            const__17 = (AFn)PersistentHashSet.create(new Object[] { RT.keyword(null, "tempids"), RT.keyword(null, "db-after"), RT.keyword(null, "db-before"), RT.keyword(null, "tx-data"), RT.keyword(null, "tx-meta") });
             const__18 = RT.var("clojure.core", "dissoc");
             const__19 = RT.var("clojure.core", "with-meta");
             const__20 = RT.var("clojure.core", "into");
             const__21 = RT.var("clojure.core", "not-empty");
-            const__22 = (AFn)Tuple.create(RT.keyword((String)null, "db-before"), RT.keyword((String)null, "db-after"), RT.keyword((String)null, "tx-data"), RT.keyword((String)null, "tempids"), RT.keyword((String)null, "tx-meta"));
+            const__22 = (AFn)Tuple.create(RT.keyword(null, "db-before"), RT.keyword(null, "db-after"), RT.keyword(null, "tx-data"), RT.keyword(null, "tempids"), RT.keyword(null, "tx-meta"));
             const__23 = RT.var("clojure.core", "seq");
             const__24 = RT.var("clojure.core", "concat");
             const__25 = RT.var("clojure.core", "not");
@@ -79,7 +79,7 @@ namespace datascript.db
         /// </summary>
         public static IPersistentVector getBasis()
         {
-            return Tuple.create(Symbol.intern((string)null, "db-before"), Symbol.intern((string)null, "db-after"), Symbol.intern((string)null, "tx-data"), Symbol.intern((string)null, "tempids"), Symbol.intern((string)null, "tx-meta"));
+            return Tuple.create(Symbol.intern(null, "db-before"), Symbol.intern(null, "db-after"), Symbol.intern(null, "tx-data"), Symbol.intern(null, "tempids"), Symbol.intern(null, "tx-meta"));
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ public class AgeValueTest : AFunction
     /// keyword when the type loads rather than carried with an instance.
     /// </summary>
     [NonSerialized]
-    public static KeywordLookupSite __site__0__ = new clojure.lang.KeywordLookupSite(RT.keyword((string) null, "age"));
+    public static KeywordLookupSite __site__0__ = new clojure.lang.KeywordLookupSite(RT.keyword(null, "age"));
 
     /// <summary>
     /// Starts as the site itself, so the first get always misses and forces a fault that installs a
@@ -207,7 +207,7 @@ public class AkaSetTest : AFunction
     public static readonly Keyword const__16_error = RT.keyword(default(string), "error");
 
     [NonSerialized]
-    public static KeywordLookupSite __site__0__ = new clojure.lang.KeywordLookupSite(RT.keyword((string) null, "aka"));
+    public static KeywordLookupSite __site__0__ = new clojure.lang.KeywordLookupSite(RT.keyword(null, "aka"));
 
     [NonSerialized]
     public static ILookupThunk __thunk__0__ = __site__0__;

@@ -55,7 +55,7 @@ namespace datascript.pull_parser {
         public PullPattern(object specs, object __meta, object __extmap) : this(specs, __meta, __extmap, 0, 0) {
         }
         public static new global::clojure.lang.IPersistentVector getBasis() {
-            return global::clojure.lang.Tuple.create(global::clojure.lang.Symbol.intern((string)null, "specs"));
+            return global::clojure.lang.Tuple.create(global::clojure.lang.Symbol.intern(null, "specs"));
         }
         public static global::datascript.pull_parser.PullPattern create(global::clojure.lang.IPersistentMap __extmap) {
             global::clojure.lang.Keyword key;
