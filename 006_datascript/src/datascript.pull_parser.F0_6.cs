@@ -30,26 +30,26 @@ public class PullAttrNameInit : AFunction
   static PullAttrNameInit()
   {
     const__0 = RT.var("datascript.pull-parser", "->PullAttrName");
-    const__1 = RT.keyword((string) null, "declared");
-    const__2 = RT.keyword((string) null, "line");
+    const__1 = RT.keyword(null, "declared");
+    const__2 = RT.keyword(null, "line");
     const__3 = (object) 9;
-    const__4 = RT.keyword((string) null, "column");
+    const__4 = RT.keyword(null, "column");
     const__5 = (object) 2;
-    const__6 = RT.keyword((string) null, "file");
+    const__6 = RT.keyword(null, "file");
     const__7 = RT.var("datascript.pull-parser", "map->PullAttrName");
     const__8 = (object) 9;
     const__9 = (object) 2;
-    const__10 = RT.keyword((string) null, "arglists");
+    const__10 = RT.keyword(null, "arglists");
     const__11 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create((object) Symbol.intern((string) null, "attr"))
+      (object) Tuple.create(Symbol.intern(null, "attr"))
     });
-    const__12 = RT.keyword((string) null, "doc");
+    const__12 = RT.keyword(null, "doc");
     const__13 = (object) 9;
     const__14 = (object) 2;
     const__15 = (object) PersistentList.create((System.Collections.IList) new object[1]
     {
-      (object) Tuple.create((object) Symbol.intern((string) null, "m__28484__auto__"))
+      (object) Tuple.create(Symbol.intern(null, "m__28484__auto__"))
     });
     const__16 = (object) 9;
     const__17 = (object) 2;
@@ -70,14 +70,14 @@ public class PullAttrNameInit : AFunction
     const__7.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16467));
     // The import makes PullAttrName resolvable by its short name in the current namespace.
     Compiler.CurrentNamespace.importClass(RT.classForName("datascript.pull_parser.PullAttrName"));
-    Var var0 = const__0;
-    var0.setLazyMetaContainerType(typeof (T__meta___GT_PullAttrName16468));
+    Var positionalFactory = const__0;
+    positionalFactory.setLazyMetaContainerType(typeof (T__meta___GT_PullAttrName16468));
     // Binds the positional factory var to q, as shown.
-    var0.bindRoot((object) new q());
-    Var var1 = const__7;
-    var1.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16469));
+    positionalFactory.bindRoot((object) new q());
+    Var mapFactory = const__7;
+    mapFactory.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16469));
     // Binds the map factory var to r, as shown.
-    var1.bindRoot((object) new r());
+    mapFactory.bindRoot((object) new r());
     return const__18;
   }
 

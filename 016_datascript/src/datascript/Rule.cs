@@ -125,70 +125,69 @@ const__35 = clojure.lang.RT.var("datascript.parser","collect");
 const__36 = clojure.lang.RT.var("datascript.parser","collect-vars-acc");
 }
 
-public Rule(object f,object @as,object by,object @do,int fn,int @if) : base(f,@as,by,@do,fn,@if)
+public Rule(object name,object branches,object meta,object extmap,int hash,int hasheq) : base(name,branches,meta,extmap,hash,hasheq)
 {
 }
 
-public Rule(object f,object @as) : this((object)f,(object)@as,(object)null,(object)null,(int)0,(int)0)
+public Rule(object name,object branches) : this(name,branches,null,null,0,0)
 {
 }
 
-public Rule(object f,object @as,object by,object @do) : this((object)f,(object)@as,(object)by,(object)@do,(int)0,(int)0)
+public Rule(object name,object branches,object meta,object extmap) : this(name,branches,meta,extmap,0,0)
 {
 }
 
 public static clojure.lang.IPersistentVector getBasis()
 {
-return clojure.lang.Tuple.create((object)(object)clojure.lang.Symbol.intern(null,"name"),(object)(object)clojure.lang.Symbol.intern(null,"branches"));
+return clojure.lang.Tuple.create(clojure.lang.Symbol.intern(null,"name"),clojure.lang.Symbol.intern(null,"branches"));
 }
 
-public static  Rule create(clojure.lang.IPersistentMap f)
+public static  Rule create(clojure.lang.IPersistentMap vals)
 {
-clojure.lang.Keyword @as;
+clojure.lang.Keyword key;
 // Each fixed key is read and then removed, so whatever is left over in the map becomes the
 // extension map.
-object by = ((clojure.lang.ILookup)f).valAt((object)(@as=clojure.lang.Keyword.intern("name")),(object)(object)null);
-f = ((clojure.lang.IPersistentMap)f).without((object)(object)@as);
-object @do = ((clojure.lang.ILookup)f).valAt((object)(@as=clojure.lang.Keyword.intern("branches")),(object)(object)null);
-f = ((clojure.lang.IPersistentMap)f).without((object)(object)@as);
+object name = ((clojure.lang.ILookup)vals).valAt((key=clojure.lang.Keyword.intern("name")),null);
+vals = ((clojure.lang.IPersistentMap)vals).without(key);
+object branches = ((clojure.lang.ILookup)vals).valAt((key=clojure.lang.Keyword.intern("branches")),null);
+vals = ((clojure.lang.IPersistentMap)vals).without(key);
 // seqOrElse yields nil for an empty remainder, keeping __extmap nil when the map held only :name
 // and :branches.
-return new Rule(by,@do,(object)null,(object)clojure.lang.RT.seqOrElse((object)(object)f),(int)0,(int)0);
+return new Rule(name,branches,null,(object)clojure.lang.RT.seqOrElse(vals),0,0);
 }
 
-public override object _collect_vars(object f)
+public override object _collect_vars(object acc)
 {
 // Variables of name are gathered first and that accumulator is then passed on for branches.
-return ((clojure.lang.IFn)const__36.getRawRoot()).invoke((object)((clojure.lang.IFn)const__36.getRawRoot()).invoke(f,(object)name),branches);
+return ((clojure.lang.IFn)const__36.getRawRoot()).invoke(((clojure.lang.IFn)const__36.getRawRoot()).invoke(acc,name),branches);
 }
 
-public override object _collect(object f,object @as)
+public override object _collect(object pred,object acc)
 {
 // The result of collecting over name becomes the accumulator for branches, so order of collection
 // follows field order.
-return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(f,(object)branches,(object)((clojure.lang.IFn)const__35.getRawRoot()).invoke(f,(object)name,@as));
+return ((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,branches,((clojure.lang.IFn)const__35.getRawRoot()).invoke(pred,name,acc));
 }
 
-public override object _postwalk(object f)
+public override object _postwalk(object fn)
 {
 // Both fields are walked and a fresh Rule is built from the results; the metadata of this instance
 // is copied onto it only when it is non-nil.
-object @as = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)name,f), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke((object)branches,f));
-object by = ((clojure.lang.IFn)const__34.getRawRoot()).invoke((object)this);
-object @do;
-object @in = ((object)(@do = by) != null? (!(@do is bool) || (bool)@do?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(@as,by):(object)@as):(object)@as);
-return @in;
+object walked = __interop_ctor_19972(typeof(Rule), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke(name,fn), (object)((clojure.lang.IFn)const__33.getRawRoot()).invoke(branches,fn));
+object metadata = ((clojure.lang.IFn)const__34.getRawRoot()).invoke(this);
+object result = (metadata != null? (!(metadata is bool) || (bool)metadata?(object)((clojure.lang.IFn)const__16.getRawRoot()).invoke(walked,metadata):(object)walked):(object)walked);
+return result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19972(System.Type f,object __temp_1,object __temp_2)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19972(System.Type type,object __temp_1,object __temp_2)
 {
-var by = __InternalDynamicExpressionInits_19971.sf0;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2);
+var site = __InternalDynamicExpressionInits_19971.sf0;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2);
 }
 
-public override bool Equals(object f)
+public override bool Equals(object obj)
 {
-return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,(object)f);
+return clojure.lang.APersistentMap.mapEquals((clojure.lang.IPersistentMap)this,obj);
 }
 
 public override clojure.lang.IPersistentMap meta()
@@ -196,228 +195,227 @@ public override clojure.lang.IPersistentMap meta()
 return (clojure.lang.IPersistentMap)__meta;
 }
 
-public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap f)
+public override clojure.lang.IObj withMeta(clojure.lang.IPersistentMap meta)
 {
 // Keeps fields, extension map and cached hash values and changes only the metadata, since metadata
 // does not take part in equality or hashing.
-return (clojure.lang.IObj)(object)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)f, (object)__extmap, (int)__hash, (int)__hasheq);
+return (clojure.lang.IObj)__interop_ctor_19973(typeof(Rule), (object)name, (object)branches, (object)meta, (object)__extmap, (int)__hash, (int)__hasheq);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19973(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4,int __temp_5,int __temp_6)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19973(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4,int __temp_5,int __temp_6)
 {
-var by = __InternalDynamicExpressionInits_19971.sf1;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4,__temp_5,__temp_6);
+var site = __InternalDynamicExpressionInits_19971.sf1;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4,__temp_5,__temp_6);
 }
 
-public override object valAt(object f)
+public override object valAt(object k)
 {
-return (this).valAt((object)f,(object)(object)null);
+return (this).valAt(k,null);
 }
 
-public override object valAt(object f,object @as)
+public override object valAt(object k,object notFound)
 {
-object by = f;
-object @do;
+object kw = k;
+object result;
 // The low bit of the key's hash picks which field to compare against, so each lookup makes at most
 // one identity comparison before falling back to the extension map. Keywords are interned, so
 // reference equality with const__0 or const__1 is enough.
-int @in = clojure.lang.Util.hash(by) >> 0 & 1;
-if(@in == 0 && by == (object)const__1)
+int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
+if(bucket == 0 && kw == (object)const__1)
 {
-@do = branches;
+result = branches;
 }
-else if(@in == 1 && by == (object)const__0)
+else if(bucket == 1 && kw == (object)const__0)
 {
-@do = name;
+result = name;
 }
 else
 {
 // Any key other than :name or :branches is looked up in __extmap, and the default is returned when
 // it is absent there too.
-@do = clojure.lang.RT.get((object)__extmap,(object)f,(object)@as);
+result = clojure.lang.RT.get(__extmap,k,notFound);
 }
-return @do;
+return result;
 }
 
-public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword f)
+public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword k)
 {
-object @as = ((clojure.lang.IFn)const__24.getRawRoot()).invoke((object)this);
-object by = (object)f;
-object @do;
-int @in = clojure.lang.Util.hash(by) >> 0 & 1;
+object gclass = ((clojure.lang.IFn)const__24.getRawRoot()).invoke(this);
+object kw = (object)k;
+object thunk;
+int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
 // Only :name and :branches get a lookup thunk; for other keywords null is returned so the caller
 // falls back to an ordinary lookup.
-if(@in == 0 && by == (object)const__1)
+if(bucket == 0 && kw == (object)const__1)
 {
-@do = new ix((clojure.lang.IPersistentMap)null,@as);
+thunk = new ix((clojure.lang.IPersistentMap)null,gclass);
 }
-else if(@in == 1 && by == (object)const__0)
+else if(bucket == 1 && kw == (object)const__0)
 {
-@do = new iz((clojure.lang.IPersistentMap)null,@as);
+thunk = new iz((clojure.lang.IPersistentMap)null,gclass);
 }
 else
 {
-@do = null;
+thunk = null;
 }
-return (clojure.lang.ILookupThunk)@do;
+return (clojure.lang.ILookupThunk)thunk;
 }
 
 public override int count()
 {
 // The two fixed fields always count, so a rule with no extra keys reports 2 and one with three
 // extra keys reports 5.
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
 public override clojure.lang.IPersistentCollection empty()
 {
 // A record has required fields, so there is no meaningful empty instance and this always throws.
-throw new System.InvalidOperationException((string)(object)((clojure.lang.IFn)const__26.getRawRoot()).invoke((object)(object)"Can't create empty: ",(object)(object)"datascript.parser.Rule"));
+throw new System.InvalidOperationException((string)((clojure.lang.IFn)const__26.getRawRoot()).invoke("Can't create empty: ","datascript.parser.Rule"));
 }
 
-public override clojure.lang.IPersistentMap cons(object f)
+public override clojure.lang.IPersistentMap cons(object entry)
 {
-return (clojure.lang.IPersistentMap)(object)((clojure.lang.IFn)const__9).invoke((object)this,f);
+return (clojure.lang.IPersistentMap)((clojure.lang.IFn)const__9).invoke(this,entry);
 }
 
-public override clojure.lang.IMapEntry entryAt(object f)
+public override clojure.lang.IMapEntry entryAt(object k)
 {
 // Passing this as the default lets a stored nil value be told apart from a missing key; a null
 // entry is returned only when the key is absent.
-object @as = ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)f,(object)(object)this);
-object @do = (object)(!clojure.lang.Util.identical((object)this,@as)?(object)clojure.lang.MapEntry.create(f,@as):null);
-return (clojure.lang.IMapEntry)@do;
+object found = this.valAt(k,this);
+object entry = (object)(!clojure.lang.Util.identical(this,found)?(object)clojure.lang.MapEntry.create(k,found):null);
+return (clojure.lang.IMapEntry)entry;
 }
 
 public override clojure.lang.ISeq seq()
 {
 // Entries are listed as name, then branches, then extension keys in the order of __extmap.
-return (clojure.lang.ISeq)((clojure.lang.IFn)const__20.getRawRoot()).invoke((object)((clojure.lang.IFn)const__21.getRawRoot()).invoke((object)clojure.lang.Tuple.create((object)clojure.lang.MapEntry.create((object)const__0,(object)name),(object)clojure.lang.MapEntry.create((object)const__1,(object)branches)),__extmap));
+return (clojure.lang.ISeq)((clojure.lang.IFn)const__20.getRawRoot()).invoke(((clojure.lang.IFn)const__21.getRawRoot()).invoke(clojure.lang.Tuple.create(clojure.lang.MapEntry.create(const__0,name),clojure.lang.MapEntry.create(const__1,branches)),__extmap));
 }
 
 System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry> System.Collections.Generic.IEnumerable<clojure.lang.IMapEntry>.GetEnumerator()
 {
-return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__19,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
+return (System.Collections.Generic.IEnumerator<clojure.lang.IMapEntry>)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__19,(System.Collections.IEnumerator)clojure.lang.RT.iter(__extmap))).GetEnumerator();
 }
 
-public override clojure.lang.IPersistentMap assoc(object f,object @as)
+public override clojure.lang.IPersistentMap assoc(object k,object val)
 {
-object by = const__11.getRawRoot();
-object @do = f;
-object fn;
-object @if;
+object identical = const__11.getRawRoot();
+object kw = k;
+object matches;
+object result;
 // Assoc on :name or :branches replaces that field and keeps metadata and extension keys; any other
 // key goes into __extmap, so the result stays a Rule.
-if((fn = ((clojure.lang.IFn)by).invoke((object)const__0,@do)) != null && (!(fn is bool) || (bool)fn))
+if((matches = ((clojure.lang.IFn)identical).invoke(const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
-@if = __interop_ctor_19974(typeof(Rule), @as, (object)branches, (object)__meta, (object)__extmap);
+result = __interop_ctor_19974(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-fn = ((clojure.lang.IFn)by).invoke((object)const__1,@do);
-@if = fn == null || fn is bool && !(bool)fn?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,f,@as)):(object)__interop_ctor_19975(typeof(Rule), (object)name, @as, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke(const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19976(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke(__extmap,k,val)):(object)__interop_ctor_19975(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.IPersistentMap)(object)@if;
+return (clojure.lang.IPersistentMap)result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19974(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19974(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf2;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf2;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19975(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19975(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf3;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf3;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19976(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19976(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf4;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf4;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public override clojure.lang.IPersistentMap assocEx(object f,object @as)
+public override clojure.lang.IPersistentMap assocEx(object k,object v)
 {
 // Throws when the key already exists, including the two fixed fields, which are always present.
-if((this).containsKey(f))
+if((this).containsKey(k))
 {
-throw (Exception)new Exception(("Key already present"));
+throw new Exception(("Key already present"));
 }
-return (clojure.lang.IPersistentMap)(object)(this).assoc(f,@as);
+return this.assoc(k,v);
 }
 
-public override clojure.lang.IPersistentMap without(object f)
+public override clojure.lang.IPersistentMap without(object k)
 {
 // Removing a fixed field cannot leave a valid Rule, so the result is then a plain persistent map
 // holding the remaining entries and the same metadata.
-object by = ((clojure.lang.IFn)const__13.getRawRoot()).invoke((object)const__14,f);
-object @as = by;
+object isField = ((clojure.lang.IFn)const__13.getRawRoot()).invoke(const__14,k);
 // When only an extension key is removed, not-empty turns an emptied __extmap back into nil, so a
 // Rule with no extra keys always keeps nil there.
-return (clojure.lang.IPersistentMap)((by == null || @as is bool && !(bool)@as?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke((object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)__extmap,f))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke((object)((clojure.lang.IFn)const__16.getRawRoot()).invoke((object)((clojure.lang.IFn)const__17.getRawRoot()).invoke((object)clojure.lang.PersistentArrayMap.EMPTY,(object)this),(object)__meta),f)));
+return (clojure.lang.IPersistentMap)((isField == null || isField is bool && !(bool)isField?(object)__interop_ctor_19977(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__18.getRawRoot()).invoke(((clojure.lang.IFn)const__15.getRawRoot()).invoke(__extmap,k))):(object)((clojure.lang.IFn)const__15.getRawRoot()).invoke(((clojure.lang.IFn)const__16.getRawRoot()).invoke(((clojure.lang.IFn)const__17.getRawRoot()).invoke(clojure.lang.PersistentArrayMap.EMPTY,this),__meta),k)));
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19977(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf5;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf5;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
 /// <summary>
 /// Explicit Associative version of assoc; it follows the same three cases as the public assoc and
 /// must be kept in step with it.
 /// </summary>
-clojure.lang.Associative clojure.lang.Associative.assoc(object f,object @as)
+clojure.lang.Associative clojure.lang.Associative.assoc(object k,object val)
 {
-object by = const__11.getRawRoot();
-object @do = f;
-object fn;
-object @if;
-if((fn = ((clojure.lang.IFn)by).invoke((object)const__0,@do)) != null && (!(fn is bool) || (bool)fn))
+object identical = const__11.getRawRoot();
+object kw = k;
+object matches;
+object result;
+if((matches = ((clojure.lang.IFn)identical).invoke(const__0,kw)) != null && (!(matches is bool) || (bool)matches))
 {
-@if = __interop_ctor_19978(typeof(Rule), @as, (object)branches, (object)__meta, (object)__extmap);
+result = __interop_ctor_19978(typeof(Rule), val, (object)branches, (object)__meta, (object)__extmap);
 }
 else
 {
-fn = ((clojure.lang.IFn)by).invoke((object)const__1,@do);
-@if = fn == null || fn is bool && !(bool)fn?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke((object)__extmap,f,@as)):(object)__interop_ctor_19979(typeof(Rule), (object)name, @as, (object)__meta, (object)__extmap);
+matches = ((clojure.lang.IFn)identical).invoke(const__1,kw);
+result = matches == null || matches is bool && !(bool)matches?(object)__interop_ctor_19980(typeof(Rule), (object)name, (object)branches, (object)__meta, (object)((clojure.lang.IFn)const__12.getRawRoot()).invoke(__extmap,k,val)):(object)__interop_ctor_19979(typeof(Rule), (object)name, val, (object)__meta, (object)__extmap);
 }
-return (clojure.lang.Associative)(object)@if;
-}
-
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19978(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
-{
-var by = __InternalDynamicExpressionInits_19971.sf6;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+return (clojure.lang.Associative)result;
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19979(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19978(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf7;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf6;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
-public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19980(System.Type f,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19979(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
 {
-var by = __InternalDynamicExpressionInits_19971.sf8;
-return (DeftypeBase.datascript.parser.Rule19951)by.Target.Invoke(by,f,__temp_1,__temp_2,__temp_3,__temp_4);
+var site = __InternalDynamicExpressionInits_19971.sf7;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
+}
+
+public static DeftypeBase.datascript.parser.Rule19951 __interop_ctor_19980(System.Type type,object __temp_1,object __temp_2,object __temp_3,object __temp_4)
+{
+var site = __InternalDynamicExpressionInits_19971.sf8;
+return (DeftypeBase.datascript.parser.Rule19951)site.Target.Invoke(site,type,__temp_1,__temp_2,__temp_3,__temp_4);
 }
 
 int clojure.lang.Counted.count()
 {
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
-clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object f)
+clojure.lang.IPersistentCollection clojure.lang.IPersistentCollection.cons(object entry)
 {
-return (clojure.lang.IPersistentCollection)(object)((clojure.lang.IFn)const__9).invoke((object)this,f);
+return (clojure.lang.IPersistentCollection)((clojure.lang.IFn)const__9).invoke(this,entry);
 }
 
 int clojure.lang.IPersistentCollection.count()
 {
-return (int)clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count((object)__extmap)));
+return clojure.lang.RT.intCast(clojure.lang.Numbers.add(2L,(long)clojure.lang.RT.count(__extmap)));
 }
 
 public override int Count
@@ -434,7 +432,7 @@ get
 {
 // All mutating IDictionary members throw, so the instance reports itself as fixed-size and
 // read-only.
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -442,7 +440,7 @@ public override bool IsReadOnly
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
@@ -450,25 +448,25 @@ public override bool IsSynchronized
 {
 get
 {
-return (bool)clojure.lang.RT.booleanCast((object)(object)true);
+return clojure.lang.RT.booleanCast((object)true);
 }
 }
 
-public override object this[object f]
+public override object this[object k]
 {
 get
 {
-return ((DeftypeBase.datascript.parser.Rule19951)(this)).valAt((object)f);
+return this.valAt(k);
 }
 set
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 }
 
-public override void Remove(object f)
+public override void Remove(object k)
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
 public override System.Collections.ICollection Keys
@@ -476,7 +474,7 @@ public override System.Collections.ICollection Keys
 get
 {
 // Keys and Values are built as sets, so duplicate values collapse and ordering is not kept.
-return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__5.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke(((clojure.lang.IFn)const__5.getRawRoot()).invoke(this));
 }
 }
 
@@ -492,29 +490,29 @@ public override System.Collections.ICollection Values
 {
 get
 {
-return (System.Collections.ICollection)(object)((clojure.lang.IFn)const__3.getRawRoot()).invoke((object)((clojure.lang.IFn)const__4.getRawRoot()).invoke((object)this));
+return (System.Collections.ICollection)((clojure.lang.IFn)const__3.getRawRoot()).invoke(((clojure.lang.IFn)const__4.getRawRoot()).invoke(this));
 }
 }
 
-public override void Add(object f,object @as)
+public override void Add(object k,object v)
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
 public override void Clear()
 {
-throw (Exception)new NotSupportedException();
+throw new NotSupportedException();
 }
 
-public override bool Contains(object f)
+public override bool Contains(object k)
 {
-return (this).containsKey(f);
+return (this).containsKey(k);
 }
 
-public override void CopyTo(System.Array f,int @as)
+public override void CopyTo(System.Array array,int i)
 {
 // Copying into an array is not supported and always throws.
-throw (Exception)new InvalidOperationException();
+throw new InvalidOperationException();
 }
 
 System.Collections.IDictionaryEnumerator System.Collections.IDictionary.GetEnumerator()
@@ -524,13 +522,13 @@ return (clojure.lang.Runtime.ImmutableDictionaryEnumerator)(new clojure.lang.Run
 
 System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 {
-return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)(object)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter((object)__extmap))).GetEnumerator();
+return (System.Collections.IEnumerator)(new clojure.lang.RecordEnumerable((clojure.lang.ILookup)this,(clojure.lang.IPersistentVector)const__2,(System.Collections.IEnumerator)clojure.lang.RT.iter(__extmap))).GetEnumerator();
 }
 
-public override bool HasArity(int f)
+public override bool HasArity(int n)
 {
 // Reports no supported arity, so it is not to be called as a function.
-return (bool)false;
+return false;
 }
 }
 

@@ -115,23 +115,23 @@ namespace datascript.query
             // The record's runtime class is captured so each thunk can check that a later target
             // is still this class before reading the field.
             object gclass = ((IFn)const__25.getRawRoot()).invoke(this);
-            var temp45 = Util.hash(k) >> 0 & 3;
+            var bucket = Util.hash(k) >> 0 & 3;
             object kw = k;
-            if(temp45 == 1)
+            if(bucket == 1)
             {
                 if(kw == (object)const__2)
                 {
                     return new h(default, gclass);
                 }
             }
-            if(temp45 == 2)
+            if(bucket == 2)
             {
                 if(kw == (object)const__0)
                 {
                     return new Context.k(default, gclass);
                 }
             }
-            if(temp45 == 3)
+            if(bucket == 3)
             {
                 if(kw == (object)const__1)
                 {
@@ -151,7 +151,7 @@ namespace datascript.query
         /// A record with fixed fields has no empty form, so empty() always throws instead of
         /// returning a map with fewer keys.
         /// </summary>
-        public override IPersistentCollection empty() => throw (Exception)new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke((object)"Can't create empty: ", (object)"datascript.query.Context"));
+        public override IPersistentCollection empty() => throw new InvalidOperationException((string)((IFn)const__27.getRawRoot()).invoke("Can't create empty: ", "datascript.query.Context"));
 
         public override IPersistentMap cons(object entry) => (IPersistentMap)const__10.invoke(this, entry);
 
@@ -161,15 +161,15 @@ namespace datascript.query
         /// </summary>
         public override IMapEntry entryAt(object k)
         {
-            object obj0 = valAt(k, this);
-            return (IMapEntry)(!Util.identical(this, obj0) ? MapEntry.create(k, obj0) : default);
+            object found = valAt(k, this);
+            return (IMapEntry)(!Util.identical(this, found) ? MapEntry.create(k, found) : default);
         }
 
         /// <summary>
         /// Field entries come first in the fixed order rels, sources, rules, followed by any
         /// extension entries.
         /// </summary>
-        public override ISeq seq() => (ISeq)((IFn)const__21.getRawRoot()).invoke(((IFn)const__22.getRawRoot()).invoke(Tuple.create(MapEntry.create((object)const__0, rels), MapEntry.create((object)const__1, sources), MapEntry.create((object)const__2, rules)), (object)__extmap));
+        public override ISeq seq() => (ISeq)((IFn)const__21.getRawRoot()).invoke(((IFn)const__22.getRawRoot()).invoke(Tuple.create(MapEntry.create(const__0, rels), MapEntry.create(const__1, sources), MapEntry.create(const__2, rules)), __extmap));
 
         public override IEnumerator<IMapEntry> __n340d4d2c9f7d68221693fc07() => (IEnumerator<IMapEntry>)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__20, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 
@@ -189,10 +189,10 @@ namespace datascript.query
             {
                 return __interop_ctor_20302(typeof(Context), rels, val, rules, __meta, __extmap);
             }
-            object obj0 = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
+            object isRules = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
             // Mirrors Clojure truthiness: only null and false count as false.
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            bool notRules = isRules == default || (isRules is bool && !(bool)isRules);
+            if(!notRules)
             {
                 return __interop_ctor_20303(typeof(Context), rels, sources, val, __meta, __extmap);
             }
@@ -229,11 +229,11 @@ namespace datascript.query
         /// </summary>
         public override IPersistentMap assocEx(object k, object v)
         {
-            if((bool)this.containsKey(k))
+            if(this.containsKey(k))
             {
-                throw new Exception((string)"Key already present");
+                throw new Exception("Key already present");
             }
-            return (IPersistentMap)this.assoc(k, v);
+            return this.assoc(k, v);
         }
 
         /// <summary>
@@ -243,11 +243,11 @@ namespace datascript.query
         /// </summary>
         public override IPersistentMap without(object k)
         {
-            object obj0 = ((IFn)const__14.getRawRoot()).invoke(const__15, k);
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            object isField = ((IFn)const__14.getRawRoot()).invoke(const__15, k);
+            bool notField = isField == default || (isField is bool && !(bool)isField);
+            if(!notField)
             {
-                return (IPersistentMap)((IFn)const__16.getRawRoot()).invoke((object)((IFn)const__17.getRawRoot()).invoke((object)((IFn)const__18.getRawRoot()).invoke((object)PersistentArrayMap.EMPTY, (object)this), (object)__meta), (object)k);
+                return (IPersistentMap)((IFn)const__16.getRawRoot()).invoke(((IFn)const__17.getRawRoot()).invoke(((IFn)const__18.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), k);
             }
             // not-empty turns an emptied extension map back into null, so a record with no extras
             // compares and hashes like a freshly built one.
@@ -274,9 +274,9 @@ namespace datascript.query
             {
                 return __interop_ctor_20307(typeof(Context), rels, val, rules, __meta, __extmap);
             }
-            object obj0 = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
-            bool flag0 = obj0 == default || (obj0 is bool && !(bool)obj0);
-            if(!flag0)
+            object isRules = ((IFn)const__12.getRawRoot()).invoke(const__2, kw);
+            bool notRules = isRules == default || (isRules is bool && !(bool)isRules);
+            if(!notRules)
             {
                 return __interop_ctor_20308(typeof(Context), rels, sources, val, __meta, __extmap);
             }
@@ -326,16 +326,16 @@ namespace datascript.query
         /// </summary>
         public static Context create(IPersistentMap vals)
         {
-            Keyword key0 = Keyword.intern("rels");
-            object obj0 = ((ILookup)vals).valAt(key0, default);
-            vals = vals.without(key0);
-            Keyword key1 = Keyword.intern("sources");
-            object obj1 = ((ILookup)vals).valAt(key1, default);
-            vals = vals.without(key1);
-            Keyword key2 = Keyword.intern("rules");
-            object obj2 = ((ILookup)vals).valAt(key2, default);
-            vals = vals.without(key2);
-            return new Context(obj0, obj1, obj2, default, RT.seqOrElse(vals));
+            Keyword relsKey = Keyword.intern("rels");
+            object rels = ((ILookup)vals).valAt(relsKey, default);
+            vals = vals.without(relsKey);
+            Keyword sourcesKey = Keyword.intern("sources");
+            object sources = ((ILookup)vals).valAt(sourcesKey, default);
+            vals = vals.without(sourcesKey);
+            Keyword rulesKey = Keyword.intern("rules");
+            object rules = ((ILookup)vals).valAt(rulesKey, default);
+            vals = vals.without(rulesKey);
+            return new Context(rels, sources, rules, default, RT.seqOrElse(vals));
         }
 
         public override int get_Count() => count();

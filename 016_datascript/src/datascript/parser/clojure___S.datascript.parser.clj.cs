@@ -14,7 +14,7 @@ namespace datascript.parser
 		{
 			Pattern.const__0 = RT.keyword(null, "source");
 			Pattern.const__1 = RT.keyword(null, "pattern");
-			Pattern.const__2 = Tuple.create((object)RT.keyword(null, "source"), (object)RT.keyword(null, "pattern"));
+			Pattern.const__2 = Tuple.create(RT.keyword(null, "source"), RT.keyword(null, "pattern"));
 			Pattern.const__3 = RT.var("clojure.core", "set");
 			Pattern.const__4 = RT.var("clojure.core", "vals");
 			Pattern.const__5 = RT.var("clojure.core", "keys");
@@ -35,7 +35,7 @@ namespace datascript.parser
 			Pattern.const__16 = RT.var("clojure.core", "with-meta");
 			Pattern.const__17 = RT.var("clojure.core", "into");
 			Pattern.const__18 = RT.var("clojure.core", "not-empty");
-			Pattern.const__19 = Tuple.create((object)RT.keyword(null, "source"), (object)RT.keyword(null, "pattern"));
+			Pattern.const__19 = Tuple.create(RT.keyword(null, "source"), RT.keyword(null, "pattern"));
 			Pattern.const__20 = RT.var("clojure.core", "seq");
 			Pattern.const__21 = RT.var("clojure.core", "concat");
 			Pattern.const__22 = RT.var("clojure.core", "not");
@@ -69,7 +69,7 @@ namespace datascript.parser
 
 		public static IPersistentVector getBasis()
 		{
-			return Tuple.create((object)Symbol.intern(null, "source"), (object)Symbol.intern(null, "pattern"));
+			return Tuple.create(Symbol.intern(null, "source"), Symbol.intern(null, "pattern"));
 		}
 
 		public static Pattern create(IPersistentMap map)
@@ -118,8 +118,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19253(Type type, object __temp_1, object __temp_2)
 		{
 			CallSite<Func<CallSite, Type, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf0;
-			CallSite<Func<CallSite, Type, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2);
 		}
 
 		public override bool Equals(object obj)
@@ -140,8 +139,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19254(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4, int __temp_5, int __temp_6)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, int, int, object>> site = __InternalDynamicExpressionInits_19252.sf1;
-			CallSite<Func<CallSite, Type, object, object, object, object, int, int, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5, __temp_6);
 		}
 
 		public override object valAt(object key)
@@ -278,22 +276,19 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19255(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf2;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19256(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf3;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19257(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf4;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override IPersistentMap assocEx(object key, object value)
@@ -314,9 +309,8 @@ namespace datascript.parser
 			// Removing an extension key keeps the record type, and not-empty turns an emptied
 			// extension map back into null.
 			object isField = ((IFn)datascript.parser.Pattern.const__13.getRawRoot()).invoke(datascript.parser.Pattern.const__14, key);
-			object test = isField;
 			object result;
-			if (isField == null || (test is bool && !(bool)test))
+			if (isField == null || (isField is bool && !(bool)isField))
 			{
 				result = Pattern.__interop_ctor_19258(typeof(Pattern), this.source, this.pattern, base.__meta, ((IFn)datascript.parser.Pattern.const__18.getRawRoot()).invoke(((IFn)datascript.parser.Pattern.const__15.getRawRoot()).invoke(base.__extmap, key)));
 			}
@@ -333,8 +327,7 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19258(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf5;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override Associative __n91bdb72e71ba818ea9b6e136(object key, object value)
@@ -365,22 +358,19 @@ namespace datascript.parser
 		public static Pattern19232 __interop_ctor_19259(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf6;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19260(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf7;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public static Pattern19232 __interop_ctor_19261(Type type, object __temp_1, object __temp_2, object __temp_3, object __temp_4)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object, object>> site = __InternalDynamicExpressionInits_19252.sf8;
-			CallSite<Func<CallSite, Type, object, object, object, object, object>> siteArg = site;
-			return (Pattern19232)site.Target(siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4);
+			return (Pattern19232)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4);
 		}
 
 		public override int __n143e375b54a12c364671503c()
@@ -400,7 +390,7 @@ namespace datascript.parser
 
 		public override int get_Count()
 		{
-			return ((DeftypeBase.datascript.parser.Pattern19232)this).count();
+			return this.count();
 		}
 
 		/// <summary>
