@@ -167,9 +167,9 @@ namespace GameBase
         protected void didReceiveGameHistory(List<string> strList, long receivedTimeTicks) {
             // The first field compares to "Start" ignoring case; any other value means the history
             // has ended.
-            bool flag = SysImport.strIsEqualIgnoreCase(strList[1], "Start");
+            bool isInHistory = SysImport.strIsEqualIgnoreCase(strList[1], "Start");
             if (m_receiverQueue != null) {
-                m_receiverQueue.PushMsg(new TGameHistoryMsg() { IsInHistory = flag });
+                m_receiverQueue.PushMsg(new TGameHistoryMsg() { IsInHistory = isInHistory });
             }
         }
 
@@ -377,7 +377,7 @@ namespace GameBase
                 var msg = new TUpdateSelfQueueMsg();
                 msg.IsQueue = SysImport.strToBool(strList[1]);
                 // The room level is optional; when the third field is absent it defaults to 0.
-                msg.RoomLevel = (strList.Count >= 3) ? (uint)uint.Parse(strList[2]) : 0;
+                msg.RoomLevel = (strList.Count >= 3) ? uint.Parse(strList[2]) : 0;
                 m_receiverQueue.PushMsg(msg);
             }
         }

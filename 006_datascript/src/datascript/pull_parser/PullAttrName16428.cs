@@ -15,7 +15,7 @@ namespace datascript.pull_parser
 		{
 			// Every :attr lookup compares against this interned keyword by reference.
 			const__0 = RT.keyword(null, "attr");
-            const__1 = (AFn)(object)Tuple.create(RT.keyword(null,"attr"));
+            const__1 = (AFn)Tuple.create(RT.keyword(null,"attr"));
             const__2 = RT.var("clojure.core", "set");
             const__3 = RT.var("clojure.core", "vals");
             const__4 = RT.var("clojure.core", "keys");
@@ -32,7 +32,7 @@ namespace datascript.pull_parser
             const__15 = RT.var("clojure.core", "with-meta");
             const__16 = RT.var("clojure.core", "into");
             const__17 = RT.var("clojure.core", "not-empty");
-            const__18 = (AFn)(object)Tuple.create(RT.keyword(null,"attr"));
+            const__18 = (AFn)Tuple.create(RT.keyword(null,"attr"));
             const__19 = RT.var("clojure.core", "seq");
             const__20 = RT.var("clojure.core", "concat");
             const__21 = RT.var("clojure.core", "not");
@@ -74,18 +74,18 @@ namespace datascript.pull_parser
 		public static PullAttrName create(IPersistentMap fields)
 		{
 			Keyword attrKey;
-			object attrValue = ((ILookup)fields).valAt(attrKey = Keyword.intern("attr"), (object)null);
-			fields = fields.without((object)attrKey);
+			object attrValue = ((ILookup)fields).valAt(attrKey = Keyword.intern("attr"), null);
+			fields = fields.without(attrKey);
 			// The :attr entry is taken out before the rest is stored, so it never shows up twice;
 			// an empty remainder becomes null.
-			return new PullAttrName(attrValue, (object)null, (object)RT.seqOrElse((object)fields), 0, 0);
+			return new PullAttrName(attrValue, (object)null, (object)RT.seqOrElse(fields), 0, 0);
 		}
 
 		public override object _as_spec()
 		{
 			// Yields a two-element pattern: the attribute itself, followed by a map that binds
 			// :attr to the same value.
-			return Tuple.create(attr, (object)RT.mapUniqueKeys(new object[2]
+			return Tuple.create(attr, RT.mapUniqueKeys(new object[2]
 				{
 					const__0,
 					attr
@@ -96,7 +96,7 @@ namespace datascript.pull_parser
 		{
 			// Equality is value-based across maps, so a plain map holding the same entries
 			// compares equal.
-			return APersistentMap.mapEquals((IPersistentMap)this, (object)other);
+			return APersistentMap.mapEquals((IPersistentMap)this, other);
 		}
 
 		public override IPersistentMap meta()
@@ -114,13 +114,12 @@ namespace datascript.pull_parser
 		public static PullAttrName16428 __interop_ctor_16443(Type type, object __temp_1, object __temp_2, object __temp_3, int __temp_4, int __temp_5)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, int, int, object>> site = __InternalDynamicExpressionInits_16442.sf0;
-			CallSite<Func<CallSite, Type, object, object, object, int, int, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3, __temp_4, __temp_5);
 		}
 
 		public override object valAt(object key)
 		{
-			return ((PullAttrName16428)this).valAt(key, (object)null);
+			return this.valAt(key, null);
 		}
 
 		/// <summary>
@@ -140,7 +139,7 @@ namespace datascript.pull_parser
 					}
 					break;
 			}
-			return RT.get(__extmap, (object)key, (object)notFound);
+			return RT.get(__extmap, key, notFound);
 		}
 
 		/// <summary>
@@ -149,7 +148,7 @@ namespace datascript.pull_parser
 		/// </summary>
 		public override ILookupThunk getLookupThunk(Keyword keyword)
 		{
-			object recordClass = ((IFn)const__23.getRawRoot()).invoke((object)this);
+			object recordClass = ((IFn)const__23.getRawRoot()).invoke(this);
             object k = keyword;
 			ClassEqualityThunk thunk = null;
 			switch (Util.hash(k))
@@ -188,8 +187,8 @@ namespace datascript.pull_parser
 		{
 			// The record itself serves as the not-found marker, so a key whose stored value is
 			// null still yields an entry.
-			object value = ((PullAttrName16428)this).valAt(key, (object)this);
-			return (IMapEntry)(!Util.identical(this, value) ? (object)MapEntry.create((object)key, (object)value) : (object)null);
+			object value = this.valAt(key, this);
+			return (IMapEntry)(!Util.identical(this, value) ? (object)MapEntry.create(key, value) : (object)null);
 		}
 
 		/// <summary>
@@ -198,12 +197,12 @@ namespace datascript.pull_parser
 		/// </summary>
 		public override ISeq seq()
 		{
-			return (ISeq)((IFn)const__19.getRawRoot()).invoke(((IFn)const__20.getRawRoot()).invoke(Tuple.create((object)MapEntry.create((object)const__0, (object)attr)), __extmap));
+			return (ISeq)((IFn)const__19.getRawRoot()).invoke(((IFn)const__20.getRawRoot()).invoke(Tuple.create(MapEntry.create(const__0, attr)), __extmap));
 		}
 
 		public override IEnumerator<IMapEntry> GetMapEntryEnumerator()
 		{
-			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)(object)const__18, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator<IMapEntry>)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__18, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 		}
 
 		public override IPersistentMap assoc(object key, object value)
@@ -211,50 +210,45 @@ namespace datascript.pull_parser
 			object identicalFn = const__10.getRawRoot();
 			object k = key;
 			object isAttr = ((IFn)identicalFn).invoke(const__0, k);
-			object test = isAttr;
 			// A key identical to :attr replaces the field value and keeps the extension map; any
 			// other key goes into the extension map and the field stays put.
-			return (IPersistentMap)(isAttr == null || test is bool && !(bool)test ? __interop_ctor_16445(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16444(typeof(PullAttrName), value, __meta, __extmap));
+			return (IPersistentMap)(isAttr == null || isAttr is bool && !(bool)isAttr ? __interop_ctor_16445(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16444(typeof(PullAttrName), value, __meta, __extmap));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16444(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf1;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-            return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+            return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public static PullAttrName16428 __interop_ctor_16445(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf2;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-            return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+            return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override IPersistentMap assocEx(object key, object value)
 		{
 			// Fails when the key already exists, so an existing field or extension value is never
 			// silently replaced.
-			if (((PullAttrName16428)this).containsKey(key))
-				throw new Exception((string)"Key already present");
-			return (IPersistentMap)((PullAttrName16428)this).assoc(key, value);
+			if (this.containsKey(key))
+				throw new Exception("Key already present");
+			return this.assoc(key, value);
 		}
 
 		public override IPersistentMap without(object key)
 		{
 			object isField = ((IFn)const__12.getRawRoot()).invoke(const__13, key);
-			object test = isField;
 			// Removing a non-field key keeps the record type, and not-empty turns an emptied
 			// extension map back into null. Removing :attr copies everything into a plain map with
 			// the same metadata first, because the record cannot exist without that field.
-			return (IPersistentMap)(isField == null || test is bool && !(bool)test ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, (object)this), __meta), key));
+			return (IPersistentMap)(isField == null || isField is bool && !(bool)isField ? __interop_ctor_16446(typeof(PullAttrName), attr, __meta, ((IFn)const__17.getRawRoot()).invoke(((IFn)const__14.getRawRoot()).invoke(__extmap, key))) : ((IFn)const__14.getRawRoot()).invoke(((IFn)const__15.getRawRoot()).invoke(((IFn)const__16.getRawRoot()).invoke(PersistentArrayMap.EMPTY, this), __meta), key));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16446(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf3;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override Associative AssocAssociative(object key, object value)
@@ -262,23 +256,20 @@ namespace datascript.pull_parser
 			object identicalFn = const__10.getRawRoot();
 			object k = key;
 			object isAttr = ((IFn)identicalFn).invoke(const__0, k);
-			object test = isAttr;
 			// Same split as assoc: :attr goes to the field, other keys go to the extension map.
-			return (Associative)(isAttr == null || test is bool && !(bool)test ? __interop_ctor_16448(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16447(typeof(PullAttrName), value, __meta, __extmap));
+			return (Associative)(isAttr == null || isAttr is bool && !(bool)isAttr ? __interop_ctor_16448(typeof(PullAttrName), attr, __meta, ((IFn)const__11.getRawRoot()).invoke(__extmap, key, value)) : __interop_ctor_16447(typeof(PullAttrName), value, __meta, __extmap));
 		}
 
 		public static PullAttrName16428 __interop_ctor_16447(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf4;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public static PullAttrName16428 __interop_ctor_16448(Type type, object __temp_1, object __temp_2, object __temp_3)
 		{
 			CallSite<Func<CallSite, Type, object, object, object, object>> site = __InternalDynamicExpressionInits_16442.sf5;
-			CallSite<Func<CallSite, Type, object, object, object, object>> siteArg = site;
-			return (PullAttrName16428)site.Target((CallSite)siteArg, type, __temp_1, __temp_2, __temp_3);
+			return (PullAttrName16428)site.Target(site, type, __temp_1, __temp_2, __temp_3);
 		}
 
 		public override int GetCount()
@@ -298,7 +289,7 @@ namespace datascript.pull_parser
 
 		public override int get_Count()
 		{
-			return ((PullAttrName16428)this).count();
+			return this.count();
 		}
 
 		public override bool get_IsFixedSize()
@@ -318,7 +309,7 @@ namespace datascript.pull_parser
 
 		public override object get_Item(object key)
 		{
-			return ((PullAttrName16428)this).valAt(key);
+			return this.valAt(key);
 		}
 
 		public override void set_Item(object key, object value)
@@ -358,7 +349,7 @@ namespace datascript.pull_parser
 
 		public override bool Contains(object key)
 		{
-			return ((PullAttrName16428)this).containsKey(key);
+			return this.containsKey(key);
 		}
 
 		public override void CopyTo(Array array, int index)
@@ -373,7 +364,7 @@ namespace datascript.pull_parser
 
 		public override IEnumerator GetRecordEnumerator()
 		{
-			return (IEnumerator)(object)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)(object)const__1, (IEnumerator)RT.iter((object)__extmap)).GetEnumerator();
+			return (IEnumerator)(IEnumerator<object>)new RecordEnumerable((ILookup)this, (IPersistentVector)const__1, (IEnumerator)RT.iter(__extmap)).GetEnumerator();
 		}
 
 		/// <summary>

@@ -23,14 +23,14 @@ namespace Nornerio.Bamboo.Prop.Data
         /// </summary>
         public static Edn ParseKw(this string keyword)
         {
-            var nameSpace_Name = keyword.Split('/');
-            if (!(nameSpace_Name.Length > 1))
+            var parts = keyword.Split('/');
+            if (!(parts.Length > 1))
             {
                 return Edn.Kw(null, keyword);
             }
             else
             {
-                return Edn.Kw(nameSpace_Name[0], nameSpace_Name[1]);
+                return Edn.Kw(parts[0], parts[1]);
             }
         }
 
@@ -91,9 +91,9 @@ namespace Nornerio.Bamboo.Prop.Data
             return new Pair(item1, item2);
         }
 
-        public static Pair KwPair(string key, Edn item2)
+        public static Pair KwPair(string key, Edn value)
         {
-            return Pair(ParseKw(key), item2);
+            return Pair(ParseKw(key), value);
         }
 
         public static Pair KwStrPair(string key, string value)
@@ -131,8 +131,7 @@ namespace Nornerio.Bamboo.Prop.Data
                 throw new ArgumentNullException(nameof(pair));
             }
 
-            var pairs = new[] {pair};
-            return Edn.MapOf(pairs);
+            return Edn.MapOf(new[] {pair});
         }
 
         /// <summary>
