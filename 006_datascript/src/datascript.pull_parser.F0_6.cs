@@ -62,7 +62,7 @@ public class PullAttrNameInit : AFunction
 
   /// <summary>
   /// Same sequence as for the reverse attribute: first the lazy metadata holders, then the class
-  /// import, then the documented holders and root bindings. Here the vars are bound to q and r.
+  /// import, then the documented holders and root bindings. Here the vars are bound to PullAttrNameFactory and PullAttrNameMapFactory.
   /// </summary>
   public static object invokeStatic()
   {
@@ -72,12 +72,12 @@ public class PullAttrNameInit : AFunction
     Compiler.CurrentNamespace.importClass(RT.classForName("datascript.pull_parser.PullAttrName"));
     Var positionalFactory = const__0;
     positionalFactory.setLazyMetaContainerType(typeof (T__meta___GT_PullAttrName16468));
-    // Binds the positional factory var to q, as shown.
-    positionalFactory.bindRoot((object) new q());
+    // Binds the positional factory var to PullAttrNameFactory, as shown.
+    positionalFactory.bindRoot((object) new PullAttrNameFactory());
     Var mapFactory = const__7;
     mapFactory.setLazyMetaContainerType(typeof (T__meta_map__GT_PullAttrName16469));
-    // Binds the map factory var to r, as shown.
-    mapFactory.bindRoot((object) new r());
+    // Binds the map factory var to PullAttrNameMapFactory, as shown.
+    mapFactory.bindRoot((object) new PullAttrNameMapFactory());
     return const__18;
   }
 

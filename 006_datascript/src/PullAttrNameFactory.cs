@@ -6,7 +6,7 @@ using System;
 /// datascript.pull-parser/->PullAttrName: the positional factory of PullAttrName.
 /// </summary>
 [Serializable]
-public class q : AFunction
+public class PullAttrNameFactory : AFunction
 {
   public override object invoke(object attr)
   {

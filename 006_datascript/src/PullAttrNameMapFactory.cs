@@ -7,7 +7,7 @@ using System;
 /// kind of map into an array map first.
 /// </summary>
 [Serializable]
-public class r : AFunction
+public class PullAttrNameMapFactory : AFunction
 {
   protected internal static Var const__0 = RT.var("clojure.core", "into");
 
