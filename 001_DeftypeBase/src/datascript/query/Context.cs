@@ -121,21 +121,21 @@ namespace datascript.query
             {
                 if(kw == (object)const__2)
                 {
-                    return new h(default, gclass);
+                    return new RulesLookupThunk(default, gclass);
                 }
             }
             if(bucket == 2)
             {
                 if(kw == (object)const__0)
                 {
-                    return new Context.k(default, gclass);
+                    return new Context.RelsLookupThunk(default, gclass);
                 }
             }
             if(bucket == 3)
             {
                 if(kw == (object)const__1)
                 {
-                    return new m(default, gclass);
+                    return new SourcesLookupThunk(default, gclass);
                 }
             }
             return default;

@@ -125,40 +125,40 @@ namespace DeftypeBase.datascript.query
         /// <summary>
         /// Lookup thunk for :rules: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class h : ILookupThunk, IObj
+        public sealed class RulesLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public h(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public RulesLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Context20273)target).rules : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new h(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new RulesLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :rels: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class k : ILookupThunk, IObj
+        public sealed class RelsLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public k(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public RelsLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Context20273)target).rels : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new k(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new RelsLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :sources: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class m : ILookupThunk, IObj
+        public sealed class SourcesLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public m(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public SourcesLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Context20273)target).sources : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new m(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new SourcesLookupThunk(meta, gclass); }
         }
     }
 }
