@@ -143,7 +143,7 @@ namespace datascript.test.db
             {
                 case unchecked((int)(-686578511)):
                 if(kw == (object)const__0)
-                    return new e(((IPersistentMap)(null)), ((object)(gclass)));
+                    return new XLookupThunk(((IPersistentMap)(null)), ((object)(gclass)));
                 break;
             }
             // Null here tells the caller no fast lookup exists for this key, so it falls back to a

@@ -94,14 +94,14 @@ namespace DeftypeBase.datascript.test.db
         /// <summary>
         /// Lookup thunk for :x: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class e : ILookupThunk, IObj
+        public sealed class XLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public e(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public XLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((HashBeef22878)target).x : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new e(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new XLookupThunk(meta, gclass); }
         }
     }
 }
