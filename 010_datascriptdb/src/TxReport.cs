@@ -211,35 +211,35 @@ namespace datascript.db
                 case 0:
                     if (kw == (object)const__0)
                     {
-                        return (ILookupThunk)new ez((IPersistentMap)null, gclass);
+                        return (ILookupThunk)new DbBeforeLookupThunk((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 1:
                     if (kw == (object)const__4)
                     {
-                        return (ILookupThunk)new fb((IPersistentMap)null, gclass);
+                        return (ILookupThunk)new TxMetaLookupThunk((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 2:
                     if (kw == (object)const__3)
                     {
-                        return (ILookupThunk)new fd((IPersistentMap)null, gclass);
+                        return (ILookupThunk)new TempidsLookupThunk((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 4:
                     if (kw == (object)const__1)
                     {
-                        return (ILookupThunk)new ff((IPersistentMap)null, gclass);
+                        return (ILookupThunk)new DbAfterLookupThunk((IPersistentMap)null, gclass);
                     }
 
                     break;
                 case 6:
                     if (kw == (object)const__2)
                     {
-                        return (ILookupThunk)new fh((IPersistentMap)null, gclass);
+                        return (ILookupThunk)new TxDataLookupThunk((IPersistentMap)null, gclass);
                     }
 
                     break;

@@ -131,66 +131,66 @@ namespace DeftypeBase.datascript.db
         /// <summary>
         /// Lookup thunk for :db-before: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class ez : ILookupThunk, IObj
+        public sealed class DbBeforeLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public ez(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public DbBeforeLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((TxReport15860)target).db_before : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new ez(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new DbBeforeLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :tx-meta: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class fb : ILookupThunk, IObj
+        public sealed class TxMetaLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public fb(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public TxMetaLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((TxReport15860)target).tx_meta : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new fb(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new TxMetaLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :tempids: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class fd : ILookupThunk, IObj
+        public sealed class TempidsLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public fd(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public TempidsLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((TxReport15860)target).tempids : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new fd(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new TempidsLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :db-after: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class ff : ILookupThunk, IObj
+        public sealed class DbAfterLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public ff(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public DbAfterLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((TxReport15860)target).db_after : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new ff(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new DbAfterLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :tx-data: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class fh : ILookupThunk, IObj
+        public sealed class TxDataLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public fh(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public TxDataLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((TxReport15860)target).tx_data : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new fh(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new TxDataLookupThunk(meta, gclass); }
         }
     }
 }
