@@ -248,11 +248,11 @@ int bucket = clojure.lang.Util.hash(kw) >> 0 & 1;
 // falls back to an ordinary lookup.
 if(bucket == 0 && kw == (object)const__1)
 {
-thunk = new ix((clojure.lang.IPersistentMap)null,gclass);
+thunk = new BranchesLookupThunk((clojure.lang.IPersistentMap)null,gclass);
 }
 else if(bucket == 1 && kw == (object)const__0)
 {
-thunk = new iz((clojure.lang.IPersistentMap)null,gclass);
+thunk = new NameLookupThunk((clojure.lang.IPersistentMap)null,gclass);
 }
 else
 {

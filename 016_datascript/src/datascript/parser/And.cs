@@ -178,7 +178,7 @@ namespace datascript.parser
 				{
 					if ((object)key == (object)const__0)
 					{
-						return new hn(null, type);
+						return new ClausesLookupThunk(null, type);
 					}
 					break;
 				}

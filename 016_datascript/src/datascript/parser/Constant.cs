@@ -194,7 +194,7 @@ case -1854025020:
 {
 if(key == (const__0))
 {
-return (ILookupThunk)(new bd(null, type));
+return (ILookupThunk)(new ValueLookupThunk(null, type));
 }
 break;
 }

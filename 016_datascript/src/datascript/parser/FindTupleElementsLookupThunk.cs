@@ -6,12 +6,12 @@ namespace datascript.parser
     /// Lookup thunk for FindTuple's :elements: reads the field of a target of the captured class,
     /// otherwise returns itself so the call site faults in another thunk.
     /// </summary>
-    public sealed class eu : ILookupThunk, IObj
+    public sealed class FindTupleElementsLookupThunk : ILookupThunk, IObj
     {
         readonly IPersistentMap __meta;
         readonly object gclass;
 
-        public eu(IPersistentMap __meta, object gclass)
+        public FindTupleElementsLookupThunk(IPersistentMap __meta, object gclass)
         {
             this.__meta = __meta;
             this.gclass = gclass;
@@ -24,6 +24,6 @@ namespace datascript.parser
 
         public IPersistentMap meta() { return __meta; }
 
-        public IObj withMeta(IPersistentMap meta) { return new eu(meta, gclass); }
+        public IObj withMeta(IPersistentMap meta) { return new FindTupleElementsLookupThunk(meta, gclass); }
     }
 }

@@ -166,15 +166,15 @@ public override clojure.lang.ILookupThunk getLookupThunk(clojure.lang.Keyword ke
 object type = ((clojure.lang.IFn)(const__25.getRawRoot())).invoke(((object)this));
 object k = (key);int bucket= (int)(clojure.lang.Util.hash((object)(k)))>>1&3;switch(bucket){
 case 0:if(((k) == (object)(const__2))){
-return new gd(null,type);
+return new BindingLookupThunk(null,type);
 }
 break;
 case (int)1:if(((k) == (object)(const__1))){
-return new gf(null,type);
+return new ArgsLookupThunk(null,type);
 }
 break;
 case (int)3:if(((k) == (object)(const__0))){
-return new gh(null,type);
+return new FnLookupThunk(null,type);
 }
 break;
 }

@@ -225,7 +225,7 @@ public override ILookupThunk getLookupThunk(Keyword k)
            {
 	if (key == (object)SymbolKey)
 
-            return (ILookupThunk)new bi((IPersistentMap)null, gclass);
+            return (ILookupThunk)new SymbolLookupThunk((IPersistentMap)null, gclass);
 
 				break;
            }

@@ -191,17 +191,17 @@ namespace datascript.parser {
             switch ((Util.hash(key) >> 1 & 3)) {
                 case 1 :
                     if (object.ReferenceEquals(key, const__2)) {
-                        return ((clojure.lang.ILookupThunk)(new ds(((clojure.lang.IPersistentMap)(null)), recordClass)));
+                        return ((clojure.lang.ILookupThunk)(new PatternLookupThunk(((clojure.lang.IPersistentMap)(null)), recordClass)));
                     }
                     break;
                 case 2 :
                     if (object.ReferenceEquals(key, const__0)) {
-                        return ((clojure.lang.ILookupThunk)(new du(((clojure.lang.IPersistentMap)(null)), recordClass)));
+                        return ((clojure.lang.ILookupThunk)(new SourceLookupThunk(((clojure.lang.IPersistentMap)(null)), recordClass)));
                     }
                     break;
                 case 3 :
                     if (object.ReferenceEquals(key, const__1)) {
-                        return ((clojure.lang.ILookupThunk)(new dw(((clojure.lang.IPersistentMap)(null)), recordClass)));
+                        return ((clojure.lang.ILookupThunk)(new VariableLookupThunk(((clojure.lang.IPersistentMap)(null)), recordClass)));
                     }
                     break;
             }

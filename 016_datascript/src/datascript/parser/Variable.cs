@@ -211,13 +211,13 @@ namespace datascript.parser
         {
             object type = ((IFn)(const__23.getRawRoot())).invoke(this);
             object key = k;
-            am thunk;
+            SymbolLookupThunk thunk;
             switch (Util.hash(key))
             {
                 case -655727973:
                     if (key == (object)const__0)
                     {
-                        thunk = new am((IPersistentMap)null, type);
+                        thunk = new SymbolLookupThunk((IPersistentMap)null, type);
                         return (ILookupThunk)thunk;
                     }
                     break;

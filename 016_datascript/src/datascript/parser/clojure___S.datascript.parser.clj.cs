@@ -186,13 +186,13 @@ namespace datascript.parser
 			case 0:
 				if (candidate == Pattern.const__0)
 				{
-					return (ILookupThunk)new fp((IPersistentMap)null, type);
+					return (ILookupThunk)new SourceLookupThunk((IPersistentMap)null, type);
 				}
 				break;
 			case 1:
 				if (candidate == Pattern.const__1)
 				{
-					return (ILookupThunk)new fr((IPersistentMap)null, type);
+					return (ILookupThunk)new PatternLookupThunk((IPersistentMap)null, type);
 				}
 				break;
 			}

@@ -245,11 +245,11 @@ namespace datascript.parser
             {
                 case 0:
                     if (lookupKey == ArgsKey)
-                        return new dk(null, recordClass);
+                        return new ArgsLookupThunk(null, recordClass);
                     break;
                 case 1:
                     if (lookupKey == FnKey)
-                        return new dm(null, recordClass);
+                        return new FnLookupThunk(null, recordClass);
                     break;
             }
             return null;

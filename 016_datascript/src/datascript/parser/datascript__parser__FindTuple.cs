@@ -157,7 +157,7 @@ public class FindTuple : DeftypeBase.datascript.parser.FindTuple19060, IObj, IPe
 			if(lookupKey == const__0){
 				// Only :elements gets a fast lookup thunk; other keywords return null and use the
 				// slower general lookup path.
-				return new global::datascript.parser.eu((IPersistentMap)null, recordClass);
+				return new global::datascript.parser.FindTupleElementsLookupThunk((IPersistentMap)null, recordClass);
 			}
 			break;
 		}

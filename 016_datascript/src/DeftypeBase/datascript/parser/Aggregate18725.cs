@@ -93,27 +93,27 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :args: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class dk : ILookupThunk, IObj
+        public sealed class ArgsLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public dk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public ArgsLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Aggregate18725)target).args : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new dk(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new ArgsLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :fn: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class dm : ILookupThunk, IObj
+        public sealed class FnLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public dm(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public FnLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Aggregate18725)target).fn : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new dm(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new FnLookupThunk(meta, gclass); }
         }
     }
 }

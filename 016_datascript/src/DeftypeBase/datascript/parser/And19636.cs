@@ -126,14 +126,14 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :clauses: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class hn : ILookupThunk, IObj
+        public sealed class ClausesLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public hn(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public ClausesLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((And19636)target).clauses : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new hn(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new ClausesLookupThunk(meta, gclass); }
         }
     }
 }

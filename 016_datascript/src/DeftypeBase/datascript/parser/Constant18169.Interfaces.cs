@@ -69,14 +69,14 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :value: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class bd : ILookupThunk, IObj
+        public sealed class ValueLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public bd(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public ValueLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Constant18169)target).value : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new bd(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new ValueLookupThunk(meta, gclass); }
         }
     }
 }

@@ -132,40 +132,40 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :binding: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class gd : ILookupThunk, IObj
+        public sealed class BindingLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public gd(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public BindingLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Function19356)target).binding : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new gd(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new BindingLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :args: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class gf : ILookupThunk, IObj
+        public sealed class ArgsLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public gf(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public ArgsLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Function19356)target).args : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new gf(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new ArgsLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :fn: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class gh : ILookupThunk, IObj
+        public sealed class FnLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public gh(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public FnLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Function19356)target).fn : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new gh(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new FnLookupThunk(meta, gclass); }
         }
     }
 }

@@ -116,27 +116,27 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :source: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class fp : ILookupThunk, IObj
+        public sealed class SourceLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public fp(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public SourceLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Pattern19232)target).source : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new fp(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new SourceLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :pattern: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class fr : ILookupThunk, IObj
+        public sealed class PatternLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public fr(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public PatternLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Pattern19232)target).pattern : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new fr(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new PatternLookupThunk(meta, gclass); }
         }
     }
 }

@@ -121,40 +121,40 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :pattern: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class ds : ILookupThunk, IObj
+        public sealed class PatternLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public ds(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public PatternLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Pull18787)target).pattern : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new ds(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new PatternLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :source: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class du : ILookupThunk, IObj
+        public sealed class SourceLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public du(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public SourceLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Pull18787)target).source : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new du(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new SourceLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :variable: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class dw : ILookupThunk, IObj
+        public sealed class VariableLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public dw(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public VariableLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Pull18787)target).variable : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new dw(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new VariableLookupThunk(meta, gclass); }
         }
     }
 }

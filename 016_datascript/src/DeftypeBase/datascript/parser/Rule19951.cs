@@ -77,27 +77,27 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :branches: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class ix : ILookupThunk, IObj
+        public sealed class BranchesLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public ix(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public BranchesLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Rule19951)target).branches : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new ix(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new BranchesLookupThunk(meta, gclass); }
         }
 
         /// <summary>
         /// Lookup thunk for :name: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class iz : ILookupThunk, IObj
+        public sealed class NameLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public iz(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public NameLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Rule19951)target).name : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new iz(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new NameLookupThunk(meta, gclass); }
         }
     }
 }

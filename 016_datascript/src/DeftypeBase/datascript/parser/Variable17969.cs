@@ -126,14 +126,14 @@ namespace DeftypeBase.datascript.parser
         /// <summary>
         /// Lookup thunk for :symbol: reads the field of a target of the captured class, otherwise returns itself.
         /// </summary>
-        public sealed class am : ILookupThunk, IObj
+        public sealed class SymbolLookupThunk : ILookupThunk, IObj
         {
             readonly IPersistentMap __meta;
             readonly object gclass;
-            public am(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
+            public SymbolLookupThunk(IPersistentMap __meta, object gclass) { this.__meta = __meta; this.gclass = gclass; }
             public object get(object target) { return Util.classOf(target) == gclass ? ((Variable17969)target).symbol : this; }
             public IPersistentMap meta() { return __meta; }
-            public IObj withMeta(IPersistentMap meta) { return new am(meta, gclass); }
+            public IObj withMeta(IPersistentMap meta) { return new SymbolLookupThunk(meta, gclass); }
         }
     }
 }
