@@ -101,7 +101,7 @@ public class ClojureTests
         var invoker = (TransientCollectionInvoker)TransientCollectionFnFactory.invokeStatic(Cache("-conj!"));
         Assert.Null(invoker.__methodImplCache.fnFor(typeof(Conjable)));
         Assert.Equal("conj 1", invoker.invoke(new Conjable(), 1L));
-        Assert.IsType<bg>(invoker.__methodImplCache.fnFor(typeof(Conjable)));
+        Assert.IsType<TransientCollectionConjFn>(invoker.__methodImplCache.fnFor(typeof(Conjable)));
         Assert.Equal("conj 2", invoker.invoke(new Conjable(), 2L));
 
         var seqable = (SeqableInvoker)SeqableFnFactory.invokeStatic(Cache("-seq"));

@@ -82,7 +82,7 @@ public class TransientCollectionFnFactory : AFunction
     /// </summary>
     public static object invokeStatic(object x)
     {
-        object fn = new bg();
+        object fn = new TransientCollectionConjFn();
         object invoker = new TransientCollectionInvoker(fn);
         AFunction target = (AFunction) invoker;
         // The cast throws InvalidCastException for any non-null argument that is not a

@@ -6,7 +6,7 @@ using clojure.lang;
 /// TransientCollectionInvoker uses for a collection that implements the protocol interface itself.
 /// </summary>
 [Serializable]
-public class bg : AFunction
+public class TransientCollectionConjFn : AFunction
 {
     public override object invoke(object x, object y)
     {
