@@ -150,7 +150,7 @@ namespace datascript.pull_parser
 		{
 			object recordClass = ((IFn)const__23.getRawRoot()).invoke(this);
             object k = keyword;
-			ClassEqualityThunk thunk = null;
+			PullAttrNameAttrThunk thunk = null;
 			switch (Util.hash(k))
 			{
 				case 1792381672:
@@ -158,7 +158,7 @@ namespace datascript.pull_parser
 					{
 						// The thunk captures the record's runtime class so it can check that it is
 						// applied to the same type.
-						thunk = new ClassEqualityThunk((IPersistentMap)null, recordClass);
+						thunk = new PullAttrNameAttrThunk((IPersistentMap)null, recordClass);
 					}
 					break;
 			}

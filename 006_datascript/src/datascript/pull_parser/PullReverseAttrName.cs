@@ -55,8 +55,8 @@ namespace datascript.pull_parser
         /// </summary>
         public override ILookupThunk getLookupThunk(Keyword k)
         {
-            if (k == AttrKey) return new ClassEqualityThunkTwo(GetType());
-            if (k == RattrKey) return new ClassEqualityThunkThree(GetType());
+            if (k == AttrKey) return new PullReverseAttrNameAttrThunk(GetType());
+            if (k == RattrKey) return new PullReverseAttrNameRattrThunk(GetType());
             return null;
         }
 

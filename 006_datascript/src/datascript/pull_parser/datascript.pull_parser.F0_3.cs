@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunkThree : LookupThunkBaseThree, IObj, ILookupThunk
+  public partial class PullReverseAttrNameRattrThunk : LookupThunkBaseThree, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,7 +16,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves identical? and class once per type.
     /// </summary>
-    static ClassEqualityThunkThree()
+    static PullReverseAttrNameRattrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
@@ -25,13 +25,13 @@ namespace datascript.pull_parser
     /// <summary>
     /// gclass is the state that withMeta carries over.
     /// </summary>
-    public ClassEqualityThunkThree(IPersistentMap __meta, object gclass)
+    public PullReverseAttrNameRattrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public ClassEqualityThunkThree(object gclass)
+    public PullReverseAttrNameRattrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -46,7 +46,7 @@ namespace datascript.pull_parser
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunkThree(__meta, this.gclass);
+      return (IObj) new PullReverseAttrNameRattrThunk(__meta, this.gclass);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunk : LookupThunkBase, IObj, ILookupThunk
+  public partial class PullAttrNameAttrThunk : LookupThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,7 +16,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves the identical? and class vars once per type, before any instance exists.
     /// </summary>
-    static ClassEqualityThunk()
+    static PullAttrNameAttrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
@@ -25,7 +25,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// Both fields are set here and only here; withMeta relies on this constructor to copy gclass.
     /// </summary>
-    public ClassEqualityThunk(IPersistentMap __meta, object gclass)
+    public PullAttrNameAttrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
@@ -34,7 +34,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// With no metadata given, meta() returns null rather than an empty map.
     /// </summary>
-    public ClassEqualityThunk(object gclass)
+    public PullAttrNameAttrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -49,7 +49,7 @@ namespace datascript.pull_parser
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunk(__meta, this.gclass);
+      return (IObj) new PullAttrNameAttrThunk(__meta, this.gclass);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunkFour : LookupThunkBaseFour, IObj, ILookupThunk
+  public partial class PullPatternSpecsThunk : LookupThunkBaseFour, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,7 +16,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves identical? and class once per type.
     /// </summary>
-    static ClassEqualityThunkFour()
+    static PullPatternSpecsThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
@@ -25,13 +25,13 @@ namespace datascript.pull_parser
     /// <summary>
     /// withMeta depends on this constructor carrying gclass over.
     /// </summary>
-    public ClassEqualityThunkFour(IPersistentMap __meta, object gclass)
+    public PullPatternSpecsThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public ClassEqualityThunkFour(object gclass)
+    public PullPatternSpecsThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -46,7 +46,7 @@ namespace datascript.pull_parser
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunkFour(__meta, this.gclass);
+      return (IObj) new PullPatternSpecsThunk(__meta, this.gclass);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunkTwo : LookupThunkBaseTwo, IObj, ILookupThunk
+  public partial class PullReverseAttrNameAttrThunk : LookupThunkBaseTwo, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,7 +16,7 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves identical? and class once per type.
     /// </summary>
-    static ClassEqualityThunkTwo()
+    static PullReverseAttrNameAttrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
@@ -25,13 +25,13 @@ namespace datascript.pull_parser
     /// <summary>
     /// gclass is the only state kept besides metadata, and withMeta copies it across.
     /// </summary>
-    public ClassEqualityThunkTwo(IPersistentMap __meta, object gclass)
+    public PullReverseAttrNameAttrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public ClassEqualityThunkTwo(object gclass)
+    public PullReverseAttrNameAttrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -46,7 +46,7 @@ namespace datascript.pull_parser
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunkTwo(__meta, this.gclass);
+      return (IObj) new PullReverseAttrNameAttrThunk(__meta, this.gclass);
     }
 
     /// <summary>

@@ -113,7 +113,7 @@ namespace datascript.pull_parser {
             switch (global::clojure.lang.Util.hash((object)lookupKey)) {
                 case -1736369125:
                     if (ReferenceEquals(lookupKey, (object)const__0))
-                        return (global::clojure.lang.ILookupThunk)(object)new ClassEqualityThunkFour((global::clojure.lang.IPersistentMap)null, recordClass);
+                        return (global::clojure.lang.ILookupThunk)(object)new PullPatternSpecsThunk((global::clojure.lang.IPersistentMap)null, recordClass);
                     break;
             }
             return (global::clojure.lang.ILookupThunk)null;
