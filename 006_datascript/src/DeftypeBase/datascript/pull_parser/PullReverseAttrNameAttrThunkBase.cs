@@ -5,16 +5,16 @@ using IPersistentMap=clojure.lang.IPersistentMap;
 namespace DeftypeBase.datascript.pull_parser
 {
 	/// <summary>
-	/// Third copy of the lookup thunk base; its constructor ignores metadata.
+	/// Second copy of the lookup thunk base; its constructor also ignores the metadata argument.
 	/// </summary>
-	public abstract class LookupThunkBaseThree : IObj, ILookupThunk
+	public abstract class PullReverseAttrNameAttrThunkBase : IObj, ILookupThunk
 	{
 		
-		public LookupThunkBaseThree()
+		public PullReverseAttrNameAttrThunkBase()
 		{
 		}
 
-		public LookupThunkBaseThree(IPersistentMap __meta)
+		public PullReverseAttrNameAttrThunkBase(IPersistentMap __meta)
 		{
 		}
 		

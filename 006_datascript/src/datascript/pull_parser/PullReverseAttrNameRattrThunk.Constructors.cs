@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class PullPatternSpecsThunk : LookupThunkBaseFour, IObj, ILookupThunk
+  public partial class PullReverseAttrNameRattrThunk : PullReverseAttrNameRattrThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,22 +16,22 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves identical? and class once per type.
     /// </summary>
-    static PullPatternSpecsThunk()
+    static PullReverseAttrNameRattrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
     }
 
     /// <summary>
-    /// withMeta depends on this constructor carrying gclass over.
+    /// gclass is the state that withMeta carries over.
     /// </summary>
-    public PullPatternSpecsThunk(IPersistentMap __meta, object gclass)
+    public PullReverseAttrNameRattrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public PullPatternSpecsThunk(object gclass)
+    public PullReverseAttrNameRattrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -42,11 +42,11 @@ namespace datascript.pull_parser
     }
 
     /// <summary>
-    /// Returns a new instance; the receiver keeps its metadata.
+    /// Returns a new instance rather than changing this one.
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new PullPatternSpecsThunk(__meta, this.gclass);
+      return (IObj) new PullReverseAttrNameRattrThunk(__meta, this.gclass);
     }
 
     /// <summary>

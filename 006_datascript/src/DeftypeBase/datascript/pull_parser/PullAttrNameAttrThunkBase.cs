@@ -6,14 +6,14 @@ namespace DeftypeBase.datascript.pull_parser
   /// Abstract base for a lookup thunk that carries metadata; subclasses supply get, meta and
   /// withMeta.
   /// </summary>
-  public abstract class LookupThunkBase : IObj, ILookupThunk
+  public abstract class PullAttrNameAttrThunkBase : IObj, ILookupThunk
   {
-    public LookupThunkBase() { }
+    public PullAttrNameAttrThunkBase() { }
 
     /// <summary>
     /// The metadata argument is ignored here, so each subclass must store its own copy.
     /// </summary>
-    public LookupThunkBase(IPersistentMap meta) { }
+    public PullAttrNameAttrThunkBase(IPersistentMap meta) { }
 
     public abstract object get(object target);
 

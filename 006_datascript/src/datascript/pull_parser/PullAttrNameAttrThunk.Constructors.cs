@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class PullReverseAttrNameRattrThunk : LookupThunkBaseThree, IObj, ILookupThunk
+  public partial class PullAttrNameAttrThunk : PullAttrNameAttrThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -14,24 +14,27 @@ namespace datascript.pull_parser
     protected internal static Var const__1;
 
     /// <summary>
-    /// Resolves identical? and class once per type.
+    /// Resolves the identical? and class vars once per type, before any instance exists.
     /// </summary>
-    static PullReverseAttrNameRattrThunk()
+    static PullAttrNameAttrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
     }
 
     /// <summary>
-    /// gclass is the state that withMeta carries over.
+    /// Both fields are set here and only here; withMeta relies on this constructor to copy gclass.
     /// </summary>
-    public PullReverseAttrNameRattrThunk(IPersistentMap __meta, object gclass)
+    public PullAttrNameAttrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public PullReverseAttrNameRattrThunk(object gclass)
+    /// <summary>
+    /// With no metadata given, meta() returns null rather than an empty map.
+    /// </summary>
+    public PullAttrNameAttrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -42,15 +45,15 @@ namespace datascript.pull_parser
     }
 
     /// <summary>
-    /// Returns a new instance rather than changing this one.
+    /// Returns a new thunk with the same gclass, so the original keeps its metadata unchanged.
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new PullReverseAttrNameRattrThunk(__meta, this.gclass);
+      return (IObj) new PullAttrNameAttrThunk(__meta, this.gclass);
     }
 
     /// <summary>
-    /// Always false, so no arity is reported.
+    /// Always false, so no arity is reported for this thunk.
     /// </summary>
     public virtual bool HasArity(int n)
     {

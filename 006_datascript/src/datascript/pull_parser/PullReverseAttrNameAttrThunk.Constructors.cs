@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class PullReverseAttrNameAttrThunk : LookupThunkBaseTwo, IObj, ILookupThunk
+  public partial class PullReverseAttrNameAttrThunk : PullReverseAttrNameAttrThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;

@@ -5,19 +5,16 @@ using IPersistentMap=clojure.lang.IPersistentMap;
 namespace DeftypeBase.datascript.pull_parser
 {
 	/// <summary>
-	/// Fourth copy of the lookup thunk base; subclasses must keep their own metadata.
+	/// Third copy of the lookup thunk base; its constructor ignores metadata.
 	/// </summary>
-	public abstract class LookupThunkBaseFour : IObj, ILookupThunk
+	public abstract class PullReverseAttrNameRattrThunkBase : IObj, ILookupThunk
 	{
 		
-		public LookupThunkBaseFour()
+		public PullReverseAttrNameRattrThunkBase()
 		{
 		}
 
-		/// <summary>
-		/// The metadata argument is ignored here.
-		/// </summary>
-		public LookupThunkBaseFour(IPersistentMap __meta)
+		public PullReverseAttrNameRattrThunkBase(IPersistentMap __meta)
 		{
 		}
 		

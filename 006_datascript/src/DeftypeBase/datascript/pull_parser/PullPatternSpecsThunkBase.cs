@@ -5,16 +5,19 @@ using IPersistentMap=clojure.lang.IPersistentMap;
 namespace DeftypeBase.datascript.pull_parser
 {
 	/// <summary>
-	/// Second copy of the lookup thunk base; its constructor also ignores the metadata argument.
+	/// Fourth copy of the lookup thunk base; subclasses must keep their own metadata.
 	/// </summary>
-	public abstract class LookupThunkBaseTwo : IObj, ILookupThunk
+	public abstract class PullPatternSpecsThunkBase : IObj, ILookupThunk
 	{
 		
-		public LookupThunkBaseTwo()
+		public PullPatternSpecsThunkBase()
 		{
 		}
 
-		public LookupThunkBaseTwo(IPersistentMap __meta)
+		/// <summary>
+		/// The metadata argument is ignored here.
+		/// </summary>
+		public PullPatternSpecsThunkBase(IPersistentMap __meta)
 		{
 		}
 		

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class PullAttrNameAttrThunk : LookupThunkBase, IObj, ILookupThunk
+  public partial class PullPatternSpecsThunk : PullPatternSpecsThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -14,27 +14,24 @@ namespace datascript.pull_parser
     protected internal static Var const__1;
 
     /// <summary>
-    /// Resolves the identical? and class vars once per type, before any instance exists.
+    /// Resolves identical? and class once per type.
     /// </summary>
-    static PullAttrNameAttrThunk()
+    static PullPatternSpecsThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
     }
 
     /// <summary>
-    /// Both fields are set here and only here; withMeta relies on this constructor to copy gclass.
+    /// withMeta depends on this constructor carrying gclass over.
     /// </summary>
-    public PullAttrNameAttrThunk(IPersistentMap __meta, object gclass)
+    public PullPatternSpecsThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    /// <summary>
-    /// With no metadata given, meta() returns null rather than an empty map.
-    /// </summary>
-    public PullAttrNameAttrThunk(object gclass)
+    public PullPatternSpecsThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -45,15 +42,15 @@ namespace datascript.pull_parser
     }
 
     /// <summary>
-    /// Returns a new thunk with the same gclass, so the original keeps its metadata unchanged.
+    /// Returns a new instance; the receiver keeps its metadata.
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new PullAttrNameAttrThunk(__meta, this.gclass);
+      return (IObj) new PullPatternSpecsThunk(__meta, this.gclass);
     }
 
     /// <summary>
-    /// Always false, so no arity is reported for this thunk.
+    /// Always false, so no arity is reported.
     /// </summary>
     public virtual bool HasArity(int n)
     {
