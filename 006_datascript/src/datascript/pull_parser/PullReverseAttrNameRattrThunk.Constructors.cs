@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunk : LookupThunkBase, IObj, ILookupThunk
+  public partial class PullReverseAttrNameRattrThunk : PullReverseAttrNameRattrThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -14,27 +14,24 @@ namespace datascript.pull_parser
     protected internal static Var const__1;
 
     /// <summary>
-    /// Resolves the identical? and class vars once per type, before any instance exists.
+    /// Resolves identical? and class once per type.
     /// </summary>
-    static ClassEqualityThunk()
+    static PullReverseAttrNameRattrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
     }
 
     /// <summary>
-    /// Both fields are set here and only here; withMeta relies on this constructor to copy gclass.
+    /// gclass is the state that withMeta carries over.
     /// </summary>
-    public ClassEqualityThunk(IPersistentMap __meta, object gclass)
+    public PullReverseAttrNameRattrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    /// <summary>
-    /// With no metadata given, meta() returns null rather than an empty map.
-    /// </summary>
-    public ClassEqualityThunk(object gclass)
+    public PullReverseAttrNameRattrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -45,15 +42,15 @@ namespace datascript.pull_parser
     }
 
     /// <summary>
-    /// Returns a new thunk with the same gclass, so the original keeps its metadata unchanged.
+    /// Returns a new instance rather than changing this one.
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunk(__meta, this.gclass);
+      return (IObj) new PullReverseAttrNameRattrThunk(__meta, this.gclass);
     }
 
     /// <summary>
-    /// Always false, so no arity is reported for this thunk.
+    /// Always false, so no arity is reported.
     /// </summary>
     public virtual bool HasArity(int n)
     {

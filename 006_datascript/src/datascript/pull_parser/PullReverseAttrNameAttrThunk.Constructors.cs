@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace datascript.pull_parser
 {
   [Serializable]
-  public partial class ClassEqualityThunkFour : LookupThunkBaseFour, IObj, ILookupThunk
+  public partial class PullReverseAttrNameAttrThunk : PullReverseAttrNameAttrThunkBase, IObj, ILookupThunk
   {
     public readonly IPersistentMap __meta;
     public object gclass;
@@ -16,22 +16,22 @@ namespace datascript.pull_parser
     /// <summary>
     /// Resolves identical? and class once per type.
     /// </summary>
-    static ClassEqualityThunkFour()
+    static PullReverseAttrNameAttrThunk()
     {
       const__0 = RT.var("clojure.core", "identical?");
       const__1 = RT.var("clojure.core", "class");
     }
 
     /// <summary>
-    /// withMeta depends on this constructor carrying gclass over.
+    /// gclass is the only state kept besides metadata, and withMeta copies it across.
     /// </summary>
-    public ClassEqualityThunkFour(IPersistentMap __meta, object gclass)
+    public PullReverseAttrNameAttrThunk(IPersistentMap __meta, object gclass)
     {
       this.__meta = (IPersistentMap) __meta;
       this.gclass = gclass;
     }
 
-    public ClassEqualityThunkFour(object gclass)
+    public PullReverseAttrNameAttrThunk(object gclass)
       : this((IPersistentMap) null, gclass)
     {
     }
@@ -42,11 +42,11 @@ namespace datascript.pull_parser
     }
 
     /// <summary>
-    /// Returns a new instance; the receiver keeps its metadata.
+    /// Returns a new instance so the receiver keeps its metadata.
     /// </summary>
     public override IObj withMeta(IPersistentMap __meta)
     {
-      return (IObj) new ClassEqualityThunkFour(__meta, this.gclass);
+      return (IObj) new PullReverseAttrNameAttrThunk(__meta, this.gclass);
     }
 
     /// <summary>
