@@ -1,5 +1,5 @@
-// Tests for the Clojure runtime parts: 004_part (nornerio.internal.repl) started by
-// Components.Clojure.ClojureHelper, and 011_part's protocol dispatchers (DataScript.cs).
+// Tests for the Clojure runtime parts: nornerio.internal.repl started by
+// Components.Clojure.ClojureHelper, and the protocol dispatchers (DataScript.cs).
 using System;
 using System.IO;
 using System.Net.Sockets;

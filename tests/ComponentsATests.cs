@@ -1,4 +1,4 @@
-// Tests for 008_Components/src/Components, folders Activity to Login and the root files:
+// Tests for src/Components, folders Activity to Login and the root files:
 // card layout and sorting, ...
 using System.Linq;
 using System.Reflection;

@@ -1,5 +1,5 @@
-// Tests for 008_Components/src/Components folders Model..WorldInput, 012_Components and
-// 007_ComponentsGameMatchThreeView.
+// Tests for src/Components folders Model..WorldInput and the
+// match-three view (src/Components/Game/MatchThree/View).
 using System;
 using System.Collections;
 using System.Collections.Generic;

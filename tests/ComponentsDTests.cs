@@ -1,4 +1,4 @@
-// Tests for 008_Components/src/Components folders Activity..Login and the Components root files:
+// Tests for src/Components folders Activity..Login and the Components root files:
 // login through the data center, the data base updater, honor levels; the login box with its register and third-party
 // login.
 using System;

@@ -1,4 +1,4 @@
-// Tests for 008_Components/src/GameBase: the event queues, the game-server connection's framing and
+// Tests for src/GameBase: the event queues, the game-server connection's framing and
 // address, the heartbeat and the text log.
 using System;
 using System.Collections.Generic;

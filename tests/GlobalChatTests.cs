@@ -1,4 +1,4 @@
-// Tests for the chat (008_Components/src/Components/Chat, and the chat entry the message sender
+// Tests for the chat (src/Components/Chat, and the chat entry the message sender
 // link opens).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Tests for the server events (008_Components/src/Components/ServerEvent).
+// Tests for the server events (src/Components/ServerEvent).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

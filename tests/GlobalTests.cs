@@ -1,5 +1,5 @@
 // Tests for the global scene's parts: the prop package and store listings, and the scene's
-// effects and hyperlink openers (008_Components/src/Components/GlobalScene, Prop, Effects,
+// effects and hyperlink openers (src/Components/GlobalScene, Prop, Effects,
 // HyperlinkOpeners; 012 Prop and UI/Showcase).
 using System;
 using System.Collections.Generic;

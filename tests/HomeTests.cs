@@ -1,4 +1,4 @@
-// Tests for the home scene: its game records (008_Components/src/Components/GameRecord: a live game
+// Tests for the home scene: its game records (src/Components/GameRecord: a live game
 // recorded from the hall's dispatcher, saved, listed and collected on disk, and played back into a
 // replay's dispatcher) and the team service (Components.Team.TeamComm) on this machine.
 using System;

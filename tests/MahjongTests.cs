@@ -1,4 +1,4 @@
-// Tests for the mahjong games in 008_Components: Mahjong (tiles, walls, hands, AI rules) and MJSchool.
+// Tests for the mahjong games: Mahjong (tiles, walls, hands, AI rules) and MJSchool.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

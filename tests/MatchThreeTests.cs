@@ -1,4 +1,4 @@
-// Tests for the match-three view layer (007_ComponentsGameMatchThreeView) over its model, and the match-three scene.
+// Tests for the match-three view layer (src/Components/Game/MatchThree/View) over its model, and the match-three scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;

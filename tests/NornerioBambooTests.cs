@@ -1,4 +1,4 @@
-// Tests for 013_NornerioBamboo (Nornerio.Bamboo), 002_ComponentsParsers and 014_System.
+// Tests for Nornerio.Bamboo, Components.Parsers and the System extensions.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Tests for the poker games in 008_Components: ChinesePokerAI (PDK, DDZ, SDH, SITUAN rules and advisors),
+// Tests for the poker games: ChinesePokerAI (PDK, DDZ, SDH, SITUAN rules and advisors),
 // SDH, PDK, DDZ, NCGZ, ScripCardType.
 using System;
 using System.Collections.Generic;

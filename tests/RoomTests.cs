@@ -1,4 +1,4 @@
-// Tests for the room framework in 008_Components: the button that clicks
+// Tests for the room framework: the button that clicks
 // itself when its time runs out, the countdown that reports each tick, the seat bubbles, the
 // speed-mode model fed as RoomControllerAdapter feeds it, and the table countdown.
 using System.Collections.Generic;

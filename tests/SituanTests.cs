@@ -1,4 +1,4 @@
-// Tests for the SITUAN game (008_Components/src/SITUAN): its room comm and its room controller.
+// Tests for the SITUAN game (src/SITUAN): its room comm and its room controller.
 using System.Collections.Generic;
 using System.Linq;
 using ChinesePokerAI;

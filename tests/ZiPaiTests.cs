@@ -1,4 +1,4 @@
-// Tests for the zipai part of 008_Components/src: the zipai and SITUAN AI choosing a play, a zipai server message
+// Tests for the zipai part: the zipai and SITUAN AI choosing a play, a zipai server message
 // parsed, and the vibration switch.
 using System.Linq;
 using ChinesePokerAI;

@@ -1,6 +1,6 @@
 // Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK.GameAnalytics): keeps the events it is given, in
 // GameAnalytics.Events, and sends nothing. (The SDK's enums GAErrorSeverity, GAProgressionStatus, ... are in the
-// project's own 008_Components/src/GameAnalyticsSDK/GameAnalytic.cs.)
+// project's own src/GameAnalyticsSDK/GameAnalytic.cs.)
 using System.Collections.Generic;
 using UnityEngine;
 

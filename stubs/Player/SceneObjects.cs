@@ -67,7 +67,7 @@ namespace Player
             Set(restartObject.AddComponent(Scenes.FindType("Components.Game.MatchThree.View.RestartView")), "ButtonRestart", button);
         }
 
-        // A shipped placeholder prefab's component (008_Components/Resources/<path>.prefab.json).
+        // A shipped placeholder prefab's component (Resources/<path>.prefab.json).
         static Component Prefab(string path, string component)
         {
             return Resources.Load<GameObject>(path).GetComponent(Scenes.FindType(component));

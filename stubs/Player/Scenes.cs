@@ -40,7 +40,7 @@ namespace Player
             { "RoomSITUAN", new[] { "SITUAN.SITUANAudioManager", "Components.ViewsManager" } },
         };
 
-        // the build settings: scene names by build index (the indices of 008_Components/Resources/ScenesConfig.json)
+        // the build settings: scene names by build index (the indices of Resources/ScenesConfig.json)
         static readonly string[] Order = { "MainScene", "ApplicationEntryScenes", "Home", "RoomPDK", "RoomSDH", "RoomNCGZ", "RoomDDZ", "GlobalDefault", "XiaoXiaoLe", "JiBuQi",
             "MJSchool", "RoomPHZ", "RoomCSMJ", "RoomNCMJ", "RoomMITEDEX", "RoomSITUAN" };
 
