@@ -34,7 +34,7 @@ public class ComponentsATests
         return list;
     }
 
-    static void SetField(object target, string name, object value)
+    internal static void SetField(object target, string name, object value)
     {
         var t = target.GetType();
         FieldInfo f = null;

@@ -527,14 +527,12 @@ public class ComponentsDTests
     {
         // The editor's form here has a title, a phone field and the save and close buttons; the rest may be left out.
         var editor = new GameObject("editor").AddComponent<Components.AddressBookManager.ShippingAddressEditor>();
-        void Part(string field, Component part) =>
-            typeof(Components.AddressBookManager.ShippingAddressEditor).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(editor, part);
-        Part("title", new GameObject("title").AddComponent<UnityEngine.UI.Text>());
+        ComponentsATests.SetField(editor, "title", new GameObject("title").AddComponent<UnityEngine.UI.Text>());
         var phone = new GameObject("phone").AddComponent<UnityEngine.UI.InputField>();
-        Part("phoneNumberInputField", phone);
+        ComponentsATests.SetField(editor, "phoneNumberInputField", phone);
         var save = new GameObject("save").AddComponent<UnityEngine.UI.Button>();
-        Part("saveButton", save);
-        Part("closeButton", new GameObject("close").AddComponent<UnityEngine.UI.Button>());
+        ComponentsATests.SetField(editor, "saveButton", save);
+        ComponentsATests.SetField(editor, "closeButton", new GameObject("close").AddComponent<UnityEngine.UI.Button>());
         Components.AddressBookManager.ShippingAddress saved = null;
 
         editor.UpdateModel(new Components.AddressBookManager.ShippingAddressEditor.Model

@@ -234,12 +234,10 @@ public class GlobalTests
     {
         var tab = new GameObject("tab").AddComponent<Prop.SeedShowcase.TabView>();
         var toggle = tab.gameObject.AddComponent<UnityEngine.UI.Toggle>();
-        void Set(string field, object value) => typeof(Prop.SeedShowcase.TabView)
-            .GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, value);
-        Set("toggle", toggle);
-        Set("textName", new GameObject("name").AddComponent<UnityEngine.UI.Text>());
-        Set("fxPrefab", new GameObject("fx"));
-        Set("fxParent", new GameObject("fxParent"));
+        ComponentsATests.SetField(tab, "toggle", toggle);
+        ComponentsATests.SetField(tab, "textName", new GameObject("name").AddComponent<UnityEngine.UI.Text>());
+        ComponentsATests.SetField(tab, "fxPrefab", new GameObject("fx"));
+        ComponentsATests.SetField(tab, "fxParent", new GameObject("fxParent"));
         toggle.isOn = true;
         int clicks = 0;
         tab.UpdateView("tab", () => clicks++, true);
