@@ -292,6 +292,47 @@ public class ComponentsBTests
     }
 
     [Fact]
+    public void ADownloadWhoseSizeTheServerDoesNotTellIsStillFetched()
+    {
+        EngineLoop.Reset();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add($"http://127.0.0.1:{port}/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = await server.GetContextAsync(); } catch { return; }
+                var bytes = Encoding.UTF8.GetBytes("the whole file");
+                ctx.Response.SendChunked = true;   // no Content-Length, on HEAD too
+                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        });
+        var path = Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N") + ".zip");
+
+        try
+        {
+            var downloader = new Components.Network.Http.HttpDownloader();
+            bool? finished = null;
+            downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
+            for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+
+            Assert.True(finished);
+            Assert.Equal("the whole file", File.ReadAllText(path));
+        }
+        finally
+        {
+            foreach (var temp in Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + "*")) File.Delete(temp);
+        }
+    }
+
+    [Fact]
     public void APlaylistReportsTheLengthOfItsGroupsEachCountedOnce()
     {
         EngineLoop.Reset();

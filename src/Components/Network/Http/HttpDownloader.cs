@@ -126,9 +126,9 @@ namespace Components.Network.Http
                 }
             }
 
-            // A complete temp file is moved into place without any request; a Content-Length of 0
-            // matches an empty temp file.
-            if (fileLen == len)
+            // A complete temp file is moved into place without any request; a size of 0 (no
+            // Content-Length) is unknown, so it is always fetched.
+            if (fileLen == len && len > 0)
             {
                 stream.Close();
 
