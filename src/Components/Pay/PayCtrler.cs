@@ -132,8 +132,8 @@ namespace Components.Pay
                 case PayChannel.wechatScan:
                 case PayChannel.aliScan:
                     Waiting.CreateInstance("正在获取预支付信息");
-                    // Only the QR and SDK branches clear this waiting indicator. On a network
-                    // error it stays up beside the error box.
+                    // The answer clears this waiting indicator; on a network error
+                    // BadNetworkTips clears it before showing the error box.
                     RespCreatePrepay.Pull(trade).Subscribe(resp =>
                     {
                         Waiting.ClearInstance();
