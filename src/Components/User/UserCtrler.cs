@@ -75,6 +75,7 @@ namespace Components.User
                         {
                             var model = new MoneyChangeAnimModel();
                             model.changes = new MoneyChangeModel.Change[1];
+                            model.changes[0].delta = moneyChange;
                             PushToView(model);
                         }
 
