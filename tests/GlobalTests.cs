@@ -249,6 +249,33 @@ public class GlobalTests
         Assert.True(toggle.isOn);
     }
 
+    // The halo list: each cell shows the appearance its halo's id names in the config, the default only for an id it lacks.
+    [Fact]
+    public void EachHaloInTheHaloListShowsTheAppearanceOfItsOwnId()
+    {
+        var list = new GameObject("halos").AddComponent<Components.Prop.View.HaloListView>();
+        var config = ScriptableObject.CreateInstance<Components.Prop.View.GameObjectConfig>();
+        ComponentsATests.SetField(config, "defaultItem", new GameObject("plain"));
+        ComponentsATests.SetField(config, "cfg", new List<Components.Prop.View.GameObjectItem>
+        {
+            new Components.Prop.View.GameObjectItem { key = "gold", value = new GameObject("golden") },
+        });
+        ComponentsATests.SetField(list, "apprConfig", config);
+        ComponentsATests.SetField(list, "model", new Components.Prop.View.HaloListModel
+        {
+            datas = new[] { "gold", "star" }.Select(id => new Components.Prop.View.HaloModel(new UserHaloItemSeed { Id = id })).ToArray(),
+        });
+        var onUpdateItem = typeof(Components.Prop.View.HaloListView).GetMethod("OnUpdateItem",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var cells = Enumerable.Range(0, 2).Select(i => new GameObject("cell" + i).AddComponent<UnityEngine.UI.Button>().transform).ToArray();
+
+        for (int i = 0; i < cells.Length; i++)
+            onUpdateItem.Invoke(list, new object[] { cells[i], i });
+
+        Assert.StartsWith("golden", cells[0].GetChild(0).name);
+        Assert.StartsWith("plain", cells[1].GetChild(0).name);
+    }
+
     // In the lobby's prop package, a prop's panel and its reward's click: a table top is previewable (the global scene
     // loads the preview's config), so the preview's model goes to its view.
     [Fact]

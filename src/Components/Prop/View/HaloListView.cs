@@ -101,8 +101,8 @@ namespace Components.Prop.View
             cellTrans.DestroyChildren();
             var data = model.datas[index];
 
-            // A null key always yields the config's default appearance.
-            var appreance = Instantiate(apprConfig.GetOrDefault(null), cellTrans).transform;
+            // The halo's id picks its appearance; an id missing from the config yields the default.
+            var appreance = Instantiate(apprConfig.GetOrDefault(data.haloData?.Id), cellTrans).transform;
             appreance.localPosition = Vector3.one;
             var btn = cellTrans.GetComponent<Button>();
             btn.onClick.RemoveAllListeners();
