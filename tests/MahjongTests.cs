@@ -304,6 +304,16 @@ public class MahjongTests
     }
 
     [Fact]
+    public void CsmjBirdViewWithNoBirdsCallsTheRoundsFinish()
+    {
+        // A round with no birds: the view is done at once and must call this model's callback.
+        var view = new GameObject("zhaNiao").AddComponent<CSMJ.Room.ZhaNiaoView>();
+        int done = 0;
+        view.UpdateModel(new CSMJ.Messages.ZhaNiaoModel { Birds = new List<CSMJ.Messages.ZhaNiaoModel.SingleModel>(), onFinish = () => done++ });
+        Assert.Equal(1, done);
+    }
+
+    [Fact]
     public void MahjongCountdownOfTheSeatToActGoesInThatSeatsSlot()
     {
         // Only seat 1 has a countdown; seen from seat 0 of four it sits on the left (slot 3).

@@ -19,12 +19,12 @@ namespace CSMJ.Room
 
         protected override void UpdateModel(ZhaNiaoModel model, ref float timeTaken)
         {
+            // Stored before the birds start: with no bird to wait for, they finish at once and call
+            // it.
+            onFinish = model.onFinish;
             // Always 0, so the caller does not wait for the birds; completion is reported through
             // onFinish.
             timeTaken = recvBirdPai(model);
-            // Assigned after recvBirdPai, so on reset this puts back the model's callback that
-            // recvBirdPai just cleared.
-            onFinish = model.onFinish;
         }
 
         public float recvBirdPai(ZhaNiaoModel msg)
