@@ -124,6 +124,22 @@ public class ZiPaiRoomTests
     }
 
     [Fact]
+    public void PhzWinScreenShrinksTheBonusPatternsOnlyOnceForThreeOfThem()
+    {
+        var view = new UnityEngine.GameObject("winBalance").AddComponent<WinBalance>();
+        view.btnContinue = view.gameObject.AddComponent<UnityEngine.UI.Button>();
+        view.MingTangManager = new UnityEngine.GameObject("mingTang").AddComponent<MingTangListManager>();
+        var panel = view.MingTangManager.gameObject.AddComponent<UnityEngine.RectTransform>();
+        var data = new TGameData();
+        data.WinMingTang.MingTangInfos = new TSingleMingTangInfo[3];
+
+        // two rounds in one session, each with three bonus patterns
+        view.UpdateModel(new ZiPaiWinBalanceModel(new TPHZWinBalanceMsg { GameData = data }, () => { }, null));
+        view.UpdateModel(new ZiPaiWinBalanceModel(new TPHZWinBalanceMsg { GameData = data }, () => { }, null));
+        Assert.Equal(0.75f, panel.localScale.x, 3);
+    }
+
+    [Fact]
     public void PhzCharacterKeepsItsCardsWhenGivenPlainUserInfo()
     {
         var chr = new TPHZRoomCharacter();

@@ -87,8 +87,8 @@ namespace PHZ
                 model.onFinish();
             });
 
-            // Scaling is multiplied onto the current scale, so it compounds on each call unless
-            // the scale is reset elsewhere.
+            // The scale is set from the pattern count each time, so an earlier round's scale is not
+            // kept.
             ResetScale(model.balanceMsg.GameData.WinMingTang.MingTangCount);
             StopAllCoroutines();
             StartCoroutine(PlayWinBalanceAnimation(model));
@@ -100,15 +100,19 @@ namespace PHZ
             RectTransform watch = MingTangManager.gameObject.GetComponent<RectTransform>();
             if(mingTangCount == 3)
             {
-                watch.localScale *= 0.75f;
+                watch.localScale = Vector3.one * 0.75f;
             }
             else if (mingTangCount == 4)
             {
-                watch.localScale *= 0.6f;
+                watch.localScale = Vector3.one * 0.6f;
             }
             else if(mingTangCount == 5)
             {
-                watch.localScale *= 0.5f;
+                watch.localScale = Vector3.one * 0.5f;
+            }
+            else
+            {
+                watch.localScale = Vector3.one;
             }
         }
 
