@@ -117,4 +117,23 @@ public class PokerRoomTests
         Assert.True(bury.validator(new TCardNo[8]));
         Assert.False(bury.validator(new TCardNo[7]));
     }
+
+    [Fact]
+    public void GameTypeSwitchShowsTheDefaultWhenNoEntryMatchesEvenIfOthersAreHidden()
+    {
+        var switcher = new UnityEngine.GameObject("switch").AddComponent<PokerGames.SDH.Room.View.SwitchByGameType.ActiveSwitcher>();
+        var config = switcher.GetComponent<PokerGames.SDH.Room.View.SwitchByGameType.SwitcherConfig>();
+        var pdkOnly = new UnityEngine.GameObject("pdk");
+        var fallback = new UnityEngine.GameObject("default");
+        fallback.SetActive(false);
+        config.Config = new[] { new PokerGames.SDH.Room.View.SwitchByGameType.SwitcherConfig.Item { GameType = Common.GameType.PDK, Object = pdkOnly } };
+        config.UnApplyForMismatchItems = true;
+        config.ApplyDefaultIfNoFire = true;
+        config.defaultApplyObject = fallback;
+
+        switcher.Switch(Common.GameType.SDH);
+
+        Assert.False(pdkOnly.activeSelf);
+        Assert.True(fallback.activeSelf);
+    }
 }

@@ -27,8 +27,7 @@ namespace PokerGames.SDH.Room.View.SwitchByGameType
             // unapply.
             var validConfigs = switcher.Config.Where(c => c != null && c.Object != null);
             // The aggregate visits every entry without stopping early, so several entries with the
-            // same GameType are all applied. "changed" becomes true if anything was applied or
-            // unapplied.
+            // same GameType are all applied. "changed" becomes true if anything was applied.
             bool changed = validConfigs.Aggregate(false, (fired, c) =>
             {
                 if (c.GameType == gameType)
@@ -39,13 +38,12 @@ namespace PokerGames.SDH.Room.View.SwitchByGameType
                 else if (switcher.UnApplyForMismatchItems)
                 {
                     UnApply(GetTFromObject(c.Object));
-                    fired = true;
                 }
 
                 return fired;
             });
-            // The default applies only when nothing fired. With UnApplyForMismatchItems on, any
-            // valid mismatched entry counts as fired, so the default is then skipped.
+            // The default applies only when no entry matched; unapplied mismatched entries do not
+            // count.
             if (!changed
                 && switcher.ApplyDefaultIfNoFire)
             {
