@@ -94,9 +94,8 @@ namespace Components.UI
             }
             var textureSize = new Vector2( m_sprite.texture.width, m_sprite.texture.height);
             var textureRect = m_sprite.textureRect;
-            // The rect is shifted by the sprite's textureRectOffset before normalising, so UVs map
-            // to the same sub-area of the atlas texture.
-            textureRect.center = textureRect.center + m_sprite.textureRectOffset;
+            // textureRect is already the sprite's area in (atlas) texture pixels; textureRectOffset is
+            // the trim offset within the sprite's own rect and does not move it on the texture.
             return new Rect(textureRect.x / textureSize.x, textureRect.y / textureSize.y, textureRect.width / textureSize.x, textureRect.height / textureSize.y);
         }
         private void PopulateVertices(VertexHelper vh) {

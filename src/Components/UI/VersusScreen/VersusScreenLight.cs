@@ -68,9 +68,8 @@ namespace Components.UI.VersusScreen
 			if (lightSprite != null)
 			{
 				Rect actualTexRect = lightSprite.textureRect;
-				// Adds the sprite offset so UVs cover only the sprite's area within its texture. The
-				// result is then normalized to 0..1.
-				actualTexRect.center += lightSprite.textureRectOffset;
+				// textureRect is already the sprite's area within its texture (textureRectOffset is
+				// only its trim offset within the sprite's rect). It is normalized to 0..1.
 				Vector2 size = new Vector2( lightSprite.texture.width, lightSprite.texture.height);
 				normalizedTexRect = new Rect( actualTexRect.min.x / size.x, actualTexRect.min.y / size.y,
 												actualTexRect.width / size.x, actualTexRect.height / size.y);
