@@ -118,6 +118,24 @@ public class GameBaseTests
         Assert.Equal("alice", copy.getSelfName());
     }
 
+    class NamesHallComm : HallCommBase
+    {
+        public void Names(params string[] fields) => didReceiveUsersNames(new List<string>(fields), 0);
+    }
+
+    [Fact]
+    public void HallUserNamesListAddsEachNewUserUnderItsName()
+    {
+        var comm = new NamesHallComm();
+        comm.initCustomInfosWithEntranceDataBase(TLoginInfo.BuildWithPwdMD5("alice", null), new TGameServerBase());
+        comm.Names(HallServerMsgType.shRefreshUserNames, "bob", "carol");
+        comm.Names(HallServerMsgType.shRefreshUserNames, "bob");
+
+        Assert.Equal(2, comm.refDataBase.m_UserList.count);
+        Assert.NotNull(comm.refDataBase.getRefChrByUserName("bob"));
+        Assert.NotNull(comm.refDataBase.getRefChrByUserName("carol"));
+    }
+
     class FakeNetIO : INetIOBase
     {
         public string Host;

@@ -114,6 +114,7 @@ namespace GameBase
 				if(chUser == null)
 				{
 					chUser = m_CommDataBase.createUser();
+					chUser.m_Name = uName;
 					m_CommDataBase.m_UserList.add(chUser);
 				}
 			}
