@@ -166,6 +166,19 @@ public class NornerioBambooTests
     }
 
     [Fact]
+    public void HyperlinkPullList_HoldsEveryBindNameOfTheLinkTypes()
+    {
+        var pulled = HyperlinkPullBuilder.BuildEdnPullContent().Select(e => e.ToString()).ToList();
+        var bound = typeof(IHyperlink).Assembly.GetTypes()
+            .Where(t => t.Namespace == typeof(HyperlinkPullBuilder).Namespace && typeof(IHyperlink).IsAssignableFrom(t))
+            .SelectMany(t => t.GetFields())
+            .SelectMany(f => f.GetCustomAttributes(typeof(CommFieldAttribute), false).Cast<CommFieldAttribute>())
+            .Select(a => EdnHelper.ParseKw(a.GetBindName()).ToString()).Distinct().ToList();
+        Assert.Contains(":message/content-text", bound);
+        Assert.Empty(bound.Except(pulled));
+    }
+
+    [Fact]
     public async Task PullRequest_GoesOverCommDelegate_AndParsesEdnAnswer()
     {
         string sentUrl = null, sentBody = null;

@@ -25,7 +25,11 @@ namespace Nornerio.Bamboo.Hyperlink.Types
 				EdnHelper.ParseKw("type/name"),
 				EdnHelper.ParseKw("reward/type"),
 				EdnHelper.ParseKw("game-skill/type"),
-				EdnHelper.ParseKw("match-three-effect/reduce-time")
+				EdnHelper.ParseKw("match-three-effect/reduce-time"),
+				EdnHelper.ParseKw("message/content-text"),
+				EdnHelper.ParseKw("message/sender-user"),
+				EdnHelper.ParseKw("record/record-code"),
+				EdnHelper.ParseKw("region/id")
 				
 			};
 		}
