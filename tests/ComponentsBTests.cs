@@ -248,8 +248,8 @@ public class ComponentsBTests
         EngineLoop.Reset();
     }
 
-    [Fact]
-    public void ADownloadOfAFileTheServerDoesNotHaveEndsFailed()
+    // Downloads `path` from a server on this machine that writes each answer with `answer`; the download's end and status.
+    static (bool? finished, Components.Network.DownloadStatusType status) DownloadFrom(Action<HttpListenerContext> answer, string path)
     {
         EngineLoop.Reset();
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -265,25 +265,35 @@ public class ComponentsBTests
             {
                 HttpListenerContext ctx;
                 try { ctx = await server.GetContextAsync(); } catch { return; }
-                var bytes = Encoding.UTF8.GetBytes("not found");
-                ctx.Response.StatusCode = 404;
-                ctx.Response.ContentLength64 = bytes.Length;
-                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                answer(ctx);
                 ctx.Response.Close();
             }
         });
+        var downloader = new Components.Network.Http.HttpDownloader();
+        bool? finished = null;
+        var id = downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
+        for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+        return (finished, downloader.GetDownloadStatus(id).status);
+    }
+
+    [Fact]
+    public void ADownloadOfAFileTheServerDoesNotHaveEndsFailed()
+    {
         var path = Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N") + ".zip");
 
         try
         {
-            var downloader = new Components.Network.Http.HttpDownloader();
-            bool? finished = null;
-            var id = downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
-            for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+            var (finished, status) = DownloadFrom(ctx =>
+            {
+                var bytes = Encoding.UTF8.GetBytes("not found");
+                ctx.Response.StatusCode = 404;
+                ctx.Response.ContentLength64 = bytes.Length;
+                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }, path);
 
             Assert.False(finished);
             Assert.False(File.Exists(path));
-            Assert.Equal(Components.Network.DownloadStatusType.Fail, downloader.GetDownloadStatus(id).status);
+            Assert.Equal(Components.Network.DownloadStatusType.Fail, status);
         }
         finally
         {
@@ -294,34 +304,16 @@ public class ComponentsBTests
     [Fact]
     public void ADownloadWhoseSizeTheServerDoesNotTellIsStillFetched()
     {
-        EngineLoop.Reset();
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
-        probe.Stop();
-        using var server = new HttpListener();
-        server.Prefixes.Add($"http://127.0.0.1:{port}/");
-        server.Start();
-        Task.Run(async () =>
-        {
-            while (server.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await server.GetContextAsync(); } catch { return; }
-                var bytes = Encoding.UTF8.GetBytes("the whole file");
-                ctx.Response.SendChunked = true;   // no Content-Length, on HEAD too
-                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
-            }
-        });
         var path = Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N") + ".zip");
 
         try
         {
-            var downloader = new Components.Network.Http.HttpDownloader();
-            bool? finished = null;
-            downloader.DownloadFile($"http://127.0.0.1:{port}/update/game.zip", path, ok => finished = ok);
-            for (int i = 0; i < 600 && finished == null; i++) { EngineLoop.RunFrames(1); System.Threading.Thread.Sleep(5); }
+            var (finished, _) = DownloadFrom(ctx =>
+            {
+                var bytes = Encoding.UTF8.GetBytes("the whole file");
+                ctx.Response.SendChunked = true;   // no Content-Length, on HEAD too
+                if (ctx.Request.HttpMethod != "HEAD") ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }, path);
 
             Assert.True(finished);
             Assert.Equal("the whole file", File.ReadAllText(path));
